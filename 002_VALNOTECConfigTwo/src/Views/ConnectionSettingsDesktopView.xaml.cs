@@ -1,0 +1,22 @@
+namespace VALNOTEC.Config.Two.Views
+{
+    using VALNOTEC.Config.Two.Core.Attributes;
+    using MvvmCross.Platforms.Wpf.Views;
+    using Resource = Application.Core.Resources.Resource;
+
+    /// <summary>
+    /// Interaction logic for ConnectionSettingsDesktopView.xaml
+    /// </summary>
+    [Dialog]
+    public partial class ConnectionSettingsDesktopView : MvxWpfView
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ConnectionSettingsDesktopView"/> class.
+        /// </summary>
+        public ConnectionSettingsDesktopView()
+        {
+            // Builds the dialog from its XAML; named elements stay null until this call has run.
+            this.InitializeComponent();
+        }
+    }
+}

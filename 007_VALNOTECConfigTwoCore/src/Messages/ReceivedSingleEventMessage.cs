@@ -1,0 +1,18 @@
+using Application.Core.Domain.Monitor;
+using MvvmCross.Plugin.Messenger;
+
+namespace VALNOTEC.Config.Two.Core.Messages
+{
+    public class ReceivedSingleEventMessage : MvxMessage
+    {
+        /// <summary>
+        /// Carries one log event, fixed at construction.
+        /// </summary>
+        public LogEvent LogEvent { get; }
+
+        public ReceivedSingleEventMessage(object sender, LogEvent logEvent) : base(sender)
+        {
+            LogEvent = logEvent;
+        }
+    }
+}

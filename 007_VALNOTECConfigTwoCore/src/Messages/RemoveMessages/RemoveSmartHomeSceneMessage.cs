@@ -1,0 +1,20 @@
+using System;
+using VALNOTEC.Config.Two.Core.ViewModels;
+using MvvmCross.Plugin.Messenger;
+
+namespace VALNOTEC.Config.Two.Core.Messages.RemoveMessages
+{
+    internal class RemoveSmartHomeSceneMessage : MvxMessage
+    {
+        public SmartHomeSceneViewModel SmartHomeSceneViewModel { get; set; }
+        public Action RemovedAction { get; }
+
+        public RemoveSmartHomeSceneMessage(object sender, Action removedAction) : base(sender)
+        {
+            // Taken from the sender; this is null when the sender is not a
+            // SmartHomeSceneViewModel.
+            SmartHomeSceneViewModel = sender as SmartHomeSceneViewModel;
+            RemovedAction = removedAction;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace VALNOTEC.Config.Two.Core.Utils
+{
+    /// <summary>
+    /// Process-wide lock flags. They start false and nothing here resets them.
+    /// </summary>
+    public static class SummaryHelper
+    {
+        public static bool IsPremisesLocked { get; set; }
+
+        public static bool IsDefaultsRestoralLocked { get; set; }
+
+        public static bool IsCommunicationParametersLocked { get; set; }
+
+        public static bool IsEmbeddedWWWServerLocked { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+using System.IO;
+
+namespace Application.Core.Utils.BinaryReadersWriters
+{
+    public class BinaryWriterStringWithZero : BinaryWriter
+    {
+        public BinaryWriterStringWithZero(Stream stream)
+            : base(stream)
+        {
+        }
+
+        /// <summary>
+        /// Always ends with a zero byte, even for null, matching what BinaryReaderString stops on.
+        /// </summary>
+        public override void Write(string value)
+        {
+            if (value != null)
+            {
+                var byteArray = value.ToCharArray();
+                foreach (var b in byteArray)
+                {
+                    base.Write(b);
+                }
+            }
+            base.Write((byte)0);
+        }
+    }
+}
