@@ -184,27 +184,27 @@ namespace Application.Core.Services
                 // enum member names.
                 if (device.ToLowerInvariant().Equals("active guard"))
                 {
-                    return DeviceType.CX4;
+                    return DeviceType.ActiveGuard;
                 }
                 
                 if (device.ToLowerInvariant().Equals("active track"))
                 {
-                    return DeviceType.CX10;
+                    return DeviceType.ActiveTrack;
                 }
                 
                 if (device.ToLowerInvariant().Equals("active track 2"))
                 {
-                    return DeviceType.Cx10Ii;
+                    return DeviceType.ActiveTrack2;
                 }
                 
                 if (device.ToLowerInvariant().Equals("active track basic+"))
                 {
-                    return DeviceType.Cx32Bp;
+                    return DeviceType.ActiveTrackBP;
                 }
                 
                 if (device.ToLowerInvariant().Equals("gd30.2"))
                 {
-                    return DeviceType.Cx30v2;
+                    return DeviceType.GD30v2;
                 }
                 
 
@@ -382,31 +382,31 @@ namespace Application.Core.Services
 
             switch (selectedDeviceType)
             {
-                case DeviceType.Cpx300w:
+                case DeviceType.CPX300W:
                     return serializeService.Deserialize<Cpx300w>(blankContent);
-                case DeviceType.Cp200:
+                case DeviceType.CPX200NB:
                     return serializeService.Deserialize<Cpx200nb>(blankContent);
-                case DeviceType.Cpx230nwb:    
+                case DeviceType.CPX230NWB:    
                     return serializeService.Deserialize<Cpx230nwb>(blankContent);
-                case DeviceType.Epx400:
+                case DeviceType.EPX400:
                     return serializeService.Deserialize<Epx400>(blankContent);
-                 case DeviceType.Epx400xC:
+                 case DeviceType.EPX400XC:
                      return serializeService.Deserialize<Epx400xC>(blankContent);
-                 case DeviceType.Lx400xc:
+                 case DeviceType.LX400XC:
                      return serializeService.Deserialize<Lx400xC>(blankContent);
-                case DeviceType.Epx400a20cu:
+                case DeviceType.EPX400A20CU:
                     return serializeService.Deserialize<Epx400a20cu>(blankContent);
-                case DeviceType.Lp20:
+                case DeviceType.LX20B:
                     return serializeService.Deserialize<Lx20b>(blankContent);
-                case DeviceType.Lp2:
+                case DeviceType.LX2NB:
                     return serializeService.Deserialize<Lx2nb>(blankContent);
-                case DeviceType.Lx3Nb:
+                case DeviceType.LX3NB:
                     return serializeService.Deserialize<Lx3NB>(blankContent);
-                case DeviceType.Lp30:
+                case DeviceType.LX30B:
                     return serializeService.Deserialize<LX30b>(blankContent);
-                case DeviceType.Px200nb:
+                case DeviceType.PX200NB:
                     return serializeService.Deserialize<Px200nb>(blankContent);
-                case DeviceType.Wx2nb:
+                case DeviceType.WX2NB:
                     return serializeService.Deserialize<Wx2nb>(blankContent);
                 // Types without a blank-content mapping throw NotSupportedDeviceException, even
                 // when DeviceFactory knows them.
@@ -601,7 +601,7 @@ namespace Application.Core.Services
             // A Fibro or GSM channel needs the cellular module. Each channel type adds its module
             // at most once here.
             if (device.ChannelTypes.Any(c => 
-                c.Type == ChannelType.Fibro || c.Type == ChannelType.Gsm) )
+                c.Type == ChannelType.Fibro || c.Type == ChannelType.CellularNetwork) )
             {
                 requiredModules.Add(DeviceModule.CellularModule);
             }

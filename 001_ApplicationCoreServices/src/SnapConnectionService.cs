@@ -121,7 +121,7 @@ namespace Application.Core.Services
         /// </summary>
         public IDevice GetConnectedDevice()
         {
-            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog;
+            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg;
             IDevice resultDevice = null;
 
             var feedback = new ConnectionFeedbackModel()
@@ -262,7 +262,7 @@ namespace Application.Core.Services
         public void WriteConfiguration(WriteMemoryInputModel inputModel, DateTime? dateTime = null)
         {
             this.updateConnectionStep = inputModel.ConnectionFeedback.UpdateStepNumber;
-            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog;
+            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg;
             this.feedbackModel = inputModel.ConnectionFeedback;
 
             this.updateConnectionStep(ConnectionStep.Connecting);
@@ -309,7 +309,7 @@ namespace Application.Core.Services
 
                 // ReadOnly_Extended is not accepted for writing, although SendAnyPacket accepts
                 // it.
-                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Full, AuthorizationType.Custom_ReadOnly });
+                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Admin, AuthorizationType.Installer });
 
                 // Which write path is used follows the support flags of the detected type, not of
                 // the caller's device.
@@ -331,7 +331,7 @@ namespace Application.Core.Services
         public T SendAnyPacket<T>(ConnectionInputModel inputModel, T packet)
           where T : SnapPacketBase
         {
-            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog;
+            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg;
             this.feedbackModel = inputModel.ConnectionFeedback;
 
             if (!this.serialPortAdapter.IsOpen)
@@ -345,7 +345,7 @@ namespace Application.Core.Services
                 // checking authentication
                 var authorizationType = this.snapService.CheckCode(code);
                 // ReadOnly_Extended is accepted here, unlike the read and write operations.
-                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Full, AuthorizationType.Custom_ReadOnly, AuthorizationType.ReadOnly_Extended });
+                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Admin, AuthorizationType.Installer, AuthorizationType.ReadOnly_Extended });
             }
 
             return this.snapService.SendAndRecievePacket<T>(packet);
@@ -359,7 +359,7 @@ namespace Application.Core.Services
         {
             IDevice device = null;
 
-            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog;
+            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg;
 
             this.TryDoingAction(() =>
             {
@@ -383,7 +383,7 @@ namespace Application.Core.Services
 
                 // checking authentication
                 var authorizationType = this.snapService.CheckCode(code);
-                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Full, AuthorizationType.Custom_ReadOnly });
+                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Admin, AuthorizationType.Installer });
 
                 var firmware = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.FirmwareVersion));
                 var hardware = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.HardwareVersion));
@@ -457,7 +457,7 @@ namespace Application.Core.Services
         public void UpdateFirmware(FirmwareUpdateInputModel inputModel)
         {
             this.updateConnectionStep = inputModel.ConnectionFeedback.UpdateStepNumber;
-            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog;
+            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg;
 
             if (!this.TryDoingAction(() =>
             {
@@ -472,7 +472,7 @@ namespace Application.Core.Services
                     var deviceType = this.snapService.GetDeviceType();
 
                     // For an unknown device type the version check is skipped.
-                    if (deviceType != DeviceType.Unknown)
+                    if (deviceType != DeviceType.None)
                     {
                         var newDevice = this.deviceService.CreateNewDevice(deviceType);
                         var support = newDevice.Properties.Support;
@@ -539,7 +539,7 @@ namespace Application.Core.Services
         public void RestoreDefaults(WriteMemoryInputModel inputModel)
         {
             this.updateConnectionStep = inputModel.ConnectionFeedback.UpdateStepNumber;
-            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog;
+            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg;
 
             this.TryDoingAction(() =>
             {
@@ -570,7 +570,7 @@ namespace Application.Core.Services
                     if (code != null)
                     {
                         var authorizationType = this.snapService.CheckCode(code);
-                        this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Full, AuthorizationType.Custom_ReadOnly });
+                        this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Admin, AuthorizationType.Installer });
                         // Retries the whole restore on a new connection once the code is accepted.
                         // A null code ends the restore without an error.
                         this.RestoreDefaults(inputModel);
@@ -585,10 +585,10 @@ namespace Application.Core.Services
         /// </summary>
         public void ReadEventsHistory(ReadHistoryInputModel inputModel)
         {
-            var deviceType = DeviceType.Unknown;
+            var deviceType = DeviceType.None;
 
             this.updateConnectionStep = inputModel.ConnectionFeedback.UpdateStepNumber;
-            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog;
+            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg;
 
             this.TryDoingAction(() =>
             {
@@ -600,9 +600,9 @@ namespace Application.Core.Services
 
                 // checking authentication
                 var authorizationType = this.snapService.CheckCode(code);
-                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Full, AuthorizationType.Custom_ReadOnly });
+                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Admin, AuthorizationType.Installer });
 
-                if (authorizationType != AuthorizationType.None_SimpleRead)
+                if (authorizationType != AuthorizationType.None)
                 {
                     inputModel.OnDeviceBasicInfoReceived(this.snapService.GetDeviceBasicInfo());
                     this.updateConnectionStep(ConnectionStep.ReadingEventHistory);
@@ -621,7 +621,7 @@ namespace Application.Core.Services
         {
             object resultData = null;
 
-            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog;
+            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg;
             this.TryDoingAction(() =>
             {
                 this.updateConnectionStep = inputModel.ConnectionFeedback.UpdateStepNumber;
@@ -642,7 +642,7 @@ namespace Application.Core.Services
 
                 // checking authentication
                 var authorizationType = this.snapService.CheckCode(code);
-                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Full, AuthorizationType.Custom_ReadOnly });
+                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Admin, AuthorizationType.Installer });
 
                 this.updateConnectionStep(ConnectionStep.RemovingDevices);
 
@@ -738,7 +738,7 @@ namespace Application.Core.Services
         /// </summary>
         public void TestSmartHomeScene(ConnectionInputModel inputModel, string sceneName, IEnumerable<Jallanor.Domain.Actions.JallanorAction> actions)
         {
-            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog;
+            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg;
 
             TryDoingAction(() =>
             {
@@ -759,7 +759,7 @@ namespace Application.Core.Services
 
                 // checking authentication
                 var authorizationType = snapService.CheckCode(code);
-                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Full, AuthorizationType.Custom_ReadOnly });
+                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Admin, AuthorizationType.Installer });
 
                 this.updateConnectionStep(ConnectionStep.WritingSmartHomeScene);
 
@@ -905,7 +905,7 @@ namespace Application.Core.Services
         public ICollection<SmartDevice> RefreshSmartDevices(WriteMemoryInputModel inputModel)
         {
             ICollection<SmartDevice> resultData = null;
-            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog;
+            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg;
 
             try
             {
@@ -927,7 +927,7 @@ namespace Application.Core.Services
 
                 // checking authentication
                 var authorizationType = this.snapService.CheckCode(code);
-                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Full, AuthorizationType.Custom_ReadOnly });
+                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Admin, AuthorizationType.Installer });
 
                 this.updateConnectionStep(ConnectionStep.ReadingDevices);
 
@@ -962,7 +962,7 @@ namespace Application.Core.Services
         public ICollection<SectionValue> ReadSmartDeviceData(ReadMemoryInputModel inputModel, uint id, ICollection<int> advancedParams)
         {
             var result = new List<SectionValue>();
-            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog;
+            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg;
 
             this.TryDoingAction(() =>
             {
@@ -979,7 +979,7 @@ namespace Application.Core.Services
 
                 // checking authentication
                 var authorizationType = this.snapService.CheckCode(code);
-                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Full, AuthorizationType.Custom_ReadOnly });
+                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Admin, AuthorizationType.Installer });
 
                 this.updateConnectionStep(ConnectionStep.ReadingSmartDevice);
 
@@ -1002,7 +1002,7 @@ namespace Application.Core.Services
 
         public void WriteSmartDeviceData(WriteMemoryInputModel inputModel, ICollection<SectionValue> deviceSections)
         {
-            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog;
+            var isMiniProg = this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg;
 
             this.TryDoingAction(() =>
             {
@@ -1024,7 +1024,7 @@ namespace Application.Core.Services
 
                 // checking authentication
                 var authorizationType = this.snapService.CheckCode(code);
-                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Full, AuthorizationType.Custom_ReadOnly });
+                this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Admin, AuthorizationType.Installer });
 
                 this.updateConnectionStep(ConnectionStep.WritingSmartDevice);
 
@@ -1297,7 +1297,7 @@ namespace Application.Core.Services
             {
                 this.snapService.OpenConnection(this.serialPortAdapter, token, feedback, closePortBeforeOpen);
 
-                if (this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog)
+                if (this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg)
                 {
                     this.snapService.SetProgrammingModeRequest();
                 }
@@ -1339,7 +1339,7 @@ namespace Application.Core.Services
         /// </summary>
         public void EndConnection(bool isSetDiagnosticModeRequest = true)
         {
-            if (isSetDiagnosticModeRequest && this.appConfiguration.GetConnectionType() == ConnectionType.Miniprog)
+            if (isSetDiagnosticModeRequest && this.appConfiguration.GetConnectionType() == ConnectionType.MiniProg)
             {
                 // set diagnostics mode request
 
@@ -1360,7 +1360,7 @@ namespace Application.Core.Services
         }
 
         /// <summary>
-        /// None_SimpleRead and SnapEl_DeviceLocked are always rejected, whatever the allowed list
+        /// None and DeviceTemporarilyBlocked are always rejected, whatever the allowed list
         /// holds. A locked panel gives DeviceTemporarilyBlockedException instead of
         /// WrongCodeException.
         /// </summary>
@@ -1368,9 +1368,9 @@ namespace Application.Core.Services
         {
             switch (authorizationType)
             {
-                case AuthorizationType.None_SimpleRead:
+                case AuthorizationType.None:
                     throw new WrongCodeException() { SerialNumber = serialNumber };
-                case AuthorizationType.SnapEl_DeviceLocked:
+                case AuthorizationType.DeviceTemporarilyBlocked:
                     throw new DeviceTemporarilyBlockedException() { SerialNumber = serialNumber };
             }
 
@@ -1466,7 +1466,7 @@ namespace Application.Core.Services
 
             if (inputModel.WriteConfig)
             {
-                this.snapService.UpdateConfigPart(config, ParamGroup.Undefined, inputModel.Device.Config);
+                this.snapService.UpdateConfigPart(config, ParamGroup.Settings, inputModel.Device.Config);
             }
 
             inputModel.ConnectionFeedback.IsWritingConfiguration(true);
@@ -1494,7 +1494,7 @@ namespace Application.Core.Services
                     this.WriteSirens(sirens);
                 }
 
-                this.snapService.UpdateConfigPart(config, ParamGroup.RfModuleRelated, inputModel.Device.Config);
+                this.snapService.UpdateConfigPart(config, ParamGroup.DevicesWithZone, inputModel.Device.Config);
             }
 
             if (cpxDevice != null && inputModel.WriteUserRelated)
@@ -1709,7 +1709,7 @@ namespace Application.Core.Services
 
             if (inputModel.WriteConfig)
             {
-                this.snapService.UpdateConfigPart(config, ParamGroup.Undefined, inputModel.Device.Config);
+                this.snapService.UpdateConfigPart(config, ParamGroup.Settings, inputModel.Device.Config);
             }
 
             inputModel.ConnectionFeedback.IsWritingConfiguration(true);
@@ -1779,7 +1779,7 @@ namespace Application.Core.Services
                     this.ChangePercentProgress(this.snapProgress, this.snapProgressMax);
                 }
 
-                this.snapService.UpdateConfigPart(config, ParamGroup.RfModuleRelated, inputModel.Device.Config);
+                this.snapService.UpdateConfigPart(config, ParamGroup.DevicesWithZone, inputModel.Device.Config);
             }
 
             if (cpxDevice != null && inputModel.WriteUserRelated)
@@ -1931,7 +1931,7 @@ namespace Application.Core.Services
 
             // checking authentication
             var authorizationType = this.snapService.CheckCode(code);
-            this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Full, AuthorizationType.Custom_ReadOnly });
+            this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Admin, AuthorizationType.Installer });
 
             this.updateConnectionStep(ConnectionStep.SwitchingPanelMode);
 

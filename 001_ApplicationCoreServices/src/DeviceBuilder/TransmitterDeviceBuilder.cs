@@ -414,8 +414,8 @@ namespace Application.Core.Services.DeviceBuilder
                 // is the plain variant.
                 input.Mode =
                     noInput.Get(i) ? eolInput.Get(i) ? deolInput.Get(i) ?
-                    InputMode.NCwithEOLandDEOL : InputMode.NCwithEOL : InputMode.NC :
-                    eolInput.Get(i) ? deolInput.Get(i) ? InputMode.NOwithEOLandDEOL : InputMode.NOwithEOL : InputMode.NO;
+                    InputMode.DEOL_NC : InputMode.EOL_NC : InputMode.NC :
+                    eolInput.Get(i) ? deolInput.Get(i) ? InputMode.DEOL_NO : InputMode.EOL_NO : InputMode.NO;
                 input.IsLocked = lockInput.Get(i);
                 input.ResponseType = delayedInput.Get(i) ? InputResponseType.Delayed : InputResponseType.Normal;
                 _device.WiredInputs.Add(input);

@@ -423,7 +423,7 @@ namespace Application.Core.Services.LogService
                             }
                             else
                             {
-                                _lastEventParams.Join(eventParams, EventsDirection.Backwards);
+                                _lastEventParams.Join(eventParams, EventsDirection.Reversed);
                             }
                         }
                         else
@@ -697,7 +697,7 @@ namespace Application.Core.Services.LogService
                                     value = data.VString;
                                     useNumberAsResultString = false;
                                     break;
-                                case EventDataType.ByteArrayItem:
+                                case EventDataType.ByteArray:
                                     var index = extraData.Offset;
                                     // An Offset outside the byte array leaves the item without a
                                     // value.

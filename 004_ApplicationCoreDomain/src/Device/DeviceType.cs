@@ -115,5 +115,8 @@ namespace Application.Core.Domain.Device
         [EnumMember(Value = "LX400XC")]
         [Description("LX400-xC")]
         LX400XC,
+
+        [EnumMember(Value = "LightSPro")]
+        LightSPro,
     }
 } // namespace Application.Core.Domain.Device

@@ -13,7 +13,7 @@ using Application.Core.Resources;
 
 namespace Application.Core.Domain.Device
 { 
-    public abstract class TransmitterDevice : Device, ITransmitterDevice
+    public abstract class TransmitterDevice : Device, ITransmitterDevice, IInputFormattingDevice, IOutputFormattingDevice
     { 
         public ICollection<TransmitterPartition> Partitions { get; set; }
         public TransmitterMonitoringEvents MonitoringEvents { get; set; }

@@ -10,5 +10,6 @@ namespace Application.Core.Domain.Inputs
     public interface IWirelessKeypad : ICloneable
     {
         bool SupportMultiPartitions { get; }
+        WirelessDevice WirelessDevice { get; set; }
     }
 }

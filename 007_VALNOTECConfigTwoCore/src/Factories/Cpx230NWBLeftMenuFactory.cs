@@ -20,7 +20,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
         /// <summary>
         /// Identifies the device type whose menu this factory builds.
         /// </summary>
-        public DeviceType Type => DeviceType.CpxNWBUnit;
+        public DeviceType Type => DeviceType.CPX230NWB;
 
         /// <summary>
         /// Each call builds a new list and constructs every view model afresh through the IoC

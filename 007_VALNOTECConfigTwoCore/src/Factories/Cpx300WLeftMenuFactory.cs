@@ -18,7 +18,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
         /// <summary>
         /// Links this menu layout to the Cpx300W device type.
         /// </summary>
-        public DeviceType Type => DeviceType.Cpx300W;
+        public DeviceType Type => DeviceType.CPX300W;
 
         /// <summary>
         /// The two monitoring entries (Ip, Sms) and the channel entries don't set IsEnabled to

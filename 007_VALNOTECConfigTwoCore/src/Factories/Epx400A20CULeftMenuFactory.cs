@@ -14,7 +14,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
 		/// Only this value differs from Epx400LeftMenuFactory. The menu entries match that
 		/// factory's one for one.
 		/// </summary>
-		public DeviceType Type => DeviceType.Epx400A20CU;
+		public DeviceType Type => DeviceType.EPX400A20CU;
 
 		/// <summary>
 		/// Each call builds a new list and constructs new view models through IoCConstruct, so no

@@ -14,7 +14,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
 		/// Epx400A20CULeftMenuFactory repeats this same list under another Type. A page added or
 		/// removed here is not reflected there.
 		/// </summary>
-		public DeviceType Type => DeviceType.Epx400;
+		public DeviceType Type => DeviceType.EPX400;
 
 		/// <summary>
 		/// Every call builds a fresh list, and IoCConstruct creates new view models each time.

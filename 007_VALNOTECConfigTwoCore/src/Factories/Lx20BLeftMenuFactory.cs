@@ -13,7 +13,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
   /// </summary>
   public class Lx20BLeftMenuFactory : ILeftMenuFactory
   {
-    public DeviceType Type => DeviceType.Lx20B;
+    public DeviceType Type => DeviceType.LX20B;
 
     /// <summary>
     /// Each call constructs new view models through IoCConstruct, so items from separate calls hold

@@ -13,7 +13,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
   /// </summary>
   public class Lx2NBLeftMenuFactory : ILeftMenuFactory
   {
-    public DeviceType Type => DeviceType.Lx2NB;
+    public DeviceType Type => DeviceType.LX2NB;
 
     /// <summary>
     /// A fresh set of view models is constructed through IoCConstruct on every call.

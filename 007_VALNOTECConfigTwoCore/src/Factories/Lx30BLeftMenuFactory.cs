@@ -8,7 +8,7 @@ using MvvmCross;
 namespace VALNOTEC.Config.Two.Core.Factories
 {
     /// <summary>
-    /// Menu for DeviceType.Bo30B. Unlike the Bo032N menu, it includes the Rs232 page and has no
+    /// Menu for DeviceType.LX30B. Unlike the Bo032N menu, it includes the Rs232 page and has no
     /// event-descriptions page. The shared entries are repeated in both factories, so a change to
     /// one usually belongs in the other too.
     /// </summary>
@@ -17,7 +17,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
         /// <summary>
         /// The device type whose left menu this factory builds.
         /// </summary>
-        public DeviceType Type => DeviceType.Bo30B;
+        public DeviceType Type => DeviceType.LX30B;
 
         /// <summary>
         /// Every call builds a new list. It also creates new view model instances through

@@ -8,7 +8,7 @@ using MvvmCross;
 namespace VALNOTEC.Config.Two.Core.Factories
 {
     /// <summary>
-    /// Menu for DeviceType.Bo032N. Unlike the Bo30B menu, it has no Rs232 page and adds the
+    /// Menu for DeviceType.LX3NB. Unlike the Bo30B menu, it has no Rs232 page and adds the
     /// event-descriptions page under the monitoring centre. Keep the shared entries matching the
     /// other factory.
     /// </summary>
@@ -17,7 +17,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
         /// <summary>
         /// The device type whose left menu this factory builds.
         /// </summary>
-        public DeviceType Type => DeviceType.Bo032N;
+        public DeviceType Type => DeviceType.LX3NB;
 
         /// <summary>
         /// Builds a new list and new view models on each call, through IoCConstruct. Menus built by

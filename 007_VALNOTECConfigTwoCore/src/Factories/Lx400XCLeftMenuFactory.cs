@@ -24,7 +24,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
 /// </summary>
 public class Lx400XCLeftMenuFactory : ILeftMenuFactory
 {
-    public DeviceType Type => DeviceType.TL_LX400XC;
+    public DeviceType Type => DeviceType.LX400XC;
 
     /// <summary>
     /// Builds a new list on every call. IoCConstruct creates a fresh view model for each entry, so

@@ -30,7 +30,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
         /// Ethernet entry, it is the only thing that sets this factory apart from the TL_LX400XC
         /// one.
         /// </summary>
-        public DeviceType Type => DeviceType.TL_PX200NB;
+        public DeviceType Type => DeviceType.PX200NB;
 
         /// <summary>
         /// Returns a new list on each call. IoCConstruct builds a fresh view model for every entry

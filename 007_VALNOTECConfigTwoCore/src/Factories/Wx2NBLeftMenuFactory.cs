@@ -12,7 +12,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
     /// </summary>
     public class Wx2NBLeftMenuFactory : ILeftMenuFactory
     {
-        public DeviceType Type => DeviceType.Wx2NB;
+        public DeviceType Type => DeviceType.WX2NB;
 
         /// <summary>
         /// Each call constructs new view models through the IoC container, so menu items from two

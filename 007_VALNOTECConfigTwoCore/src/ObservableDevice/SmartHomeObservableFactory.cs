@@ -60,7 +60,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice
                         smartDeviceObservable = new SmartDeviceDimmerObservable(smartDevice as SmartDeviceDimmer);
                         break;
                     }
-                case SmartDeviceClass.PIR:
+                case SmartDeviceClass.Pir:
                     {
                         smartDeviceObservable = new SmartDevicePIRObservable(smartDevice as SmartDevicePIR);
                         break;
@@ -104,7 +104,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice
                         smartDeviceViewModel = Mvx.IoCProvider.IoCConstruct<SmartDeviceDimmerViewModel>();
                         break;
                     }
-                case SmartDeviceClass.PIR:
+                case SmartDeviceClass.Pir:
                     {
                         smartDeviceViewModel = Mvx.IoCProvider.IoCConstruct<SmartDevicePIRViewModel>();
                         break;
@@ -147,7 +147,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice
                         break;
                     }
                 case SmartDeviceClass.Wallplug:
-                case SmartDeviceClass.PIR:
+                case SmartDeviceClass.Pir:
                     {
                         // Wallplug and PIR are read through ISmartDeviceBasic. Any nonzero
                         // BasicState means on.

@@ -139,7 +139,7 @@ namespace VALNOTEC.Config.Two.Core.Services
             // must already be set. Other connection types register nothing.
             switch (_baseConfig.ConnectionType)
             {
-                case Application.Core.Domain.Connection.ConnectionType.Osm:
+                case Application.Core.Domain.Connection.ConnectionType.OsmServer:
                     Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IConnectionService, OsmConnectionService>();
                     break;
                 case Application.Core.Domain.Connection.ConnectionType.Phone:
@@ -162,7 +162,7 @@ namespace VALNOTEC.Config.Two.Core.Services
         public OsmDeviceConnection GetOsmConnectionParams()
         {
             // Also needs _baseConfig loaded. Returns null for any connection that is not OSM.
-            if (_baseConfig.ConnectionType != Application.Core.Domain.Connection.ConnectionType.Osm)
+            if (_baseConfig.ConnectionType != Application.Core.Domain.Connection.ConnectionType.OsmServer)
                 return null;
 
             // Throws if two connections share ConnectionId. When none matches, IP, Port and

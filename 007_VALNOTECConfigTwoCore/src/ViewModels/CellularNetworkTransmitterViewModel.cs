@@ -18,7 +18,7 @@ using Application.Core.Utils;
 using Application.Core.Models;
 using Application.Core.MvvmApp.ViewModels;
 using Application.Core.MvvmApp.Messages;
-using Application.Core.Models.TimeValue;
+using static Application.Core.Models.TimeValue;
 using VALNOTEC.Config.Two.Core.Messages;
 using Application.Core.MvvmApp.Utils;
 using VALNOTEC.Config.Two.Core.Utils;
@@ -126,7 +126,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         /// </summary>
         public bool IsShown { get; set; }
 
-        public ChannelType ChannelType => ChannelType.GPRS;
+        public ChannelType ChannelType => ChannelType.CellularNetwork;
 
         /// <summary>
         /// Field order matters here: _memoryMapService and _context are assigned before
@@ -568,7 +568,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             }
             // Replaces the placeholder channel with the device's GPRS monitoring channel.
             // SingleOrDefault throws if the device lists more than one GPRS channel.
-            _channel = (CellularNetworkChannel)_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.GPRS);
+            _channel = (CellularNetworkChannel)_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.CellularNetwork);
             // Reapplied after the swap so the newly fetched channel gets BackupServer.IsActive
             // from the checkbox.
             SetBackupServerParamsVisibility(_backupServerGroup.Checked);
@@ -682,8 +682,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             // The GPRS watchdog settings are read as one parameter, and SetWatchdogControls
             // spreads them over the checkbox, the inactivity-time combo and the reset option.
-            var watchdogAppParams = _memoryMapService.GetParam<TransmitterWatchdogSettingsParam>(config, WatchdogType.GPRS);
-            _isGprsWatchdog.SetWatchdogControls(_gprsReactAfterInactivityTime, _resetDevice, watchdogAppParams);
+            var watchdogAppParams = _memoryMapService.GetParam<TransmitterWatchdogSettingsParam>(config, WatchdogType.Gprs);
+            WatchdogAssistant.SetWatchdogControls(_isGprsWatchdog, _gprsReactAfterInactivityTime, _resetDevice, watchdogAppParams);
         }
 
         /// <summary>
@@ -698,12 +698,12 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 return;
             }
 
-            _channel = (CellularNetworkChannel)_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.GPRS);
+            _channel = (CellularNetworkChannel)_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.CellularNetwork);
 
             var config = device.Config;
             // With a GPRS channel present the primary address and port are saved. Without one,
             // both are blanked in the map, and the APN and timing values below are still written.
-            if (_context.ObservableDevice.MonitoringChannels.Count(e => e.Type == ChannelType.GPRS) > 0)
+            if (_context.ObservableDevice.MonitoringChannels.Count(e => e.Type == ChannelType.CellularNetwork) > 0)
             {
                 // The primary address and port are saved together or not at all, so an invalid
                 // port also keeps a valid address from being written.
@@ -785,7 +785,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // WatchdogAssistant.SetWatchdogParams, which combines them with the three watchdog
             // controls into the parameter written back to the map.
             var gprsWatchdogOptions = _memoryMapService.GetParam<TransmitterWatchdogOptionsParam>(config, 1);
-            var watchdogAppSetParams = WatchdogAssistant.SetWatchdogParams<TransmitterWatchdogSettingsParam, TransmitterWatchdogTimeoutParam, TransmitterWatchdogOptionsParam>(WatchdogType.GPRS, gprsWatchdogOptions, _isGprsWatchdog, _gprsReactAfterInactivityTime, _resetDevice);
+            var watchdogAppSetParams = WatchdogAssistant.SetWatchdogParams<TransmitterWatchdogSettingsParam, TransmitterWatchdogTimeoutParam, TransmitterWatchdogOptionsParam>(WatchdogType.Gprs, gprsWatchdogOptions, _isGprsWatchdog, _gprsReactAfterInactivityTime, _resetDevice);
             _memoryMapService.SetParam(config, watchdogAppSetParams);
 
             _logger.Info($"{this} updated context");

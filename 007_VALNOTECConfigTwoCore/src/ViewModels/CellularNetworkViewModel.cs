@@ -23,9 +23,9 @@ using Application.Core.Domain.MemoryMap.Parameters.CPX;
 using Application.Core.Domain.MemoryMap.Parameters.CPX.CustomParams;
 using Application.Core.Domain.Monitoring;
 using Application.Core.Factories;
-using Application.Core.Logger;
+using Application.Core.Utils.Logger;
 using Application.Core.Models;
-using Application.Core.Models.TimeValue;
+using static Application.Core.Models.TimeValue;
 using Application.Core.MvvmApp.Commands;
 using Application.Core.MvvmApp.Messages;
 using Application.Core.MvvmApp.Models;
@@ -45,7 +45,7 @@ using RestSharp.Extensions;
 namespace VALNOTEC.Config.Two.Core.ViewModels
 {
     /// <summary>
-    /// Serves as the IConnectionChannel for ChannelType.Cellular and as an IContextUpdater, so
+    /// Serves as the IConnectionChannel for ChannelType.CellularNetwork and as an IContextUpdater, so
     /// outside code decides when UpdateContext runs and whether this screen counts as shown.
     /// </summary>
     public class CellularNetworkViewModel : BaseViewModel, IConnectionChannel, IContextUpdater
@@ -131,7 +131,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         /// </summary>
         public bool IsShown { get; set; }
 
-        public ChannelType ChannelType => ChannelType.Cellular;
+        public ChannelType ChannelType => ChannelType.CellularNetwork;
 
         /// <summary>
         /// Items are created first because InitializeGroups and AddActions only link and wire
@@ -635,7 +635,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 _backupDisconnectAfter.LoadValueFrom(backupDisconnectAfter, defaultIfNotContains: false);
             }
 
-            var watchdog = _memoryMapService.GetParam<CpxWatchdogSettingsParam>(config, WatchdogType.GprsWatchdog);
+            var watchdog = _memoryMapService.GetParam<CpxWatchdogSettingsParam>(config, WatchdogType.Gprs);
             // WatchdogAssistant sets the watchdog checkbox, timeout and reset controls from the
             // single GPRS watchdog parameter.
             WatchdogAssistant.SetWatchdogControls(_isGprsWatchdog, _gprsReactAfterInactivityTime, _resetDevice, watchdog);
@@ -712,7 +712,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             }
             // SingleOrDefault yields null when the device has no cellular channel and throws if it
             // has more than one.
-            _channel = (CellularNetworkChannel)(_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.Cellular));
+            _channel = (CellularNetworkChannel)(_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.CellularNetwork));
         }
 
         /// <summary>
@@ -744,12 +744,12 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             }
             // The channel is fetched again so the address and port mirroring below goes to the
             // device's current cellular channel.
-            _channel = (CellularNetworkChannel)(_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.Cellular));
+            _channel = (CellularNetworkChannel)(_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.CellularNetwork));
 
             var config = device.Config;
 
             // Primary server
-            if (_context.ObservableDevice.MonitoringChannels.Count(e => e.Type == ChannelType.Cellular) > 0)
+            if (_context.ObservableDevice.MonitoringChannels.Count(e => e.Type == ChannelType.CellularNetwork) > 0)
             {
                 // The primary address and port are checked as a pair: if either fails, neither is
                 // written and the map keeps its previous values.
@@ -841,7 +841,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             // WatchdogAssistant builds the settings, timeout and options parameters for the GPRS
             // watchdog from the checkbox, time item and reset checkbox.
-            var watchdog = WatchdogAssistant.GetWatchdogParams<CpxWatchdogSettingsParam, CpxWatchdogTimeoutParam, CpxWatchdogOptionsParam>(WatchdogType.GprsWatchdog, _isGprsWatchdog, _gprsReactAfterInactivityTime, _resetDevice);
+            var watchdog = WatchdogAssistant.GetWatchdogParams<CpxWatchdogSettingsParam, CpxWatchdogTimeoutParam, CpxWatchdogOptionsParam>(WatchdogType.Gprs, _isGprsWatchdog, _gprsReactAfterInactivityTime, _resetDevice);
             _memoryMapService.SetParam(config, watchdog);
 
             _logger.Info($"{this} updated context");

@@ -190,7 +190,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 var emiConfig = emiService.Deserialize(bytes);
                 // Every device created here gets the SmsOrPass authorization type, and that value
                 // ends up in the JSON.
-                var device = deviceService.CreateNewDevice(emiConfig, AuthorizationType.SmsOrPass);
+                var device = deviceService.CreateNewDevice(emiConfig, AuthorizationType.Admin);
 
 
 

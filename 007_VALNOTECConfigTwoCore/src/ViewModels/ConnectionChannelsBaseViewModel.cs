@@ -171,7 +171,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _isSms.ChangeStateAction = () =>
             {
                 if (!_noActions)
-                    ChangeChannelState(ChannelType.SmsMode, _isSms.Checked);
+                    ChangeChannelState(ChannelType.Sms, _isSms.Checked);
             };
 
             _isGprsUmtsLte.ChangeStateAction = () =>
@@ -221,7 +221,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                         Priority = priority > 0 ? priority : (byte)(index + 1)
                     };
                     break;
-                case ChannelType.SmsMode:
+                case ChannelType.Sms:
                     _isSms.Checked = true;
                     index = _channelsGroup.Items.ToList().IndexOf(_isSms);
                     channel = new SmsModeChannel
@@ -282,7 +282,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             }
             else if (listItemModel.Equals(_isSms))
             {
-                result = _selectedChannels.FirstOrDefault(e => e.Type == ChannelType.SmsMode)?.Priority ?? int.MaxValue;
+                result = _selectedChannels.FirstOrDefault(e => e.Type == ChannelType.Sms)?.Priority ?? int.MaxValue;
             }
 
             return result;
@@ -373,7 +373,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                         index = _channelsGroup.Items.ToList().IndexOf(_isGprsUmtsLte);
                         channel.Priority = (byte)(index + 1);
                         break;
-                    case ChannelType.SmsMode:
+                    case ChannelType.Sms:
                         index = _channelsGroup.Items.ToList().IndexOf(_isSms);
                         channel.Priority = (byte)(index + 1);
                         break;
@@ -399,7 +399,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 case ChannelType.CellularNetwork:
                     _isGprsUmtsLte.Checked = false;
                     break;
-                case ChannelType.SmsMode:
+                case ChannelType.Sms:
                     _isSms.Checked = false;
                     break;
             }

@@ -23,20 +23,20 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 		public ConnectionChannelsTransmitterViewModel(IDataContext context, IMemoryMapService memoryMapService) : base(context, memoryMapService) { }
 
 		/// <summary>
-		/// Satellite is stored in the SMS priority parameter; a type not listed here returns null.
+		/// Sms is stored in the SMS priority parameter; a type not listed here returns null.
 		/// </summary>
 		protected override ByteParam GetChannelParam(Application.Core.Domain.MemoryMap.Config config, ChannelType type)
 		{
 			ByteParam param = null;
 			switch (type)
 			{
-				case ChannelType.Satellite:
+				case ChannelType.Sms:
 					param = _memoryMapService.GetParam<TransmitterSmsPriority>(config);
 					break;
-				case ChannelType.Lan:
+				case ChannelType.Ethernet:
 					param = _memoryMapService.GetParam<TransmitterEthernetPriority>(config);
 					break;
-				case ChannelType.Celullar:
+				case ChannelType.CellularNetwork:
 					param = _memoryMapService.GetParam<TransmitterCellularNetworkPriority>(config);
 					break;
 				case ChannelType.Wifi:

@@ -34,16 +34,16 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             switch (type)
             {
-                case ChannelType.CELLULAR:
+                case ChannelType.CellularNetwork:
                     param = _memoryMapService.GetParam<CpxCellularNetworkPriority>(config);
                     break;
-                case ChannelType.ETHERNET:
+                case ChannelType.Ethernet:
                     param = _memoryMapService.GetParam<CpxEthernetPriority>(config);
                     break;
-                case ChannelType.SMS:
+                case ChannelType.Sms:
                     param = _memoryMapService.GetParam<CpxSmsPriority>(config);
                     break;
-                case ChannelType.WIFI:
+                case ChannelType.Wifi:
                     param = _memoryMapService.GetParam<CpxWifiPriority>(config);
                     break;
             }

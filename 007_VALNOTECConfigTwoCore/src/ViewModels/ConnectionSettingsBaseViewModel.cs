@@ -43,7 +43,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _subscriptionTokens.Add(_messenger.Subscribe<SearchMessage>(Search, MvxReference.Strong));
 
             // The type passed to the add dialog until a connection is added or edited.
-            _lastConnectionType = ConnectionType.Osm;
+            _lastConnectionType = ConnectionType.OsmServer;
 
             ConnectionsGroup = new ObservableCollection<ConnectionBase>();
         }

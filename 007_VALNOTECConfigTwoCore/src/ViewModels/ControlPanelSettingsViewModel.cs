@@ -332,8 +332,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             Text = Resource.Ip,
             ComboBoxItems = new List<object>
             {
-                IpType.IpStatic,
-                IpType.IpDynamic
+                IpType.Static,
+                IpType.DHCP
             },
             IsVisible = false
         };
@@ -1173,9 +1173,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             var signalDuration = Converters.TenMilisecondsToMiliseconds(_memoryMapService.GetParam<CpxChirpOptionsSignalDuration>(config).Value);
             _signalDuration.LoadValueFrom(signalDuration, false);
 
-            // GSM watchdog settings are read as one parameter selected by WatchdogType.GSM and
+            // GSM watchdog settings are read as one parameter selected by WatchdogType.Gsm and
             // spread over the switch, time and reset items.
-            var gsmWatchdogParams = _memoryMapService.GetParam<CpxWatchdogSettingsParam>(config, WatchdogType.GSM);
+            var gsmWatchdogParams = _memoryMapService.GetParam<CpxWatchdogSettingsParam>(config, WatchdogType.Gsm);
             WatchdogAssistant.SetWatchdogControls<CpxWatchdogTimeoutParam, CpxWatchdogOptionsParam>(
                 _isGsmWatchdog,
                 _gsmReactAfterInactivityTime,
@@ -1504,7 +1504,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             // WatchdogAssistant builds the GSM watchdog parameter from the switch, time and reset
             // items.
-            var gsmWatchdogParams = WatchdogAssistant.GetWatchdogParams<CpxWatchdogSettingsParam, CpxWatchdogTimeoutParam, CpxWatchdogOptionsParam>(WatchdogType.GSM, _isGsmWatchdog, _gsmReactAfterInactivityTime, _gsmResetDevice);
+            var gsmWatchdogParams = WatchdogAssistant.GetWatchdogParams<CpxWatchdogSettingsParam, CpxWatchdogTimeoutParam, CpxWatchdogOptionsParam>(WatchdogType.Gsm, _isGsmWatchdog, _gsmReactAfterInactivityTime, _gsmResetDevice);
             _memoryMapService.SetParam(config, gsmWatchdogParams);
 
             // The power failure threshold is read in seconds and converted with

@@ -17,6 +17,7 @@ using Application.Core.Domain.MemoryMap.Params.ParamTypes.CustomParams;
 using Application.Core.Domain.Monitoring;
 using Application.Core.Factories;
 using Application.Core.Models;
+using static Application.Core.Models.TimeValue;
 using Application.Core.MvvmApp.Messages;
 using Application.Core.MvvmApp.Models;
 using Application.Core.MvvmApp.Models.ListModels;
@@ -177,7 +178,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 			_primaryServerAddress = new TextListItemModel(31) { Text = Resource.Address, ValueRegexAction = Functions.IsValidBasicText, Hint = Resource.ServerAddressHint };
 			_backupServerGroup = new CheckableListItemModel { Text = Resource.BackupServer };
 			_backupServerAddress = new TextListItemModel(31) { Text = Resource.Address, IsVisible = false, ValueRegexAction = Functions.IsValidBasicText, Hint = Resource.ServerAddressHint };
-			_networkParameterIP = new ComboBoxListItemModel { Text = Resource.Ip, ComboBoxItems = new List<object> { IpType.Fixed, IpType.AutomaticDHCP } };
+			_networkParameterIP = new ComboBoxListItemModel { Text = Resource.Ip, ComboBoxItems = new List<object> { IpType.Static, IpType.DHCP } };
 			_networkParameterAddress = new TextListItemModel(15) { Text = Resource.AddressIP, IsVisible = false, ValueRegexAction = Functions.IsValidBasicText, Hint = Resource.AddressIPHint };
 			_networkParameterMask = new TextListItemModel(15) { Text = Resource.Mask, IsVisible = false, Hint = Resource.MaskHint };
 			_networkParameterGate = new TextListItemModel(15) { Text = Resource.Gate, IsVisible = false, Hint = Resource.GateHint };

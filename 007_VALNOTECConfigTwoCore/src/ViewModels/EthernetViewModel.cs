@@ -252,7 +252,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 Text = Resource.Ip,
                 ComboBoxItems = new List<object>()
                 {
-                    IpType.DynamicallyReceived,
+                    IpType.DHCP,
                     IpType.Static
                 }
             };

@@ -1082,7 +1082,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     var eventsInserted = new List<LogEvent>();
                     foreach (var e in events)
                     {
-                        var logEvent = _logService.GetEventName(e, EventsDirection.Backward);
+                        var logEvent = _logService.GetEventName(e, EventsDirection.Reversed);
                         if (logEvent != null && logEvent.Any())
                         {
                             foreach (var item in logEvent)
@@ -1129,7 +1129,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     var eventsInserted = 0;
                     // A null event with Forward asks the log service for the events it still
                     // holds, and these are added before the sector is rejected.
-                    var leftEvents = _logService.GetEventName(null, EventsDirection.Forward);
+                    var leftEvents = _logService.GetEventName(null, EventsDirection.Normal);
                     if (leftEvents != null && leftEvents.Any())
                     {
                         WindowHelper.ExecuteOnGuiThread(() =>
@@ -1265,7 +1265,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             foreach (var e in baseEvents)
             {
-                var logEvent = _logService.GetEventName(e, EventsDirection.Forward);
+                var logEvent = _logService.GetEventName(e, EventsDirection.Normal);
                 if (logEvent != null)
                 {
                     foreach (var item in logEvent)

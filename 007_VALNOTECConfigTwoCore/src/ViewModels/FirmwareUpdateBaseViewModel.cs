@@ -487,7 +487,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         {
             var connectionType = _appConfigurationService.GetConnectionType();
 
-            if (connectionType == ConnectionType.TCPIP)
+            if (connectionType == ConnectionType.OsmServer)
             {
                 var connectionService = Mvx.IoCProvider.Resolve<IConnectionService>();
 

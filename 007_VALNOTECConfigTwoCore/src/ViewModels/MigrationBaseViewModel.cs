@@ -177,7 +177,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 {
                     var emi = EmiService.Deserialize(data);
                     config = emi.Config;
-                    fromDevice = DeviceService.CreateNewDevice(emi, AuthorizationType.Administrator, true);
+                    fromDevice = DeviceService.CreateNewDevice(emi, AuthorizationType.Admin, true);
                     FromEmiConfig = emi;
                 }
                 else

@@ -256,7 +256,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         /// </summary>
         protected virtual void Initialize(NewConfigurationMessage message)
         {
-            IsInstallerMode = _context.CurrentContext.AuthorizationType == AuthorizationType.BusinessPartnerInstaller;
+            IsInstallerMode = _context.CurrentContext.AuthorizationType == AuthorizationType.Installer;
             SecurityGroup.IsVisible = !IsInstallerMode;
             EventsGroup.Items.Clear();
 

@@ -528,7 +528,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
 			if (originalDevice.Modules.Contains(DeviceModule.Cellular))
 			{
-				if (observableDevice.MonitoringChannels.All(c => c.Type != ChannelType.Cellular))
+				if (observableDevice.MonitoringChannels.All(c => c.Type != ChannelType.CellularNetwork))
 				{
 					observableDevice.MonitoringChannels.Add(new CellularNetworkChannel { Priority = 2 });
 				}
@@ -549,7 +549,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 		/// </summary>
 		private async void CloseConnection()
 		{
-			if (_appConfigurationService.GetConnectionType() == ConnectionType.Tcp)
+			if (_appConfigurationService.GetConnectionType() == ConnectionType.OsmServer)
 			{
 				var connectionService = Mvx.IoCProvider.Resolve<IConnectionService>();
 

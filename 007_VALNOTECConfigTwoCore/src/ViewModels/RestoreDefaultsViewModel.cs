@@ -74,7 +74,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
          
         public async Task<bool> RestoreDefaultsCommand()
         {
-            if (_appConfigurationService.GetConnectionType() == ConnectionType.ServerOsm)
+            if (_appConfigurationService.GetConnectionType() == ConnectionType.OsmServer)
             {
                 await DialogAssistant.ShowInfoDialog(base._navigationService, null, Resource.RestoreDefaultsOsmServerConnectionNotSupported, Resource.RestoringDefaults, false);
                 return false;

@@ -559,7 +559,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         /// </summary>
         private bool CheckForOSMConnection()
         {
-            if (_appConfigurationService.GetConnectionType() == ConnectionType.OSMServer)
+            if (_appConfigurationService.GetConnectionType() == ConnectionType.OsmServer)
             {
                 ShowErrorDialog(Resource.SmartActionOsmServerConnectionNotSupported);
                 return true;

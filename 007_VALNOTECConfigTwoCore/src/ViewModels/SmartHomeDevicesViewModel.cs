@@ -628,7 +628,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         /// </summary>
         private bool CheckForOSMConnection()
         {
-            if (_appConfigurationService.GetConnectionType() == ConnectionType.Osm)
+            if (_appConfigurationService.GetConnectionType() == ConnectionType.OsmServer)
             {
                 ShowErrorDialog(Resource.SmartActionOsmServerConnectionNotSupported);
                 return true;

@@ -23,7 +23,7 @@ using Application.Core.Domain.Monitoring;
 using Application.Core.Services;
 using Application.Core.Domain.MemoryMap.Params;
 using Application.Core.Utils;
-using Application.Core.Models.TimeValue;
+using static Application.Core.Models.TimeValue;
 using Application.Core.Models;
 using Application.Core.Resources;
 using Application.Core.DataContext;
@@ -212,7 +212,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             var isDualSim = _context.ObservableDevice.IsDualSim;
             // True when a Gprs channel exists; both the backup header and the failed-attempts
             // slider depend on it.
-            var containsSmsChannel = _context.ObservableDevice.MonitoringChannels.Any(e => e.Type == ChannelType.Gprs);
+            var containsSmsChannel = _context.ObservableDevice.MonitoringChannels.Any(e => e.Type == ChannelType.CellularNetwork);
 
             _backupServerGroup.IsVisible = isDualSim && containsSmsChannel;
 
@@ -332,7 +332,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 // copy uses primaryServerNumber even if the primary field failed validation above.
                 if (_context.ObservableDevice.IsDualSim)
                 {
-                    if (_context.ObservableDevice.MonitoringChannels.All(e => e.Type != ChannelType.Gprs))
+                    if (_context.ObservableDevice.MonitoringChannels.All(e => e.Type != ChannelType.CellularNetwork))
                     {
                         backupServerPhoneNumber = primaryServerNumber;
                     }

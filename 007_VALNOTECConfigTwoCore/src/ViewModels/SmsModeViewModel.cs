@@ -234,7 +234,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             bool containsAnyAdditionalChannel = _context.ObservableDevice.MonitoringChannels.Any(ch => ch.Type != ChannelType.Sms);
             _isFastEventMode.IsVisible = containsAnyAdditionalChannel;
             bool isDualSim = _context.ObservableDevice.IsDualSim;
-            bool containsGPRS = _context.ObservableDevice.MonitoringChannels.Any(e => e.Type == ChannelType.Gprs);
+            bool containsGPRS = _context.ObservableDevice.MonitoringChannels.Any(e => e.Type == ChannelType.CellularNetwork);
             // The backup group is shown only for dual SIM with GPRS. For dual SIM without GPRS,
             // UpdateContext copies the primary number into the backup slot instead.
             _backupServerGroup.IsVisible = isDualSim && containsGPRS;
@@ -349,7 +349,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 // With dual SIM and no GPRS channel, the backup slot receives the primary number.
                 // For example, primary P and backup B are stored as P and P. This only happens
                 // when the backup field itself validates.
-                if (_context.ObservableDevice.IsDualSim && _context.ObservableDevice.MonitoringChannels.All(e => e.Type != ChannelType.Gprs))
+                if (_context.ObservableDevice.IsDualSim && _context.ObservableDevice.MonitoringChannels.All(e => e.Type != ChannelType.CellularNetwork))
                 {
                     val = containsSmsChannel ? _primaryServerPhoneNumber.Value : string.Empty;
                 }

@@ -958,7 +958,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         private void Initialize(NewConfigurationMessage message)
         {
             var config = _context.CurrentContext.Config;
-            IsInstallerMode = _context.CurrentContext.AuthorizationType == AuthorizationType.Install;
+            IsInstallerMode = _context.CurrentContext.AuthorizationType == AuthorizationType.Installer;
             var maxQuantity = ((DwordParam) _memoryMapService.GetParam<CpxSmsLimitsMaxQuantity>(config)).Value;
             // A stored maximum of 0 is shown as the parameter's default instead.
             _maxQuantity.Value = maxQuantity == 0 ? CpxSmsLimitsMaxQuantity.Default : maxQuantity;

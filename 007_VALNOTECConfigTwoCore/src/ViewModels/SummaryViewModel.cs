@@ -387,7 +387,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
         private void RefreshSmsModeChannel()
         {
-            var sms = _context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.SmsMode) as SmsModeChannel;
+            var sms = _context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.Sms) as SmsModeChannel;
 
             if (sms != null)
             {

@@ -115,7 +115,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             }
             if (support.CellularNetwork)
             {
-                channels.Add(ChannelType.Gprs);
+                channels.Add(ChannelType.CellularNetwork);
             }
 
             var result = channels.Select(c => c.EnumDescriptionToString());
@@ -127,7 +127,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             // Visibility depends on the configured monitoring channels, not on the supported types
             // listed above.
-            IsVisible = _context.ObservableDevice.MonitoringChannels.Any(e => e.Type == ChannelType.Ethernet || e.Type == ChannelType.Gprs || e.Type == ChannelType.Wifi);
+            IsVisible = _context.ObservableDevice.MonitoringChannels.Any(e => e.Type == ChannelType.Ethernet || e.Type == ChannelType.CellularNetwork || e.Type == ChannelType.Wifi);
         }
 
         public void UpdateContext(IDevice device, bool validates = true)

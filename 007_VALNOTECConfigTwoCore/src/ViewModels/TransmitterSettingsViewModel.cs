@@ -610,7 +610,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _initializing = true;
             var config = _context.CurrentContext.Config;
             Support = _context.CurrentContext.Properties.Support;
-            IsInstallerMode = _context.CurrentContext.AuthorizationType == AuthorizationType.INSTALLER;
+            IsInstallerMode = _context.CurrentContext.AuthorizationType == AuthorizationType.Installer;
             // The groups start expanded only in installer mode.
             IsExpanded = IsInstallerMode;
             UpdateValidationRules();
@@ -719,7 +719,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _reportPowerFailureLongerThan.LoadValueFrom(ac);
             if (!Support.NoGsm)
             {
-                var gsmWatchdogSettings = _memoryMapService.GetParam<TransmitterWatchdogSettingsParam>(config, WatchdogType.GSM);
+                var gsmWatchdogSettings = _memoryMapService.GetParam<TransmitterWatchdogSettingsParam>(config, WatchdogType.Gsm);
                 WatchdogAssistant.SetWatchdogControls(_isGsmWatchdog, _gsmReactAfterInactivityTime, _gsmResetDevice, gsmWatchdogSettings);
             }
             if (Support.SleepWhenBatteryVoltageLessThan)
@@ -931,7 +931,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             if (!Support.NoGsm)
             {
                 var gsmWatchdogOptions = _memoryMapService.GetParam<TransmitterWatchdogOptionsParam>(config, 0);
-                var gsmWatchdogSettings = WatchdogAssistant.SetWatchdogParams<TransmitterWatchdogSettingsParam, TransmitterWatchdogTimeoutParam, TransmitterWatchdogOptionsParam>(WatchdogType.GSM, gsmWatchdogOptions, _isGsmWatchdog, _gsmReactAfterInactivityTime, _gsmResetDevice);
+                var gsmWatchdogSettings = WatchdogAssistant.SetWatchdogParams<TransmitterWatchdogSettingsParam, TransmitterWatchdogTimeoutParam, TransmitterWatchdogOptionsParam>(WatchdogType.Gsm, gsmWatchdogOptions, _isGsmWatchdog, _gsmReactAfterInactivityTime, _gsmResetDevice);
                 _memoryMapService.SetParam(config, gsmWatchdogSettings);
             }
             if (Support.SleepWhenBatteryVoltageLessThan)

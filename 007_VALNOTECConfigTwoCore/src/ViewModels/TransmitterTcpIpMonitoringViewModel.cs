@@ -88,7 +88,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             if (supportedProperties.Wifi)
                 channelTypes.Add(ChannelType.Wifi);
             if (supportedProperties.CellularNetwork)
-                channelTypes.Add(ChannelType.Gprs);
+                channelTypes.Add(ChannelType.CellularNetwork);
 
             var connectionChannelsAvailable = channelTypes.Select(c => Functions.EnumDescriptionToString(c));
             // The "{1}" placeholder is replaced by the descriptions of the supported channel types
@@ -97,7 +97,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             NoChannelsInfo = (Resource.NoConnectionChannelsUsingTcpIp).Replace("{1}", string.Join(", ", connectionChannelsAvailable));
 
             // The TCP/IP screen appears when any Ethernet, GPRS or Wifi monitoring channel exists.
-            IsVisible = _context.ObservableDevice.MonitoringChannels.Any(e => e.Type == ChannelType.Ethernet || e.Type == ChannelType.Gprs || e.Type == ChannelType.Wifi);
+            IsVisible = _context.ObservableDevice.MonitoringChannels.Any(e => e.Type == ChannelType.Ethernet || e.Type == ChannelType.CellularNetwork || e.Type == ChannelType.Wifi);
         }
 
         public void UpdateContext(IDevice device, bool validates = true)

@@ -19,7 +19,7 @@ using Application.Core.Domain.MemoryMap.Params.ParamTypes.CustomParams;
 using Application.Core.Domain.Monitoring;
 using Application.Core.Factories;
 using Application.Core.Models;
-using Application.Core.Models.TimeValue;
+using static Application.Core.Models.TimeValue;
 using Application.Core.MvvmApp.Messages;
 using Application.Core.MvvmApp.Models;
 using Application.Core.MvvmApp.Models.ListModels;
@@ -101,7 +101,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         /// address, mask and gate nested under this item. The choice is not saved separately:
         /// Initialize derives it from the stored address.
         /// </summary>
-        private readonly ComboBoxListItemModel _networkParameterIP = new ComboBoxListItemModel() { Text = Resource.Ip, ComboBoxItems = new List<object>() { IpType.Static, IpType.Dhcp } };
+        private readonly ComboBoxListItemModel _networkParameterIP = new ComboBoxListItemModel() { Text = Resource.Ip, ComboBoxItems = new List<object>() { IpType.Static, IpType.DHCP } };
         private readonly TextNumericListItemModel _networkParameterAddress = new TextNumericListItemModel(15) { Text = Resource.AddressIP, IsVisible = false, ValueRegexAction = Functions.IsValidBasicText, Hint = Resource.AddressIPHint };
         private readonly TextListItemModel _networkParameterMask = new TextListItemModel(15) { Text = Resource.Mask, IsVisible = false, Hint = Resource.MaskHint };
         private readonly TextListItemModel _networkParameterGate = new TextListItemModel(15) { Text = Resource.Gate, IsVisible = false, Hint = Resource.GateHint };
@@ -412,9 +412,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             else
                 _backupDisconnectAfter.LoadValueFrom(disconnectBackupServerAfterTime, false);
 
-            // The watchdog block is fetched with WatchdogType.Test, and UpdateContext reads and
+            // The watchdog block is fetched with WatchdogType.Wifi, and UpdateContext reads and
             // writes the same kind.
-            var watchdogSettings = _memoryMapService.GetParam<TransmitterWatchdogSettingsParam>(config, WatchdogType.Test);
+            var watchdogSettings = _memoryMapService.GetParam<TransmitterWatchdogSettingsParam>(config, WatchdogType.Wifi);
             WatchdogAssistant.SetWatchdogControls(_isWatchdog, _resetAfterTime, _resetDevice, watchdogSettings);
 
             // Runs the backup action directly so the visibility of the backup fields and
@@ -508,7 +508,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             // Read, modified and written back as a whole, so any watchdog fields not set here keep
             // their stored values.
-            var watchdogSettings = _memoryMapService.GetParam<TransmitterWatchdogSettingsParam>(config, WatchdogType.Test);
+            var watchdogSettings = _memoryMapService.GetParam<TransmitterWatchdogSettingsParam>(config, WatchdogType.Wifi);
             var resetAfterTimeValue = _resetAfterTime.SelectedValueInCustomValueType.Value;
             // A disabled watchdog is recorded only as a timeout of 0; the selected reset time is
             // then discarded.

@@ -154,7 +154,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             Text = Resource.Ip,
             ComboBoxItems = new List<object>
             {
-                IpType.Dhcp,
+                IpType.DHCP,
                 IpType.Static
             }
         };

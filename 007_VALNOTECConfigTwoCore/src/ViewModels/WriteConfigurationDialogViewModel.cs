@@ -136,7 +136,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             if (_serialNumber == 0 || _context.CurrentContext.SerialNumber.HasValue)
                 _serialNumber = _context.CurrentContext.SerialNumber ?? 0;
 
-            var isOsmServerConnection = _appConfiguration.GetConnectionType() == ConnectionType.Osm;
+            var isOsmServerConnection = _appConfiguration.GetConnectionType() == ConnectionType.OsmServer;
 
             InitIsUserWrittenListItem(isOsmServerConnection);
             var code = _appConfigurationService.GetServiceOrInstallerCode(_serialNumber);
@@ -770,11 +770,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 {
                     var config = _configurationService.GetConfigClone(_context.DeviceContext.Config);
                     if (_isConfigWritten.Checked)
-                        _snapService.UpdateConfigPart(config, ParamGroup.SystemConfiguration, _context.CurrentContext.Config);
+                        _snapService.UpdateConfigPart(config, ParamGroup.Settings, _context.CurrentContext.Config);
                     if (_isUsersWritten.Checked)
                         _snapService.UpdateConfigPart(config, ParamGroup.Users, _context.CurrentContext.Config);
                     if (_isDevicesWritten.Checked)
-                        _snapService.UpdateConfigPart(config, ParamGroup.Zones, _context.CurrentContext.Config);
+                        _snapService.UpdateConfigPart(config, ParamGroup.DevicesWithZone, _context.CurrentContext.Config);
                     changedDevice.Config = config;
                 }
 
@@ -822,7 +822,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         /// </summary>
         private async void CloseConnection()
         {
-            if (_appConfigurationService.GetConnectionType() == ConnectionType.OsmAsSource)
+            if (_appConfigurationService.GetConnectionType() == ConnectionType.OsmServer)
             {
                 var connectionService = Mvx.IoCProvider.Resolve<IConnectionService>();
                 try

@@ -34,7 +34,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
         /// <summary>
         /// The device type whose event catalogue this factory builds.
         /// </summary>
-        public override DeviceType Type => DeviceType.CPX_200NB;
+        public override DeviceType Type => DeviceType.CPX200NB;
 
         /// <summary>
         /// Each AddGroups call adds the groups returned by one section method. Sections appear in

@@ -35,7 +35,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
 
         protected override string PeripheralsEventsGroupDescription => Resource.SirensAndKeypadsEventsGroupDescription;
 
-        public override DeviceType Type => DeviceType.CPX230;
+        public override DeviceType Type => DeviceType.CPX230NWB;
 
         /// <summary>
         /// Returns null rather than throwing when the device is not an ICpxDevice, so callers must

@@ -43,7 +43,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
         {
             get
             {
-                return DeviceType.Device300W;
+                return DeviceType.CPX300W;
             }
         }
 

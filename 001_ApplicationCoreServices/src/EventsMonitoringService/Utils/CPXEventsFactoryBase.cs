@@ -122,7 +122,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
         /// Получает тип устройства, задаваемый наследниками
         /// См. <see cref="DeviceType"/>.
         /// </summary>
-        public virtual DeviceType Type { get { return DeviceType.Common; } }
+        public virtual DeviceType Type { get { return DeviceType.None; } }
 
         #endregion
         #region Methods

@@ -131,7 +131,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             // checks the actual interface of the device it receives.
             get
             {
-                return DeviceType.TransmitterDevice;
+                return DeviceType.LX2NB;
             }
         }
 

@@ -23,7 +23,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
         protected override string TransmitterPowerEventsGroupDescription =>
             Resource.TransmitterPowerEventsGroupDescription;
 
-        public override DeviceType Type => DeviceType.Lx30b;
+        public override DeviceType Type => DeviceType.LX30B;
 
         /// <summary>
         /// Returns the same three events on every call, whatever device is passed, as a fresh list

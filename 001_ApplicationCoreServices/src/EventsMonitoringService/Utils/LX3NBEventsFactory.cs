@@ -18,7 +18,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
         /// Ties this factory to the LX3NBEU device type. Any code that chooses a factory by Type
         /// will get this one for that model.
         /// </summary>
-        public override DeviceType Type => DeviceType.LX3NBEU;
+        public override DeviceType Type => DeviceType.LX3NB;
         /// <summary>
         /// Gives this model's phone-line event group a title of its own, in place of the base
         /// class's title.

@@ -62,7 +62,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
         /// <summary>
         /// Gets the device type
         /// </summary>
-        public DeviceType Type => DeviceType.PX_200_NB;
+        public DeviceType Type => DeviceType.PX200NB;
 
         /// <summary>
         /// Gets the events

@@ -48,7 +48,7 @@ namespace VALNOTEC.Config.Two.Desktop.Models
     {
         public MiniProgConnection()
         {
-            Type = ConnectionType.BeaconProg;
+            Type = ConnectionType.MiniProg;
             Group = new ModelGroup
             {
                 GroupId = (long)Type,

@@ -105,12 +105,12 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
                 var ct = (ConnectionType)obj;
                 switch(ct)
                 {
-                    case ConnectionType.SPProg:
+                    case ConnectionType.SpProg:
                     {
                         IsSpProg = true;
                     }
                         break;
-                    case ConnectionType.GDProg:
+                    case ConnectionType.GdProg:
                     {
                         IsGdProg = true;
                     }
@@ -354,12 +354,12 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
 
         private void OnSpProgSelected()
         {
-            SetupControls(ConnectionType.SPProg);
+            SetupControls(ConnectionType.SpProg);
         }
 
         private void OsGpProgSelected()
         {
-            SetupControls(ConnectionType.GDProg);
+            SetupControls(ConnectionType.GdProg);
         }
     }
 }

@@ -67,7 +67,7 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
             {
                 // With no selection, the default id and Unknown type are stored.
                 configuration.ConnectionId = default;
-                configuration.ConnectionType = Application.Core.Domain.Connection.ConnectionType.Unknown;
+                configuration.ConnectionType = Application.Core.Domain.Connection.ConnectionType.None;
             }
         }
 

@@ -16,6 +16,7 @@ using Application.Core.Models;
 using Application.Core.Resources;
 using Application.Core.Utils;
 using VALNOTEC.Config.Two.Core.Models;
+using VALNOTEC.Config.Two.Core.Models.ListModels;
 using MvvmCross.ViewModels;
 using System.Linq;
 using Application.Core.Interfaces;
@@ -92,7 +93,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
             get
             {
                 var mode = Functions.EnumDescriptionToString(Mode);
-                if (Mode == InputMode.CombinedDoorContacts) mode += Id < 8 ? " A" : " B";
+                if (Mode == InputMode.TEOL) mode += Id < 8 ? " A" : " B";
                 return mode;
             }
         }

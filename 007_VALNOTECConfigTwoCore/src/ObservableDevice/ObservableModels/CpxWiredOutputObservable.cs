@@ -15,6 +15,7 @@ using Application.Core.Models;
 using Application.Core.Resources;
 using Application.Core.Utils;
 using VALNOTEC.Config.Two.Core.Models;
+using VALNOTEC.Config.Two.Core.Models.ListModels;
 using VALNOTEC.Config.Two.Core.ViewModels;
 using MvvmCross.ViewModels;
 using System.Collections.Generic;

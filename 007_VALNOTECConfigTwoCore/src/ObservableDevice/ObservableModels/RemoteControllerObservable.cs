@@ -38,7 +38,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
             ButtonFunctions = remoteController.ButtonFunctions;
             // Stays null when the wireless device is not a RemoteController. It has no setter, so
             // this is its only assignment.
-            ButtonImageNames = (remoteController.WirelessDevice as RemoteController)?.ButtonsImageNames;
+            ButtonImageNames = (remoteController.WirelessDevice as Application.Core.Domain.WirelessDevices.RemoteControllers.RemoteController)?.ButtonsImageNames;
         }
 
         /// <summary>

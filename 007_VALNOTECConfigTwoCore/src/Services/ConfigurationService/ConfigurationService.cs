@@ -576,7 +576,7 @@ namespace VALNOTEC.Config.Two.Core.Services.ConfigurationService
         return true;
       }
 
-      if (!firstDevice.Config.ParamsGroupMatches(secondDevice.Config, ParamGroup.WirelessGroup))
+      if (!firstDevice.Config.ParamsGroupMatches(secondDevice.Config, ParamGroup.DevicesWithZone))
         return true;
 
       return false;
@@ -618,7 +618,7 @@ namespace VALNOTEC.Config.Two.Core.Services.ConfigurationService
         return true;
       }
 
-      if (!firstDevice.Config.ParamsGroupMatches(secondDevice.Config, ParamGroup.UsersGroup))
+      if (!firstDevice.Config.ParamsGroupMatches(secondDevice.Config, ParamGroup.Users))
         return true;
 
       return false;
@@ -640,7 +640,7 @@ namespace VALNOTEC.Config.Two.Core.Services.ConfigurationService
         }
       }
 
-      if (!firstDevice.Config.ParamsGroupMatches(secondDevice.Config, ParamGroup.SystemConfigurationGroup))
+      if (!firstDevice.Config.ParamsGroupMatches(secondDevice.Config, ParamGroup.Settings))
         return true;
 
       return false;
@@ -660,7 +660,7 @@ namespace VALNOTEC.Config.Two.Core.Services.ConfigurationService
         var cpxCodeParam = _memoryMapService.GetParam<CpxServiceCode>(emiConfig.Config);
         if (cpxCodeParam .Value == Constants.DefaultCpxCode)
         {
-          return new AccessToEmiFileResult { IsCorrectCode = true, AuthorizationType = AuthorizationType.Service };
+          return new AccessToEmiFileResult { IsCorrectCode = true, AuthorizationType = AuthorizationType.Admin };
         }
       }
       else if (device is ITransmitterDevice)
@@ -668,7 +668,7 @@ namespace VALNOTEC.Config.Two.Core.Services.ConfigurationService
         var transmitterCodeParam = _memoryMapService.GetParam<TransmitterServiceCode>(emiConfig.Config);
         if (transmitterCodeParam.Value == Constants.DefaultTransmitterCode)
         {
-          return new AccessToEmiFileResult { IsCorrectCode = true, AuthorizationType = AuthorizationType.Service };
+          return new AccessToEmiFileResult { IsCorrectCode = true, AuthorizationType = AuthorizationType.Admin };
         }
       }
       var viewModel = Mvx.IoCProvider.IoCConstruct<AccessToEmiFileDialogViewModel>();
@@ -702,15 +702,15 @@ namespace VALNOTEC.Config.Two.Core.Services.ConfigurationService
       // Installation access. A code matching neither gives IsCorrectCode false with User access.
       if (code == installerCode)
       {
-        res = new AccessToEmiFileResult { IsCorrectCode = true, AuthorizationType = AuthorizationType.Installation };
+        res = new AccessToEmiFileResult { IsCorrectCode = true, AuthorizationType = AuthorizationType.Installer };
       }
       else if (code == serviceCode)
       {
-        res = new AccessToEmiFileResult { IsCorrectCode = true, AuthorizationType = AuthorizationType.Service };
+        res = new AccessToEmiFileResult { IsCorrectCode = true, AuthorizationType = AuthorizationType.Admin };
       }
       else
       {
-        res = new AccessToEmiFileResult { IsCorrectCode = false, AuthorizationType = AuthorizationType.User };
+        res = new AccessToEmiFileResult { IsCorrectCode = false, AuthorizationType = AuthorizationType.None };
       }
 
       return res;

@@ -42,7 +42,7 @@ namespace VALNOTEC.Config.Two.Core.Services.ConfigurationService
         /// </summary>
         bool ConfigurationReRead { get; set; }
 
-        Config GetConfigClone(Config backupConfig);
+        global::Application.Core.Domain.MemoryMap.Config GetConfigClone(global::Application.Core.Domain.MemoryMap.Config backupConfig);
 
         AccessToEmiFileResult AccessToEmiFromCode(string code, EmiConfig emiConfig);
 

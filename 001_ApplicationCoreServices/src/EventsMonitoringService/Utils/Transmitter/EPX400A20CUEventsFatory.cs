@@ -22,7 +22,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils.Transmitter {
         }
 
         public override DeviceType Type {
-            get { return DeviceType.EPX400_A20_CU; }
+            get { return DeviceType.EPX400A20CU; }
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils.Transmitter {
     /// </summary>
     public class EPX400XCEventsFatory : EPX400EventsFactory {
         public override DeviceType Type {
-            get { return DeviceType.EPX400_XC; }
+            get { return DeviceType.EPX400XC; }
         }
 
         public EPX400XCEventsFatory() : base() { }

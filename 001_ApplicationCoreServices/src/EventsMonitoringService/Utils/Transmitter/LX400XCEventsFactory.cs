@@ -14,7 +14,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils.Transmitter {
     public class Lx400XCEventsFactory : EPX400XCEventsFatory {
 
         public override DeviceType Type {
-            get { return DeviceType.LX400_XC; }
+            get { return DeviceType.LX400XC; }
         }
 
         protected override string TransmitterPowerEventsGroup {

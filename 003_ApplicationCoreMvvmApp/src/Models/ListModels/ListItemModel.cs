@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using MvvmCross.ViewModels;
+
+namespace Application.Core.MvvmApp.Models.ListModels
+{
+    /// <summary>
+    /// Base of the rows shown in the settings lists. Items holds the rows nested under this one.
+    /// Code sets the plain value properties of the subclasses; the view sets their Observable
+    /// counterparts, which also run ChangeStateAction and ChangeStateActionWithCaller.
+    /// </summary>
+    public class ListItemModel : MvxNotifyPropertyChanged
+    {
+        private string _text;
+        private bool _isVisible = true;
+        private bool _isVisibleExpanded = true;
+        private IList<ListItemModel> _items = new List<ListItemModel>();
+        private string _info;
+        private string _hint;
+        private string _errorMessage;
+        private bool _isEnabled = true;
+        private bool _isValid = true;
+        private bool _isReadOnly;
+        private bool _isInactive;
+
+        public int Id { get; set; }
+
+        public string Text
+        {
+            get => _text;
+            set => SetProperty(ref _text, value);
+        }
+
+        public bool IsVisible
+        {
+            get => _isVisible;
+            set => SetProperty(ref _isVisible, value);
+        }
+
+        /// <summary>
+        /// Whether the row is shown while its parent is expanded.
+        /// </summary>
+        public bool IsVisibleExpanded
+        {
+            get => _isVisibleExpanded;
+            set => SetProperty(ref _isVisibleExpanded, value);
+        }
+
+        public ListItemModel Parent { get; set; }
+
+        /// <summary>
+        /// The domain object the row stands for.
+        /// </summary>
+        public object ExtraData { get; set; }
+
+        public IList<ListItemModel> Items
+        {
+            get => _items;
+            set => SetProperty(ref _items, value);
+        }
+
+        public string Info
+        {
+            get => _info;
+            set => SetProperty(ref _info, value);
+        }
+
+        public string Hint
+        {
+            get => _hint;
+            set => SetProperty(ref _hint, value);
+        }
+
+        public string ErrorMessage
+        {
+            get => _errorMessage;
+            set => SetProperty(ref _errorMessage, value);
+        }
+
+        public bool IsEnabled
+        {
+            get => _isEnabled;
+            set => SetProperty(ref _isEnabled, value);
+        }
+
+        /// <summary>
+        /// False after FieldValidates found the value breaking its rule.
+        /// </summary>
+        public bool IsValid
+        {
+            get => _isValid;
+            set => SetProperty(ref _isValid, value);
+        }
+
+        public bool IsReadOnly
+        {
+            get => _isReadOnly;
+            set => SetProperty(ref _isReadOnly, value);
+        }
+
+        public bool IsInactive
+        {
+            get => _isInactive;
+            set => SetProperty(ref _isInactive, value);
+        }
+
+        /// <summary>
+        /// Runs after the user changed the row.
+        /// </summary>
+        public Action ChangeStateAction { get; set; }
+
+        /// <summary>
+        /// Runs after the user changed the row, with the row as argument.
+        /// </summary>
+        public Action<ListItemModel> ChangeStateActionWithCaller { get; set; }
+
+        /// <summary>
+        /// Whether the current value keeps the row's rule. Rows without a rule always validate.
+        /// </summary>
+        public virtual bool Validates => true;
+
+        /// <summary>
+        /// Checks the value against the row's rule and shows the outcome through IsValid.
+        /// </summary>
+        public virtual bool FieldValidates()
+        {
+            IsValid = Validates;
+            return IsValid;
+        }
+
+        public ListItemModel ShallowCopy()
+        {
+            return (ListItemModel)MemberwiseClone();
+        }
+
+        /// <summary>
+        /// The text a search matches against.
+        /// </summary>
+        public virtual string ToSearchingString()
+        {
+            return Text;
+        }
+
+        protected virtual void RaiseStateChanged()
+        {
+            ChangeStateAction?.Invoke();
+            ChangeStateActionWithCaller?.Invoke(this);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Application.Core.MvvmApp.Models.ValidationRules
+{
+    /// <summary>
+    /// Some files import this namespace without taking anything from it, so it only has to
+    /// exist.
+    /// </summary>
+    internal static class ValidationRulesNamespace
+    {
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using MvvmCross;
+using MvvmCross.Navigation;
+using MvvmCross.Plugin.Messenger;
+using MvvmCross.ViewModels;
+using NLog;
+
+namespace Application.Core.MvvmApp.ViewModels
+{
+    /// <summary>
+    /// Base of the view models that take a parameter and return a result. It keeps the same fields
+    /// and members as BaseViewModel; the parameterless constructor takes the messenger
+    /// and the navigation service from the container, so subclasses need not pass them. Every
+    /// subscription token added to _subscriptionTokens is disposed with the view model.
+    /// </summary>
+    public abstract class BaseViewModel<TParameter, TResult> : MvxViewModel<TParameter, TResult>, IDisposable
+    {
+        protected IMvxMessenger _messenger;
+        protected IMvxNavigationService _navigationService;
+        protected ICollection<MvxSubscriptionToken> _subscriptionTokens = new List<MvxSubscriptionToken>();
+        protected Logger _logger;
+
+        private string _title;
+        private bool _disposed;
+
+        public virtual string Title
+        {
+            get => _title;
+            set => SetProperty(ref _title, value);
+        }
+
+        /// <summary>
+        /// False shows the view model through the navigation service; true makes the caller run
+        /// RenavigateAction instead.
+        /// </summary>
+        public virtual bool Renavigate => false;
+
+        protected BaseViewModel()
+            : this(Mvx.IoCProvider.Resolve<IMvxNavigationService>(), Mvx.IoCProvider.Resolve<IMvxMessenger>())
+        {
+        }
+
+        protected BaseViewModel(IMvxNavigationService navigationService, IMvxMessenger messenger)
+        {
+            _navigationService = navigationService;
+            _messenger = messenger;
+            _logger = LogManager.GetLogger(GetType().FullName);
+        }
+
+        /// <summary>
+        /// Runs before the view model is shown; false keeps the current view.
+        /// </summary>
+        public virtual Task<bool> BeforeNavigate()
+        {
+            return Task.FromResult(true);
+        }
+
+        /// <summary>
+        /// Navigates to this view model again and returns the navigation result.
+        /// </summary>
+        public virtual async Task<object> RenavigateAction()
+        {
+            return await _navigationService.Navigate(this);
+        }
+
+        public virtual Task<object> RenavigateAction(object obj)
+        {
+            return RenavigateAction();
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// Disposes the held subscription tokens, which ends their messenger subscriptions. A
+        /// second call does nothing.
+        /// </summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            if (_disposed)
+            {
+                return;
+            }
+
+            if (disposing)
+            {
+                foreach (var token in _subscriptionTokens)
+                {
+                    token?.Dispose();
+                }
+
+                _subscriptionTokens.Clear();
+            }
+
+            _disposed = true;
+        }
+    }
+}

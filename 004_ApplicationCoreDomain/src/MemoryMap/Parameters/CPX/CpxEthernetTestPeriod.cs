@@ -1,0 +1,12 @@
+using Application.Core.Domain.MemoryMap.Params.ParamTypes;
+
+namespace Application.Core.Domain.MemoryMap.Parameters.CPX
+{
+    public class CpxEthernetTestPeriod : DwordParam
+    {
+        public CpxEthernetTestPeriod()
+            : base(CpxParamIndexes.EthernetTestPeriod)
+        {
+        }
+    }
+} // namespace Application.Core.Domain.MemoryMap.Parameters.CPX

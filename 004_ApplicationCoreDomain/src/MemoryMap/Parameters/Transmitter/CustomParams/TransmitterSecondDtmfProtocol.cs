@@ -1,0 +1,20 @@
+using Application.Core.Domain.Device;
+using Application.Core.Domain.MemoryMap.Parameters.Transmitter;
+using Application.Core.Domain.MemoryMap.Params.ParamTypes;
+
+namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter.CustomParams
+{
+    public class TransmitterSecondDtmfProtocol : ByteParam
+    {
+        public TransmitterSecondDtmfProtocol()
+            : base(TransmitterParamIndexes.SecondDtmfProtocol)
+        {
+        }
+
+        public ProtocolType Protocol
+        {
+            get => (ProtocolType)Value;
+            set => Value = (byte)value;
+        }
+    }
+} // namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter.CustomParams

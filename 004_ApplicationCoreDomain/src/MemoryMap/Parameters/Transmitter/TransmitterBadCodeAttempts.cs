@@ -1,0 +1,12 @@
+using Application.Core.Domain.MemoryMap.Params.ParamTypes;
+
+namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter
+{
+    public class TransmitterBadCodeAttempts : ByteParam
+    {
+        public TransmitterBadCodeAttempts()
+            : base(TransmitterParamIndexes.BadCodeAttempts)
+        {
+        }
+    }
+} // namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter

@@ -1,0 +1,22 @@
+using Application.Core.Domain.MemoryMap.Params.ParamTypes;
+
+namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter
+{
+    public class TransmitterNOInput : DwordParam
+    {
+        public TransmitterNOInput()
+            : base(TransmitterParamIndexes.NOInput)
+        {
+        }
+
+        public bool Get(short bit)
+        {
+            return GetBit(bit);
+        }
+
+        public void Set(int bit, bool isSet)
+        {
+            SetBit(bit, isSet);
+        }
+    }
+} // namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter

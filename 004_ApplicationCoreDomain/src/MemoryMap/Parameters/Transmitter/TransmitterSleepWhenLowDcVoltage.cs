@@ -1,0 +1,12 @@
+using Application.Core.Domain.MemoryMap.Params.ParamTypes;
+
+namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter
+{
+    public class TransmitterSleepWhenLowDcVoltage : DwordParam
+    {
+        public TransmitterSleepWhenLowDcVoltage()
+            : base(TransmitterParamIndexes.SleepWhenLowDcVoltage)
+        {
+        }
+    }
+} // namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter

@@ -1,0 +1,45 @@
+/*
+ * A smart-home device paired with a panel. JSON keeps the concrete kind through the Class
+ * property. AdvancedParameters holds the advanced parameter values in the order the smart device
+ * service lists the parameters of this kind.
+ */
+using System;
+using System.Collections.Generic;
+using JsonSubTypes;
+using Newtonsoft.Json;
+
+namespace Application.Core.Domain.SmartDevices
+{
+    [JsonConverter(typeof(JsonSubtypes), nameof(Class))]
+    [JsonSubtypes.KnownSubType(typeof(SmartDeviceDoorWindow), SmartDeviceClass.DoorWindow)]
+    [JsonSubtypes.KnownSubType(typeof(SmartDeviceThermostat), SmartDeviceClass.Thermostat)]
+    [JsonSubtypes.KnownSubType(typeof(SmartDeviceWallplug), SmartDeviceClass.Wallplug)]
+    [JsonSubtypes.KnownSubType(typeof(SmartDeviceDimmer), SmartDeviceClass.Dimmer)]
+    [JsonSubtypes.KnownSubType(typeof(SmartDevicePIR), SmartDeviceClass.Pir)]
+    public class SmartDevice : ISmartDevice, ICloneable
+    {
+        public int SerialNumber { get; set; }
+        public int ProductId { get; set; }
+        public int TypeId { get; set; }
+        public int Manufacturer { get; set; }
+        public int Node { get; set; }
+        public int Rule { get; set; }
+        public string Name { get; set; }
+        public SmartDeviceClass Class { get; set; }
+        public List<uint> AdvancedParameters { get; set; } = new List<uint>();
+
+        /// <summary>
+        /// Icon of the device kind, e.g. "SmartDimmer" for a dimmer and "SmartUnknown" for a kind
+        /// without its own icon.
+        /// </summary>
+        [JsonIgnore]
+        public virtual string IconResourceName => "SmartUnknown";
+
+        public virtual object Clone()
+        {
+            var clone = (SmartDevice)MemberwiseClone();
+            clone.AdvancedParameters = AdvancedParameters == null ? null : new List<uint>(AdvancedParameters);
+            return clone;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNOTEC.Config.Two.Core.ViewModels.ConfigurationViewModels
+{
+    /// <summary>
+    /// The application settings page of the right menu, registered by the platform.
+    /// </summary>
+    public interface IApplicationSettingsViewModel
+    {
+    }
+}

@@ -1,0 +1,4 @@
+// Namespace imported by the code; it declares no types yet.
+namespace Application.Core.ObservableDevice.Providers
+{
+}

@@ -1,0 +1,7 @@
+namespace Application.Core.Models.NewZoneOrDevice
+{
+    public class NewWiredOutput : NewZoneOrDevice
+    {
+        public ushort OutputNumber { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Application.Core.Models.NewZoneOrDevice
+{
+    public class NewWirelessInput : NewWirelessDevice
+    {
+    }
+}

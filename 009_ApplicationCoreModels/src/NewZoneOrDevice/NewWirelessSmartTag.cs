@@ -1,0 +1,12 @@
+using Application.Core.Domain.Users;
+
+namespace Application.Core.Models.NewZoneOrDevice
+{
+    /// <summary>
+    /// ZoneNumber is the index the device takes in its list; User is the user it is assigned to.
+    /// </summary>
+    public class NewWirelessSmartTag : NewWirelessDevice
+    {
+        public IUser User { get; set; }
+    }
+}
