@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Application.Core.Services
 {
     /// <summary>
@@ -24,6 +27,11 @@ namespace Application.Core.Services
             }
 
             return ~crc;
+        }
+
+        public uint GetCrc32(IEnumerable<byte> data, int offset, int length)
+        {
+            return GetCrc32(data.ToArray(), offset, length);
         }
 
         private static uint[] CreateTable()

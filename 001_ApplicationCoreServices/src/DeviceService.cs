@@ -598,24 +598,24 @@ namespace Application.Core.Services
         {
             var requiredModules = new DeviceModules();
             
-            // A Fibro or GSM channel needs the cellular module. Each channel type adds its module
+            // An SMS or GSM channel needs the cellular module. Each channel type adds its module
             // at most once here.
             if (device.ChannelTypes.Any(c => 
-                c.Type == ChannelType.Fibro || c.Type == ChannelType.CellularNetwork) )
+                c.Type == ChannelType.Sms || c.Type == ChannelType.CellularNetwork) )
             {
-                requiredModules.Add(DeviceModule.CellularModule);
+                requiredModules.Add(DeviceModule.GSM_MODEM);
             }
             
             if (device.ChannelTypes.Any(c => 
                     c.Type == ChannelType.Ethernet) )
             {
-                requiredModules.Add(DeviceModule.EthernetModule);
+                requiredModules.Add(DeviceModule.ETH_PHY);
             }
             
             if (device.ChannelTypes.Any(c => 
                 c.Type == ChannelType.Wifi) )
             {
-                requiredModules.Add(DeviceModule.WifiModule);
+                requiredModules.Add(DeviceModule.WIFI_MODEM);
             }
             
             if (device is ICpxDevice cpxDevice)
@@ -631,7 +631,7 @@ namespace Application.Core.Services
                 // check RF868
                 if (wirelessDevices.Any(d => d.RadioType == RadioType.RadioFrequency868))
                 {
-                    requiredModules.Add(DeviceModule.RF868);
+                    requiredModules.Add(DeviceModule.RADIO_868);
                 }
                 
                 // check LTE

@@ -270,9 +270,9 @@ namespace Application.Core.Services
             {
                 this.StartConnection(inputModel.Token, inputModel.ConnectionFeedback, !isMiniProg);
 
-                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.SerialNumber));
+                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ScmdIdSerial));
 
-                var productID = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ProductID));
+                var productID = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ScmdIdProdId));
 
                 var code = this.GetCode(serialNumber, inputModel.ConnectionFeedback.GetSnapCode).Result;
                 var deviceType = this.snapService.GetDeviceType();
@@ -338,7 +338,7 @@ namespace Application.Core.Services
             {
                 this.StartConnection(inputModel.Token, inputModel.ConnectionFeedback, !isMiniProg);
 
-                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.SerialNumber));
+                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ScmdIdSerial));
 
                 var code = this.GetCode(serialNumber, inputModel.ConnectionFeedback.GetSnapCode).Result;
 
@@ -378,7 +378,7 @@ namespace Application.Core.Services
                 // The UI step list is built from the detected type before authentication.
                 this.updateDeviceSteps(newDevice);
 
-                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.SerialNumber));
+                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ScmdIdSerial));
                 var code = this.GetCode(serialNumber, inputModel.ConnectionFeedback.GetSnapCode).Result;
 
                 // checking authentication
@@ -386,7 +386,7 @@ namespace Application.Core.Services
                 this.CheckAutorizationType(authorizationType, serialNumber, new List<AuthorizationType>() { AuthorizationType.Admin, AuthorizationType.Installer });
 
                 var firmware = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.FirmwareVersion));
-                var hardware = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.HardwareVersion));
+                var hardware = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ScmdIdBoardVer));
 
                 this.updateConnectionStep(ConnectionStep.ReadingConfiguration);
                 var config = this.ReadConfig(code, deviceType);
@@ -547,7 +547,7 @@ namespace Application.Core.Services
 
                 this.StartConnection(inputModel.Token, inputModel.ConnectionFeedback, !isMiniProg,true);
 
-                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.SerialNumber));
+                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ScmdIdSerial));
                 var deviceType = this.snapService.GetDeviceType();
                 var correctDeviceType = inputModel.Device.Type;
 
@@ -595,7 +595,7 @@ namespace Application.Core.Services
                 this.updateConnectionStep(ConnectionStep.Connecting);
                 this.StartConnection(inputModel.Token, inputModel.ConnectionFeedback, !isMiniProg);
 
-                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.SerialNumber));
+                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ScmdIdSerial));
                 var code = this.GetCode(serialNumber, inputModel.ConnectionFeedback.GetSnapCode).Result;
 
                 // checking authentication
@@ -631,7 +631,7 @@ namespace Application.Core.Services
 
                 this.StartConnection(inputModel.Token, inputModel.ConnectionFeedback, !isMiniProg);
 
-                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.SerialNumber));
+                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ScmdIdSerial));
 
                 var code = this.GetCode(serialNumber, inputModel.ConnectionFeedback.GetSnapCode).Result;
 
@@ -749,7 +749,7 @@ namespace Application.Core.Services
 
                 this.StartConnection(inputModel.Token, inputModel.ConnectionFeedback, closePortBeforeOpen: !isMiniProg);
 
-                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.SerialNumber));
+                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ScmdIdSerial));
                 var code = this.GetCode(serialNumber, inputModel.ConnectionFeedback.GetSnapCode).Result;
 
                 if (code == null)
@@ -916,7 +916,7 @@ namespace Application.Core.Services
 
                 this.StartConnection(inputModel.Token, inputModel.ConnectionFeedback, !isMiniProg);
 
-                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.SerialNumber));
+                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ScmdIdSerial));
 
                 var code = this.GetCode(serialNumber, inputModel.ConnectionFeedback.GetSnapCode).Result;
 
@@ -973,7 +973,7 @@ namespace Application.Core.Services
 
                 this.StartConnection(inputModel.Token, inputModel.ConnectionFeedback, !isMiniProg);
 
-                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.SerialNumber));
+                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ScmdIdSerial));
 
                 var code = this.GetCode(serialNumber, inputModel.ConnectionFeedback.GetSnapCode).Result;
 
@@ -1013,7 +1013,7 @@ namespace Application.Core.Services
 
                 this.StartConnection(inputModel.Token, inputModel.ConnectionFeedback, !isMiniProg);
 
-                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.SerialNumber));
+                var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ScmdIdSerial));
 
                 var code = this.GetCode(serialNumber, inputModel.ConnectionFeedback.GetSnapCode).Result;
 
@@ -1851,7 +1851,7 @@ namespace Application.Core.Services
             var ids = this.snapService.GetDevicesIds(SnapL_DeviceType.EventBus, this.snapService.SendAndRecievePacket);
             this.snapProgressMax = ids.Count;
 
-            if (support.SmartDevices && modules.Contains(DeviceModule.OT5))
+            if (support.SmartDevices && modules.Contains(DeviceModule.SMART_HOME))
             {
                 var idssmart = this.snapService.GetDevicesIds(SnapL_DeviceType.SmartDevices, this.snapService.SendAndRecievePacket);
                 ids = ids.Concat(idssmart).ToList();
@@ -1920,7 +1920,7 @@ namespace Application.Core.Services
 
             this.StartConnection(inputModel.Token, inputModel.ConnectionFeedback);
 
-            var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.SerialNumber));
+            var serialNumber = Converters.HexToUInt(this.snapService.GetDeviceInfo(DeviceInfo.ScmdIdSerial));
 
             var code = this.GetCode(serialNumber, inputModel.ConnectionFeedback.GetSnapCode).Result;
 

@@ -159,6 +159,16 @@ namespace Application.Core.Models
             return obj is TimeValue other && other.Miliseconds == Miliseconds;
         }
 
+        /// <summary>
+        /// Whether this is the time the preset stands for, so a zero time equals the off
+        /// choices. A custom choice equals no time.
+        /// </summary>
+        public bool Equals(TimeElement element)
+        {
+            var time = FromTimeElement(element, Type);
+            return time != null && time.Miliseconds == Miliseconds;
+        }
+
         public override int GetHashCode()
         {
             return Miliseconds.GetHashCode();

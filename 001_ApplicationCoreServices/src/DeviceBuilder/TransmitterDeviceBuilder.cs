@@ -417,7 +417,7 @@ namespace Application.Core.Services.DeviceBuilder
                     InputMode.DEOL_NC : InputMode.EOL_NC : InputMode.NC :
                     eolInput.Get(i) ? deolInput.Get(i) ? InputMode.DEOL_NO : InputMode.EOL_NO : InputMode.NO;
                 input.IsLocked = lockInput.Get(i);
-                input.ResponseType = delayedInput.Get(i) ? InputResponseType.Delayed : InputResponseType.Normal;
+                input.ResponseType = delayedInput.Get(i) ? InputResponseType.Delayed : InputResponseType.Instant;
                 _device.WiredInputs.Add(input);
             }
         }

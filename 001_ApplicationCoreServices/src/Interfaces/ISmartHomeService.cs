@@ -1,9 +1,9 @@
-using Application.Core.Jallanor.Domain.Actions.Types;
+using Application.Core.Jallanor.Domain.Actions;
 
 namespace Application.Core.Services
 {
     public interface ISmartHomeService
     {
-        string GetActionText(JallanorActionZWave action);
+        string GetActionText(JallanorAction action);
     }
 }

@@ -78,6 +78,7 @@ namespace Application.Core.Domain.Connection
         None = '0',
         Admin = '1',
         Installer = '2',
+        ReadOnly_Extended = '3',
         FirmwareUpdate = '4',
         DeviceTemporarilyBlocked = 'l',
     }

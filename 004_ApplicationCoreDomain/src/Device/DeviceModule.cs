@@ -19,5 +19,7 @@ namespace Application.Core.Domain.Device
         RADIO_868 = 4,
         [Description("SmartHome")]
         SMART_HOME = 5,
+        [Description("LTE")]
+        LTE = 6,
     }
 } // namespace Application.Core.Domain.Device

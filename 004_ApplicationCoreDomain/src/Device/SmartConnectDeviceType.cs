@@ -80,5 +80,21 @@ namespace Application.Core.Domain.Device
         [Description("Honeywell Vista 128xx")]
         [SmartConnectDeviceTypeDefaultCode("4112")]
         CPM_HONEY_V128xx = CPM_HONEY + 128,
+
+        /// <summary>
+        /// The further models the transmitter settings offer. They have no maker base of their
+        /// own, so they are numbered from 0x400, past the last maker, in the order of that list.
+        /// </summary>
+        MTTransmitter1 = 0x400,
+        MSESTransmitter1,
+        MSHSTransmitter1,
+        MWHSTransmitter1,
+        MKESTransmitter1,
+        MKMWSTransmitter1,
+        MDUALTransmitter1,
+        MSTransmitter2,
+        MCTransmitter2,
+        MPTransmitter2,
+        MSHWSPlusTransmitter,
     }
 } // namespace Application.Core.Domain.Device

@@ -25,6 +25,8 @@ namespace Application.Core.Domain.Inputs
         [Description("Wireless")]
         Wireless = 64,
         [Description("TEOL")]
-        TEOL = 4
+        TEOL = 4,
+        [Description("MotionSensor")]
+        MotionSensor = 8
     }
 } //namespace Application.Core.Domain.Inputs

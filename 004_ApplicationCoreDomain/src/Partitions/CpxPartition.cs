@@ -23,7 +23,10 @@ namespace Application.Core.Domain.Partitions
         public TimeSpan AutoDisarmingTime { get; set; }
 
         [JsonIgnore]
-        public string DisplayNameFull => $"{Id + 1}. {(string.IsNullOrEmpty(Name?.Trim()) ? GetDefaultName(Id) : Name)}";
+        public string DisplayName => string.IsNullOrEmpty(Name?.Trim()) ? GetDefaultName(Id) : Name;
+
+        [JsonIgnore]
+        public string DisplayNameFull => $"{Id + 1}. {DisplayName}";
 
         /// <summary>
         /// Id 0 gives "Partition 1".

@@ -7,6 +7,7 @@ namespace Application.Core.Domain.Partitions
     public interface IPartition
     {
         short Id { get; set; }
+        string DisplayName { get; }
         string DisplayNameFull { get; }
         bool IsDefault { get; set; }
     }

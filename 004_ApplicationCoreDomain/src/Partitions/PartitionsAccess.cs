@@ -7,8 +7,8 @@ namespace Application.Core.Domain.Partitions
     /// </summary>
     public static class PartitionsAccess
     {
-        public const byte Arm = 0x01;
-        public const byte Disarm = 0x02;
+        public static readonly byte Arm = 0x01;
+        public static readonly byte Disarm = 0x02;
 
         /// <summary>
         /// Full arm and disarm access to partitions 0 to partitionsCount - 1.
@@ -18,7 +18,7 @@ namespace Application.Core.Domain.Partitions
             var access = new Dictionary<int, byte>();
             for (var i = 0; i < partitionsCount; i++)
             {
-                access.Add(i, Arm | Disarm);
+                access.Add(i, (byte)(Arm | Disarm));
             }
             return access;
         }

@@ -14,7 +14,7 @@ namespace Application.Core.Domain.Partitions
         public string Name { get; set; }
         public short TimeForExit { get; set; }
         public short TimeForEntry { get; set; }
-        public short ArmingInputNumber { get; set; }
+        public int ArmingInputNumber { get; set; }
 
         /// <summary>
         /// Transmitters have no default partition; nothing sets this to true.
@@ -23,7 +23,10 @@ namespace Application.Core.Domain.Partitions
         public bool IsDefault { get; set; }
 
         [JsonIgnore]
-        public string DisplayNameFull => string.IsNullOrEmpty(Name?.Trim()) ? CpxPartition.GetDefaultName(Id) : Name;
+        public string DisplayName => string.IsNullOrEmpty(Name?.Trim()) ? CpxPartition.GetDefaultName(Id) : Name;
+
+        [JsonIgnore]
+        public string DisplayNameFull => DisplayName;
 
         public object Clone() => MemberwiseClone();
     }

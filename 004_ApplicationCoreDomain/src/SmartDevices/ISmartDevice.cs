@@ -14,5 +14,7 @@ namespace Application.Core.Domain.SmartDevices
         string Name { get; set; }
         SmartDeviceClass Class { get; set; }
         string IconResourceName { get; }
+        string DisplayName { get; }
+        object Clone();
     }
 }

@@ -35,6 +35,12 @@ namespace Application.Core.Domain.SmartDevices
         [JsonIgnore]
         public virtual string IconResourceName => "SmartUnknown";
 
+        /// <summary>
+        /// Manufacturer and type in hex, node in decimal, e.g. "010F-0002-00007".
+        /// </summary>
+        [JsonIgnore]
+        public string DisplayName => $"{Manufacturer:X4}-{TypeId:X4}-{Node:D5}";
+
         public virtual object Clone()
         {
             var clone = (SmartDevice)MemberwiseClone();

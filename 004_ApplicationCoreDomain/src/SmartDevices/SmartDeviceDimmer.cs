@@ -11,6 +11,10 @@ namespace Application.Core.Domain.SmartDevices
         public int BasicState { get; set; }
         public int DimmerLevel { get; set; }
         public int DimmerTime { get; set; }
+        /// <summary>
+        /// Whether the dimmer takes a change time; kept with the device as it was paired.
+        /// </summary>
+        public bool IsDimmerTimeAvailable { get; set; }
         public int LineOut { get; set; } = -1;
 
         public SmartDeviceDimmer()

@@ -21,7 +21,7 @@ namespace VALNOTEC.Config.Two.Core.Models
         {
             OsmConnections = new List<OsmConnection>();
             
-            ConnectionType = ConnectionType.PcProg;
+            ConnectionType = ConnectionType.SpProg;
         }
     }
 }

@@ -65,7 +65,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice
 
         public DeviceSupportedProperties Support { get; set; }
 
-        public MonitoringStationProtocolType ProtocolType { get; set; } = MonitoringStationProtocolType.ContactID;
+        public MonitoringStationProtocolType ProtocolType { get; set; } = MonitoringStationProtocolType.SiaIpDc09;
 
         /// <summary>
         /// Every collection and SmartHomeConfiguration start non-null and empty, so callers can

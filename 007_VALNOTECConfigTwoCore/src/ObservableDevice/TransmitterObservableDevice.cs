@@ -29,9 +29,9 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice
         public DeviceType Type { get; set; }
         public DeviceCounts Counts { get; set; }
         /// <summary>
-        /// Defaults to Scs unless set later.
+        /// Defaults to ValnotecOsm unless set later.
         /// </summary>
-        public MonitoringStationProtocolType ProtocolType { get; set; } = MonitoringStationProtocolType.Scs;
+        public MonitoringStationProtocolType ProtocolType { get; set; } = MonitoringStationProtocolType.ValnotecOsm;
         public ObservableCollection<IChannel> MonitoringChannels { get; set; }
         public ObservableCollection<IUser> Users { get; set; }
         public ObservableCollection<IPartition> Partitions { get; set; }

@@ -142,10 +142,10 @@ namespace VALNOTEC.Config.Two.Core.Services
                 case Application.Core.Domain.Connection.ConnectionType.OsmServer:
                     Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IConnectionService, OsmConnectionService>();
                     break;
-                case Application.Core.Domain.Connection.ConnectionType.Phone:
-                case Application.Core.Domain.Connection.ConnectionType.Direct:
-                case Application.Core.Domain.Connection.ConnectionType.Ethernet:
-                case Application.Core.Domain.Connection.ConnectionType.Serial:
+                case Application.Core.Domain.Connection.ConnectionType.SpProg:
+                case Application.Core.Domain.Connection.ConnectionType.GdProg:
+                case Application.Core.Domain.Connection.ConnectionType.MiniProg:
+                case Application.Core.Domain.Connection.ConnectionType.LxProg:
                     Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IConnectionService, SnapConnectionService>();
                     break;
             }

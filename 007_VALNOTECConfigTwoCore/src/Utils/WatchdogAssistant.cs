@@ -59,7 +59,7 @@ namespace VALNOTEC.Config.Two.Core.Utils
             double userTimeout = watchdogTimeoutControl.SelectedValueInCustomValueType.Value;
             // When the box is unchecked, 0 is written and the chosen timeout is discarded. This
             // matches the rule that 0 means inactive.
-            uint timeoutValue = watchdogActiveControl.Checked ? userTimeout.MinutesToTenMiliseconds() : 0u;
+            uint timeoutValue = watchdogActiveControl.Checked ? (uint)userTimeout.MinutesToTenMiliseconds() : 0u;
             watchdog.Timeout.Value = timeoutValue;
 
             // Submodule reset and device reset are set as opposites, so exactly one of them is on.
@@ -88,7 +88,7 @@ namespace VALNOTEC.Config.Two.Core.Utils
             var watchdog = (TWatchdogSettingsParam)System.Activator.CreateInstance(typeof(TWatchdogSettingsParam), watchdogType, watchdogOptions);
 
             double userTimeout = watchdogTimeoutControl.SelectedValueInCustomValueType.Value;
-            uint timeoutValue = watchdogActiveControl.Checked ? userTimeout.MinutesToTenMiliseconds() : 0u;
+            uint timeoutValue = watchdogActiveControl.Checked ? (uint)userTimeout.MinutesToTenMiliseconds() : 0u;
             watchdog.Timeout.Value = timeoutValue;
 
             watchdog.Options.IsSubmoduleReset = !watchdogResetDeviceControl.CheckedObservable;

@@ -482,8 +482,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     // A free number goes into _inputZones for wireless use, and into
                     // _inputZonesWired only while it lies inside the wired input range. Above that
                     // range it is offered for wired use only up to twice the range, and only when
-                    // the wired input eight ids lower is in Ask mode. With 8 wired inputs, zone 11
-                    // (i = 10) is offered only if input id 2 is in Ask mode.
+                    // the wired input eight ids lower is in TEOL mode. With 8 wired inputs, zone 11
+                    // (i = 10) is offered only if input id 2 is in TEOL mode.
                     if (i < maxWiredInputs)
                     {
                         if (hasNamedLines)
@@ -492,7 +492,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                             _inputZonesWired.Add(i + 1);
                     }
                     //Один провод может быть в режиме расширения (это НСК)
-                    if (i >= maxWiredInputs && i < 2 * maxWiredInputs && device.WiredInputs.Any(wi => wi.Id == i - 8 && wi.Mode == InputMode.Ask))
+                    if (i >= maxWiredInputs && i < 2 * maxWiredInputs && device.WiredInputs.Any(wi => wi.Id == i - 8 && wi.Mode == InputMode.TEOL))
                     {
                         if (hasNamedLines)
                             _inputZonesWired.Add((NamedLine)(i + 1));

@@ -338,7 +338,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             // The SMS checkbox is offered only when the device supports SMS and the monitoring
             // protocol is Horus.
-            if (deviceSupportedProperties.SmsMode && _context.ObservableDevice.ProtocolType == MonitoringStationProtocolType.Horus)
+            if (deviceSupportedProperties.SmsMode && _context.ObservableDevice.ProtocolType == MonitoringStationProtocolType.ValnotecOsm)
             {
                 _channelsCount++;
                 ChannelsGroup.Items.Add(_isSms);

@@ -124,7 +124,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // The page is shown only for the SescomSiaDc09Tcp protocol with at least one Ethernet,
             // Wifi or Transmitter channel configured. Any other protocol hides it even when such
             // channels exist.
-            IsVisible = _context.ObservableDevice.ProtocolType == MonitoringStationProtocolType.SescomSiaDc09Tcp && _context.ObservableDevice.MonitoringChannels.Any(e => e.Type == ChannelType.Ethernet || e.Type == ChannelType.CellularNetwork || e.Type == ChannelType.Wifi);
+            IsVisible = _context.ObservableDevice.ProtocolType == MonitoringStationProtocolType.SiaIpDc09 && _context.ObservableDevice.MonitoringChannels.Any(e => e.Type == ChannelType.Ethernet || e.Type == ChannelType.CellularNetwork || e.Type == ChannelType.Wifi);
         }
 
         private void UpdateGroupsVisibility()

@@ -577,7 +577,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 if (_serialPortChecker.IsConfigurationPortInUse)
                 {
                     await DialogAssistant.ShowInfoDialog(_navigationService, this, Resource.DeviceIsOccupied,
-                        Resource.EventsHistory, closeOnDialogClose: false);
+                        Resource.EventsHistory, displayConnection: false);
                     return;
                 }
 
@@ -677,7 +677,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 }
                 _logger.Error($"Connection failed {ex}");
 
-                await DialogAssistant.ShowInfoDialog(_navigationService, this, Resource.ConnectionFailed, Resource.EventsHistory, closeOnDialogClose: true);
+                await DialogAssistant.ShowInfoDialog(_navigationService, this, Resource.ConnectionFailed, Resource.EventsHistory, displayConnection: true);
             }
             catch (SerialPortException ex)
             {
@@ -688,7 +688,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 }
                 _logger.Error($"Cannot start connection on selected port {ex}");
 
-                await DialogAssistant.ShowInfoDialog(_navigationService, this, Resource.PortConnectionFailed, Resource.EventsHistory, closeOnDialogClose: true);
+                await DialogAssistant.ShowInfoDialog(_navigationService, this, Resource.PortConnectionFailed, Resource.EventsHistory, displayConnection: true);
             }
             catch (NotSupportedDeviceException ex)
             {
@@ -698,7 +698,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 }
                 _logger.Error($"Device is not supported {ex}");
 
-                await DialogAssistant.ShowInfoDialog(_navigationService, this, Resource.DeviceIsNotSupported, Resource.EventsHistory, closeOnDialogClose: false);
+                await DialogAssistant.ShowInfoDialog(_navigationService, this, Resource.DeviceIsNotSupported, Resource.EventsHistory, displayConnection: false);
             }
             catch (OsmClientException ex)
             {
@@ -709,7 +709,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 }
                 _logger.Error($"OSM client exception \"{ex.Message}\" {ex}");
 
-                await DialogAssistant.ShowInfoDialog(_navigationService, this, Resource.OsmConnectionError, Resource.EventsHistory, closeOnDialogClose: true);
+                await DialogAssistant.ShowInfoDialog(_navigationService, this, Resource.OsmConnectionError, Resource.EventsHistory, displayConnection: true);
             }
             catch (HistoryOverridenException)
             {
@@ -725,7 +725,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 }
                 _logger.Error($"Problem with reading events history {ex}");
 
-                await DialogAssistant.ShowInfoDialog(_navigationService, this, Resource.ProblemWithReadingEventsHistory, Resource.EventsHistory, closeOnDialogClose: true);
+                await DialogAssistant.ShowInfoDialog(_navigationService, this, Resource.ProblemWithReadingEventsHistory, Resource.EventsHistory, displayConnection: true);
             }
         }
 
@@ -1313,8 +1313,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
         private async void CloseConnection()
         {
-            // Only a Bluetooth link is ended here; other connection types are left as they are.
-            if (_appConfigurationService.GetConnectionType() == ConnectionType.Bluetooth)
+            // Only an OsmServer link is ended here; other connection types are left as they are.
+            if (_appConfigurationService.GetConnectionType() == ConnectionType.OsmServer)
             {
                 var connectionService = Mvx.IoCProvider.Resolve<IConnectionService>();
 

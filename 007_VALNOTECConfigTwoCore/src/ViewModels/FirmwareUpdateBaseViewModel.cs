@@ -382,7 +382,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                             passwordViewModel.HostingModel = this;
                             var result = await _navigationService
                                 .Navigate<PasswordDialogParams, PasswordDialogParams>(passwordViewModel,
-                                    passwordDialogModel, token: token);
+                                    passwordDialogModel, cancellationToken: token);
 
                             // A null result means the dialog was dismissed. This cancels the whole
                             // update, and the callback returns null.
@@ -424,7 +424,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                             passwordViewModel.HostingModel = this;
                             var result = await _navigationService
                                 .Navigate<PasswordDialogParams, PasswordDialogParams>(passwordViewModel,
-                                    passwordDialogModel, token: token);
+                                    passwordDialogModel, cancellationToken: token);
 
                             if (result == null)
                             {

@@ -339,7 +339,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 switch (message.ProtocolType)
                 {
-                    case MonitoringStationProtocolType.Valnotec:
+                    case MonitoringStationProtocolType.ValnotecOsm:
                         foreach (var valnotecTab in _valnotecProtocolTabs)
                         {
                             if (LeftMenuTabs.Contains(valnotecTab))
@@ -376,7 +376,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                         }
 
                         break;
-                    case MonitoringStationProtocolType.SiaDc09:
+                    case MonitoringStationProtocolType.SiaIpDc09:
                         foreach (var siaDc09ProtocolTab in _siaDc09ProtocolTabs)
                         {
                             if (!LeftMenuTabs.Contains(siaDc09ProtocolTab) && siaDc09ProtocolTab.Type == MenuItemType.SiaConnectionSettings)
@@ -543,11 +543,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
         public async void SetContent(object obj, bool updateActionBarTitle)
         {
-            if (obj is MenuItemModel menuItem)
+            if (obj is MenuItemModel item)
             {
                 // The current view model is recorded for every menu item, even one without
                 // content, before any navigation happens.
-                _configurationService.CurrentViewModel = menuItem.Content;
+                _configurationService.CurrentViewModel = item.Content;
             }
 
             switch (obj)
@@ -876,7 +876,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 return;
             }
 
-            if (_context.CurrentContext.AuthorizationType != AuthorizationType.Manufacturer)
+            if (_context.CurrentContext.AuthorizationType != AuthorizationType.Installer)
             {
                 if (_selectedChannels == null)
                 {
@@ -1020,9 +1020,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _summaryMenuItem = _leftMenuItemModels.Single(e => e.Type == MenuItemType.Summary);
             MainTab = _summaryMenuItem;
 
-            if (_context.CurrentContext.AuthorizationType == AuthorizationType.Manufacturer)
+            if (_context.CurrentContext.AuthorizationType == AuthorizationType.Installer)
             {
-                // Under manufacturer authorization, the tabs flagged HiddenForInstaller are
+                // Under installer authorization, the tabs flagged HiddenForInstaller are
                 // removed from the menu.
                 var hiddenForInstallerTabs = LeftMenuTabs.Where(e => e.HiddenForInstaller).ToArray();
                 foreach (var tab in hiddenForInstallerTabs)
@@ -1176,7 +1176,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             var channelsToAdd = new SortedDictionary<int, MenuItemModel>();
 
-            if (_context.CurrentContext.AuthorizationType != AuthorizationType.Manufacturer && _selectedChannels != null)
+            if (_context.CurrentContext.AuthorizationType != AuthorizationType.Installer && _selectedChannels != null)
             {
                 foreach (var tab in _connectionChannelsTabs)
                 {
@@ -1185,7 +1185,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     // Under SiaDc09, channel tabs that also belong to the Valnotec protocol list,
                     // such as SMS settings, stay out of the menu even when their channel is
                     // selected.
-                    var sia = _context.ObservableDevice.ProtocolType == MonitoringStationProtocolType.SiaDc09 && _valnotecProtocolTabs.Contains(tab);
+                    var sia = _context.ObservableDevice.ProtocolType == MonitoringStationProtocolType.SiaIpDc09 && _valnotecProtocolTabs.Contains(tab);
 
                     if (channel != null && !sia)
                     {

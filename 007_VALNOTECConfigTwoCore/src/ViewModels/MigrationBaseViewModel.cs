@@ -159,7 +159,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 return;
             }
 
-            Config config = null;
+            Application.Core.Domain.MemoryMap.Config config = null;
             IDevice fromDevice = null;
             // Cleared before loading, so a failed load never leaves the previous file's EMI
             // configuration in place.

@@ -297,7 +297,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     {
                         if (_support.WirelessSirenWithZones)
                         {
-                            wirelessDevices.Add(wirelessOutput.WirelessDevice.Number, output);
+                            wirelessDevices.Add((int)wirelessOutput.WirelessDevice.Number, output);
                         }
                         else
                         {
@@ -359,7 +359,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 {
                     if (_support.WirelessSirenWithZones)
                     {
-                        wirelessDevices.Add(wirelessOutput.WirelessDevice.Number, output);
+                        wirelessDevices.Add((int)wirelessOutput.WirelessDevice.Number, output);
                     }
                     else
                     {

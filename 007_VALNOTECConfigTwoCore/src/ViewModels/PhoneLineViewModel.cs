@@ -121,7 +121,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         ComboBoxListItemModel _firstProtocol = new ComboBoxListItemModel
         {
             Text = Resource.Protocol,
-            ComboBoxItems = new List<object> { ProtocolType.ContactIdPps, ProtocolType.SiaDcs }
+            ComboBoxItems = new List<object> { ProtocolType.ContactID, ProtocolType.SIA }
         };
         CheckableListItemModel _isFirstCrcChecking = new CheckableListItemModel
         {
@@ -153,7 +153,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         ComboBoxListItemModel _secondProtocol = new ComboBoxListItemModel
         {
             Text = Resource.Protocol,
-            ComboBoxItems = new List<object> { ProtocolType.ContactIdPps, ProtocolType.SiaDcs }
+            ComboBoxItems = new List<object> { ProtocolType.ContactID, ProtocolType.SIA }
         };
         CheckableListItemModel _isSecondCrcChecking = new CheckableListItemModel
         {
@@ -200,11 +200,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 // CRC checking is shown only for an enabled first number using Contact ID. This
                 // runs when the protocol changes, not when the number checkbox changes.
-                _isFirstCrcChecking.IsVisible = _isFirstDtmfPhoneNumber.Checked && (ProtocolType)_firstProtocol.SelectedItem == ProtocolType.ContactIdPps;
+                _isFirstCrcChecking.IsVisible = _isFirstDtmfPhoneNumber.Checked && (ProtocolType)_firstProtocol.SelectedItem == ProtocolType.ContactID;
             };
             _secondProtocol.ChangeStateAction = () =>
             {
-                _isSecondCrcChecking.IsVisible = _isSecondDtmfPhoneNumber.Checked && (ProtocolType)_secondProtocol.SelectedItem == ProtocolType.ContactIdPps;
+                _isSecondCrcChecking.IsVisible = _isSecondDtmfPhoneNumber.Checked && (ProtocolType)_secondProtocol.SelectedItem == ProtocolType.ContactID;
             };
         }
 
@@ -283,8 +283,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 // The SiaDcs item is taken out of the shared combo lists before any configuration
                 // is loaded. Both numbers then offer Contact ID only.
-                _firstProtocol.ComboBoxItems.Remove(ProtocolType.SiaDcs);
-                _secondProtocol.ComboBoxItems.Remove(ProtocolType.SiaDcs);
+                _firstProtocol.ComboBoxItems.Remove(ProtocolType.SIA);
+                _secondProtocol.ComboBoxItems.Remove(ProtocolType.SIA);
             }
             if (!_context.CurrentContext.Properties.Support.SmsMode)
             {

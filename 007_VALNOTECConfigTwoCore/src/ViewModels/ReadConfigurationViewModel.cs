@@ -518,7 +518,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 		/// </summary>
 		private void AddConnectionChannelsBasingOnModules(IDevice originalDevice, IObservableDevice observableDevice)
 		{
-			if (originalDevice.Modules.Contains(DeviceModule.Ethernet))
+			if (originalDevice.Modules.Contains(DeviceModule.ETH_PHY))
 			{
 				if (observableDevice.MonitoringChannels.All(c => c.Type != ChannelType.Ethernet))
 				{
@@ -526,7 +526,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 				}
 			}
 
-			if (originalDevice.Modules.Contains(DeviceModule.Cellular))
+			if (originalDevice.Modules.Contains(DeviceModule.GSM_MODEM))
 			{
 				if (observableDevice.MonitoringChannels.All(c => c.Type != ChannelType.CellularNetwork))
 				{
@@ -534,7 +534,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 				}
 			}
 
-			if (originalDevice.Modules.Contains(DeviceModule.Wifi))
+			if (originalDevice.Modules.Contains(DeviceModule.WIFI_MODEM))
 			{
 				if (observableDevice.MonitoringChannels.All(c => c.Type != ChannelType.Wifi))
 				{

@@ -340,11 +340,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         }
 
         /// <summary>
-        /// Only Snap connections are ended here. Any exception from ending the link is swallowed.
+        /// Only OsmServer connections are ended here. Any exception from ending the link is swallowed.
         /// </summary>
         private async void CloseConnection()
         {
-            if (_appConfigurationService.GetConnectionType() == ConnectionType.Snap)
+            if (_appConfigurationService.GetConnectionType() == ConnectionType.OsmServer)
             {
                 var connectionService = Mvx.IoCProvider.Resolve<IConnectionService>();
                 try

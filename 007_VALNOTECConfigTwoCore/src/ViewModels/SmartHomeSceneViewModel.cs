@@ -224,7 +224,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
         public async void RemoveActionsCommand(object elements)
         {
-            SmartHomeActionObservable[] modelsCollection = (from SmartHomeActionObservable element in elements select element).ToArray();
+            SmartHomeActionObservable[] modelsCollection = (from SmartHomeActionObservable element in (System.Collections.IEnumerable)elements select element).ToArray();
             
             if (modelsCollection.Length > 0)
             {
@@ -259,7 +259,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         
         public async void EditActionCommand(object elements)
         {
-            SmartHomeActionObservable[] collection = (from SmartHomeActionObservable element in elements select element).ToArray();
+            SmartHomeActionObservable[] collection = (from SmartHomeActionObservable e in (System.Collections.IEnumerable)elements select e).ToArray();
             if (collection.Length == 0)
             {
                 return;

@@ -279,7 +279,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
         public async Task RemoveScenesCommand(object elements)
         {
-            SmartHomeSceneViewModel[] modelsCollection = (from SmartHomeSceneViewModel element in elements select element).ToArray();
+            SmartHomeSceneViewModel[] modelsCollection = (from SmartHomeSceneViewModel element in (IEnumerable)elements select element).ToArray();
             
             if (modelsCollection.Length > 0)
             {

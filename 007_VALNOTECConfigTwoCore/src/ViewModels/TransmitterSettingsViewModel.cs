@@ -295,7 +295,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 Text = Resource.SmartConnectPanelModel,
                 ComboBoxItems = new List<object>
                 {
-                    SmartConnectDeviceType.NONE,
+                    SmartConnectDeviceType.CPM_NOT_CONNECTED,
                     SmartConnectDeviceType.MTTransmitter1,
                     SmartConnectDeviceType.MSESTransmitter1,
                     SmartConnectDeviceType.MSHSTransmitter1,
@@ -314,7 +314,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _protocolType = new ComboBoxListItemModel
             {
                 Text = Resource.Protocol,
-                ComboBoxItems = new List<object> { MonitoringStationProtocolType.OSM, MonitoringStationProtocolType.SiaDC09 }
+                ComboBoxItems = new List<object> { MonitoringStationProtocolType.ValnotecOsm, MonitoringStationProtocolType.SiaIpDc09 }
             };
             _reportingFormatModel = new LabelListItemModel { Header = Resource.Reportingformat, Text = Resource.Cid };
 
@@ -425,7 +425,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             // The CID is checked only when SIA DC-09 is the selected protocol, since it is hidden
             // otherwise.
-            if(Support.SiaIpDc09 && _context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.SiaDC09)
+            if(Support.SiaIpDc09 && _context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.SiaIpDc09)
                 ValidatorAssistant.AddIfWrong(message, _cidAccountNumber, Resource.TransmitterSettings + " -> " + Resource.CommunicationWithAMonitoringStation, this);
 
         }
@@ -548,9 +548,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 // A null or non-protocol selection is ignored and changes nothing.
                 if (!(_protocolType.SelectedItem is MonitoringStationProtocolType selectedProtocolType)) return;
-                _reportingFormatModel.IsVisible = selectedProtocolType == MonitoringStationProtocolType.SiaDC09;
-                _siaDcEncryptionKey.IsVisible = selectedProtocolType == MonitoringStationProtocolType.SiaDC09;
-                _cidAccountNumber.IsVisible = selectedProtocolType == MonitoringStationProtocolType.SiaDC09;
+                _reportingFormatModel.IsVisible = selectedProtocolType == MonitoringStationProtocolType.SiaIpDc09;
+                _siaDcEncryptionKey.IsVisible = selectedProtocolType == MonitoringStationProtocolType.SiaIpDc09;
+                _cidAccountNumber.IsVisible = selectedProtocolType == MonitoringStationProtocolType.SiaIpDc09;
                 // Validate and UpdateContext read the protocol from this observable device, not
                 // from the combo box, so it must be set before the message is published.
                 _context.TransmitterObservableDevice.ProtocolType = selectedProtocolType;
@@ -558,7 +558,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 // default. During loading, the key already in the config is kept.
                 if (!_initializing)
                 {
-                    string key = selectedProtocolType == MonitoringStationProtocolType.SiaDC09
+                    string key = selectedProtocolType == MonitoringStationProtocolType.SiaIpDc09
                         ? DefaultSiaDc09Key
                         : DefaultOsmKey;
                     _memoryMapService.SetParam<TransmitterTcpEncryptionKey>(_context.CurrentContext.Config, key);
@@ -758,11 +758,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 // A stored protocol code that is not in the list, such as SIA DC-09 after it was
                 // removed for an unsupported device, falls back to OSM. SingleOrDefault returns
                 // null on no match, which lets ?? apply.
-                _protocolType.SelectedItem = _protocolType.ComboBoxItems.SingleOrDefault(e => (MonitoringStationProtocolType)e == selectedProtocolType) ?? MonitoringStationProtocolType.OSM;
+                _protocolType.SelectedItem = _protocolType.ComboBoxItems.SingleOrDefault(e => (MonitoringStationProtocolType)e == selectedProtocolType) ?? MonitoringStationProtocolType.ValnotecOsm;
                 // This reads the protocol back from the observable device, which the protocol
                 // change action updates. So the key and CID are loaded only when SIA DC-09 ended
                 // up selected.
-                if (_context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.SiaDC09)
+                if (_context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.SiaIpDc09)
                 {
                     string encryptionKey =
                         _memoryMapService.GetParam<TransmitterTcpEncryptionKey>(config).Value;
@@ -776,7 +776,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             else
             {
                 // Without SIA DC-09 support, OSM is the only choice.
-                _protocolType.ComboBoxItems.Remove(MonitoringStationProtocolType.SiaDC09);
+                _protocolType.ComboBoxItems.Remove(MonitoringStationProtocolType.SiaIpDc09);
             }
             _initializing = false;
         }
@@ -960,14 +960,14 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 monitoringStationProtocolParam.ProtocolType = (MonitoringStationProtocolType)_protocolType.SelectedItemObservable;
                 _memoryMapService.SetParam(device.Config, monitoringStationProtocolParam);
                 string encryptionKey = string.Empty;
-                if (_context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.SiaDC09)
+                if (_context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.SiaIpDc09)
                 {
                     // When SIA DC-09 is selected with no custom key, or only whitespace, the SIA
                     // default is stored. OSM always gets its fixed default key. Any other protocol
                     // value stores an empty string.
                     encryptionKey = string.IsNullOrWhiteSpace(EncryptionKeyValueSiaDc09) ? DefaultSiaDc09Key : EncryptionKeyValueSiaDc09;
                 }
-                else if (_context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.OSM)
+                else if (_context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.ValnotecOsm)
                 {
                     encryptionKey = DefaultOsmKey;
                 }

@@ -63,7 +63,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             base.ViewAppearing();
             // The SMS screen appears only for the Coveo protocol and only when at least one SMS
             // monitoring channel is configured.
-            IsVisible = _context.ObservableDevice.ProtocolType == MonitoringStationProtocolType.Coveo &&
+            IsVisible = _context.ObservableDevice.ProtocolType == MonitoringStationProtocolType.ValnotecOsm &&
                         _context.ObservableDevice.MonitoringChannels.Any(e => e.Type == ChannelType.Sms);
         }
 

@@ -29,7 +29,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         /// <summary>
         /// The security section is shown only to non-installers, and only under the Coveo protocol.
         /// </summary>
-        public bool IsSecurityVisible => !IsInstallerMode && _context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.Coveo;
+        public bool IsSecurityVisible => !IsInstallerMode && _context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.ValnotecOsm;
 
         private readonly IMemoryMapService _memoryMapService;
         
@@ -67,7 +67,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             var config = _context.CurrentContext.Config;
             // The key is read only under Coveo. For other protocols, EncryptionKeyValue and the
             // combo keep whatever they held before.
-            if (_context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.Coveo)
+            if (_context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.ValnotecOsm)
             {
                 var encryptionKey = _memoryMapService.GetParam<TransmitterTcpEncryptionKey>(config).Value;
                 EncryptionKeyValue = encryptionKey == DefaultKey ? string.Empty : encryptionKey;
@@ -104,7 +104,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         {
             // This mirrors Initialize: the key is written only under Coveo, so other protocols
             // leave the stored parameter untouched.
-            if (_context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.Coveo)
+            if (_context.TransmitterObservableDevice.ProtocolType == MonitoringStationProtocolType.ValnotecOsm)
             {
                 var encryptionKey = EncryptionKeyValue == string.Empty ? DefaultKey : EncryptionKeyValue;
                 _memoryMapService.SetParam<TransmitterTcpEncryptionKey>(device.Config, encryptionKey);

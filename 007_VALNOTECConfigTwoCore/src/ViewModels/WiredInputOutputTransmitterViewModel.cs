@@ -23,7 +23,7 @@ using System.Linq;
 namespace VALNOTEC.Config.Two.Core.ViewModels
 {
     public class WiredInputOutputTransmitterViewModel : BaseViewModel, ISearchViewModel,
-        IContextUpdater, IOrderedViewModel<uint>
+        IContextUpdater, IOrderedViewModel<uint>, IGroupedModel
     {
         private WiredOutputTransmitterViewModel _wiredOutputViewModel;
         public WiredOutputTransmitterViewModel WiredOutputViewModel
@@ -312,8 +312,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         {
             int size = _context.ObservableDevice.Counts.WiredInputs;
             List<object> result = new List<object>(size);
-            IEnumerable<int> devicesId = _context.ObservableDevice.WiredOutputs.Select(wo => wo.Id)
-                .Concat(_context.ObservableDevice.WiredInputs.Select(wi => wi.Id));
+            IEnumerable<int> devicesId = _context.ObservableDevice.WiredOutputs.Select(wo => (int)wo.Id)
+                .Concat(_context.ObservableDevice.WiredInputs.Select(wi => (int)wi.Id));
 
             for (int i = 0; i < size; i++)
                 if (!devicesId.Any(id => id == i) || Id == i)

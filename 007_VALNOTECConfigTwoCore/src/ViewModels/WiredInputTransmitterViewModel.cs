@@ -20,14 +20,14 @@ using VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels;
 
 namespace VALNOTEC.Config.Two.Core.ViewModels
 {
-    public class WiredInputTransmitterViewModel : DeviceWithPartitionsViewModel, ISearchViewModel, 
+    public partial class WiredInputTransmitterViewModel : DeviceWithPartitionsViewModel, ISearchViewModel, 
         IContextUpdater, IInitializableViewModel<WiredInputTransmitterObservable>, IOrderedViewModel<uint>,
         IOrderedViewModel, IGroupedModel, IContextDisposableViewModel
     {
         #region Ui elements
         private GroupListItemModel _generalOptionsGroup;
-        private static readonly List<object> _armedResponseTypes = new List<object> { InputResponseType.None, InputResponseType.Instant };
-        private static readonly List<object> _unarmedResponseTypes = new List<object> { InputResponseType.None, InputResponseType.Instant, InputResponseType.Delayed };
+        private static readonly List<object> _armedResponseTypes = new List<object> { InputResponseType.Locked, InputResponseType.Instant };
+        private static readonly List<object> _unarmedResponseTypes = new List<object> { InputResponseType.Locked, InputResponseType.Instant, InputResponseType.Delayed };
         private readonly ComboBoxListItemModel _responseType;
         private readonly ComboBoxListItemModel _mode;
         private readonly ComboBoxTimeItemModel _sensitivity;
@@ -102,12 +102,12 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _responseType.ChangeStateAction = () => 
             {
                 if(!(_responseType.SelectedItem is InputResponseType)) return;
-                // None is not a real response type but the locked state. Input.ResponseType is
+                // Locked is not a real response type but the locked state. Input.ResponseType is
                 // left untouched here, so the previous type can be restored when the lock is
                 // cleared.
                 var selectedOption = (InputResponseType)_responseType.SelectedItemObservable;
 
-                if(selectedOption == InputResponseType.None)
+                if(selectedOption == InputResponseType.Locked)
                 {
                     // While locked, only the checked lock box stays visible. Every other general
                     // option, the response type combo included, is hidden.
@@ -175,8 +175,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // list.
             _responseType.SelectedItem = _responseType.ComboBoxItems
                 .SingleOrDefault(e => (InputResponseType)e == input.ResponseType);
-            // A locked input always shows None, whatever its stored response type.
-            if(isLocked) _responseType.SelectedItem = InputResponseType.None;
+            // A locked input always shows Locked, whatever its stored response type.
+            if(isLocked) _responseType.SelectedItem = InputResponseType.Locked;
             RefreshPartitions();
 
         }
@@ -217,13 +217,13 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             var eolInput = _memoryMapService.GetParam<TransmitterEOLInput>(config);
             var deolInput = _memoryMapService.GetParam<TransmitterDEOLInput>(config);
 
-            // Wiring flags come from the mode. Silent sets NO only, Tamper sets NO and EOL, Alarm
-            // sets all three, Panic sets EOL and DEOL, and Armed sets EOL only. Any other mode
+            // Wiring flags come from the mode. NC sets NO only, EOL_NC sets NO and EOL, DEOL_NC
+            // sets all three, DEOL_NO sets EOL and DEOL, and EOL_NO sets EOL only. Any other mode
             // clears all three.
             var mode = (InputMode)_mode.SelectedItem;
-            noInput.Set(i, mode == InputMode.Silent || mode == InputMode.Alarm || mode == InputMode.Tamper);
-            eolInput.Set(i, mode == InputMode.Alarm || mode == InputMode.Panic || mode == InputMode.Armed || mode == InputMode.Tamper);
-            deolInput.Set(i, mode == InputMode.Panic || mode == InputMode.Alarm);
+            noInput.Set(i, mode == InputMode.NC || mode == InputMode.DEOL_NC || mode == InputMode.EOL_NC);
+            eolInput.Set(i, mode == InputMode.DEOL_NC || mode == InputMode.DEOL_NO || mode == InputMode.EOL_NO || mode == InputMode.EOL_NC);
+            deolInput.Set(i, mode == InputMode.DEOL_NO || mode == InputMode.DEOL_NC);
 
             _memoryMapService.SetParam(config, noInput);
             _memoryMapService.SetParam(config, eolInput);
@@ -233,7 +233,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 .GetParam<TransmitterInputDelayed>(config);
             var locked = _memoryMapService
                 .GetParam<TransmitterInputLock>(config);
-            // Only Delayed sets this bit, so None and Instant both write false. Locking is stored
+            // Only Delayed sets this bit, so Locked and Instant both write false. Locking is stored
             // separately from Input.IsLocked.
             response.Set(i, (InputResponseType) _responseType.SelectedItem == InputResponseType.Delayed);
             locked.Set(i, Input.IsLocked);

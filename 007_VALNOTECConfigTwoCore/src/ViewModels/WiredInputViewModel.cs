@@ -36,7 +36,7 @@ using VALNOTEC.Config.Two.Core.Messages.RemoveMessages;
 
 namespace VALNOTEC.Config.Two.Core.ViewModels
 {
-    public class WiredInputViewModel :
+    public partial class WiredInputViewModel :
         DeviceWithPartitionsViewModel,
         IOrderedViewModel<uint>,
         IGroupedModel,
@@ -134,18 +134,18 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         /// </summary>
         private static List<object> ResponseTypesNonWireless => new List<object>
         {
-            InputResponseType.Interlocking,
-            InputResponseType.InstantPanic,
-            InputResponseType.DelayedPanic,
-            InputResponseType.SilentPanic,
-            InputResponseType.SilentFire,
-            InputResponseType.GasLpl,
-            InputResponseType.ExitTermination,
-            InputResponseType.GasContact,
-            InputResponseType.Medical,
-            InputResponseType.InstantFire,
-            InputResponseType.DelayedFire,
-            InputResponseType.GasNitrogen
+            InputResponseType.Locked,
+            InputResponseType.Instant,
+            InputResponseType.Delayed,
+            InputResponseType.BurglarySilent24h,
+            InputResponseType.WaterLeakage24h,
+            InputResponseType.Perimeter,
+            InputResponseType.InteriorDelayed,
+            InputResponseType.ArmingDisarming,
+            InputResponseType.Burglary24h,
+            InputResponseType.Tamper24h,
+            InputResponseType.Fire24h,
+            InputResponseType.Gas24h
         };
 
         public CpxWiredInputObservable Input
@@ -318,9 +318,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             }
 
             Input.ResponseType = input.ResponseType;
-            // Permanent interlocking shows Interlocking in the combo, whatever type is stored. The
+            // Permanent interlocking shows Locked in the combo, whatever type is stored. The
             // counter is already back to zero here, so this selection is not blocked by it.
-            _responseType.SelectedItem = input.IsInterlockingPermanent ? InputResponseType.Interlocking :
+            _responseType.SelectedItem = input.IsInterlockingPermanent ? InputResponseType.Locked :
                 _responseType.ComboBoxItems.SingleOrDefault(e => (InputResponseType)e == input.ResponseType);
 
             _isInterlockingAfterTimeForExit.Checked = input.IsInterlockingAfterTimeForExit;
@@ -457,23 +457,23 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
                 var responseType = (InputResponseType)_responseType.SelectedItemObservable;
 
-                // Example: DelayedFire shows the delay and hides both ignore-during-arming and
-                // alarm-after-exit. InstantPanic shows ignore-during-arming and alarm-after-exit
+                // Example: Fire24h shows the delay and hides both ignore-during-arming and
+                // alarm-after-exit. Instant shows ignore-during-arming and alarm-after-exit
                 // and hides the delay.
-                _delay.IsVisible = responseType == InputResponseType.DelayedPanic
-                                   || responseType == InputResponseType.ExitTermination
-                                   || responseType == InputResponseType.DelayedFire
-                                   || responseType == InputResponseType.DelayedTechnical;
-                _isIgnoreDuringArming.IsVisible = responseType != InputResponseType.InstantFire
-                                                  && responseType != InputResponseType.DelayedFire
-                                                  && responseType != InputResponseType.SilentFire
-                                                  && responseType != InputResponseType.GasNitrogen;
-                _isAlarmAfterTimeForExit.IsVisible = responseType != InputResponseType.InstantFire
-                                                     && responseType != InputResponseType.DelayedFire;
+                _delay.IsVisible = responseType == InputResponseType.Delayed
+                                   || responseType == InputResponseType.InteriorDelayed
+                                   || responseType == InputResponseType.Fire24h
+                                   || responseType == InputResponseType.NightWithPrealarm;
+                _isIgnoreDuringArming.IsVisible = responseType != InputResponseType.Tamper24h
+                                                  && responseType != InputResponseType.Fire24h
+                                                  && responseType != InputResponseType.WaterLeakage24h
+                                                  && responseType != InputResponseType.Gas24h;
+                _isAlarmAfterTimeForExit.IsVisible = responseType != InputResponseType.Tamper24h
+                                                     && responseType != InputResponseType.Fire24h;
 
                 // The Interlocking branch does not change Input.ResponseType, so the previous type
                 // stays stored and the lock checkbox can restore it.
-                if (responseType == InputResponseType.Interlocking)
+                if (responseType == InputResponseType.Locked)
                 {
                     Input.IsInterlockingPermanent = true;
                     _isLocked.IsVisible = true;
@@ -787,7 +787,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // Both casts need a selected mode and response type; a null selection makes the cast
             // throw. The permanent-interlock bit comes from the combo, not from Input.
             cpxInputMode.Mode = (InputMode)_mode.SelectedItemObservable;
-            cpxInputMode.IsInterlockingPermanent = (InputResponseType)_responseType.SelectedItemObservable == InputResponseType.Interlocking;
+            cpxInputMode.IsInterlockingPermanent = (InputResponseType)_responseType.SelectedItemObservable == InputResponseType.Locked;
             _memoryMapService.SetParam(device.Config, cpxInputMode);
 
             Input.AddOrUpdateSection(new SectionValue(

@@ -41,7 +41,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 	/// Edits a single wired output, with partitions handled by the base class and ordering,
 	/// grouping, search and context writing exposed through the implemented interfaces.
 	/// </summary>
-	public class WiredOutputViewModel : DeviceWithPartitionsViewModel,
+	public partial class WiredOutputViewModel : DeviceWithPartitionsViewModel,
 		IOrderedViewModel<uint>,
 		IGroupedModel,
 		IInitializableViewModel<CpxWiredOutputObservable>,

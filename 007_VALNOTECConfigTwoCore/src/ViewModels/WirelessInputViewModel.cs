@@ -34,7 +34,7 @@ using Application.Core.Utils;
 
 namespace VALNOTEC.Config.Two.Core.ViewModels
 {
-    public class WirelessInputViewModel : DeviceWithPartitionsViewModel, 
+    public partial class WirelessInputViewModel : DeviceWithPartitionsViewModel, 
     IOrderedViewModel<uint>, 
     IInitializableViewModel<WirelessInputObservable>, 
     ISmartRuleConnector<IInput>, ISearchViewModel, IContextUpdater
@@ -237,11 +237,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     var responseType = (InputResponseType)_responseType.SelectedItem;
 
                     // The delay is shown only for entry-type responses; UpdateContext writes zero
-                    // for a hidden delay. For example, choosing SecuritySZ hides the delay,
+                    // for a hidden delay. For example, choosing Tamper24h hides the delay,
                     // ignore-during-arming and alarm-after-exit items.
-                    _delay.IsVisible = responseType == InputResponseType.Entry || responseType == InputResponseType.ExitEntry || responseType == InputResponseType.SecuritySZ_SRENA || responseType == InputResponseType.ExitEntryInstant;
-                    _isIgnoreDuringArming.IsVisible = responseType != InputResponseType.SecuritySZ && responseType != InputResponseType.SecuritySZ_SRENA && responseType != InputResponseType.Alarm24h && responseType != InputResponseType.SecuritySZ_SROPR;
-                    _isAlarmAfterTimeForExit.IsVisible = responseType != InputResponseType.SecuritySZ && responseType != InputResponseType.SecuritySZ_SRENA;
+                    _delay.IsVisible = responseType == InputResponseType.Delayed || responseType == InputResponseType.NightWithPrealarm || responseType == InputResponseType.Fire24h || responseType == InputResponseType.InteriorDelayed;
+                    _isIgnoreDuringArming.IsVisible = responseType != InputResponseType.Tamper24h && responseType != InputResponseType.Fire24h && responseType != InputResponseType.WaterLeakage24h && responseType != InputResponseType.Gas24h;
+                    _isAlarmAfterTimeForExit.IsVisible = responseType != InputResponseType.Tamper24h && responseType != InputResponseType.Fire24h;
 
                     // The -1 pseudo-value hides every response option and shows the lock check
                     // box. Input.ResponseType is left as it was so that unlocking can restore it.
@@ -478,7 +478,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             var modeParam = _memoryMapService.GetParam<CpxInputMode>(device.Config, id);
             // With no mode selected, Basic is written.
-            modeParam.Mode = (InputMode?)_mode.SelectedItemObservable ?? InputMode.Basic;
+            modeParam.Mode = (InputMode?)_mode.SelectedItemObservable ?? InputMode.Wireless;
             // The lock flag comes from the -1 pseudo response type, while the response type
             // parameter below uses Input.ResponseType, which still holds the last real type.
             modeParam.IsInterlockingPermanent = (int)(InputResponseType)_responseType.SelectedItemObservable == -1;

@@ -45,7 +45,7 @@ using Application.Core.Models;
 
 namespace VALNOTEC.Config.Two.Core.ViewModels
 {
-    public class WirelessKeypadViewModel 
+    public partial class WirelessKeypadViewModel 
         : DeviceWithPartitionsViewModel, 
         IOrderedViewModel<UInt32>, 
         IInitializableViewModel<WirelessKeypadObservable>, 
@@ -170,11 +170,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             Input.ResponseType = input.ResponseType;
 
-            // A permanently interlocked keypad always shows Interlocking, whatever its stored
+            // A permanently interlocked keypad always shows Locked, whatever its stored
             // response type.
             if (input.IsInterlockingPermanent)
             {
-                _responseType.SelectedItem = InputResponseType.Interlocking;
+                _responseType.SelectedItem = InputResponseType.Locked;
             }
             else
             {
@@ -324,7 +324,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
                 InputResponseType responseType = (InputResponseType)((Int32)_responseType.SelectedItem);
 
-                if (responseType == InputResponseType.Interlocking)
+                if (responseType == InputResponseType.Locked)
                 {
                     Input.IsInterlockingPermanent = true;
                     _isLocked.IsVisible = true;
@@ -537,7 +537,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             var inputMode = _memoryMapService.GetParam<CpxInputMode>(device.Config, id);
             inputMode.Mode = InputMode.Wireless;
             // The interlock bit comes from the combo selection rather than from Input.
-            inputMode.IsInterlockingPermanent = (InputResponseType) _responseType.SelectedItemObservable == InputResponseType.Interlocking;
+            inputMode.IsInterlockingPermanent = (InputResponseType) _responseType.SelectedItemObservable == InputResponseType.Locked;
             _memoryMapService.SetParam(device.Config, inputMode);
             Input.AddOrUpdateSection(new SectionValue(SectionType.InputMode, inputMode.Value));
 

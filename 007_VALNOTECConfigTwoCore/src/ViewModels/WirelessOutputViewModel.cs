@@ -43,7 +43,7 @@ using Application.Core.Domain.WirelessDevices;
 
 namespace VALNOTEC.Config.Two.Core.ViewModels
 {
-    public class WirelessOutputViewModel : DeviceWithPartitionsViewModel, IOrderedViewModel<uint>, IGroupedModel, IInitializableViewModel<CpxWirelessOutputObservable>, ISmartRuleConnector<IOutput>,
+    public partial class WirelessOutputViewModel : DeviceWithPartitionsViewModel, IOrderedViewModel<uint>, IGroupedModel, IInitializableViewModel<CpxWirelessOutputObservable>, ISmartRuleConnector<IOutput>,
         ISearchViewModel, IContextUpdater
     {
 
@@ -611,7 +611,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 Output.AddOrUpdateSection(new SectionValue(SectionType.WSerialNumberReference, 1, zoneNumber + 1));
                 //MemoryMap
                 var mode = _memoryMapService.GetParam<CpxInputMode>(device.Config, zoneNumber);
-                mode.Mode = InputMode.Siren;
+                mode.Mode = InputMode.Wireless;
                 _memoryMapService.SetParam(device.Config, mode);
                 //SNAP
                 Output.AddOrUpdateSection(new SectionValue(SectionType.Mode, mode.Value));

@@ -187,13 +187,13 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             var inputModel = message.InputElement;
 
             // Leaving tamper mode deletes the wired partner line that was created for it, if any.
-            if (message.FromMode == InputMode.TamperNormallyOpen &&
+            if (message.FromMode == InputMode.TEOL &&
                 inputId < 8)
                 RemoveConnectedTEOL(inputModel);
 
             // Entering tamper mode either creates a wired partner on the line id+8 or, when that
             // line is taken, links to whatever element already occupies it.
-            if (message.ToMode == InputMode.TamperNormallyOpen && inputId < 8)
+            if (message.ToMode == InputMode.TEOL && inputId < 8)
             {
                 if (IsTEOLBLineAvailable(inputId + 8))
                 {
@@ -411,7 +411,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         {
             foreach (var wiredInputModel in _zonesAndDevicesViewModels.OfType<WiredInputViewModel>())
             {
-                if (wiredInputModel.Input.Mode == InputMode.TamperNormallyOpen)
+                if (wiredInputModel.Input.Mode == InputMode.TEOL)
                 {
                     var wiredZoneDiff = wiredInputModel.Input.Id < 8
                         ? 8
@@ -681,7 +681,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 _context.ObservableDevice.WiredInputs.Remove(wiredInputModel.Input);
                 // Deleting a tamper input with id under 8 also deletes its wired partner; deleting
                 // a partner (id 8 to 15) only clears the base input's link.
-                if (wiredInputModel.Input.Mode == InputMode.TamperNormallyOpen)
+                if (wiredInputModel.Input.Mode == InputMode.TEOL)
                 {
                     if (wiredInputModel.Input.Id < 8)
                     {
@@ -791,7 +791,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                         // InputModeChanged then creates the partner line with the name entered
                         // here, so no element is created on this path.
                         _messenger.Publish(new InputModeChangedMessage(wiredInputModel)
-                            {ToMode = InputMode.TamperNormallyOpen, InputElement = wiredInputModel, Name = newWiredInput.Name});
+                            {ToMode = InputMode.TEOL, InputElement = wiredInputModel, Name = newWiredInput.Name});
                         return;
                     }
                 }

@@ -7,7 +7,7 @@ namespace Application.Core.Factories
     /// </summary>
     public static class SnackBarMessageFactory
     {
-        public static SnackBarMessageModel AlertMessage(string message)
+        public static SnackBarMessageModel AlertMessage(this string message)
         {
             return new SnackBarMessageModel
             {
@@ -17,7 +17,7 @@ namespace Application.Core.Factories
             };
         }
 
-        public static SnackBarMessageModel CorrectMessage(string message)
+        public static SnackBarMessageModel CorrectMessage(this string message)
         {
             return new SnackBarMessageModel
             {

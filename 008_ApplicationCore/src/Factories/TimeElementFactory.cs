@@ -143,6 +143,61 @@ namespace Application.Core.Factories
         };
 
         /// <summary>
+        /// How long a wired input must stay violated before the violation counts (sensitivity).
+        /// </summary>
+        public static IList<TimeElement> InputSensitivityElements => new List<TimeElement>
+        {
+            TimeElement._10M,
+            TimeElement._20M,
+            TimeElement._30M,
+            TimeElement._50M,
+            TimeElement._100M,
+            TimeElement._150M,
+            TimeElement._200M,
+            TimeElement._300M,
+            TimeElement.Sec1,
+            TimeElement.Custom
+        };
+
+        /// <summary>
+        /// Delay of a delayed input before it raises the alarm.
+        /// </summary>
+        public static IList<TimeElement> InputDelayElements => new List<TimeElement>
+        {
+            TimeElement.Sec5,
+            TimeElement.Sec10,
+            TimeElement.Sec15,
+            TimeElement.Sec20,
+            TimeElement.Sec30,
+            TimeElement.Sec45,
+            TimeElement.Min1,
+            TimeElement.Sec90,
+            TimeElement.Sec120,
+            TimeElement.Sec180,
+            TimeElement.Sec240,
+            TimeElement.Min5,
+            TimeElement.Custom
+        };
+
+        /// <summary>
+        /// Period in which the violations of an input are counted for interlocking.
+        /// </summary>
+        public static IList<TimeElement> InterlockingPeriodElements => new List<TimeElement>
+        {
+            TimeElement.Min1,
+            TimeElement.Min5,
+            TimeElement.Min10,
+            TimeElement.Min15,
+            TimeElement.Min30,
+            TimeElement.Hour1,
+            TimeElement.Hour2,
+            TimeElement.Hour4,
+            TimeElement.Hour8,
+            TimeElement.Hour12,
+            TimeElement.Hour24
+        };
+
+        /// <summary>
         /// Every preset of the lists above, each time once.
         /// </summary>
         private static IEnumerable<TimeElement> AllElements =>
@@ -155,6 +210,9 @@ namespace Application.Core.Factories
                 .Concat(SubsequentConnectionsIntervalWiFiElements)
                 .Concat(BackupServerDisconnectTimeElements)
                 .Concat(BackupServerDisconnectAfterWiFiTimeElements)
+                .Concat(InputSensitivityElements)
+                .Concat(InputDelayElements)
+                .Concat(InterlockingPeriodElements)
                 .Where(e => e != TimeElement.Custom)
                 .Distinct();
 

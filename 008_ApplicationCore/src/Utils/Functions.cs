@@ -48,7 +48,7 @@ namespace Application.Core.Utils
         /// <summary>
         /// Printable ASCII only (space to '~'). An empty text is valid.
         /// </summary>
-        public static bool IsValidBasicText(string text)
+        public static bool IsValidBasicText(this string text)
         {
             return text != null && text.All(c => c >= ' ' && c <= '~');
         }
@@ -56,7 +56,7 @@ namespace Application.Core.Utils
         /// <summary>
         /// A port number from 1 to 65535, digits only.
         /// </summary>
-        public static bool IsValidPort(string text)
+        public static bool IsValidPort(this string text)
         {
             return IsOnlyDigits(text) && text.Length <= 5 &&
                    int.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out var port) && port >= 1 && port <= 65535;
@@ -65,7 +65,7 @@ namespace Application.Core.Utils
         /// <summary>
         /// An access code: 4 to 6 digits.
         /// </summary>
-        public static bool IsCodeText(string text)
+        public static bool IsCodeText(this string text)
         {
             return IsOnlyDigits(text) && text.Length >= MinCodeLength && text.Length <= MaxCodeLength;
         }
@@ -127,7 +127,7 @@ namespace Application.Core.Utils
         /// A phone number: an optional leading '+', then digits, '*' or '#', with at least 3
         /// digits and at most 20 characters.
         /// </summary>
-        public static bool IsPhoneNumber(string text)
+        public static bool IsPhoneNumber(this string text)
         {
             if (string.IsNullOrEmpty(text) || text.Length > MaxPhoneNumberLength)
             {

@@ -8,7 +8,7 @@ namespace Application.Core.Utils
         /// A device that takes its address from DHCP stores no address (an empty text or
         /// 0.0.0.0), so that is what tells the two types apart.
         /// </summary>
-        public static IpType GetIpType(string address)
+        public static IpType GetIpType(this string address)
         {
             if (string.IsNullOrWhiteSpace(address) || address.Trim() == "0.0.0.0")
             {
@@ -18,7 +18,7 @@ namespace Application.Core.Utils
             return IpType.Static;
         }
 
-        public static bool IsDhcp(IpType ipType)
+        public static bool IsDhcp(this IpType ipType)
         {
             return ipType == IpType.DHCP;
         }

@@ -1,8 +1,8 @@
 namespace Application.Core.MvvmApp.Models.ListModels
 {
     /// <summary>
-    /// A check box row. Checked is set by code; CheckedObservable is bound by the view and also
-    /// runs the change actions.
+    /// A check box row. Checked is set by code and runs the change actions when the state
+    /// changes; CheckedObservable is bound by the view and always runs them.
     /// </summary>
     public class CheckableListItemModel : ListItemModel, ICheckableListItem
     {
@@ -13,8 +13,10 @@ namespace Application.Core.MvvmApp.Models.ListModels
             get => _checked;
             set
             {
-                SetProperty(ref _checked, value);
-                RaisePropertyChanged(nameof(CheckedObservable));
+                if (SetChecked(value))
+                {
+                    RaiseStateChanged();
+                }
             }
         }
 
@@ -23,10 +25,19 @@ namespace Application.Core.MvvmApp.Models.ListModels
             get => _checked;
             set
             {
-                SetProperty(ref _checked, value);
-                RaisePropertyChanged(nameof(Checked));
+                SetChecked(value);
                 RaiseStateChanged();
             }
+        }
+
+        /// <summary>
+        /// Stores the state without running the change actions; true when it changed.
+        /// </summary>
+        protected bool SetChecked(bool value)
+        {
+            var changed = SetProperty(ref _checked, value, nameof(Checked));
+            RaisePropertyChanged(nameof(CheckedObservable));
+            return changed;
         }
     }
 }

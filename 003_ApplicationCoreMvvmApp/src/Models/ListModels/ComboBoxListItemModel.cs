@@ -3,9 +3,10 @@ using System.Collections.Generic;
 namespace Application.Core.MvvmApp.Models.ListModels
 {
     /// <summary>
-    /// A drop-down row choosing one of ComboBoxItems. SelectedItem is set by code;
-    /// SelectedItemObservable is bound by the view and also runs the change actions.
-    /// LastSelectedItem keeps the choice made before the latest one.
+    /// A drop-down row choosing one of ComboBoxItems. SelectedItem is set by code and runs the
+    /// change actions when the selection changes; SelectedItemObservable is bound by the view and
+    /// runs them through OnSelectedByUser. LastSelectedItem keeps the choice made before the
+    /// latest one.
     /// </summary>
     public class ComboBoxListItemModel : ListItemModel
     {
@@ -28,8 +29,10 @@ namespace Application.Core.MvvmApp.Models.ListModels
             get => _selectedItem;
             set
             {
-                SetSelectedItem(value);
-                RaisePropertyChanged(nameof(SelectedItemObservable));
+                if (SetSelectedItem(value))
+                {
+                    RaiseStateChanged();
+                }
             }
         }
 
@@ -39,7 +42,6 @@ namespace Application.Core.MvvmApp.Models.ListModels
             set
             {
                 SetSelectedItem(value);
-                RaisePropertyChanged(nameof(SelectedItem));
                 OnSelectedByUser(value);
             }
         }
@@ -72,15 +74,20 @@ namespace Application.Core.MvvmApp.Models.ListModels
             RaiseStateChanged();
         }
 
-        private void SetSelectedItem(object value)
+        /// <summary>
+        /// Stores the selection without running the change actions; true when it changed.
+        /// </summary>
+        protected bool SetSelectedItem(object value)
         {
             if (!Equals(_selectedItem, value))
             {
                 LastSelectedItem = _selectedItem;
             }
 
-            SetProperty(ref _selectedItem, value, nameof(SelectedItem));
+            var changed = SetProperty(ref _selectedItem, value, nameof(SelectedItem));
+            RaisePropertyChanged(nameof(SelectedItemObservable));
             RaisePropertyChanged(nameof(SelectedIndex));
+            return changed;
         }
     }
 }

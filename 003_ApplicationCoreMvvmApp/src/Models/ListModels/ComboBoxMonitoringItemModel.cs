@@ -15,7 +15,7 @@ namespace Application.Core.MvvmApp.Models.ListModels
         /// </summary>
         public void ClearComboBoxItems()
         {
-            SelectedItem = null;
+            SetSelectedItem(null);
             ComboBoxItems = new List<object>();
         }
     }

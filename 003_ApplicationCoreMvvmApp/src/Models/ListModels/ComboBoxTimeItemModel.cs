@@ -3,7 +3,6 @@ using System.Linq;
 using MvvmCross;
 using MvvmCross.Navigation;
 using NLog;
-using Application.Core.Factories;
 using Application.Core.Models;
 using Application.Core.MvvmApp.ViewModels;
 
@@ -41,7 +40,11 @@ namespace Application.Core.MvvmApp.Models.ListModels
         /// </summary>
         public TimeValue SelectedValueInCustomValueType => ToCustomValueType(SelectedItem);
 
-        public object SelectedValueObservable => SelectedItemObservable;
+        /// <summary>
+        /// The time of the item the view has selected, in CustomValueType units; null while
+        /// nothing is selected.
+        /// </summary>
+        public TimeValue SelectedValueObservable => ToCustomValueType(SelectedItemObservable);
 
         public TimeValue SelectedValueObservableInCustomValueType => ToCustomValueType(SelectedItemObservable);
 
@@ -62,17 +65,17 @@ namespace Application.Core.MvvmApp.Models.ListModels
         }
 
         /// <summary>
-        /// Selects the preset equal to value, given in CustomValueType units. Without such a
-        /// preset, defaultIfNotContains selects the first item; otherwise the value becomes the
-        /// custom value and is selected.
+        /// Selects the element of this list whose time equals value, given in CustomValueType
+        /// units. Without such an element, defaultIfNotContains selects the first item; otherwise
+        /// the value becomes the custom value and is selected. Every element of the list is
+        /// compared, with or without forceCustomAllElements (such as the override entries).
         /// </summary>
-        public void LoadValueFrom(double value, bool defaultIfNotContains = false, bool log = true)
+        public void LoadValueFrom(double value, bool defaultIfNotContains = false, bool log = true, bool forceCustomAllElements = false)
         {
-            var preset = TimeElementFactory.GetTimeElement(CustomValueType, (uint)Math.Round(value));
-
-            if (preset != TimeElement.Custom && ComboBoxItems.Contains(preset))
+            var element = ComboBoxItems.FirstOrDefault(e => e is TimeElement && ToCustomValueType(e) is TimeValue time && Math.Abs(time.Value - value) < 0.5);
+            if (element != null)
             {
-                SelectedItem = preset;
+                SelectedItem = element;
                 return;
             }
 
@@ -141,11 +144,10 @@ namespace Application.Core.MvvmApp.Models.ListModels
             if (result.HasValue)
             {
                 SetSelectedValueTo(new TimeValue(CustomValueType, result.Value));
-                base.OnSelectedByUser(SelectedItem);
             }
             else
             {
-                SelectedItem = LastSelectedItem;
+                SetSelectedItem(LastSelectedItem);
             }
         }
 

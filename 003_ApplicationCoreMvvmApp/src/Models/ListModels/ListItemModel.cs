@@ -7,7 +7,7 @@ namespace Application.Core.MvvmApp.Models.ListModels
     /// <summary>
     /// Base of the rows shown in the settings lists. Items holds the rows nested under this one.
     /// Code sets the plain value properties of the subclasses; the view sets their Observable
-    /// counterparts, which also run ChangeStateAction and ChangeStateActionWithCaller.
+    /// counterparts. The rows say which of them run ChangeStateAction and ChangeStateActionWithCaller.
     /// </summary>
     public class ListItemModel : MvxNotifyPropertyChanged
     {
@@ -105,12 +105,12 @@ namespace Application.Core.MvvmApp.Models.ListModels
         }
 
         /// <summary>
-        /// Runs after the user changed the row.
+        /// Runs after the row's value changed.
         /// </summary>
         public Action ChangeStateAction { get; set; }
 
         /// <summary>
-        /// Runs after the user changed the row, with the row as argument.
+        /// Runs after the row's value changed, with the row as argument.
         /// </summary>
         public Action<ListItemModel> ChangeStateActionWithCaller { get; set; }
 

@@ -24,7 +24,7 @@ namespace Application.Core.MvvmApp.Models.ListModels
         /// </summary>
         public void SetCheckedWithNoActions(bool isChecked)
         {
-            Checked = isChecked;
+            SetChecked(isChecked);
         }
 
         /// <summary>

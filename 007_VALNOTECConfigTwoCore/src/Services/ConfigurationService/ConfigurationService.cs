@@ -374,7 +374,7 @@ namespace VALNOTEC.Config.Two.Core.Services.ConfigurationService
 
           var emptyDevice = _deviceService.DeserializeDevice(targetDevice.Type, fileContent);
 
-          device = _deviceService.CreateNewDeviceWithImport(emptyDevice.Config, emiConfigToImport, res.AuthorizationType, ref missingWirelessDevices);
+          device = _deviceService.CreateNewDeviceWithImport(emptyDevice.Config, emiConfigToImport, res.AuthorizationType, out missingWirelessDevices);
 
           if (device != null)
           {

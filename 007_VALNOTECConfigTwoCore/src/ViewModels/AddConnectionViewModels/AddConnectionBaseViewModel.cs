@@ -220,12 +220,12 @@ namespace VALNOTEC.Config.Two.Core.ViewModels.AddConnectionViewModels
 
 			if (Ports.IsVisible)
 			{
-				Ports.Text = connectionType == ConnectionType.PcProg ? Resource.ConfigurationPort : Resource.Port;
+				Ports.Text = connectionType == ConnectionType.SpProg ? Resource.ConfigurationPort : Resource.Port;
 				// Port options are filled only while the combo box is visible.
 				SetPortComboBoxCollection(Ports);
 			}
 			
-			InformationPorts.IsVisible = connectionType == ConnectionType.PcProg;
+			InformationPorts.IsVisible = connectionType == ConnectionType.SpProg;
 
 			if (InformationPorts.IsVisible) 
 				SetPortComboBoxCollection(InformationPorts);

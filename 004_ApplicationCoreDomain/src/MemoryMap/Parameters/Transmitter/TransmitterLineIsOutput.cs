@@ -9,7 +9,7 @@ namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter
         {
         }
 
-        public bool Get(short bit)
+        public bool Get(int bit)
         {
             return GetBit(bit);
         }

@@ -46,17 +46,17 @@ namespace Application.Core.Jallanor
         }
 
         /// <summary>
-        /// Only the first rule is used, with sector id 0, and the bare rule is serialized instead
-        /// of a wrapping configuration. Returns null when there are no rules.
+        /// Only the first scene is used, with sector id 0, and the bare scene is serialized instead
+        /// of a wrapping configuration. Returns null when there are no scenes.
         /// </summary>
         public MultiData ConvertTestConfiguration(SmartHomeConfigurationInputModel inputModel)
         {
             var id = (byte)0;
-            foreach (var rule in inputModel.Configuration.Rules)
+            foreach (var rule in inputModel.Configuration.Scenes)
             {
                 var jallanor = GetJallanor(id, rule);
 
-                return CreateMultiData(id, rule.Name, rule.Events, inputModel.HashFunction, rule, jallanor);
+                return CreateMultiData(id, rule.Name, null, inputModel.HashFunction, rule, jallanor);
             }
 
             return null;
