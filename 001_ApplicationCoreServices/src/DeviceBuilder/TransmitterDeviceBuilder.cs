@@ -507,15 +507,15 @@ namespace Application.Core.Services.DeviceBuilder
                     var j2 = (_device.Properties.Support.TamperInput) ? 1 : 2;
                     for (var i = 0; i < _device.Counts.WiredInputs; i++)
                     {
-                        // Both bits set gives Full. Only the first mask gives ActiveByDisarm, only
-                        // the second gives ActiveByArm, and neither gives Disabled.
+                        // Both bits set give Activate. Only the first mask gives ActivateWhenNetworkAvailable, only
+                        // the second gives Toggle, and neither gives NoAction.
                         var activeOutputByInputState = (active.Values[id] & j2) != 0
                             ? ((inactive.Values[id] & j2) != 0
-                                ? ActiveOutputByInputStates.Full
-                                : ActiveOutputByInputStates.ActiveByDisarm)
+                                ? ActiveOutputByInputStates.Activate
+                                : ActiveOutputByInputStates.ActivateWhenNetworkAvailable)
                             : ((inactive.Values[id] & j2) != 0
-                                ? ActiveOutputByInputStates.ActiveByArm
-                                : ActiveOutputByInputStates.Disabled);
+                                ? ActiveOutputByInputStates.Toggle
+                                : ActiveOutputByInputStates.NoAction);
                         // Entries follow Counts.WiredInputs even when AddWiredInput skipped
                         // bidirectional lines, so positions here do not always line up with the
                         // WiredInputs list.

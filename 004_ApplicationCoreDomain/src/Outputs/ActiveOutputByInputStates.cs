@@ -3,9 +3,9 @@ using System.ComponentModel;
 namespace Application.Core.Domain.Outputs
 {
     /// <summary>
-    /// What a transmitter output does when one wired input changes. NoAction, Activate,
-    /// ActivateWhenNetworkAvailable and Toggle are the choices offered per input; Disabled, Full,
-    /// ActiveByDisarm and ActiveByArm describe the arm/disarm masks read from a configuration.
+    /// What a transmitter output does when one wired input changes. Activate sets the input's bit
+    /// in both the network-available and the no-network mask, ActivateWhenNetworkAvailable only in
+    /// the first, Toggle only in the second, NoAction in neither.
     /// </summary>
     public enum ActiveOutputByInputStates
     {
@@ -17,13 +17,5 @@ namespace Application.Core.Domain.Outputs
         ActivateWhenNetworkAvailable = 2,
         [Description("Toggle")]
         Toggle = 3,
-        [Description("Disabled")]
-        Disabled = 4,
-        [Description("Full")]
-        Full = 5,
-        [Description("ActiveByDisarm")]
-        ActiveByDisarm = 6,
-        [Description("ActiveByArm")]
-        ActiveByArm = 7,
     }
 }
