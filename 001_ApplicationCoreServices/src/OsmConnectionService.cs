@@ -1,5 +1,5 @@
-// Stands in for the OSM server connection until its client is written: every operation refuses
-// with an OsmClientException, since no OSM server connection is available.
+// Stands in for the OSM server connection until its client is written: every operation that needs
+// the server refuses with an OsmClientException, since no OSM server connection is available.
 using System;
 using System.Collections.Generic;
 using Application.Core.Domain.Device;
@@ -14,7 +14,7 @@ namespace Application.Core.Services
 {
     /// <summary>
     /// Connection to a device through the OSM server. No OSM server client exists yet, so each
-    /// call throws an OsmClientException instead of reaching a device.
+    /// call that needs the server throws an OsmClientException instead of reaching a device.
     /// </summary>
     public class OsmConnectionService : IConnectionService
     {
@@ -27,7 +27,7 @@ namespace Application.Core.Services
 
         public ConnectionSteps GetConnectionSteps(ConnectionTaskType taskType, IDevice device = null)
         {
-            throw new OsmClientException(NoServerConnection);
+            return ConnectionService.ConnectionStepsHelper.GetConnectionSteps(ConnectionService.ConnectionStepsHelper.ConnectionChannel.Osm, taskType, device);
         }
 
         public KeeloqFrameSBase GetWirelessDeviceSerialNumber(ConnectionInputModel inputModel)

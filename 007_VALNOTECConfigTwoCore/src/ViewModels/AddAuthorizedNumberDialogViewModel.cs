@@ -12,7 +12,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
     /// Dialog that edits one authorized phone number. IsValid follows whether the entered value
     /// passes Functions.IsPhoneNumber.
     /// </summary>
-    public class AddAuthorizedNumberDialogViewModel : BaseDialogViewModel<AuthorizedPhoneNumberModel, AuthorizedPhoneNumberModel>
+    public partial class AddAuthorizedNumberDialogViewModel : BaseDialogViewModel<AuthorizedPhoneNumberModel, AuthorizedPhoneNumberModel>
     {
         private IList<ListItemModel> _phoneNumberGroup;
         private bool _isValid;

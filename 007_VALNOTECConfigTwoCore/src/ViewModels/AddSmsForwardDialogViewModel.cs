@@ -11,7 +11,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
     /// Dialog that edits an SMS forwarding rule. Only the recipient is validated; the sender passes
     /// through as entered.
     /// </summary>
-    public class AddSmsForwardDialogViewModel : BaseDialogViewModel<SmsForwardModel, SmsForwardModel>
+    public partial class AddSmsForwardDialogViewModel : BaseDialogViewModel<SmsForwardModel, SmsForwardModel>
     {
         private IList<ListItemModel> _smsForwardGroup;
         public bool _isValid;

@@ -22,7 +22,7 @@ using VALNOTEC.Config.Two.Core.Utils;
 
 namespace VALNOTEC.Config.Two.Core.ViewModels
 {
-    public class AddTransmitterSmsNotificationDialogViewModel : BaseDialogViewModel<IList<SmsCustomMessageModel>, TransmitterSmsNotificationModel>
+    public partial class AddTransmitterSmsNotificationDialogViewModel : BaseDialogViewModel<IList<SmsCustomMessageModel>, TransmitterSmsNotificationModel>
     {
         private IList<ListItemModel> _phoneNumberGroup;
         private IList<ListItemModel> _eventsGroup;

@@ -6,7 +6,6 @@
  * given the controller on the users screen. UpdateContext writes the controller's user and button
  * functions into the panel memory map at its slot and adds the finished controller to the device.
  */
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Application.Core.DataContext;
@@ -14,37 +13,20 @@ using Application.Core.Domain.Device;
 using Application.Core.Domain.Device.CpxDevice;
 using Application.Core.Domain.MemoryMap.Parameters.CPX;
 using Application.Core.Domain.RemoteController;
-using Application.Core.Domain.Users;
 using Application.Core.Factories;
-using Application.Core.Interfaces;
-using Application.Core.Models;
 using Application.Core.MvvmApp.Messages;
 using Application.Core.MvvmApp.Models;
 using Application.Core.MvvmApp.Models.ListModels;
-using Application.Core.MvvmApp.Utils;
 using Application.Core.MvvmApp.ViewModels;
 using Application.Core.Resources;
 using Application.Core.Services;
 using Application.Core.Utils;
-using VALNOTEC.Config.Two.Core.Messages.RemoveMessages;
 using VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels;
 
 namespace VALNOTEC.Config.Two.Core.ViewModels
 {
-    public class RemoteControllerViewModel
-        : BaseViewModel,
-        IOrderedViewModel<uint>,
-        IInitializableViewModel<RemoteControllerObservable>,
-        IGroupedModel,
-        ISearchViewModel,
-        IContextUpdater
+    public class RemoteControllerViewModel : UserAssignableDeviceViewModel<RemoteControllerObservable>
     {
-        /// <summary>
-        /// The slot of a controller is fixed once it is added, so the order never changes; the
-        /// event is part of the ordered-list contract.
-        /// </summary>
-        public event Action Reorder;
-
         /// <summary>
         /// Functions offered for every button, in the panel's order.
         /// </summary>
@@ -56,17 +38,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             ButtonFunction.Alarm
         };
 
-        private readonly IDataContext _context;
         private readonly IMemoryMapService _memoryMapService;
-        private readonly ComboBoxListItemModel _user;
         private readonly List<ComboBoxListItemModel> _buttons = new List<ComboBoxListItemModel>();
-
-        private GroupListItemModel _generalOptionsGroup;
-        public GroupListItemModel GeneralOptionsGroup
-        {
-            get => _generalOptionsGroup;
-            set => SetProperty(ref _generalOptionsGroup, value);
-        }
 
         private GroupListItemModel _buttonsGroup;
         public GroupListItemModel ButtonsGroup
@@ -82,66 +55,31 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             set => SetProperty(ref _remoteController, value);
         }
 
-        /// <summary>
-        /// Controllers are listed by their slot.
-        /// </summary>
-        public uint OrderKey => RemoteController.Id;
-
-        /// <summary>
-        /// Starts as the controller's own group; the list replaces it with a copy that knows the
-        /// other groups shown.
-        /// </summary>
-        public ModelGroup Group { get; set; }
-
-        public override string Title => RemoteController?.ToString() ?? string.Empty;
-
-        public RemoteControllerViewModel(IDataContext context, IMemoryMapService memoryMapService)
+        protected override RemoteControllerObservable Device
         {
-            _context = context;
+            get => RemoteController;
+            set => RemoteController = value;
+        }
+
+        public RemoteControllerViewModel(IDataContext context, IMemoryMapService memoryMapService) : base(context)
+        {
             _memoryMapService = memoryMapService;
-
-            _user = new ComboBoxListItemModel
-            {
-                Text = Resource.User
-            };
-
-            GeneralOptionsGroup = new GroupListItemModel
-            {
-                Text = Resource.Details,
-                Items = new List<ListItemModel> { _user }
-            };
 
             ButtonsGroup = new GroupListItemModel
             {
                 Text = Resource.Actions,
                 Items = new List<ListItemModel>()
             };
-
-            _user.ChangeStateAction = () =>
-            {
-                // The leading "unassigned" entry is a text, every other entry a user.
-                RemoteController.User = _user.SelectedItemObservable as IUser ?? UserFactory.GetUnassignedUser();
-                RaisePropertyChanged(() => Title);
-            };
         }
 
-        public void Initialize(RemoteControllerObservable remoteController)
+        public override void Initialize(RemoteControllerObservable remoteController)
         {
             // A null controller leaves the view model unchanged.
             if (remoteController == null)
                 return;
 
-            RemoteController = remoteController;
-            Group = remoteController.Group;
-            _user.Hint = remoteController.WirelessDevice.ToString();
-
+            base.Initialize(remoteController);
             InitializeButtons();
-            UpdateUserList();
-        }
-
-        public override void ViewAppearing()
-        {
-            UpdateUserList();
         }
 
         /// <summary>
@@ -178,44 +116,16 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             ButtonsGroup.Items = _buttons.Cast<ListItemModel>().ToList();
         }
 
-        private void UpdateUserList()
+        public override void Search(BaseViewModel sender, SearchMessage message, SearchedElementsGroup searchedElementGroup)
         {
-            var items = new List<object> { Resource.UserUnassigned };
-            items.AddRange(_context.ObservableDevice.Users.Where(u => u.Id != UserFactory.UnassignedUserId));
-
-            // The handler is detached while the list is replaced, so clearing the old selection
-            // does not unassign the controller.
-            var action = _user.ChangeStateAction;
-            _user.ChangeStateAction = null;
-            _user.ComboBoxItems = items;
-            _user.SelectedItem = items.OfType<IUser>().FirstOrDefault(u => u.Id == RemoteController.User?.Id) ?? items.First();
-            _user.ChangeStateAction = action;
-        }
-
-        public void Search(BaseViewModel sender, SearchMessage message, SearchedElementsGroup searchedElementGroup)
-        {
-            SearchAssistant.AddGroup(sender, GeneralOptionsGroup, searchedElementGroup, message.SearchText, Title, this);
-            SearchAssistant.AddGroup(sender, ButtonsGroup, searchedElementGroup, message.SearchText, Title, this);
-
-            SearchAssistant.AddSearchElement(sender, Resource.Details,
-                $"{Resource.SerialNumber}: {RemoteController.WirelessDevice.SerialNumberReadable}", searchedElementGroup,
-                message.SearchText, Title, this);
-        }
-
-        public void Remove()
-        {
-            // Only publishes the request; the view closes when the receiver runs the callback.
-            _messenger.Publish(new RemoveDeviceMessage(this, this, async () =>
-            {
-                await CloseCommand();
-            }));
+            SearchGroups(sender, message, searchedElementGroup, GeneralOptionsGroup, ButtonsGroup);
         }
 
         /// <summary>
         /// Non-CPX devices are skipped. The user number and the button functions (one byte per
         /// button, button 0 lowest) are written at the controller's slot.
         /// </summary>
-        public void UpdateContext(IDevice device, bool validates = true)
+        public override void UpdateContext(IDevice device, bool validates = true)
         {
             if (!(device is ICpxDevice cpxDevice))
                 return;

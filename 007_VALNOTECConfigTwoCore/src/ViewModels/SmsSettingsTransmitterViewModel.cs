@@ -40,7 +40,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 	/// and writes back in UpdateContext, and list entries are tied to one another by 1-based
 	/// message indices and positions in the lists.
 	/// </summary>
-	public class SmsSettingsTransmitterViewModel : BaseViewModel, IContextUpdater
+	public partial class SmsSettingsTransmitterViewModel : BaseViewModel, IContextUpdater
 	{
 		#region ===================================================  Наборы досок настроек  ===================================================
 

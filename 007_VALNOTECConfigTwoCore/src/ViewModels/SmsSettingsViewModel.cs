@@ -53,7 +53,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
     /// Initialize replaces the list collections with new instances on every configuration, so any
     /// outside reference to an old collection instance stops reflecting the screen.
     /// </summary>
-    public class SmsSettingsViewModel : BaseViewModel, IAddRemoveModel, IContextUpdater, IEventsSynchronizer
+    public partial class SmsSettingsViewModel : BaseViewModel, IAddRemoveModel, IContextUpdater, IEventsSynchronizer
     {
         /// <summary>
         /// OptionsGroup, ValidityPeriodGroup and LimitsGroup get fixed items in InitializeGroups.

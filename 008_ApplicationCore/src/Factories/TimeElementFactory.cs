@@ -85,31 +85,9 @@ namespace Application.Core.Factories
             TimeElement.Custom
         };
 
-        public static IList<TimeElement> SubsequentConnectionsIntervalEthernetElements => new List<TimeElement>
-        {
-            TimeElement.Min_1_70,
-            TimeElement.Sec90,
-            TimeElement.Sec120,
-            TimeElement.Sec180,
-            TimeElement.Min5,
-            TimeElement.Min10,
-            TimeElement.Min15,
-            TimeElement.Min20,
-            TimeElement.Custom
-        };
+        public static IList<TimeElement> SubsequentConnectionsIntervalEthernetElements => SubsequentConnectionsIntervalCellularElements;
 
-        public static IList<TimeElement> SubsequentConnectionsIntervalWiFiElements => new List<TimeElement>
-        {
-            TimeElement.Min_1_70,
-            TimeElement.Sec90,
-            TimeElement.Sec120,
-            TimeElement.Sec180,
-            TimeElement.Min5,
-            TimeElement.Min10,
-            TimeElement.Min15,
-            TimeElement.Min20,
-            TimeElement.Custom
-        };
+        public static IList<TimeElement> SubsequentConnectionsIntervalWiFiElements => SubsequentConnectionsIntervalCellularElements;
 
         /// <summary>
         /// After how long the device leaves the backup server to try the primary one again.
@@ -128,19 +106,7 @@ namespace Application.Core.Factories
             TimeElement.Custom
         };
 
-        public static IList<TimeElement> BackupServerDisconnectAfterWiFiTimeElements => new List<TimeElement>
-        {
-            TimeElement.Sec15,
-            TimeElement.Sec30,
-            TimeElement.Min1,
-            TimeElement.Min5,
-            TimeElement.Min10,
-            TimeElement.Min30,
-            TimeElement.Hour1,
-            TimeElement.Hour12,
-            TimeElement.Hour24,
-            TimeElement.Custom
-        };
+        public static IList<TimeElement> BackupServerDisconnectAfterWiFiTimeElements => BackupServerDisconnectTimeElements;
 
         /// <summary>
         /// How long a wired input must stay violated before the violation counts (sensitivity).
@@ -206,10 +172,7 @@ namespace Application.Core.Factories
                 .Concat(TestEventsPeriodCellularElements)
                 .Concat(TestEventsPeriodEthernetElements)
                 .Concat(SubsequentConnectionsIntervalCellularElements)
-                .Concat(SubsequentConnectionsIntervalEthernetElements)
-                .Concat(SubsequentConnectionsIntervalWiFiElements)
                 .Concat(BackupServerDisconnectTimeElements)
-                .Concat(BackupServerDisconnectAfterWiFiTimeElements)
                 .Concat(InputSensitivityElements)
                 .Concat(InputDelayElements)
                 .Concat(InterlockingPeriodElements)

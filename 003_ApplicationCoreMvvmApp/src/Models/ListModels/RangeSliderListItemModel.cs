@@ -3,28 +3,9 @@ namespace Application.Core.MvvmApp.Models.ListModels
     /// <summary>
     /// A slider row choosing the whole-number range LowerValue..Value within Min..Max.
     /// </summary>
-    public class RangeSliderListItemModel : ListItemModel
+    public class RangeSliderListItemModel : SliderListItemModel
     {
-        private long _value;
         private long _lowerValue;
-        private long _min;
-        private long _max;
-        private string _sufix;
-
-        public long Value
-        {
-            get => _value;
-            set
-            {
-                var changed = !Equals(_value, value);
-                SetProperty(ref _value, value);
-
-                if (changed)
-                {
-                    RaiseStateChanged();
-                }
-            }
-        }
 
         public long LowerValue
         {
@@ -39,24 +20,6 @@ namespace Application.Core.MvvmApp.Models.ListModels
                     RaiseStateChanged();
                 }
             }
-        }
-
-        public long Min
-        {
-            get => _min;
-            set => SetProperty(ref _min, value);
-        }
-
-        public long Max
-        {
-            get => _max;
-            set => SetProperty(ref _max, value);
-        }
-
-        public string Sufix
-        {
-            get => _sufix;
-            set => SetProperty(ref _sufix, value);
         }
     }
 }

@@ -1,9 +1,6 @@
-using System;
-using Application.Core.Domain.MemoryMap.Params.ParamTypes;
-
 namespace Application.Core.Domain.MemoryMap.Parameters.CPX
 {
-    public class CpxPartitionAutoDisarmingTimer : DwordParam
+    public class CpxPartitionAutoDisarmingTimer : CpxPartitionTimer
     {
         public CpxPartitionAutoDisarmingTimer()
             : base(CpxParamIndexes.PartitionAutoDisarmingTimer)
@@ -11,20 +8,5 @@ namespace Application.Core.Domain.MemoryMap.Parameters.CPX
         }
 
         public override int ElementCount => CpxParamIndexes.PartitionAutoDisarmingTimerCount;
-
-        /// <summary>
-        /// Time of day in minutes after midnight (low 16 bits); bit 31 enables the timer.
-        /// </summary>
-        public TimeSpan Time
-        {
-            get => TimeSpan.FromMinutes(Value & 0xFFFF);
-            set => Value = (Value & 0xFFFF0000) | (uint)((int)value.TotalMinutes & 0xFFFF);
-        }
-
-        public bool IsEnable
-        {
-            get => GetBit(31);
-            set => SetBit(31, value);
-        }
     }
 } // namespace Application.Core.Domain.MemoryMap.Parameters.CPX

@@ -1,36 +1,10 @@
-using Application.Core.Domain.MemoryMap.Params.ParamTypes;
-
 namespace Application.Core.Domain.MemoryMap.Parameters.CPX
 {
-    public class CpxSendWithEveryEventModifiers : ByteParam
+    public class CpxSendWithEveryEventModifiers : CpxSendWithEveryModifiers
     {
         public CpxSendWithEveryEventModifiers()
             : base(CpxParamIndexes.SendWithEveryEventModifiers)
         {
-        }
-
-        public bool IsPowerSupplyVoltage
-        {
-            get => GetBit(0);
-            set => SetBit(0, value);
-        }
-
-        public bool IsGsmStatus
-        {
-            get => GetBit(1);
-            set => SetBit(1, value);
-        }
-
-        public bool IsGsmSignalLevelQuality
-        {
-            get => GetBit(2);
-            set => SetBit(2, value);
-        }
-
-        public bool IsBatteryVoltage
-        {
-            get => GetBit(3);
-            set => SetBit(3, value);
         }
     }
 } // namespace Application.Core.Domain.MemoryMap.Parameters.CPX

@@ -8,7 +8,7 @@ namespace Application.Core.Domain.MemoryMap.Parameters.CPX.CustomParams
     public class CpxWatchdogSettingsParam : WatchdogSettingsParam<CpxWatchdogTimeoutParam, CpxWatchdogOptionsParam>
     {
         public CpxWatchdogSettingsParam(WatchdogType watchdogType)
-            : this(watchdogType, CreateOptions(watchdogType))
+            : this(watchdogType, CreateElement<CpxWatchdogOptionsParam>(watchdogType))
         {
         }
 
@@ -16,7 +16,7 @@ namespace Application.Core.Domain.MemoryMap.Parameters.CPX.CustomParams
         /// Keeps the flags of <paramref name="options"/> that the settings do not change.
         /// </summary>
         public CpxWatchdogSettingsParam(WatchdogType watchdogType, WatchdogOptionsParam options)
-            : base(watchdogType, CreateTimeout(watchdogType), (CpxWatchdogOptionsParam)options)
+            : base(watchdogType, CreateElement<CpxWatchdogTimeoutParam>(watchdogType), (CpxWatchdogOptionsParam)options)
         {
         }
 
@@ -24,19 +24,5 @@ namespace Application.Core.Domain.MemoryMap.Parameters.CPX.CustomParams
         /// 30 minutes in 10 ms units.
         /// </summary>
         public override uint DefaultTimeout => 180000;
-
-        private static CpxWatchdogTimeoutParam CreateTimeout(WatchdogType watchdogType)
-        {
-            var timeout = new CpxWatchdogTimeoutParam();
-            timeout.SelectElement((int)watchdogType);
-            return timeout;
-        }
-
-        private static CpxWatchdogOptionsParam CreateOptions(WatchdogType watchdogType)
-        {
-            var options = new CpxWatchdogOptionsParam();
-            options.SelectElement((int)watchdogType);
-            return options;
-        }
     }
 } // namespace Application.Core.Domain.MemoryMap.Parameters.CPX.CustomParams

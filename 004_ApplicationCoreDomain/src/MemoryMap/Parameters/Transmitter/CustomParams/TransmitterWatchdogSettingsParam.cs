@@ -9,7 +9,7 @@ namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter.CustomParams
     public class TransmitterWatchdogSettingsParam : WatchdogSettingsParam<TransmitterWatchdogTimeoutParam, TransmitterWatchdogOptionsParam>
     {
         public TransmitterWatchdogSettingsParam(WatchdogType watchdogType)
-            : this(watchdogType, CreateOptions(watchdogType))
+            : this(watchdogType, CreateElement<TransmitterWatchdogOptionsParam>(watchdogType))
         {
         }
 
@@ -17,7 +17,7 @@ namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter.CustomParams
         /// Keeps the flags of <paramref name="options"/> that the settings do not change.
         /// </summary>
         public TransmitterWatchdogSettingsParam(WatchdogType watchdogType, WatchdogOptionsParam options)
-            : base(watchdogType, CreateTimeout(watchdogType), (TransmitterWatchdogOptionsParam)options)
+            : base(watchdogType, CreateElement<TransmitterWatchdogTimeoutParam>(watchdogType), (TransmitterWatchdogOptionsParam)options)
         {
         }
 
@@ -25,19 +25,5 @@ namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter.CustomParams
         /// 30 minutes in 10 ms units.
         /// </summary>
         public override uint DefaultTimeout => 180000;
-
-        private static TransmitterWatchdogTimeoutParam CreateTimeout(WatchdogType watchdogType)
-        {
-            var timeout = new TransmitterWatchdogTimeoutParam();
-            timeout.SelectElement((int)watchdogType);
-            return timeout;
-        }
-
-        private static TransmitterWatchdogOptionsParam CreateOptions(WatchdogType watchdogType)
-        {
-            var options = new TransmitterWatchdogOptionsParam();
-            options.SelectElement((int)watchdogType);
-            return options;
-        }
     }
 } // namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter.CustomParams

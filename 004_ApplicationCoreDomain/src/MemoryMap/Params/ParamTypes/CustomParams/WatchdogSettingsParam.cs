@@ -64,5 +64,16 @@ namespace Application.Core.Domain.MemoryMap.Params.ParamTypes.CustomParams
             Timeout.WriteValue(writer);
             Options.WriteValue(writer);
         }
+
+        /// <summary>
+        /// A new <typeparamref name="TParam"/> pointed at the element of the watchdog.
+        /// </summary>
+        protected static TParam CreateElement<TParam>(WatchdogType watchdogType)
+            where TParam : Param, new()
+        {
+            var param = new TParam();
+            param.SelectElement((int)watchdogType);
+            return param;
+        }
     }
 } // namespace Application.Core.Domain.MemoryMap.Params.ParamTypes.CustomParams

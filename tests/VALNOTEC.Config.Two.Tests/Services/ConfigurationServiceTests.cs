@@ -1,0 +1,51 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Application.Core.DataContext;
+using Application.Core.Domain.Connection;
+using Application.Core.Domain.Device;
+using Application.Core.Domain.MemoryMap.Parameters.CPX;
+using Application.Core.Models;
+using Application.Core.Models.Emi;
+using Application.Core.Services;
+using MvvmCross;
+using MvvmCross.Navigation;
+using VALNOTEC.Config.Two.Core.Services.ConfigurationService;
+using VALNOTEC.Config.Two.Core.ViewModels;
+using VALNOTEC.Config.Two.Tests.Start;
+using Xunit;
+
+namespace VALNOTEC.Config.Two.Tests.Services
+{
+    using Config = Application.Core.Domain.MemoryMap.Config;
+
+    [Collection("Mvx")]
+    public class ConfigurationServiceTests
+    {
+        [Fact]
+        public async Task AFileWithAnAccessCodeOpensWithTheInstallerOrTheServiceCodeAndAWrongCodeIsRefused()
+        {
+            var desktop = new DesktopStart(ConnectionType.OsmServer);
+            var memoryMapService = Mvx.IoCProvider.Resolve<IMemoryMapService>();
+            var configurationService = Mvx.IoCProvider.Resolve<IConfigurationService>();
+            var context = Mvx.IoCProvider.Resolve<IDataContext>();
+            var config = new Config();
+            memoryMapService.SetParam<CpxDeviceType>(config, (uint)DeviceType.CPX230NWB);
+            memoryMapService.SetParam<CpxServiceCode>(config, "246813");
+            memoryMapService.SetParam<CpxInstallerCode>(config, "135792");
+            var file = Mvx.IoCProvider.Resolve<IEmiService>().Serialize(new EmiConfigInputModel { Type = "CPX230NWB", Config = config });
+
+            Assert.True(await configurationService.LoadConfiguration(file, true, "135792", false));
+            Assert.Equal((DeviceType.CPX230NWB, AuthorizationType.Installer), (context.CurrentContext.Type, context.CurrentContext.AuthorizationType));
+
+            Assert.True(await configurationService.LoadConfiguration(file, true, "246813", false));
+            Assert.Equal(AuthorizationType.Admin, context.CurrentContext.AuthorizationType);
+
+            var opened = configurationService.LoadConfiguration(file, true, "1234", false);
+            var prompt = Assert.IsType<AccessToEmiFileDialogViewModel>(desktop.Shown.Last());
+            Assert.False(opened.IsCompleted);
+            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Close(prompt, new AccessToEmiFileResult { IsCorrectCode = false, AuthorizationType = AuthorizationType.None });
+            Assert.False(await opened);
+            Assert.Equal(AuthorizationType.Admin, context.CurrentContext.AuthorizationType);
+        }
+    }
+}

@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using Application.Core.Domain.Connection;
+using Application.Core.Interfaces;
+using Application.Core.Interfaces.SerialPort;
+using Application.Core.MvvmApp.ViewModels;
+using Application.Core.Services;
+using MvvmCross;
+using MvvmCross.Base;
+using MvvmCross.IoC;
+using MvvmCross.Navigation;
+using MvvmCross.Plugin.Messenger;
+using MvvmCross.Presenters;
+using MvvmCross.ViewModels;
+using VALNOTEC.Config.Two.Core;
+using VALNOTEC.Config.Two.Core.Messages;
+using VALNOTEC.Config.Two.Core.Models;
+using VALNOTEC.Config.Two.Core.Services;
+using VALNOTEC.Config.Two.Core.ViewModels;
+using VALNOTEC.Config.Two.Core.ViewModels.ConfigurationViewModels;
+
+namespace VALNOTEC.Config.Two.Tests.Start
+{
+    /// <summary>
+    /// Starts the core as the desktop shell does: the framework services, the services and view
+    /// models Setup registers (the desktop-only ones by the small stand-ins below), then
+    /// App.Initialize and the app start, shown by a presenter that tells when the main view is up.
+    /// </summary>
+    public class DesktopStart : IMvxViewPresenter
+    {
+        public List<IMvxViewModel> Shown { get; } = new List<IMvxViewModel>();
+
+        public DesktopStart(ConnectionType connectionType = ConnectionType.SpProg)
+        {
+            var ioc = MvxIoCProvider.Initialize();
+            ioc.RegisterSingleton<IMvxMessenger>(new MvxMessengerHub());
+            ioc.RegisterSingleton<IMvxMainThreadAsyncDispatcher>(new MvxMainThreadAsyncDispatcher());
+            ioc.RegisterSingleton<IMvxNavigationCache>(new MvxNavigationCache());
+            ioc.RegisterSingleton<IMvxViewModelLoader>(new MvxViewModelLoader());
+            ioc.RegisterSingleton<IMvxViewPresenter>(this);
+
+            ioc.RegisterType<IFileService, LocalFileService>();
+            ioc.LazyConstructAndRegisterSingleton<IUpdateService, NoUpdateService>();
+            ioc.LazyConstructAndRegisterSingleton<IAssetsService, AssetsService>();
+            ioc.LazyConstructAndRegisterSingleton<ISmartDeviceService, SmartDeviceService>();
+            ioc.RegisterSingleton<IAppConfigurationService>(new AppConfigurationService(connectionType));
+            ioc.RegisterType<IApplicationSettingsViewModel, ApplicationSettingsViewModel>();
+            ioc.RegisterType<IConnectionSettingsViewModel, ConnectionSettingsViewModel>();
+            ioc.RegisterType<ISaveConfigurationViewModel, SaveConfigurationViewModel>();
+            ioc.RegisterType<IOpenConfigurationViewModel, OpenConfigurationViewModel>();
+            ioc.RegisterType<IFirmwareUpdateViewModel, FirmwareUpdateViewModel>();
+            ioc.RegisterType<IEventsHistoryViewModel, EventsHistoryViewModel>();
+            ioc.RegisterType<IControlPanelLogViewModel, ControlPanelLogViewModel>();
+            ioc.LazyConstructAndRegisterSingleton<ISerialPortAdapter, ClosedSerialPort>();
+            ioc.LazyConstructAndRegisterSingleton<IInformationSerialPortAdapter, ClosedSerialPort>();
+            ioc.RegisterType<ISerialPortChecker, FreeSerialPorts>();
+
+            new App().Initialize();
+        }
+
+        public Task Start()
+        {
+            return Mvx.IoCProvider.Resolve<IMvxAppStart>().Start();
+        }
+
+        public Task<bool> Show(MvxViewModelRequest request)
+        {
+            var viewModel = ((MvxViewModelInstanceRequest)request).ViewModelInstance;
+            Shown.Add(viewModel);
+            if (viewModel is MainViewModel)
+            {
+                Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new StartViewInitializedMessage(this));
+            }
+
+            return Task.FromResult(true);
+        }
+
+        public Task<bool> Close(IMvxViewModel viewModel)
+        {
+            return Task.FromResult(Shown.Remove(viewModel));
+        }
+
+        private class AppConfiguration : AppConfigurationBase
+        {
+        }
+
+        private class AppConfigurationService : AppConfigurationBaseService
+        {
+            private readonly ConnectionType _connectionType;
+            private string _skipVersion;
+
+            public AppConfigurationService(ConnectionType connectionType)
+            {
+                _connectionType = connectionType;
+            }
+
+            protected override void LoadConfiguration()
+            {
+                ResetConfiguration();
+            }
+
+            public override string GetSkipVersion() => _skipVersion;
+
+            public override void SetSkipVersion(string number) => _skipVersion = number;
+
+            public override AppConfigurationBase GetBaseConfiguration() => new AppConfiguration { ConnectionType = _connectionType };
+
+            public override string GetConnectionName() => "COM1";
+
+            public override string GetInformationConnectionName() => "COM2";
+
+            public override void PrepareConfiguration()
+            {
+            }
+        }
+
+        private class AssetsService : AssetsServiceBase
+        {
+            public override void SetAssetManager(object assetManager)
+            {
+            }
+
+            public override byte[] GetFileAssets(string assetName) => File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, assetName));
+
+            public override string GetFileTextAssets(string assetName) => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, assetName));
+        }
+
+        private class LocalFileService : IFileService
+        {
+            public Application.Core.Models.FileExtension GetExtensionFromPath(string path) =>
+                Enum.Parse<Application.Core.Models.FileExtension>(Path.GetExtension(path).TrimStart('.'), true);
+
+            public DateTime? GetLastWriteTime(string path) => File.Exists(path) ? File.GetLastWriteTime(path) : (DateTime?)null;
+
+            public byte[] LoadBinaryFile(string path) => File.ReadAllBytes(path);
+
+            public string LoadTextFile(string path) => File.ReadAllText(path);
+
+            public void SaveBinaryFile(string path, byte[] data) => File.WriteAllBytes(path, data);
+
+            public void SaveTextFile(string path, string text) => File.WriteAllText(path, text);
+        }
+
+        private class NoUpdateService : IUpdateService
+        {
+            public string GetAvaliableVersion() => null;
+
+            public void Update()
+            {
+            }
+
+            public bool IsNewerVersionAvailable(bool isSkipVersion) => false;
+        }
+
+        private class ClosedSerialPort : IInformationSerialPortAdapter
+        {
+            public bool IsOpen => false;
+            public bool IsOpening => false;
+            public int ReadTimeout { get; set; }
+            public int WriteTimeout { get; set; }
+
+            public void OpenPort() => throw new IOException("No serial port in the tests");
+
+            public void Close()
+            {
+            }
+
+            public byte[] Read() => new byte[0];
+
+            public byte[] Read(int bytesToRead) => new byte[0];
+
+            public void Write(byte[] buffer)
+            {
+            }
+
+            public void Clear()
+            {
+            }
+        }
+
+        private class FreeSerialPorts : ISerialPortChecker
+        {
+            public bool IsMonitoringPortInUse => false;
+            public bool IsConfigurationPortInUse => false;
+        }
+
+        private class ApplicationSettingsViewModel : Application.Core.MvvmApp.ViewModels.BaseDialogViewModel, IApplicationSettingsViewModel
+        {
+        }
+
+        private class SaveConfigurationViewModel : Application.Core.MvvmApp.ViewModels.BaseDialogViewModel, ISaveConfigurationViewModel
+        {
+        }
+
+        private class OpenConfigurationViewModel : Application.Core.MvvmApp.ViewModels.BaseViewModel, IOpenConfigurationViewModel
+        {
+        }
+
+        private class ConnectionSettingsViewModel : ConnectionSettingsBaseViewModel
+        {
+            public ConnectionSettingsViewModel(IAppConfigurationService appConfigurationService)
+                : base(appConfigurationService)
+            {
+            }
+        }
+
+        private class FirmwareUpdateViewModel : FirmwareUpdateBaseViewModel
+        {
+            public FirmwareUpdateViewModel(IAppConfigurationService appConfigurationService, IFirmwareService firmwareService, ISerialPortChecker serialPortChecker)
+                : base(appConfigurationService, firmwareService, serialPortChecker)
+            {
+            }
+        }
+
+        private class EventsHistoryViewModel : EventsHistoryViewModelBase
+        {
+            public EventsHistoryViewModel(IAppConfigurationService appConfigurationService, Application.Core.Services.LogService.ILogService logService, ISerialPortChecker serialPortChecker,
+                IHistoryService historyService, IMonitorService monitorService, IDeviceService deviceService)
+                : base(appConfigurationService, logService, serialPortChecker, historyService, monitorService, deviceService)
+            {
+            }
+        }
+
+        private class ControlPanelLogViewModel : ControlPanelLogBaseViewModel
+        {
+            public ControlPanelLogViewModel(IMonitorService monitorService)
+                : base(monitorService)
+            {
+            }
+        }
+    }
+}
