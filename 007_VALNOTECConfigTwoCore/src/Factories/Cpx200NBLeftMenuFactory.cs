@@ -46,42 +46,42 @@ namespace VALNOTEC.Config.Two.Core.Factories
                     Content = Mvx.IoCProvider.IoCConstruct<SummaryViewModel>(),
                     IconName = "ClipboardTextOutline",
                     IsEnabled = true,
-                    Type = MenuItemType.CpxNBUnitSummary
+                    Type = MenuItemType.Summary
                 },
                 new MenuItemModel
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<ControlPanelSettingsViewModel>(),
                     IconName = "Settings",
                     IsEnabled = true,
-                    Type = MenuItemType.CpxNBUnitControlPanel
+                    Type = MenuItemType.ControlPanelSettings
                 },
                 new MenuItemModel
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<PartitionsViewModel>(),
                     IconName = "HomeGroup",
                     IsEnabled = true,
-                    Type = MenuItemType.CpxNBUnitPartitions
+                    Type = MenuItemType.Partitions
                 },
                 new MenuItemModel
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<ZonesAndDevicesViewModel>(),
                     IconName = "RouterWireless",
                     IsEnabled = true,
-                    Type = MenuItemType.CpxNBUnitZones
+                    Type = MenuItemType.Devices
                 },
                 new MenuItemModel
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<UsersViewModel>(),
                     IconName = "AccountMultiple",
                     IsEnabled = true,
-                    Type = MenuItemType.CpxNBUnitUsers
+                    Type = MenuItemType.Users
                 },
                 new MenuItemModel
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<SmsSettingsViewModel>(),
                     IconName = "MessageSettingsVariant",
                     IsEnabled = true,
-                    Type = MenuItemType.CpxNBUnitSMSSettings
+                    Type = MenuItemType.SmsSettings
                 },
                 new MenuSeparatorModel(),
 
@@ -94,20 +94,20 @@ namespace VALNOTEC.Config.Two.Core.Factories
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<TcpIpMonitoringViewModel>(),
                     IconName = "CalendarText",
-                    Type = MenuItemType.CpxNBUnitTCPIPMonitoring
+                    Type = MenuItemType.MonitoringTcpIp
                 },
                 new MenuItemModel
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<SmsMonitoringViewModel>(),
                     IconName = "CalendarText",
-                    Type = MenuItemType.CpxNBUnitSMSMonitoring
+                    Type = MenuItemType.MonitoringSms
                 },
                 new MenuItemModel
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<EventsModifiersViewModel>(),
                     IconName = "TooltipEdit",
                     IsEnabled = true,
-                    Type = MenuItemType.CpxNBUnitMirroredEventsModifiers
+                    Type = MenuItemType.EventsAndModifiers
                 },
                 new MenuSeparatorModel
                 {
@@ -119,14 +119,14 @@ namespace VALNOTEC.Config.Two.Core.Factories
                     Content = Mvx.IoCProvider.IoCConstruct<ConnectionChannelsViewModel>(),
                     IconName = "PencilCircleOutline",
                     Text = Resource.ConnectionChannels.ToUpper(),
-                    Type = MenuItemType.CpxNBUnitConnectionChannelParent,
+                    Type = MenuItemType.ConnectionChannels,
                     HiddenForInstaller = true
                 },
                 new MenuItemModel
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<CellularNetworkViewModel>(),
                     IconName = "RadioTower",
-                    Type = MenuItemType.CpxNBUnitCellularNetwork,
+                    Type = MenuItemType.GprsConnectionSettings,
                     HiddenForInstaller = true
                 },
 
@@ -134,7 +134,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<SmsModeViewModel>(),
                     IconName = "MessageTextOutline",
-                    Type = MenuItemType.CpxNBUnitSMS,
+                    Type = MenuItemType.SmsConnectionSettings,
                     HiddenForInstaller = true
                 },
             };

@@ -39,7 +39,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                     Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<SummaryViewModel>(),
                     IconName = "ClipboardTextOutline",
                     IsEnabled = true,
-                    Type = MenuItemType.SummaryItem
+                    Type = MenuItemType.Summary
                 },
                 new MenuItemModel
                 {
@@ -60,7 +60,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                     Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<ZonesAndDevicesViewModel>(),
                     IconName = "RouterWireless",
                     IsEnabled = true,
-                    Type = MenuItemType.WirednAndWirelessDevices
+                    Type = MenuItemType.Devices
                 },
                 new MenuItemModel
                 {
@@ -74,7 +74,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                     Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<SmsSettingsViewModel>(),
                     IconName = "MessageSettingsVariant",
                     IsEnabled = true,
-                    Type = MenuItemType.SmsNetwork
+                    Type = MenuItemType.SmsSettings
                 },
                 new MenuItemModel
                 {
@@ -91,13 +91,13 @@ namespace VALNOTEC.Config.Two.Core.Factories
                 {
                     Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<TcpIpMonitoringViewModel>(),
                     IconName = "CalendarText",
-                    Type = MenuItemType.Ip
+                    Type = MenuItemType.MonitoringTcpIp
                 },
                 new MenuItemModel
                 {
                     Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<SmsMonitoringViewModel>(),
                     IconName = "CalendarText",
-                    Type = MenuItemType.Sms
+                    Type = MenuItemType.MonitoringSms
                 },
                 new MenuItemModel
                 {
@@ -108,10 +108,10 @@ namespace VALNOTEC.Config.Two.Core.Factories
                 },
                 new MenuSeparatorModel { HiddenForInstaller = true },
                 new MenuNodeModel { Text = Resource.ConnectionChannels.ToUpper(), Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<ConnectionChannelsViewModel>(), IconName = "PencilCircleOutline", Type = MenuItemType.ConnectionChannels, HiddenForInstaller = true },
-                new MenuItemModel { Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<EthernetViewModel>(), IconName = "EthernetCable", Type = MenuItemType.Ethernet, HiddenForInstaller = true },
-                new MenuItemModel { Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<WifiViewModel>(), IconName = "Wifi", Type = MenuItemType.Wireless, HiddenForInstaller = true },
-                new MenuItemModel { Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<CellularNetworkViewModel>(), IconName = "RadioTower", Type = MenuItemType.Cellular, HiddenForInstaller = true },
-                new MenuItemModel { Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<SmsModeViewModel>(), IconName = "MessageTextOutline", Type = MenuItemType.SmsMode, HiddenForInstaller = true }
+                new MenuItemModel { Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<EthernetViewModel>(), IconName = "EthernetCable", Type = MenuItemType.IpConnectionSettings, HiddenForInstaller = true },
+                new MenuItemModel { Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<WifiViewModel>(), IconName = "Wifi", Type = MenuItemType.Wifi, HiddenForInstaller = true },
+                new MenuItemModel { Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<CellularNetworkViewModel>(), IconName = "RadioTower", Type = MenuItemType.GprsConnectionSettings, HiddenForInstaller = true },
+                new MenuItemModel { Content = MvvmCross.Mvx.IoCProvider.IoCConstruct<SmsModeViewModel>(), IconName = "MessageTextOutline", Type = MenuItemType.SmsConnectionSettings, HiddenForInstaller = true }
             };
         }
     }

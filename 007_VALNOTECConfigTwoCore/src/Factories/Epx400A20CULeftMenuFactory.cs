@@ -34,7 +34,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
 					Content = Mvx.IoCProvider.IoCConstruct<SummaryTransmitterViewModel>(),
 					IconName = "ClipboardTextOutline",
 					IsEnabled = true,
-					Type = MenuItemType.TransmitterGeneralInformation
+					Type = MenuItemType.Summary
 
 				},
 				new MenuItemModel
@@ -71,7 +71,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
 					Content = Mvx.IoCProvider.IoCConstruct<Rs232ViewModel>(),
 					IconName = "Rs232",
 					IsEnabled = true,
-					Type = MenuItemType.Rs232Settings,
+					Type = MenuItemType.Rs232,
 					HiddenForInstaller = true
 				},
 				new MenuItemModel
@@ -79,7 +79,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
 					Content = Mvx.IoCProvider.IoCConstruct<PhoneLineViewModel>(),
 					IconName = "PhoneClassic",
 					IsEnabled = true,
-					Type = MenuItemType.VoiceModem,
+					Type = MenuItemType.PhoneLine,
 					HiddenForInstaller = true
 				},
 				new MenuSeparatorModel(),
@@ -88,20 +88,20 @@ namespace VALNOTEC.Config.Two.Core.Factories
 				{
 					Content = Mvx.IoCProvider.IoCConstruct<TransmitterTcpIpMonitoringViewModel>(),
 					IconName = "CalendarText",
-					Type = MenuItemType.NetworkMonitoring
+					Type = MenuItemType.MonitoringTcpIp
 				},
 				new MenuItemModel
 				{
 					Content = Mvx.IoCProvider.IoCConstruct<TransmitterSmsMonitoringViewModel>(),
 					IconName = "CalendarText",
-					Type = MenuItemType.SmsMonitoring
+					Type = MenuItemType.MonitoringSms
 				},
 				new MenuItemModel
 				{
 					Content = Mvx.IoCProvider.IoCConstruct<MonitoringAdvancedViewModel>(), 
 					IconName = "TooltipEdit",
 					IsEnabled = true,
-					Type = MenuItemType.TransmitterMonitoringAdvanced
+					Type = MenuItemType.MonitoringAdvanced
 				},
 				new MenuSeparatorModel()
 				{
@@ -112,21 +112,21 @@ namespace VALNOTEC.Config.Two.Core.Factories
 				{
 					Content = Mvx.IoCProvider.IoCConstruct<EthernetTransmitterViewModel>(),
 					IconName = "EthernetCable",
-					Type = MenuItemType.Network,
+					Type = MenuItemType.IpConnectionSettings,
 					HiddenForInstaller = true
 				},
 				new MenuItemModel
 				{
 					Content = Mvx.IoCProvider.IoCConstruct<CellularNetworkTransmitterViewModel>(),
 					IconName = "RadioTower",
-					Type = MenuItemType.CellularNetwork,
+					Type = MenuItemType.GprsConnectionSettings,
 					HiddenForInstaller = true
 				},
 				new MenuItemModel
 				{
 					Content = Mvx.IoCProvider.IoCConstruct<SmsModeTransmitterViewModel>(),
 					IconName = "MessageTextOutline",
-					Type = MenuItemType.SmsMode,
+					Type = MenuItemType.SmsConnectionSettings,
 					HiddenForInstaller = true
 				}
 			};

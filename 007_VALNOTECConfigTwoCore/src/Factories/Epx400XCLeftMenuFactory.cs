@@ -34,7 +34,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                 Content = Mvx.IoCProvider.IoCConstruct<SummaryTransmitterViewModel>(),
                 IconName = "ClipboardTextOutline",
                 IsEnabled = true,
-                Type = MenuItemType.SummaryView
+                Type = MenuItemType.Summary
 
             });
             result.Add(new MenuItemModel()
@@ -49,14 +49,14 @@ namespace VALNOTEC.Config.Two.Core.Factories
                 Content = Mvx.IoCProvider.IoCConstruct<PartitionsTransmitterViewModel>(),
                 IconName = "HomeGroup",
                 IsEnabled = true,
-                Type = MenuItemType.TransmitterPartitions
+                Type = MenuItemType.Partitions
             });
             result.Add(new MenuItemModel()
             {
                 Content = Mvx.IoCProvider.IoCConstruct<InputsOutputsTransmitterViewModel>(),
                 IconName = "RouterWireless",
                 IsEnabled = true,
-                Type = MenuItemType.TransmitterInputsOutputs
+                Type = MenuItemType.InputsOutputs
             });
             // Only the SMS, RS-232 and phone line entries in this section are flagged as hidden
             // from installers.
@@ -65,7 +65,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                 Content = Mvx.IoCProvider.IoCConstruct<SmsSettingsTransmitterViewModel>(),
                 IconName = "MessageSettingsVariant",
                 IsEnabled = true,
-                Type = MenuItemType.TransmitterSms,
+                Type = MenuItemType.SmsSettings,
                 HiddenForInstaller = true
             });
             result.Add(new MenuItemModel()
@@ -81,7 +81,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                 Content = Mvx.IoCProvider.IoCConstruct<PhoneLineViewModel>(),
                 IconName = "PhoneClassic",
                 IsEnabled = true,
-                Type = MenuItemType.TelephoneLine,
+                Type = MenuItemType.PhoneLine,
                 HiddenForInstaller = true
             });
             // This separator is not flagged, so installers still see it above the monitoring
@@ -97,20 +97,20 @@ namespace VALNOTEC.Config.Two.Core.Factories
             {
                 Content = Mvx.IoCProvider.IoCConstruct<TransmitterTcpIpMonitoringViewModel>(),
                 IconName = "CalendarText",
-                Type = MenuItemType.TransmitterTcpIpMonitoring
+                Type = MenuItemType.MonitoringTcpIp
             });
             result.Add(new MenuItemModel()
             {
                 Content = Mvx.IoCProvider.IoCConstruct<TransmitterSmsMonitoringViewModel>(),
                 IconName = "CalendarText",
-                Type = MenuItemType.TransmitterSmsMonitoring
+                Type = MenuItemType.MonitoringSms
             });
             result.Add(new MenuItemModel()
             {
                 Content = Mvx.IoCProvider.IoCConstruct<MonitoringAdvancedViewModel>(),
                 IconName = "TooltipEdit",
                 IsEnabled = true,
-                Type = MenuItemType.TransmitterMonitoringAdvanced
+                Type = MenuItemType.MonitoringAdvanced
             });
             #endregion
 
@@ -120,10 +120,10 @@ namespace VALNOTEC.Config.Two.Core.Factories
 
             #region services
             // Unlike the other headers, this node also carries its own view model, icon and Type.
-            result.Add(new MenuNodeModel() { Text = Resource.ConnectionChannels.ToUpper(), Content = Mvx.IoCProvider.IoCConstruct<ConnectionChannelsTransmitterViewModel>(), IconName = "PencilCircleOutline", Type = MenuItemType.TransmitterConnectionChannels, HiddenForInstaller = true });
-            result.Add(new MenuItemModel() { Content = Mvx.IoCProvider.IoCConstruct<EthernetTransmitterViewModel>(), IconName = "EthernetCable", Type = MenuItemType.Ethernet, HiddenForInstaller = true }); //ethernet
-            result.Add(new MenuItemModel() { Content = Mvx.IoCProvider.IoCConstruct<CellularNetworkTransmitterViewModel>(), IconName = "RadioTower", Type = MenuItemType.GprsNetwork, HiddenForInstaller = true });
-            result.Add(new MenuItemModel() { Content = Mvx.IoCProvider.IoCConstruct<SmsModeTransmitterViewModel>(), IconName = "MessageTextOutline", Type = MenuItemType.GsmSmsIpMode, HiddenForInstaller = true }); //gsm
+            result.Add(new MenuNodeModel() { Text = Resource.ConnectionChannels.ToUpper(), Content = Mvx.IoCProvider.IoCConstruct<ConnectionChannelsTransmitterViewModel>(), IconName = "PencilCircleOutline", Type = MenuItemType.ConnectionChannels, HiddenForInstaller = true });
+            result.Add(new MenuItemModel() { Content = Mvx.IoCProvider.IoCConstruct<EthernetTransmitterViewModel>(), IconName = "EthernetCable", Type = MenuItemType.IpConnectionSettings, HiddenForInstaller = true }); //ethernet
+            result.Add(new MenuItemModel() { Content = Mvx.IoCProvider.IoCConstruct<CellularNetworkTransmitterViewModel>(), IconName = "RadioTower", Type = MenuItemType.GprsConnectionSettings, HiddenForInstaller = true });
+            result.Add(new MenuItemModel() { Content = Mvx.IoCProvider.IoCConstruct<SmsModeTransmitterViewModel>(), IconName = "MessageTextOutline", Type = MenuItemType.SmsConnectionSettings, HiddenForInstaller = true }); //gsm
             #endregion
 
             return result;

@@ -93,9 +93,9 @@ namespace VALNOTEC.Config.Two.Core.Factories
           Type = MenuItemType.MonitoringAdvanced
         },
         new MenuSeparatorModel {HiddenForInstaller = true},
-        new MenuNodeModel {Text = Resource.ConnectionChannels.ToUpper(), Content = Mvx.IoCProvider.IoCConstruct<ConnectionChannelsTransmitterViewModel>(), IconName = "PencilCircleOutline", Type = MenuItemType.GsmChannels, HiddenForInstaller = true},
-        new MenuItemModel {Content = Mvx.IoCProvider.IoCConstruct<CellularNetworkTransmitterViewModel>(), IconName = "RadioTower", Type = MenuItemType.CellularNetwork, HiddenForInstaller = true},
-        new MenuItemModel {Content = Mvx.IoCProvider.IoCConstruct<SmsModeTransmitterViewModel>(), IconName = "MessageTextOutline", Type = MenuItemType.SmsMode, HiddenForInstaller = true}
+        new MenuNodeModel {Text = Resource.ConnectionChannels.ToUpper(), Content = Mvx.IoCProvider.IoCConstruct<ConnectionChannelsTransmitterViewModel>(), IconName = "PencilCircleOutline", Type = MenuItemType.ConnectionChannels, HiddenForInstaller = true},
+        new MenuItemModel {Content = Mvx.IoCProvider.IoCConstruct<CellularNetworkTransmitterViewModel>(), IconName = "RadioTower", Type = MenuItemType.GprsConnectionSettings, HiddenForInstaller = true},
+        new MenuItemModel {Content = Mvx.IoCProvider.IoCConstruct<SmsModeTransmitterViewModel>(), IconName = "MessageTextOutline", Type = MenuItemType.SmsConnectionSettings, HiddenForInstaller = true}
       };
 
       return leftPanelMenuItems;

@@ -42,7 +42,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                     Content = Mvx.IoCProvider.IoCConstruct<SummaryTransmitterViewModel>(),
                     IconName = "ClipboardTextOutline",
                     IsEnabled = true,
-                    Type = MenuItemType.TransmitterSummary
+                    Type = MenuItemType.Summary
                 },
                 new MenuItemModel
                 {
@@ -78,7 +78,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                     Content = Mvx.IoCProvider.IoCConstruct<PhoneLineViewModel>(),
                     IconName = "PhoneClassic",
                     IsEnabled = true,
-                    Type = MenuItemType.ControlUnit,
+                    Type = MenuItemType.PhoneLine,
                     HiddenForInstaller = true
                 },
                 new MenuSeparatorModel(),
@@ -90,13 +90,13 @@ namespace VALNOTEC.Config.Two.Core.Factories
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<TransmitterTcpIpMonitoringViewModel>(),
                     IconName = "CalendarText",
-                    Type = MenuItemType.TransmitterMonitoringChannels,
+                    Type = MenuItemType.MonitoringTcpIp,
                 },
                 new MenuItemModel
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<TransmitterSmsMonitoringViewModel>(),
                     IconName = "CalendarText",
-                    Type = MenuItemType.TransmitterMonitoringSms,
+                    Type = MenuItemType.MonitoringSms,
                 },
                 new MenuItemModel
                 {
@@ -109,7 +109,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                     Content = Mvx.IoCProvider.IoCConstruct<MonitoringAdvancedViewModel>(),
                     IconName = "TooltipEdit",
                     IsEnabled = true,
-                    Type = MenuItemType.TransmitterMonitoringAdvanced
+                    Type = MenuItemType.MonitoringAdvanced
                 },
                 new MenuSeparatorModel
                 {
@@ -120,21 +120,21 @@ namespace VALNOTEC.Config.Two.Core.Factories
                     Content = Mvx.IoCProvider.IoCConstruct<ConnectionChannelsTransmitterViewModel>(),
                     Text = Resource.ConnectionChannels.ToUpper(),
                     IconName = "PencilCircleOutline",
-                    Type = MenuItemType.ConnectionChannelsOption,
+                    Type = MenuItemType.ConnectionChannels,
                     HiddenForInstaller = true
                 },
                 new MenuItemModel
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<CellularNetworkTransmitterViewModel>(),
                     IconName = "RadioTower",
-                    Type = MenuItemType.CellularNetwork,
+                    Type = MenuItemType.GprsConnectionSettings,
                     HiddenForInstaller = true
                 },
                 new MenuItemModel
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<SmsModeTransmitterViewModel>(),
                     IconName = "MessageTextOutline",
-                    Type = MenuItemType.SmsModeOption,
+                    Type = MenuItemType.SmsConnectionSettings,
                     HiddenForInstaller = true
                 }
             };

@@ -50,35 +50,35 @@ public class Lx400XCLeftMenuFactory : ILeftMenuFactory
                 Content = Mvx.IoCProvider.IoCConstruct<SummaryTransmitterViewModel>(),
                 IconName = "ClipboardTextOutline",
                 IsEnabled = true,
-                Type = MenuItemType.ConfigurationSummaryTrasmitter
+                Type = MenuItemType.Summary
             },
             new MenuItemModel
             {
                 Content = Mvx.IoCProvider.IoCConstruct<TransmitterSettingsViewModel>(),
                 IconName = "Settings",
                 IsEnabled = true,
-                Type = MenuItemType.GeneralSettingsTrasmitter
+                Type = MenuItemType.TransmitterSettings
             },
             new MenuItemModel
             {
                 Content = Mvx.IoCProvider.IoCConstruct<PartitionsTransmitterViewModel>(),
                 IconName = "HomeGroup",
                 IsEnabled = true,
-                Type = MenuItemType.PartitionSettingsTrasmitter
+                Type = MenuItemType.Partitions
             },
             new MenuItemModel
             {
                 Content = Mvx.IoCProvider.IoCConstruct<InputsOutputsTransmitterViewModel>(),
                 IconName = "RouterWireless",
                 IsEnabled = true,
-                Type = MenuItemType.InputsOutputsSettingsTrasmitter
+                Type = MenuItemType.InputsOutputs
             },
             new MenuItemModel
             {
                 Content = Mvx.IoCProvider.IoCConstruct<SmsSettingsTransmitterViewModel>(),
                 IconName = "MessageSettingsVariant",
                 IsEnabled = true,
-                Type = MenuItemType.SmsSettingsTrasmitter,
+                Type = MenuItemType.SmsSettings,
                 HiddenForInstaller = true
             },
             new MenuItemModel
@@ -86,7 +86,7 @@ public class Lx400XCLeftMenuFactory : ILeftMenuFactory
                 Content = Mvx.IoCProvider.IoCConstruct<Rs232ViewModel>(),
                 IconName = "Rs232",
                 IsEnabled = true,
-                Type = MenuItemType.Rs232SettingsTrasmitter,
+                Type = MenuItemType.Rs232,
                 HiddenForInstaller = true
             },
             new MenuItemModel
@@ -94,7 +94,7 @@ public class Lx400XCLeftMenuFactory : ILeftMenuFactory
                 Content = Mvx.IoCProvider.IoCConstruct<PhoneLineViewModel>(),
                 IconName = "PhoneClassic",
                 IsEnabled = true,
-                Type = MenuItemType.PhoneLineSettingsTrasmitter,
+                Type = MenuItemType.PhoneLine,
                 HiddenForInstaller = true
             },
             new MenuSeparatorModel(),
@@ -106,20 +106,20 @@ public class Lx400XCLeftMenuFactory : ILeftMenuFactory
             {
                 Content = Mvx.IoCProvider.IoCConstruct<TransmitterTcpIpMonitoringViewModel>(),
                 IconName = "CalendarText",
-                Type = MenuItemType.TransmitterTcpIpMonitoring
+                Type = MenuItemType.MonitoringTcpIp
             },
             new MenuItemModel
             {
                 Content = Mvx.IoCProvider.IoCConstruct<TransmitterSmsMonitoringViewModel>(),
                 IconName = "CalendarText",
-                Type = MenuItemType.TransmitterSmsMonitoring
+                Type = MenuItemType.MonitoringSms
             },
             new MenuItemModel
             {
                 Content = Mvx.IoCProvider.IoCConstruct<MonitoringAdvancedViewModel>(),
                 IconName = "TooltipEdit",
                 IsEnabled = true,
-                Type = MenuItemType.TransmitterAdvancedMonitoring
+                Type = MenuItemType.MonitoringAdvanced
             },
             new MenuSeparatorModel
             {
@@ -130,28 +130,28 @@ public class Lx400XCLeftMenuFactory : ILeftMenuFactory
                 Text = Resource.ConnectionChannels.ToUpper(),
                 Content = Mvx.IoCProvider.IoCConstruct<ConnectionChannelsTransmitterViewModel>(),
                 IconName = "PencilCircleOutline",
-                Type = MenuItemType.TransmitterConnectionChannelsGeneralSettings,
+                Type = MenuItemType.ConnectionChannels,
                 HiddenForInstaller =  true
             },
             new MenuItemModel
             {
                 Content = Mvx.IoCProvider.IoCConstruct<EthernetTransmitterViewModel>(),
                 IconName = "EthernetCable",
-                Type = MenuItemType.TransmitterEthernetSettings,
+                Type = MenuItemType.IpConnectionSettings,
                 HiddenForInstaller =  true
             },
             new MenuItemModel
             {
                 Content = Mvx.IoCProvider.IoCConstruct<CellularNetworkTransmitterViewModel>(),
                 IconName = "RadioTower",
-                Type = MenuItemType.TransmitterCellularNetworkSettings,
+                Type = MenuItemType.GprsConnectionSettings,
                 HiddenForInstaller =  true
             },
             new MenuItemModel
             {
                 Content = Mvx.IoCProvider.IoCConstruct<SmsModeTransmitterViewModel>(),
                 IconName = "MessageTextOutline",
-                Type = MenuItemType.TransmitterSmsModeSettings,
+                Type = MenuItemType.SmsConnectionSettings,
                 HiddenForInstaller =  true
             }
         };

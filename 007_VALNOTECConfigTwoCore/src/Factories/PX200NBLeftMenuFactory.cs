@@ -60,35 +60,35 @@ namespace VALNOTEC.Config.Two.Core.Factories
                                                             Content = Mvx.IoCProvider.IoCConstruct<SummaryTransmitterViewModel>(),
                                                             IconName = "ClipboardTextOutline",
                                                             IsEnabled = true,
-                                                            Type = MenuItemType.ConfigurationSummaryTrasmitter
+                                                            Type = MenuItemType.Summary
                                                         },
                                                         new MenuItemModel
                                                         {
                                                             Content = Mvx.IoCProvider.IoCConstruct<TransmitterSettingsViewModel>(),
                                                             IconName = "Settings",
                                                             IsEnabled = true,
-                                                            Type = MenuItemType.GeneralSettingsTrasmitter
+                                                            Type = MenuItemType.TransmitterSettings
                                                         },
                                                         new MenuItemModel
                                                         {
                                                             Content = Mvx.IoCProvider.IoCConstruct<PartitionsTransmitterViewModel>(),
                                                             IconName = "HomeGroup",
                                                             IsEnabled = true,
-                                                            Type = MenuItemType.PartitionSettingsTrasmitter
+                                                            Type = MenuItemType.Partitions
                                                         },
                                                         new MenuItemModel
                                                         {
                                                             Content = Mvx.IoCProvider.IoCConstruct<InputsOutputsTransmitterViewModel>(),
                                                             IconName = "RouterWireless",
                                                             IsEnabled = true,
-                                                            Type = MenuItemType.InputsOutputsSettingsTrasmitter
+                                                            Type = MenuItemType.InputsOutputs
                                                         },
                                                         new MenuItemModel
                                                         {
                                                             Content = Mvx.IoCProvider.IoCConstruct<SmsSettingsTransmitterViewModel>(),
                                                             IconName = "MessageSettingsVariant",
                                                             IsEnabled = true,
-                                                            Type = MenuItemType.SmsSettingsTrasmitter,
+                                                            Type = MenuItemType.SmsSettings,
                                                             HiddenForInstaller =  true
                                                         },
                                                         new MenuItemModel
@@ -96,7 +96,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                                                             Content = Mvx.IoCProvider.IoCConstruct<Rs232ViewModel>(),
                                                             IconName = "Rs232",
                                                             IsEnabled = true,
-                                                            Type = MenuItemType.Rs232SettingsTrasmitter,
+                                                            Type = MenuItemType.Rs232,
                                                             HiddenForInstaller =  true
                                                         },
                                                         new MenuItemModel
@@ -104,7 +104,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                                                             Content = Mvx.IoCProvider.IoCConstruct<PhoneLineViewModel>(),
                                                             IconName = "PhoneClassic",
                                                             IsEnabled = true,
-                                                            Type = MenuItemType.PhoneLineSettingsTrasmitter,
+                                                            Type = MenuItemType.PhoneLine,
                                                             HiddenForInstaller =  true
                                                         },
                                                         new MenuSeparatorModel(),
@@ -116,20 +116,20 @@ namespace VALNOTEC.Config.Two.Core.Factories
                                                         {
                                                             Content = Mvx.IoCProvider.IoCConstruct<TransmitterTcpIpMonitoringViewModel>(),
                                                             IconName = "CalendarText",
-                                                            Type = MenuItemType.TransmitterTcpIpMonitoring
+                                                            Type = MenuItemType.MonitoringTcpIp
                                                         },
                                                         new MenuItemModel
                                                         {
                                                             Content = Mvx.IoCProvider.IoCConstruct<TransmitterSmsMonitoringViewModel>(),
                                                             IconName = "CalendarText",
-                                                            Type = MenuItemType.TransmitterSmsMonitoring
+                                                            Type = MenuItemType.MonitoringSms
                                                         },
                                                         new MenuItemModel
                                                         {
                                                             Content = Mvx.IoCProvider.IoCConstruct<MonitoringAdvancedViewModel>(),
                                                             IconName = "TooltipEdit",
                                                             IsEnabled = true,
-                                                            Type = MenuItemType.TransmitterAdvancedMonitoring
+                                                            Type = MenuItemType.MonitoringAdvanced
                                                         },
                                                         new MenuSeparatorModel
                                                         {
@@ -140,21 +140,21 @@ namespace VALNOTEC.Config.Two.Core.Factories
                                                             Text = Resource.ConnectionChannels.ToUpper(),
                                                             Content = Mvx.IoCProvider.IoCConstruct<ConnectionChannelsTransmitterViewModel>(),
                                                             IconName = "PencilCircleOutline",
-                                                            Type = MenuItemType.TransmitterConnectionChannelsGeneralSettings,
+                                                            Type = MenuItemType.ConnectionChannels,
                                                             HiddenForInstaller =  true
                                                         },
                                                         new MenuItemModel
                                                         {
                                                             Content = Mvx.IoCProvider.IoCConstruct<CellularNetworkTransmitterViewModel>(),
                                                             IconName = "RadioTower",
-                                                            Type = MenuItemType.TransmitterCellularNetworkSettings,
+                                                            Type = MenuItemType.GprsConnectionSettings,
                                                             HiddenForInstaller =  true
                                                         },
                                                         new MenuItemModel
                                                         {
                                                             Content = Mvx.IoCProvider.IoCConstruct<SmsModeTransmitterViewModel>(),
                                                             IconName = "MessageTextOutline",
-                                                            Type = MenuItemType.TransmitterSmsModeSettings,
+                                                            Type = MenuItemType.SmsConnectionSettings,
                                                             HiddenForInstaller =  true
                                                         }
                                                     };

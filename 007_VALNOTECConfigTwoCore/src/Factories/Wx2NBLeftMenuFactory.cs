@@ -70,7 +70,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                 {
                     Content = Mvx.IoCProvider.IoCConstruct<TransmitterTcpIpMonitoringViewModel>(),
                     IconName = "CalendarText",
-                    Type = MenuItemType.TransmitterTcpIpMonitoring,
+                    Type = MenuItemType.MonitoringTcpIp,
                 },
                 new MenuItemModel
                 {
@@ -85,7 +85,7 @@ namespace VALNOTEC.Config.Two.Core.Factories
                     Text = Resource.ConnectionChannels.ToUpper(),
                     Content = Mvx.IoCProvider.IoCConstruct<ConnectionChannelsTransmitterViewModel>(),
                     IconName = "PencilCircleOutline",
-                    Type = MenuItemType.ConnectionChannel,
+                    Type = MenuItemType.ConnectionChannels,
                     HiddenForInstaller = true,
                 },
                 new MenuItemModel

@@ -166,7 +166,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         {
             // A null element publishes nothing.
             if (element == null) return;
-            _messenger.Publish(new LeftMenuSelectMessage(this, MenuItemType.VIEW,
+            _messenger.Publish(new LeftMenuSelectMessage(this, MenuItemType.Partitions,
                 element));
         }
     }

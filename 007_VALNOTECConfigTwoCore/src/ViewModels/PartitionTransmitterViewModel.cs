@@ -453,7 +453,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 return;
             }
-            _messenger.Publish(new LeftMenuSelectMessage(this, MenuItemType.InputTransmitter, wiredInput));
+            _messenger.Publish(new LeftMenuSelectMessage(this, MenuItemType.InputsOutputs, wiredInput));
         }
     }
 }

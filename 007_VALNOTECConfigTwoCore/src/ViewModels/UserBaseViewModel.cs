@@ -571,7 +571,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 return;
             }
-            _messenger.Publish(new LeftMenuSelectMessage(this, MenuItemType.Device, element));
+            _messenger.Publish(new LeftMenuSelectMessage(this, MenuItemType.Devices, element));
         }
 
         /// <summary>
@@ -584,7 +584,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 return;
             }
-            _messenger.Publish(new LeftMenuSelectMessage(this, MenuItemType.Partition, element));
+            _messenger.Publish(new LeftMenuSelectMessage(this, MenuItemType.Partitions, element));
         }
 
         public void ConnectedDevicesGroupsChanged()

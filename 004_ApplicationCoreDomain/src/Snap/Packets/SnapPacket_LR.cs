@@ -2,7 +2,11 @@
 namespace Application.Core.Domain.Snap.Packets
 {
     /// <summary>
-    /// Reads the sections of one device; the answer's Data holds the device's sections.
+    /// Reads the sections of one device; the answer's Data holds the device's sections. The
+    /// request's Data is the device id, optionally followed by ';' and sections saying what to
+    /// read (a Mode section, or one Command section per advanced parameter); the answer's Data is
+    /// the id, ';' and the sections as SnapSections writes them (an Error section first when the
+    /// panel refused).
     /// </summary>
     public class SnapPacket_LR : SnapPacketBase
     {
