@@ -47,6 +47,7 @@ namespace VALNOTEC.Config.Two.Core
             Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IUserService, UserService>();
             Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IEmiService, EmiService>();
             Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IFirmwareService, FirmwareService>();
+            Mvx.IoCProvider.LazyConstructAndRegisterSingleton<ISnapService, SnapService>();
             Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IEventMonitoringService, EventMonitoringService>();
             Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IMonitorState, MonitorState>();
             Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IMonitorService, MonitorService>();
