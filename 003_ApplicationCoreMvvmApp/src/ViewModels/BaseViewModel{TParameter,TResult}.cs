@@ -18,7 +18,7 @@ namespace Application.Core.MvvmApp.ViewModels
     public abstract class BaseViewModel<TParameter, TResult> : MvxViewModel<TParameter, TResult>, IDisposable
     {
         protected IMvxMessenger _messenger;
-        protected IMvxNavigationService _navigationService;
+        private IMvxNavigationService _navigation;
         protected ICollection<MvxSubscriptionToken> _subscriptionTokens = new List<MvxSubscriptionToken>();
         protected Logger _logger;
 
@@ -37,8 +37,18 @@ namespace Application.Core.MvvmApp.ViewModels
         /// </summary>
         public virtual bool Renavigate => false;
 
+        /// <summary>
+        /// Taken from the container on first use when none was given: the platform builds some
+        /// view models before App.Initialize registers the navigation service.
+        /// </summary>
+        protected IMvxNavigationService _navigationService
+        {
+            get => _navigation ??= Mvx.IoCProvider.Resolve<IMvxNavigationService>();
+            set => _navigation = value;
+        }
+
         protected BaseViewModel()
-            : this(Mvx.IoCProvider.Resolve<IMvxNavigationService>(), Mvx.IoCProvider.Resolve<IMvxMessenger>())
+            : this(null, Mvx.IoCProvider.Resolve<IMvxMessenger>())
         {
         }
 

@@ -94,7 +94,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
         public uint OrderKey => Output.Id;
 
-        public ModelGroup Group { get; set; }
+        public ModelGroup Group { get; set; } = new ModelGroup { GroupId = (long)GroupType.WiredOutput, GroupTitle = Functions.EnumDescriptionToString(GroupType.WiredOutput) };
         #endregion
 
         #region Fields

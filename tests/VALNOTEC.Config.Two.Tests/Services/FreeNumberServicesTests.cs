@@ -1,30 +1,22 @@
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using Application.Core.DataContext;
 using Application.Core.Domain.Device;
-using Application.Core.Domain.Inputs;
-using Application.Core.Domain.Monitoring;
 using Application.Core.Domain.Outputs;
-using Application.Core.Domain.Partitions;
-using Application.Core.Domain.RemoteController;
-using Application.Core.Domain.SmartDevices;
-using Application.Core.Domain.SmartTag;
-using Application.Core.Domain.Users;
 using Application.Core.Domain.WirelessDevices;
 using Application.Core.Domain.WirelessDevices.MotionDetectors.Models;
 using Application.Core.Domain.WirelessDevices.RemoteControllers.Models;
 using Application.Core.Factories;
 using Application.Core.Models;
 using Application.Core.Services;
+using VALNOTEC.Config.Two.Core.ObservableDevice;
 using Xunit;
 
 namespace VALNOTEC.Config.Two.Tests.Services
 {
     public class FreeNumberServicesTests
     {
-        private readonly PanelBeingEdited _panel = new PanelBeingEdited(DeviceFactory.GetBlankDevice(DeviceType.CPX230NWB));
+        private readonly IObservableDevice _panel = ObservableDeviceFactory.Create(DeviceFactory.GetBlankDevice(DeviceType.CPX230NWB), new MonitoringEventGroupsModel());
         private readonly DataContext _context = new DataContext();
 
         public FreeNumberServicesTests()
@@ -115,39 +107,6 @@ namespace VALNOTEC.Config.Two.Tests.Services
             Assert.Equal(0u, serialNumber);
             service.TryGetDevice(null, out serialNumber, out _);
             Assert.Equal(0u, serialNumber);
-        }
-
-        /// <summary>
-        /// The editable copy of a panel, with the counts of its model and empty lists.
-        /// </summary>
-        private class PanelBeingEdited : IObservableDevice
-        {
-            public PanelBeingEdited(IDevice device)
-            {
-                Type = device.Type;
-                Counts = device.Counts;
-                Support = device.Properties.Support;
-            }
-
-            public DeviceType Type { get; set; }
-            public DeviceCounts Counts { get; set; }
-            public MonitoringStationProtocolType ProtocolType { get; set; }
-            public ObservableCollection<IChannel> MonitoringChannels { get; set; } = new ObservableCollection<IChannel>();
-            public ObservableCollection<IUser> Users { get; set; } = new ObservableCollection<IUser>();
-            public ObservableCollection<IPartition> Partitions { get; set; } = new ObservableCollection<IPartition>();
-            public ObservableCollection<IInput> WiredInputs { get; set; } = new ObservableCollection<IInput>();
-            public ObservableCollection<IWirelessInput> WirelessInputs { get; set; } = new ObservableCollection<IWirelessInput>();
-            public ObservableCollection<IOutput> WiredOutputs { get; set; } = new ObservableCollection<IOutput>();
-            public ObservableCollection<ICpxWirelessOutput> WirelessOutputs { get; set; } = new ObservableCollection<ICpxWirelessOutput>();
-            public ObservableCollection<ISmartTag> SmartTags { get; set; } = new ObservableCollection<ISmartTag>();
-            public ObservableCollection<ISmartDevice> SmartDevices { get; set; } = new ObservableCollection<ISmartDevice>();
-            public ObservableCollection<IRemoteController> RemoteControllers { get; set; } = new ObservableCollection<IRemoteController>();
-            public MonitoringEventGroupsModel MonitoringEventGroups { get; set; }
-            public bool IsDualSim { get; set; }
-            public DeviceSupportedProperties Support { get; set; }
-            public bool ConfigurationWasChanged { get; set; }
-            public int AccessCodeLength { get; set; }
-            public IEnumerable<WirelessDevice> AllWirelessDevices => Enumerable.Empty<WirelessDevice>();
         }
     }
 }

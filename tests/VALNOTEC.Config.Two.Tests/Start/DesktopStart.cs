@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
 using Application.Core.Domain.Connection;
+using Application.Core.Domain.Localization;
 using Application.Core.Interfaces;
 using Application.Core.Interfaces.SerialPort;
+using Application.Core.MvvmApp.Services;
 using Application.Core.MvvmApp.ViewModels;
 using Application.Core.Services;
 using MvvmCross;
@@ -13,13 +17,17 @@ using MvvmCross.IoC;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.Presenters;
+using MvvmCross.UI;
 using MvvmCross.ViewModels;
 using VALNOTEC.Config.Two.Core;
 using VALNOTEC.Config.Two.Core.Messages;
 using VALNOTEC.Config.Two.Core.Models;
 using VALNOTEC.Config.Two.Core.Services;
+using VALNOTEC.Config.Two.Core.Services.ConfigurationService;
 using VALNOTEC.Config.Two.Core.ViewModels;
+using VALNOTEC.Config.Two.Core.ViewModels.AddConnectionViewModels;
 using VALNOTEC.Config.Two.Core.ViewModels.ConfigurationViewModels;
+using VALNOTEC.Config.Two.Core.ViewModels.LeftMenuViewModels.CpxViewModels.HardwareViewModels.SmartHomeViewModels;
 
 namespace VALNOTEC.Config.Two.Tests.Start
 {
@@ -42,7 +50,12 @@ namespace VALNOTEC.Config.Two.Tests.Start
             ioc.RegisterSingleton<IMvxViewPresenter>(this);
 
             ioc.RegisterType<IFileService, LocalFileService>();
+            ioc.RegisterType<IWindowsDialogService, CancelledDialogService>();
+            ioc.RegisterType<ILanguageService, LanguageService>();
+            ioc.RegisterType<IApplicationService, ApplicationService>();
+            ioc.RegisterType<IColorService, NoThemeColorService>();
             ioc.LazyConstructAndRegisterSingleton<IUpdateService, NoUpdateService>();
+            ioc.LazyConstructAndRegisterSingleton<ILoggerService, NoFileLoggerService>();
             ioc.LazyConstructAndRegisterSingleton<IAssetsService, AssetsService>();
             ioc.LazyConstructAndRegisterSingleton<ISmartDeviceService, SmartDeviceService>();
             ioc.RegisterSingleton<IAppConfigurationService>(new AppConfigurationService(connectionType));
@@ -53,9 +66,15 @@ namespace VALNOTEC.Config.Two.Tests.Start
             ioc.RegisterType<IFirmwareUpdateViewModel, FirmwareUpdateViewModel>();
             ioc.RegisterType<IEventsHistoryViewModel, EventsHistoryViewModel>();
             ioc.RegisterType<IControlPanelLogViewModel, ControlPanelLogViewModel>();
+            ioc.RegisterType<IReportIssueViewModel, ReportIssueViewModel>();
+            ioc.RegisterType<IMigrationViewModel, MigrationViewModel>();
+            ioc.RegisterType<ISmartHomeViewModel, SmartHomeViewModel>();
+            ioc.RegisterType<IAddZoneOrDeviceDialogViewModel, AddZoneOrDeviceDialogViewModel>();
+            ioc.RegisterSingleton<IAddConnectionViewModel>(ioc.IoCConstruct<AddConnectionViewModel>());
             ioc.LazyConstructAndRegisterSingleton<ISerialPortAdapter, ClosedSerialPort>();
             ioc.LazyConstructAndRegisterSingleton<IInformationSerialPortAdapter, ClosedSerialPort>();
             ioc.RegisterType<ISerialPortChecker, FreeSerialPorts>();
+            ioc.RegisterType<IMvxNativeVisibility, PlainVisibility>();
 
             new App().Initialize();
         }
@@ -143,6 +162,60 @@ namespace VALNOTEC.Config.Two.Tests.Start
             public void SaveTextFile(string path, string text) => File.WriteAllText(path, text);
         }
 
+        private class CancelledDialogService : IWindowsDialogService
+        {
+            public string GetPathToFileOpen(IEnumerable<string> filters, string defaultExtension, string fileName = null) => null;
+
+            public string GetPathToFileSave(IEnumerable<string> filters, string defaultExtension, string fileName = null) => null;
+        }
+
+        private class LanguageService : LanguageServiceBase
+        {
+            private CultureInfo _culture = CultureInfo.CurrentUICulture;
+
+            public override Language GetCurrentLanguage() => GetLanguageByName(_culture.Name);
+
+            protected override void UpdateCulture(CultureInfo cultureInfo) => _culture = cultureInfo;
+        }
+
+        private class ApplicationService : IApplicationService
+        {
+            public string GetVerion() => typeof(App).Assembly.GetName().Version.ToString();
+
+            public void DoEvents()
+            {
+            }
+        }
+
+        private class NoThemeColorService : IColorService
+        {
+            public Color GetColor(string resourceName) => Color.Empty;
+
+            public int GetColorId(int attributeId) => 0;
+
+            public int GetColorId(string colorName) => 0;
+
+            public string GetColorString(string resourceName) => null;
+
+            public string GetColorString(int attributeId) => null;
+        }
+
+        private class NoFileLoggerService : ILoggerService
+        {
+            public void Prepare()
+            {
+            }
+
+            public string GetLoggerFilePath() => null;
+
+            public bool IsLoggingToFile() => false;
+        }
+
+        private class PlainVisibility : IMvxNativeVisibility
+        {
+            public object ToNative(MvxVisibility visibility) => visibility;
+        }
+
         private class NoUpdateService : IUpdateService
         {
             public string GetAvaliableVersion() => null;
@@ -196,6 +269,29 @@ namespace VALNOTEC.Config.Two.Tests.Start
 
         private class OpenConfigurationViewModel : Application.Core.MvvmApp.ViewModels.BaseViewModel, IOpenConfigurationViewModel
         {
+        }
+
+        private class MigrationViewModel : MigrationBaseViewModel
+        {
+            public MigrationViewModel(IFileService fileService, IEmiService emiService, IMemoryMapService memoryMapService, IDeviceService deviceService,
+                IConfigurationService configurationService)
+                : base(fileService, emiService, memoryMapService, deviceService, configurationService)
+            {
+            }
+        }
+
+        private class AddZoneOrDeviceDialogViewModel : AddZoneOrDeviceDialogBaseViewModel
+        {
+            public AddZoneOrDeviceDialogViewModel(IInputService inputService, IWiredOutputService wiredOutputService, ISmartTagService smartTagService,
+                IWirelessDeviceService wirelessDeviceService, Application.Core.DataContext.IDataContext context, IRemoteControllerService remoteControllerService)
+                : base(inputService, wiredOutputService, smartTagService, wirelessDeviceService, context, remoteControllerService)
+            {
+            }
+        }
+
+        private class AddConnectionViewModel : AddConnectionBaseViewModel
+        {
+            public override string Title { get; set; }
         }
 
         private class ConnectionSettingsViewModel : ConnectionSettingsBaseViewModel

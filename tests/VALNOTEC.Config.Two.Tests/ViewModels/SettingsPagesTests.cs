@@ -1,13 +1,18 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Application.Core.DataContext;
 using Application.Core.Domain.Connection;
 using Application.Core.Domain.Device;
+using Application.Core.Domain.Device.CpxDevice;
+using Application.Core.Domain.Inputs;
 using Application.Core.Domain.MemoryMap.Parameters.CPX;
+using Application.Core.Domain.MemoryMap.Parameters.Transmitter;
 using Application.Core.Domain.MemoryMap;
 using Application.Core.Domain.MemoryMap.Params;
 using Application.Core.MvvmApp.Models.MenuModels;
 using Application.Core.MvvmApp.Models.ListModels;
+using Application.Core.Models.NewZoneOrDevice;
 using Application.Core.Resources;
 using Application.Core.Services;
 using MvvmCross;
@@ -39,7 +44,7 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
         [Fact]
         public void ATransmitterServiceCodeIsWrittenOnlyWhenItKeepsTheCodeRule()
         {
-            var page = Open<TransmitterSettingsViewModel>(DeviceType.EPX400);
+            var page = Open<TransmitterSettingsViewModel>(DeviceType.LX30B);
             var serviceCode = (TextListItemModel)Row(page, Resource.ServiceCode);
 
             serviceCode.Value = "246813";
@@ -51,7 +56,121 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
             Assert.Equal("246813", Param<TransmitterServiceCode>().Value);
         }
 
+        [Fact]
+        public void AZoneAddedAndEditedOnTheDevicesPageIsWrittenAndTheFreeLinesAreDisabled()
+        {
+            var page = Open<ZonesAndDevicesViewModel>(DeviceType.CPX230NWB);
+            Messenger.Publish(new NewZoneOrDeviceMessage(this, new NewWiredInput { Name = "Hall", ZoneNumber = 2 }));
+            var zone = page.ZonesAndDevicesViewModelsSortedAndFiltered.OfType<WiredInputViewModel>().Single();
+
+            ((TextListItemModel)Row(zone, Resource.Name)).ObservableValue = "Garage";
+            ((ComboBoxListItemModel)Row(zone, Resource.Mode)).SelectedItemObservable = InputMode.NC;
+            page.UpdateContext(Context.CurrentContext);
+
+            Assert.Equal("Garage", Param<CpxInputName>(2).Value);
+            Assert.Equal(InputMode.NC, Param<CpxInputMode>(2).Mode);
+            Assert.False(Param<CpxInputOptions>(2).IsDisabled);
+            Assert.True(Param<CpxInputOptions>(3).IsDisabled);
+        }
+
+        [Fact]
+        public void APartitionNameEditedOnItsPageIsWrittenIntoTheConfiguration()
+        {
+            var page = Open<PartitionsViewModel>(DeviceType.CPX230NWB);
+            var partition = page.PartitionViewModels.Last();
+
+            ((TextListItemModel)Row(partition, Resource.Name)).ObservableValue = "Ground floor";
+            page.UpdateContext(Context.CurrentContext);
+
+            Assert.Equal("Ground floor", Param<CpxPartitionName>(partition.Partition.Id).Value);
+        }
+
+        [Fact]
+        public void AnAddedUserIsWrittenWithItsNameAndCodeOnlyWhileTheCodeKeepsTheRule()
+        {
+            var page = Open<UsersViewModel>(DeviceType.CPX230NWB);
+            page.AddUserCommand();
+            var user = page.UserViewModels.Single();
+            var code = new string('5', Context.ObservableDevice.AccessCodeLength);
+
+            ((TextListItemModel)Row(user, Resource.Name)).ObservableValue = "Anna";
+            ((TextListItemModel)Row(user, Resource.AccessCode)).ObservableValue = code;
+            page.UpdateContext(Context.CurrentContext);
+            var written = ((ICpxDevice)Context.CurrentContext).Users.Single(u => u.Id == user.User.Id);
+            Assert.Equal("Anna", written.Name);
+            Assert.Equal(code, written.Code);
+
+            ((TextListItemModel)Row(user, Resource.AccessCode)).ObservableValue = "5a";
+            page.UpdateContext(Context.CurrentContext);
+            Assert.DoesNotContain(((ICpxDevice)Context.CurrentContext).Users, u => u.Id == user.User.Id);
+        }
+
+        [Fact]
+        public void ASelectedCellularChannelWritesItsApnAndItsServerOnlyWithAValidPort()
+        {
+            var page = Open<CellularNetworkViewModel>(DeviceType.CPX230NWB);
+            var channels = Page<ConnectionChannelsViewModel>();
+            channels.ViewAppearing();
+            ((CheckableListItemModel)Row(channels, Resource.CellularNetwork)).CheckedObservable = true;
+            channels.SaveCommand();
+            page.IsShown = true;
+            page.ViewAppearing();
+            var address = (TextListItemModel)Row(page, Resource.Address);
+            var port = (TextListItemModel)Row(page, Resource.Port);
+
+            ((TextListItemModel)Row(page, Resource.APN)).ObservableValue = "internet.example";
+            address.ObservableValue = "10.0.0.7";
+            port.ObservableValue = "8080";
+            page.UpdateContext(Context.CurrentContext);
+            Assert.Equal("internet.example", Param<CpxPrimaryNameApn>().Value);
+            Assert.Equal("10.0.0.7", Param<CpxCellularNetworkPrimaryServerAddress>().Value);
+            Assert.Equal("8080", Param<CpxCellularNetworkPrimaryServerPortNumber>().Value);
+
+            address.ObservableValue = "10.0.0.8";
+            port.ObservableValue = "70000";
+            page.UpdateContext(Context.CurrentContext);
+            Assert.Equal("10.0.0.7", Param<CpxCellularNetworkPrimaryServerAddress>().Value);
+            Assert.Equal("8080", Param<CpxCellularNetworkPrimaryServerPortNumber>().Value);
+        }
+
+        [Fact]
+        public void SmsOptionsTickedOnThePanelsSmsPageAreWrittenIntoTheConfiguration()
+        {
+            var page = Open<SmsSettingsViewModel>(DeviceType.CPX230NWB);
+
+            ((CheckableListItemModel)Row(page, Resource.CallBeforeSendingSms)).CheckedObservable = true;
+            ((CheckableListItemModel)Row(page, Resource.RemoveUnsentSmsOnDisarming)).CheckedObservable = true;
+            page.UpdateContext(Context.CurrentContext);
+
+            Assert.True(Param<CpxUsersSmsSmartPhone>().ClipEnabled);
+            Assert.True(Param<CpxGlobalOptions>().FlushSmsFifoOnDisarm);
+        }
+
+        [Fact]
+        public void ATransmitterLineAddedAsAnInputIsWrittenWithItsMode()
+        {
+            var page = Open<InputsOutputsDynamicViewModel>(DeviceType.LX30B);
+            page.AddInputOutputCommand();
+            var dialog = _start.Shown.OfType<AddLineBidirectionalDialogViewModel>().Single();
+            ((ComboBoxListItemModel)Row(dialog, Resource.OrderNumber)).SelectedItemObservable = 3;
+            dialog.AddCommand();
+            var line = page.InputsOutputsViewModels.OfType<WiredInputOutputTransmitterViewModel>().Single();
+
+            ((ComboBoxListItemModel)Row(line.WiredInputViewModel, Resource.Mode)).SelectedItemObservable = InputMode.NC;
+            page.UpdateContext(Context.CurrentContext);
+
+            Assert.True(Param<TransmitterLineIsConfigured>().Get(2));
+            Assert.False(Param<TransmitterLineIsOutput>().Get(2));
+            Assert.True(Param<TransmitterNOInput>().Get(3));
+            Assert.False(Param<TransmitterLineIsConfigured>().Get(1));
+        }
+
         private static IDataContext Context => Mvx.IoCProvider.Resolve<IDataContext>();
+
+        private static IMvxMessenger Messenger => Mvx.IoCProvider.Resolve<IMvxMessenger>();
+
+        private DesktopStart _start;
+        private ICollection<MenuItemBaseModel> _menu;
 
         private static T Param<T>()
             where T : Param
@@ -59,28 +178,49 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
             return Mvx.IoCProvider.Resolve<IMemoryMapService>().GetParam<T>(Context.CurrentContext.Config);
         }
 
-        /// <summary>
-        /// Creates the model's new configuration; while it is prepared the left menu is built as
-        /// MainViewModel builds it, and its pages then load the configuration. Gives the page of
-        /// type T.
-        /// </summary>
-        private static T Open<T>(DeviceType type)
+        private static T Param<T>(int index)
+            where T : Param
         {
-            new DesktopStart(ConnectionType.OsmServer);
+            return Mvx.IoCProvider.Resolve<IMemoryMapService>().GetParam<T>(Context.CurrentContext.Config, index);
+        }
+
+        /// <summary>
+        /// Creates the model's new configuration; while it is prepared the access code length is
+        /// set and the left menu is built as MainViewModel does, and its pages then load the
+        /// configuration, which must load whole. Gives the page of type T.
+        /// </summary>
+        private T Open<T>(DeviceType type)
+        {
+            _start = new DesktopStart(ConnectionType.OsmServer);
             var configurationService = Mvx.IoCProvider.Resolve<IConfigurationService>();
-            ICollection<MenuItemBaseModel> menu = null;
-            var token = Mvx.IoCProvider.Resolve<IMvxMessenger>().Subscribe<PrepareApplicationToNewConfigurationMessage>(m =>
+            var loaded = false;
+            var tokens = new[]
             {
-                menu = Context.CurrentContext.GetLeftMenuItems();
-                configurationService.DonePreparations += 1;
-            }, MvxReference.Strong);
+                Messenger.Subscribe<PrepareApplicationToNewConfigurationMessage>(m =>
+                {
+                    var codeLength = Param<CpxUserCodeLength>().Value;
+                    Context.ObservableDevice.AccessCodeLength = Context.ObservableDevice.Support.AccessCodeLength ? Math.Clamp((int)codeLength, 4, 7) : 7;
+                    _menu = Context.CurrentContext.GetLeftMenuItems();
+                    configurationService.DonePreparations += 1;
+                }, MvxReference.Strong),
+                Messenger.Subscribe<ConfigurationFullyInitializedMessage>(m => loaded = true, MvxReference.Strong)
+            };
 
             var newConfiguration = Mvx.IoCProvider.IoCConstruct<NewConfigurationViewModel>();
             newConfiguration.NewConfigurationCommand(newConfiguration.ControlPanels.Concat(newConfiguration.Transmitters).Single(d => d.Type == type));
-            token.Dispose();
+            foreach (var token in tokens)
+            {
+                token.Dispose();
+            }
 
+            Assert.True(loaded);
             Assert.Equal(type, Context.CurrentContext.Type);
-            return menu.Select(m => m.Content).OfType<T>().Single();
+            return Page<T>();
+        }
+
+        private T Page<T>()
+        {
+            return _menu.Select(m => m.Content).OfType<T>().Single();
         }
 
         /// <summary>

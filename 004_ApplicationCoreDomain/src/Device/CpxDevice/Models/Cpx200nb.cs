@@ -25,7 +25,7 @@ namespace Application.Core.Domain.Device.CpxDevice.Models
                 WiredKeypads = 4,
                 WirelessKeypads = 4,
                 SmsForwards = 5,
-                SmsMessagesTotal = 2000,
+                SmsMessagesTotal = 16,
                 SmsCustomMessageLength = 160,
                 SmsStatusMessagesTotal = 160,
                 SmsNotifications = 5,
