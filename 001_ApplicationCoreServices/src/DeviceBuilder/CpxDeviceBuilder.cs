@@ -1,11 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using Application.Core.Domain.Connection;
+using Application.Core.Domain.ConnectionChannel;
+using Application.Core.Domain.ConnectionChannel.ConnectionChannelTypes;
 using Application.Core.Domain.Device.CpxDevice;
 using Application.Core.Domain.Device;
 using Application.Core.Domain.Emi;
 using Application.Core.Domain.Inputs;
 using Application.Core.Domain.MemoryMap;
+using Application.Core.Domain.MemoryMap.Params.ParamTypes;
 using Application.Core.Domain.MemoryMap.Parameters.CPX;
 using Application.Core.Domain.Monitoring;
 using Application.Core.Domain.Outputs;
@@ -47,7 +50,8 @@ namespace Application.Core.Services.DeviceBuilder
         }
 
         /// <summary>
-        /// The wired zones, wired outputs, partitions and monitoring events of the configuration.
+        /// The wired zones, wired outputs, partitions, monitoring events and connection channels of
+        /// the configuration.
         /// </summary>
         public CpxDeviceBuilder AddConfig(Config config)
         {
@@ -57,6 +61,7 @@ namespace Application.Core.Services.DeviceBuilder
             AddWiredInputs(config);
             AddWiredOutputs(config);
             AddMonitoringEvents(config);
+            AddChannels(config);
 
             return this;
         }
@@ -306,6 +311,122 @@ namespace Application.Core.Services.DeviceBuilder
             }
 
             _device.MonitoringEvents = _serializeService.Deserialize<CpxMonitoringEvents>(data, true);
+        }
+
+        /// <summary>
+        /// The channels the device supports and the configuration turns on, in the order cellular,
+        /// SMS, Wi-Fi, Ethernet. With channel priorities a channel is on when its priority is not
+        /// 0; without them when its primary server (for SMS its phone number) is set, and it takes
+        /// its fixed priority.
+        /// </summary>
+        private void AddChannels(Config config)
+        {
+            var support = _device.Properties.Support;
+
+            if (support.CellularNetwork)
+            {
+                var address = _memoryMapService.GetParam<CpxCellularNetworkPrimaryServerAddress>(config).Value;
+                var port = _memoryMapService.GetParam<CpxCellularNetworkPrimaryServerPortNumber>(config).Value;
+                var priority = GetChannelPriority<CpxCellularNetworkPriority>(config, 1, address, port);
+                if (priority > 0)
+                {
+                    _device.ChannelTypes.Add(new CellularNetworkChannel
+                    {
+                        Priority = priority,
+                        PrimaryServer = GetServer(true, address, port),
+                        BackupServer = GetBackupServer(
+                            _memoryMapService.GetParam<CpxGprsServerBackupAddress>(config).Value,
+                            _memoryMapService.GetParam<CpxGprsServerBackupPortNumber>(config).Value)
+                    });
+                }
+            }
+
+            if (support.SmsMode)
+            {
+                var phoneNumber = _memoryMapService.GetParam<CpxPrimaryServerPhoneNumber>(config).Value;
+                var priority = GetChannelPriority<CpxSmsPriority>(config, 2, phoneNumber);
+                if (priority > 0)
+                {
+                    _device.ChannelTypes.Add(new SmsModeChannel
+                    {
+                        Priority = priority,
+                        PrimaryServer = new SmsModeServerBaseInfo { PhoneNumber = phoneNumber },
+                        BackupServer = new SmsModeServerBaseInfo
+                        {
+                            PhoneNumber = _memoryMapService.GetParam<CpxBackupServerPhoneNumber>(config).Value
+                        }
+                    });
+                }
+            }
+
+            if (support.Wifi)
+            {
+                var address = _memoryMapService.GetParam<CpxWiFiPrimaryServerAddress>(config).Value;
+                var port = _memoryMapService.GetParam<CpxWiFiPrimaryServerPortNumber>(config).Value;
+                var priority = GetChannelPriority<CpxWifiPriority>(config, 3, address, port);
+                if (priority > 0)
+                {
+                    _device.ChannelTypes.Add(new WifiChannel
+                    {
+                        Priority = priority,
+                        PrimaryServer = GetServer(true, address, port),
+                        BackupServer = GetBackupServer(
+                            _memoryMapService.GetParam<CpxWiFiBackupServerAddress>(config).Value,
+                            _memoryMapService.GetParam<CpxWiFiBackupServerPortNumber>(config).Value)
+                    });
+                }
+            }
+
+            if (support.Ethernet)
+            {
+                var address = _memoryMapService.GetParam<CpxEthernetPrimaryServerAddress>(config).Value;
+                var port = _memoryMapService.GetParam<CpxEthernetPrimaryServerPortNumber>(config).Value;
+                var priority = GetChannelPriority<CpxEthernetPriority>(config, 4, address, port);
+                if (priority > 0)
+                {
+                    _device.ChannelTypes.Add(new EthernetChannel
+                    {
+                        Priority = priority,
+                        PrimaryServer = GetServer(true, address, port),
+                        BackupServer = GetBackupServer(
+                            _memoryMapService.GetParam<CpxEthernetBackupServerAddress>(config).Value,
+                            _memoryMapService.GetParam<CpxEthernetBackupServerPortNumber>(config).Value)
+                    });
+                }
+            }
+        }
+
+        /// <summary>
+        /// The stored priority, or without channel priorities the default priority when every
+        /// primary server field is set and 0 otherwise.
+        /// </summary>
+        private byte GetChannelPriority<T>(Config config, byte defaultPriority, params string[] primaryServer)
+            where T : ByteParam
+        {
+            if (_device.Properties.Support.ChannelPriorities)
+            {
+                return _memoryMapService.GetParam<T>(config).Value;
+            }
+
+            return primaryServer.All(value => !string.IsNullOrEmpty(value)) ? defaultPriority : (byte)0;
+        }
+
+        /// <summary>
+        /// A backup server is active when its address is set.
+        /// </summary>
+        private static ServerBaseInfo GetBackupServer(string address, string port)
+        {
+            return GetServer(!string.IsNullOrEmpty(address), address, port);
+        }
+
+        private static ServerBaseInfo GetServer(bool isActive, string address, string port)
+        {
+            return new ServerBaseInfo
+            {
+                IsActive = isActive,
+                Address = address,
+                Port = port
+            };
         }
 
         private IUser GetUser(uint userId)

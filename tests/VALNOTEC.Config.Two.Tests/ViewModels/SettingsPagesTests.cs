@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Application.Core.DataContext;
 using Application.Core.Domain.Connection;
+using Application.Core.Domain.ConnectionChannel.ConnectionChannelTypes;
 using Application.Core.Domain.Device;
 using Application.Core.Domain.Device.CpxDevice;
 using Application.Core.Domain.Inputs;
@@ -10,6 +12,7 @@ using Application.Core.Domain.MemoryMap.Parameters.CPX;
 using Application.Core.Domain.MemoryMap.Parameters.Transmitter;
 using Application.Core.Domain.MemoryMap;
 using Application.Core.Domain.MemoryMap.Params;
+using Application.Core.Domain.Monitoring;
 using Application.Core.MvvmApp.Models.MenuModels;
 using Application.Core.MvvmApp.Models.ListModels;
 using Application.Core.Models.NewZoneOrDevice;
@@ -131,6 +134,31 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
             page.UpdateContext(Context.CurrentContext);
             Assert.Equal("10.0.0.7", Param<CpxCellularNetworkPrimaryServerAddress>().Value);
             Assert.Equal("8080", Param<CpxCellularNetworkPrimaryServerPortNumber>().Value);
+        }
+
+        [Fact]
+        public async Task ACellularChannelTurnedOnOnThePanelsPagesIsStillOnWhenTheSavedFileIsOpened()
+        {
+            var page = Open<CellularNetworkViewModel>(DeviceType.CPX230NWB);
+            var channels = Page<ConnectionChannelsViewModel>();
+            channels.ViewAppearing();
+            ((CheckableListItemModel)Row(channels, Resource.CellularNetwork)).CheckedObservable = true;
+            channels.SaveCommand();
+            page.IsShown = true;
+            page.ViewAppearing();
+            ((TextListItemModel)Row(page, Resource.Address)).ObservableValue = "10.0.0.7";
+            ((TextListItemModel)Row(page, Resource.Port)).ObservableValue = "8080";
+            page.UpdateContext(Context.CurrentContext);
+            channels.UpdateContext(Context.CurrentContext);
+
+            var configurationService = Mvx.IoCProvider.Resolve<IConfigurationService>();
+            Context.FileContext = Mvx.IoCProvider.Resolve<IDeviceService>().GetDeviceClone(Context.CurrentContext);
+            Assert.True(await configurationService.LoadConfiguration(configurationService.GetFileContent(true), true, null, false));
+
+            var channel = (CellularNetworkChannel)Assert.Single(Context.CurrentContext.ChannelTypes, c => c.Type == ChannelType.CellularNetwork);
+            Assert.Equal(("10.0.0.7", "8080"), (channel.PrimaryServer.Address, channel.PrimaryServer.Port));
+            channels.ViewAppearing();
+            Assert.True(((CheckableListItemModel)Row(channels, Resource.CellularNetwork)).Checked);
         }
 
         [Fact]
