@@ -113,24 +113,21 @@ namespace Application.Core.Domain.MemoryMap
         }
 
         /// <summary>
-        /// True when both configurations hold the same parameters of <paramref name="group"/>
-        /// with equal values.
+        /// True when both configurations read the same values in the parameters of
+        /// <paramref name="group"/>. A parameter stored in only one of them matches when it holds
+        /// the zero or empty value the other reads for it.
         /// </summary>
         public bool ParamsGroupMatches(Config other, ParamGroup group)
         {
             foreach (ParamType type in _params.Keys)
             {
-                var own = GetParams(type).Params.Where(param => param.Group == group).ToList();
-                var others = other.GetParams(type).Params.Where(param => param.Group == group).ToList();
-                if (own.Count != others.Count)
+                var indexes = GetParams(type).Params.Concat(other.GetParams(type).Params)
+                    .Where(param => param.Group == group).Select(param => param.Index).Distinct();
+                foreach (var index in indexes)
                 {
-                    return false;
-                }
-
-                foreach (var param in own)
-                {
-                    var match = others.FirstOrDefault(o => o.Index == param.Index);
-                    if (match == null || !param.ValueEquals(match))
+                    var param = Find(type, index);
+                    var match = other.Find(type, index);
+                    if (!(param ?? Unwritten(match)).ValueEquals(match ?? Unwritten(param)))
                     {
                         return false;
                     }
@@ -138,6 +135,15 @@ namespace Application.Core.Domain.MemoryMap
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// The parameter as it reads when it was never written: same storage type and index, zero
+        /// or empty value.
+        /// </summary>
+        private static Param Unwritten(Param stored)
+        {
+            return (Param)Activator.CreateInstance(stored.ToStored().GetType(), stored.Index);
         }
     }
 } // namespace Application.Core.Domain.MemoryMap

@@ -3,6 +3,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 
 namespace Application.Core.Domain.Users
@@ -23,6 +24,30 @@ namespace Application.Core.Domain.Users
             var clone = (User)MemberwiseClone();
             clone.Partitions = Partitions == null ? null : new Dictionary<int, byte>(Partitions);
             return clone;
+        }
+
+        /// <summary>
+        /// The same user: id, category, name, code and the rights in every partition (a partition
+        /// left out has no rights; a missing name or code is empty).
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return obj is IUser user
+                && user.Id == Id
+                && user.Category == Category
+                && (user.Name ?? string.Empty) == (Name ?? string.Empty)
+                && (user.Code ?? string.Empty) == (Code ?? string.Empty)
+                && PartitionRights(this).OrderBy(p => p.Key).SequenceEqual(PartitionRights(user).OrderBy(p => p.Key));
+        }
+
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(Id, Category);
+        }
+
+        private static IEnumerable<KeyValuePair<int, byte>> PartitionRights(IUser user)
+        {
+            return (user.Partitions ?? new Dictionary<int, byte>()).Where(p => p.Value != 0);
         }
     }
 }

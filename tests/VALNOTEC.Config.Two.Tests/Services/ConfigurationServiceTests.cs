@@ -5,7 +5,6 @@ using Application.Core.Domain.Connection;
 using Application.Core.Domain.Device;
 using Application.Core.Domain.MemoryMap.Parameters.CPX;
 using Application.Core.Models;
-using Application.Core.Models.Emi;
 using Application.Core.Services;
 using MvvmCross;
 using MvvmCross.Navigation;
@@ -16,26 +15,28 @@ using Xunit;
 
 namespace VALNOTEC.Config.Two.Tests.Services
 {
-    using Config = Application.Core.Domain.MemoryMap.Config;
-
     [Collection("Mvx")]
     public class ConfigurationServiceTests
     {
         [Fact]
-        public async Task AFileWithAnAccessCodeOpensWithTheInstallerOrTheServiceCodeAndAWrongCodeIsRefused()
+        public async Task AFileWithAnAccessCodeOpensWithTheInstallerOrTheServiceCodeAsTheSavedConfigurationAndAWrongCodeIsRefused()
         {
             var desktop = new DesktopStart(ConnectionType.OsmServer);
+            await desktop.Start();
             var memoryMapService = Mvx.IoCProvider.Resolve<IMemoryMapService>();
             var configurationService = Mvx.IoCProvider.Resolve<IConfigurationService>();
             var context = Mvx.IoCProvider.Resolve<IDataContext>();
-            var config = new Config();
-            memoryMapService.SetParam<CpxDeviceType>(config, (uint)DeviceType.CPX230NWB);
-            memoryMapService.SetParam<CpxServiceCode>(config, "246813");
-            memoryMapService.SetParam<CpxInstallerCode>(config, "135792");
-            var file = Mvx.IoCProvider.Resolve<IEmiService>().Serialize(new EmiConfigInputModel { Type = "CPX230NWB", Config = config });
+            var newConfiguration = Mvx.IoCProvider.IoCConstruct<NewConfigurationViewModel>();
+            newConfiguration.NewConfigurationCommand(newConfiguration.ControlPanels.Single(d => d.Type == DeviceType.CPX230NWB));
+            memoryMapService.SetParam<CpxServiceCode>(context.CurrentContext.Config, "246813");
+            memoryMapService.SetParam<CpxInstallerCode>(context.CurrentContext.Config, "135792");
+            var saved = context.FileContext = Mvx.IoCProvider.Resolve<IDeviceService>().GetDeviceClone(context.CurrentContext);
+            var file = configurationService.GetFileContent(true);
 
             Assert.True(await configurationService.LoadConfiguration(file, true, "135792", false));
             Assert.Equal((DeviceType.CPX230NWB, AuthorizationType.Installer), (context.CurrentContext.Type, context.CurrentContext.AuthorizationType));
+            var changed = configurationService.GetWhatWasChanged(saved, context.CurrentContext);
+            Assert.False(changed.SystemConfiguration || changed.UsersGroup || changed.DetectorsGroup || changed.SmartDevices);
 
             Assert.True(await configurationService.LoadConfiguration(file, true, "246813", false));
             Assert.Equal(AuthorizationType.Admin, context.CurrentContext.AuthorizationType);
