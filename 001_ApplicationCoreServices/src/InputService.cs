@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Application.Core.DataContext;
 using Application.Core.Domain.Inputs;
@@ -23,30 +22,12 @@ namespace Application.Core.Services
 
         public short GetAvailableWiredLineId()
         {
-            var device = _context.ObservableDevice;
-            for (var i = 0; i < device.Counts.WiredInputs; i++)
-            {
-                if (IsLineFree(i))
-                {
-                    return (short)i;
-                }
-            }
-
-            throw new MissingFieldException();
+            return (short)FreeNumber.GetFirst(_context.ObservableDevice.Counts.WiredInputs, IsLineFree);
         }
 
         public uint GetAvailableWirelessLineId()
         {
-            var device = _context.ObservableDevice;
-            for (var i = 0; i < device.Counts.Zones; i++)
-            {
-                if (IsLineFree(i))
-                {
-                    return (uint)i;
-                }
-            }
-
-            throw new MissingFieldException();
+            return (uint)FreeNumber.GetFirst(_context.ObservableDevice.Counts.Zones, IsLineFree);
         }
 
         public bool IsAvailableWirelessLine()

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Application.Core.DataContext;
 
@@ -19,15 +18,7 @@ namespace Application.Core.Services
         public int GetFirstIndex()
         {
             var device = _context.ObservableDevice;
-            for (var i = 0; i < device.Counts.Partitions; i++)
-            {
-                if (!device.Partitions.Any(p => p.Id == i))
-                {
-                    return i;
-                }
-            }
-
-            throw new MissingFieldException();
+            return FreeNumber.GetFirst(device.Counts.Partitions, i => !device.Partitions.Any(p => p.Id == i));
         }
     }
 }

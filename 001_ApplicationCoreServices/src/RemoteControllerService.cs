@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Application.Core.DataContext;
 
@@ -34,15 +33,7 @@ namespace Application.Core.Services
         public uint GetFirstIndex()
         {
             var remoteControllers = _context.ObservableDevice.RemoteControllers;
-            for (uint i = 0; i < GetMaxCountRemotes(); i++)
-            {
-                if (!remoteControllers.Any(r => r.WirelessDevice.Number == i))
-                {
-                    return i;
-                }
-            }
-
-            throw new MissingFieldException();
+            return (uint)FreeNumber.GetFirst(GetMaxCountRemotes(), i => !remoteControllers.Any(r => r.WirelessDevice.Number == i));
         }
     }
 }

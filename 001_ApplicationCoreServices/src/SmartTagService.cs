@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Application.Core.DataContext;
 
@@ -34,15 +33,7 @@ namespace Application.Core.Services
         public uint GetFirstIndex()
         {
             var smartTags = _context.ObservableDevice.SmartTags;
-            for (uint i = 0; i < GetMaxCountSmartTags(); i++)
-            {
-                if (!smartTags.Any(s => s.WirelessDevice.Number == i))
-                {
-                    return i;
-                }
-            }
-
-            throw new MissingFieldException();
+            return (uint)FreeNumber.GetFirst(GetMaxCountSmartTags(), i => !smartTags.Any(s => s.WirelessDevice.Number == i));
         }
     }
 }

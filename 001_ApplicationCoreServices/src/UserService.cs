@@ -23,15 +23,7 @@ namespace Application.Core.Services
         public byte GetFirstIndex()
         {
             var device = _context.ObservableDevice;
-            for (var i = 0; i < device.Counts.Users && i <= byte.MaxValue; i++)
-            {
-                if (!device.Users.Any(u => u.Id == i))
-                {
-                    return (byte)i;
-                }
-            }
-
-            throw new MissingFieldException();
+            return (byte)FreeNumber.GetFirst(Math.Min(device.Counts.Users, byte.MaxValue + 1), i => !device.Users.Any(u => u.Id == i));
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Application.Core.DataContext;
 using Application.Core.Domain.Outputs;
@@ -31,16 +30,8 @@ namespace Application.Core.Services
         public int GetFirstIndex()
         {
             var device = _context.ObservableDevice;
-            for (var i = 0; i < device.Counts.WiredOutputs; i++)
-            {
-                if (!device.WiredOutputs.Any(o => o.Id == i)
-                    && !device.SmartDevices.OfType<ISmartDeviceOutput>().Any(o => o.LineOut == i))
-                {
-                    return i;
-                }
-            }
-
-            throw new MissingFieldException();
+            return FreeNumber.GetFirst(device.Counts.WiredOutputs, i => !device.WiredOutputs.Any(o => o.Id == i)
+                && !device.SmartDevices.OfType<ISmartDeviceOutput>().Any(o => o.LineOut == i));
         }
     }
 }

@@ -91,15 +91,7 @@ namespace Application.Core.Services
         public ushort GetOutputFirstEmptyLineNumber()
         {
             var device = _context.ObservableDevice;
-            for (var id = 0; id < device.Counts.WirelessOutputs; id++)
-            {
-                if (!device.WirelessOutputs.Any(o => o.Id == id))
-                {
-                    return (ushort)id;
-                }
-            }
-
-            throw new MissingFieldException();
+            return (ushort)FreeNumber.GetFirst(device.Counts.WirelessOutputs, id => !device.WirelessOutputs.Any(o => o.Id == id));
         }
 
         public bool IsDetector(WirelessDevice device)

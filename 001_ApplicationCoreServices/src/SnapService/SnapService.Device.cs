@@ -6,7 +6,6 @@ using Application.Core.Domain.MemoryMap;
 using Application.Core.Domain.MemoryMap.Params;
 using Application.Core.Domain.Snap.Packets;
 using Application.Core.Exceptions;
-using Application.Core.Factories;
 using Application.Core.Utils;
 
 namespace Application.Core.Services
@@ -22,13 +21,12 @@ namespace Application.Core.Services
         /// </summary>
         public IDevice GetDevice()
         {
-            var hardware = new DeviceHardware(
+            return _deviceService.GetDeviceUsingBasicInfo(
                 GetDeviceInfo(DeviceInfo.ScmdIdProdId).HexToUInt(),
                 GetDeviceInfo(DeviceInfo.ScmdIdProdVer).HexToUInt(),
                 GetDeviceInfo(DeviceInfo.ScmdIdSnapSoftModules).HexToUInt(),
-                GetDeviceInfo(DeviceInfo.ScmdIdFlashSize).HexToUInt());
-
-            return DeviceFactory.AllDevices.FirstOrDefault(d => d.Properties.Hardware.Matches(hardware));
+                GetDeviceInfo(DeviceInfo.ScmdIdFlashSize).HexToUInt(),
+                true);
         }
 
         public DeviceType GetDeviceType()

@@ -69,16 +69,18 @@ namespace Application.Core.Services
 
         private readonly IMemoryMapService _memoryMapService;
         private readonly ICrcService _crcService;
+        private readonly IDeviceService _deviceService;
 
         private ISerialPortAdapter _serialPortAdapter;
         private CancellationToken _token;
         private ConnectionFeedbackModel _feedback;
 
-        public SnapService(ISerialPortAdapter serialPortAdapter, IMemoryMapService memoryMapService, ICrcService crcService)
+        public SnapService(ISerialPortAdapter serialPortAdapter, IMemoryMapService memoryMapService, ICrcService crcService, IDeviceService deviceService)
         {
             _serialPortAdapter = serialPortAdapter;
             _memoryMapService = memoryMapService;
             _crcService = crcService;
+            _deviceService = deviceService;
         }
 
         public void OpenConnection(ISerialPortAdapter serialPortAdapter, CancellationToken token, ConnectionFeedbackModel feedback, bool closePortBeforeOpen)

@@ -81,7 +81,7 @@ namespace VALNOTEC.Config.Two.Core.Utils
         /// <summary>
         /// "3. Kitchen" for a named element, "3" for one without a name.
         /// </summary>
-        private static string ElementName(int number, string elementName)
+        public static string ElementName(int number, string elementName)
         {
             return string.IsNullOrEmpty(elementName) ? number.ToString() : $"{number}. {elementName}";
         }

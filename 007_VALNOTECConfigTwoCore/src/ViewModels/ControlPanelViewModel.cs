@@ -29,7 +29,6 @@ using VALNOTEC.Config.Two.Core.Messages;
 using VALNOTEC.Config.Two.Core.Models;
 using VALNOTEC.Config.Two.Core.Utils;
 using MvvmCross;
-using MvvmCross.Base;
 using MvvmCross.Plugin.Messenger;
 using Color = System.Drawing.Color;
 
@@ -313,7 +312,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     }
 
                     _logger.Error($"Monitor connection lost ({ex})");
-                    await Mvx.IoCProvider.Resolve<IMvxMainThreadAsyncDispatcher>().ExecuteOnMainThreadAsync(() =>
+                    WindowHelper.ExecuteOnGuiThread(() =>
                     {
                         StopConnection();
                         SetConnectionStatus(Resource.ConnectionLost, MonitorTextColor.Red);
@@ -425,7 +424,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                         continue;
                     }
 
-                    _deviceNames[number] = string.IsNullOrEmpty(input.Name) ? number.ToString() : $"{number}. {input.Name}";
+                    _deviceNames[number] = MonitoringHelper.ElementName(number, input.Name);
                     _devicesByNumber[number] = new MonitorDeviceColoredText();
                     SetDeviceState(number, MonitorDeviceState.NoInformation);
                 }

@@ -302,9 +302,7 @@ namespace Application.Core.Utils
         /// </summary>
         public static string WirelessDeviceSerialNumberToString(this uint serialNumber, bool padded = false)
         {
-            return padded
-                ? serialNumber.ToString("X" + WirelessSerialNumberLength, CultureInfo.InvariantCulture)
-                : serialNumber.ToString("X", CultureInfo.InvariantCulture);
+            return serialNumber.ToHexString(padded ? WirelessSerialNumberLength : 0);
         }
 
         /// <summary>

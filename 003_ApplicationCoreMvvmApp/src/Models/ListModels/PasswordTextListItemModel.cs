@@ -1,7 +1,5 @@
 using System;
 using MvvmCross.Plugin.Messenger;
-using Application.Core.Factories;
-using Application.Core.MvvmApp.Messages;
 using Application.Core.Resources;
 
 namespace Application.Core.MvvmApp.Models.ListModels
@@ -89,7 +87,7 @@ namespace Application.Core.MvvmApp.Models.ListModels
         private void NotifyValueRestored()
         {
             var info = string.IsNullOrEmpty(WrongCodeInfo) ? Resource.TextBoxValidationError : WrongCodeInfo;
-            _messenger?.Publish(new SnackBarMessage(this, SnackBarMessageFactory.WarringMessage($"{Text}: {info}")));
+            PublishWarning(_messenger, info);
         }
     }
 }

@@ -1,7 +1,5 @@
 using System;
 using MvvmCross.Plugin.Messenger;
-using Application.Core.Factories;
-using Application.Core.MvvmApp.Messages;
 using Application.Core.Resources;
 using Application.Core.Utils;
 
@@ -46,7 +44,7 @@ namespace Application.Core.MvvmApp.Models.ListModels
         private void RestoreLastProperValue()
         {
             Value = LastProperValue;
-            _messenger?.Publish(new SnackBarMessage(this, SnackBarMessageFactory.WarringMessage($"{Text}: {Resource.TextBoxValidationError}")));
+            PublishWarning(_messenger, Resource.TextBoxValidationError);
         }
     }
 }

@@ -1,4 +1,7 @@
 using System;
+using MvvmCross.Plugin.Messenger;
+using Application.Core.Factories;
+using Application.Core.MvvmApp.Messages;
 
 namespace Application.Core.MvvmApp.Models.ListModels
 {
@@ -75,6 +78,14 @@ namespace Application.Core.MvvmApp.Models.ListModels
             SetProperty(ref _value, value, nameof(Value));
             _hintObservable = null;
             RaisePropertyChanged(nameof(HintObservable));
+        }
+
+        /// <summary>
+        /// Shows "Text: info" as a warning notice, e.g. after the view put back a value.
+        /// </summary>
+        protected void PublishWarning(IMvxMessenger messenger, string info)
+        {
+            messenger?.Publish(new SnackBarMessage(this, SnackBarMessageFactory.WarringMessage($"{Text}: {info}")));
         }
     }
 }

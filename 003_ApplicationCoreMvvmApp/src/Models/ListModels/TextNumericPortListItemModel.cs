@@ -1,6 +1,4 @@
 using MvvmCross.Plugin.Messenger;
-using Application.Core.Factories;
-using Application.Core.MvvmApp.Messages;
 using Application.Core.Resources;
 
 namespace Application.Core.MvvmApp.Models.ListModels
@@ -27,7 +25,7 @@ namespace Application.Core.MvvmApp.Models.ListModels
 
         private void NotifyValueRestored()
         {
-            _messenger?.Publish(new SnackBarMessage(this, SnackBarMessageFactory.WarringMessage($"{Text}: {Resource.TextBoxValidationError}")));
+            PublishWarning(_messenger, Resource.TextBoxValidationError);
         }
     }
 }

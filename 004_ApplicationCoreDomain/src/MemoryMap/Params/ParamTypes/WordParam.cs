@@ -50,15 +50,5 @@ namespace Application.Core.Domain.MemoryMap.Params.ParamTypes
         {
             writer.Write(Value);
         }
-
-        protected bool GetBit(int bit)
-        {
-            return (Value & (1u << bit)) != 0;
-        }
-
-        protected void SetBit(int bit, bool isSet)
-        {
-            Value = (ushort)(isSet ? Value | (1u << bit) : Value & ~(1u << bit));
-        }
     }
 } // namespace Application.Core.Domain.MemoryMap.Params.ParamTypes
