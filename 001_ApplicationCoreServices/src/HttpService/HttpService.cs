@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using NLog;
 using RestSharp;
+using System;
 using System.Collections.Generic;
 
 namespace Application.Core.Services.HttpService
@@ -14,8 +15,9 @@ namespace Application.Core.Services.HttpService
 
         public HttpService()
         {
-            // Timeout is in milliseconds, so one attempt may wait up to 50 seconds.
-            _client = new RestClient(ServerApiUrl)
+            // Timeout is in milliseconds, so one attempt may wait up to 50 seconds. The address is
+            // ServerApiUrl unless the VALNOTEC_APP_SERVER_URL environment variable sets another.
+            _client = new RestClient(Environment.GetEnvironmentVariable("VALNOTEC_APP_SERVER_URL") ?? ServerApiUrl)
             {
                 Timeout = 50000
             };

@@ -43,8 +43,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         private readonly CheckableListItemModel _isIncludeThisConfigurationListItem = new CheckableListItemModel { Text = Resource.IncludeThisConfiguration };
         private Action _closeAction;
         /// <summary>
-        /// Three-state send result: null means no send was attempted, true means the post returned
-        /// without throwing, false means it threw.
+        /// Three-state send result: null means no send was attempted, true means the server accepted
+        /// the report, false means it did not or the post threw.
         /// </summary>
         private bool? _emailSent;
         /// <summary>
@@ -293,14 +293,13 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         {
             try
             {
-                // Only an exception marks the send as failed. Any return from Post counts as sent.
-                _httpService.Post("ReportIssue", new Application.Core.Models.ReportIssue()
+                // RestSharp reports an unreachable or refusing server in the response, not by throwing.
+                _emailSent = _httpService.Post("ReportIssue", new Application.Core.Models.ReportIssue()
                 {
                     Sender = _emailAddress,
                     Attachments = attachments,
                     Message = this.Message
-                });
-                _emailSent = true;
+                }).IsSuccessful;
             }
             catch (Exception ex)
             {
