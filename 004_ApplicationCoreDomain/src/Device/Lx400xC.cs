@@ -25,6 +25,7 @@ namespace Application.Core.Domain.Device
             // counts that follow device capabilities.
             Counts = new DeviceCounts
             {
+                Zones = 9,
                 WiredInputs = 9,
                 WiredOutputs = 3,
                 Partitions = 2,

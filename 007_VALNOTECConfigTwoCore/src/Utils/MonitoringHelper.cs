@@ -39,13 +39,7 @@ namespace VALNOTEC.Config.Two.Core.Utils
 
             switch (monitoringEvent.MonitoringGroupType)
             {
-                case MonitoringGroupType.Zone:
                 case MonitoringGroupType.Input:
-                case MonitoringGroupType.Inputs:
-                case MonitoringGroupType.INPUT:
-                case MonitoringGroupType.INPUTS:
-                case MonitoringGroupType.InputsOn:
-                case MonitoringGroupType.InputEvents:
                 {
                     var input = _observableDevice.WiredInputs?.FirstOrDefault(i => i.Id + 1 == eventNumber)
                                 ?? _observableDevice.WirelessInputs?.FirstOrDefault(i => i.Id + 1 == eventNumber);
@@ -53,9 +47,6 @@ namespace VALNOTEC.Config.Two.Core.Utils
                     return isVisible ? $"{name}: {ElementName(shownNumber, input.Name)}" : $"{name}: {shownNumber}";
                 }
                 case MonitoringGroupType.Output:
-                case MonitoringGroupType.Outputs:
-                case MonitoringGroupType.OUTPUT:
-                case MonitoringGroupType.OUTPUTS:
                 {
                     var output = (IOutput)_observableDevice.WiredOutputs?.FirstOrDefault(o => o.Id + 1 == eventNumber)
                                  ?? _observableDevice.WirelessOutputs?.FirstOrDefault(o => o.Id + 1 == eventNumber);
@@ -64,9 +55,6 @@ namespace VALNOTEC.Config.Two.Core.Utils
                     return isVisible ? $"{name}: {ElementName(shownNumber, outputName)}" : $"{name}: {shownNumber}";
                 }
                 case MonitoringGroupType.Partition:
-                case MonitoringGroupType.Partitions:
-                case MonitoringGroupType.PARTITION:
-                case MonitoringGroupType.PARTITIONS:
                 case MonitoringGroupType.PartitionControlEvents:
                 {
                     var partition = _observableDevice.Partitions?.FirstOrDefault(p => p.Id == eventNumber);

@@ -1,8 +1,8 @@
 namespace Application.Core.Models.MonitoringEvent
 {
     /// <summary>
-    /// The group a monitoring event belongs to. Each device family's events factory tags its
-    /// events with the names of its own groups.
+    /// The group a monitoring event belongs to. Every events factory tags the events of inputs,
+    /// outputs and partitions with the one name of that group, which the pages look for.
     /// </summary>
     public enum MonitoringGroupType
     {
@@ -13,21 +13,9 @@ namespace Application.Core.Models.MonitoringEvent
         /// </summary>
         EventGrouped,
         ALARM,
-        Zone,
         Input,
-        Inputs,
-        INPUT,
-        INPUTS,
-        InputsOn,
-        InputEvents,
         Output,
-        Outputs,
-        OUTPUT,
-        OUTPUTS,
         Partition,
-        Partitions,
-        PARTITION,
-        PARTITIONS,
         PartitionControlEvents,
         GSM,
         GPRS,

@@ -40,5 +40,16 @@ namespace Application.Core.Models.MonitoringEvent
         public short StatusMessageIndex { get; set; }
 
         public List<TransmitterEventSmsNotification> SmsNotifications { get; set; } = new List<TransmitterEventSmsNotification>();
+
+        /// <summary>
+        /// A new event is a status, SMS notification, monitoring and output control event; the
+        /// events factories clear the flags that do not apply.
+        /// </summary>
+        public TransmitterMonitoringEventModel()
+        {
+            IsStatusEvent = IsOutputControlEvent = true;
+            IsSmsNotificationEvent = true;
+            IsMonitoringEvent = true;
+        }
     }
 }

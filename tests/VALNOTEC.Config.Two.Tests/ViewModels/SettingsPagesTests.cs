@@ -15,6 +15,7 @@ using Application.Core.Domain.MemoryMap.Params;
 using Application.Core.Domain.Monitoring;
 using Application.Core.MvvmApp.Models.MenuModels;
 using Application.Core.MvvmApp.Models.ListModels;
+using Application.Core.Models.MonitoringEvent;
 using Application.Core.Models.NewZoneOrDevice;
 using Application.Core.Resources;
 using Application.Core.Services;
@@ -191,6 +192,24 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
             Assert.False(Param<TransmitterLineIsOutput>().Get(2));
             Assert.True(Param<TransmitterNOInput>().Get(3));
             Assert.False(Param<TransmitterLineIsConfigured>().Get(1));
+        }
+
+        [Fact]
+        public void TheTransmitterSmsPageOffersStatusMessagesOnlyForTheLinesInUseUnderTheirNames()
+        {
+            var page = Open<SmsSettingsTransmitterViewModel>(DeviceType.LX30B);
+            var lines = Page<InputsOutputsDynamicViewModel>();
+            lines.AddInputOutputCommand();
+            var dialog = _start.Shown.OfType<AddLineBidirectionalDialogViewModel>().Single();
+            ((ComboBoxListItemModel)Row(dialog, Resource.OrderNumber)).SelectedItemObservable = 3;
+            dialog.AddCommand();
+
+            page.ViewAppearing();
+
+            var lineChoices = All(new[] { page.StatusMessagesGroup })
+                .Where(c => c.ExtraData is TransmitterMonitoringEventModel e && (e.MonitoringGroupType == MonitoringGroupType.Input || e.MonitoringGroupType == MonitoringGroupType.Output));
+            Assert.Equal(new[] { $"{Resource.MonitorEventEvent_INPUT_ON}: 3", $"{Resource.MonitorEventEvent_INPUT_OFF}: 3" },
+                lineChoices.Where(c => c.IsVisible).Select(c => c.Text));
         }
 
         private static IDataContext Context => Mvx.IoCProvider.Resolve<IDataContext>();

@@ -340,7 +340,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_ARM,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_ARM, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     SmartHomeZoneEvent = new ZoneEvent { Name = "ALARM_BEGIN", Detail = (i + 1).ToString() },
                     SmartHomeCpxEvent = new CpxEvent { Name = "INPUT_ARM", Detail = (i + 1).ToString() }
                 };
@@ -364,7 +364,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_DISARM,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_DISARM, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     SmartHomeZoneEvent = new ZoneEvent { Name = "ALARM_END", Detail = (i + 1).ToString() },
                     SmartHomeCpxEvent = new CpxEvent { Name = "INPUT_DISARM", Detail = (i + 1).ToString() }
                 };
@@ -389,7 +389,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_LOCK,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_LOCK, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     SmartHomeCpxEvent = new CpxEvent { Name = "INPUT_LOCK", Detail = (i + 1).ToString() }
                 };
                 result.Add(monitoringEvent);
@@ -412,7 +412,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_UNLOCK,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_UNLOCK, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     SmartHomeCpxEvent = new CpxEvent { Name = "INPUT_UNLOCK", Detail = (i + 1).ToString() }
                 };
                 result.Add(monitoringEvent);
@@ -436,7 +436,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_TAMPER,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_TAMPER, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     SmartHomeZoneEvent = new ZoneEvent { Name = "TAMPER_BEGIN", Detail = (i + 1).ToString() },
                     SmartHomeCpxEvent = new CpxEvent { Name = "INPUT_TAMPER", Detail = (i + 1).ToString() }
                 };
@@ -460,7 +460,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_TAMPER_RESTORE,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_TAMPER_RESTORE, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     SmartHomeZoneEvent = new ZoneEvent { Name = "TAMPER_END", Detail = (i + 1).ToString() },
                     SmartHomeCpxEvent = new CpxEvent { Name = "INPUT_TAMPER_RESTORE", Detail = (i + 1).ToString() }
                 };
@@ -483,7 +483,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_OUTPUT_ON,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.OUTPUT_ON, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Outputs,
+                    MonitoringGroupType = MonitoringGroupType.Output,
                     SmartHomeCpxEvent = new CpxEvent { Name = "OUTPUT_ON", Detail = (i + 1).ToString() }
                 };
                 result.Add(monitoringEvent);
@@ -529,7 +529,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_OUTPUT_ON,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.OUTPUT_ON, (byte)(device.Counts.WiredOutputs + i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Outputs,
+                    MonitoringGroupType = MonitoringGroupType.Output,
                     SmartHomeCpxEvent = new CpxEvent { Name = "OUTPUT_ON", Detail = (device.Counts.WiredOutputs + i + 1).ToString() }
                 };
                 result.Add(monitoringEvent);
@@ -551,7 +551,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_OUTPUT_OFF,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.OUTPUT_OFF, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Outputs,
+                    MonitoringGroupType = MonitoringGroupType.Output,
                     SmartHomeCpxEvent = new CpxEvent { Name = "OUTPUT_OFF", Detail = (i + 1).ToString() }
                 };
                 result.Add(monitoringEvent);
@@ -575,7 +575,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_OUTPUT_OFF,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.OUTPUT_OFF, (byte)(device.Counts.WiredOutputs + i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Outputs,
+                    MonitoringGroupType = MonitoringGroupType.Output,
                     SmartHomeCpxEvent = new CpxEvent { Name = "OUTPUT_OFF", Detail = (device.Counts.WiredOutputs + i + 1).ToString() }
                 };
                 result.Add(monitoringEvent);
@@ -599,7 +599,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_OUTPUT_TAMPER,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.OUTPUT_FAILURE, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Outputs,
+                    MonitoringGroupType = MonitoringGroupType.Output,
                     SmartHomeCpxEvent = new CpxEvent { Name = "OUTPUT_TAMPER", Detail = (i + 1).ToString() }
                 };
                 result.Add(monitoringEvent);
@@ -622,7 +622,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_OUTPUT_TAMPER_RESTORE,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.OUTPUT_TAMPER_RESTORE, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Outputs,
+                    MonitoringGroupType = MonitoringGroupType.Output,
                     SmartHomeCpxEvent = new CpxEvent { Name = "OUTPUT_TAMPER_RESTORE", Detail = (i + 1).ToString() }
                 };
                 result.Add(monitoringEvent);
@@ -695,7 +695,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                     Name = Resource.MonitorEventEvent_INPUT_SERVICE_BEGIN,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_SERVICE_BEGIN,
                         (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     SmartHomeZoneEvent = new ZoneEvent { Name = "SERVICE_BEGIN", Detail = (i + 1).ToString() },
                     SmartHomeCpxEvent = new CpxEvent { Name = "INPUT_SERVICE_BEGIN", Detail = (i + 1).ToString() }
                 };
@@ -721,7 +721,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                     Name = Resource.MonitorEventEvent_INPUT_SERVICE_END,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_SERVICE_END,
                         (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     SmartHomeZoneEvent = new ZoneEvent { Name = "SERVICE_END", Detail = (i + 1).ToString() },
                     SmartHomeCpxEvent = new CpxEvent { Name = "INPUT_SERVICE_END", Detail = (i + 1).ToString() }
                 };
@@ -747,7 +747,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                     Name = Resource.MonitorEventEvent_INPUT_MALFUNCTION_BEGIN,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_MALFUNCTION_BEGIN,
                         (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     SmartHomeZoneEvent = new ZoneEvent { Name = "MALFUNCTION_BEGIN", Detail = (i + 1).ToString() },
                     SmartHomeCpxEvent = new CpxEvent { Name = "INPUT_MALFUNCTION_BEGIN", Detail = (i + 1).ToString() }
                 };
@@ -773,7 +773,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                     Name = Resource.MonitorEventEvent_INPUT_MALFUNCTION_END,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_MALFUNCTION_END,
                         (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     SmartHomeZoneEvent = new ZoneEvent { Name = "MALFUNCTION_END", Detail = (i + 1).ToString() },
                     SmartHomeCpxEvent = new CpxEvent { Name = "INPUT_MALFUNCTION_END", Detail = (i + 1).ToString() }
                 };
@@ -851,7 +851,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                     Name = Resource.MonitorEventEvent_INPUT_POWER_FAILURE,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_POWER_FAILURE,
                         (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsMonitoringEvent = false
                 };
                 result.Add(monitoringEvent);
@@ -877,7 +877,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                     Name = Resource.MonitorEventEvent_INPUT_POWER_RESTORE,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_POWER_RESTORE,
                         (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsMonitoringEvent = false
                 };
                 result.Add(monitoringEvent);
@@ -950,7 +950,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                     Name = Resource.MonitorEventEvent_INPUT_LOST,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_LOST,
                         (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsMonitoringEvent = false
                 };
                 result.Add(monitoringEvent);
@@ -976,7 +976,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                     Name = Resource.MonitorEventEvent_INPUT_RESTORE,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.INPUT_RESTORE,
                         (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputEvents,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsMonitoringEvent = false
                 };
                 result.Add(monitoringEvent);
@@ -1002,7 +1002,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_PARTITION_ARM_FULL,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.PARTITION_ARM_FULL, (byte)i),
-                    MonitoringGroupType = MonitoringGroupType.Partitions,
+                    MonitoringGroupType = MonitoringGroupType.Partition,
                     SmartHomeCpxEvent = new CpxEvent { Name = "PARTITION_ARM_AWAY", Detail = (i + 1).ToString() }
                 };
                 result.Add(monitoringEvent);
@@ -1026,7 +1026,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_PARTITION_ARM_STAY,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.PARTITION_ARM_STAY, (byte)i),
-                    MonitoringGroupType = MonitoringGroupType.Partitions,
+                    MonitoringGroupType = MonitoringGroupType.Partition,
                     SmartHomeCpxEvent = new CpxEvent { Name = "PARTITION_ARM_STAY", Detail = (i + 1).ToString() }
                 };
                 result.Add(monitoringEvent);
@@ -1052,7 +1052,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_PARTITION_ARM_NIGHT,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.DEVICE_ARM_SLEEP, (byte)i),
-                    MonitoringGroupType = MonitoringGroupType.Partitions,
+                    MonitoringGroupType = MonitoringGroupType.Partition,
                     SmartHomeCpxEvent = new CpxEvent { Name = "PARTITION_ARM_NIGHT", Detail = (i + 1).ToString() }
                 };
                 result.Add(monitoringEvent);
@@ -1078,7 +1078,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_PARTITION_DISARM,
                     DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.DEVICE_DISARM, (byte)i),
-                    MonitoringGroupType = MonitoringGroupType.Partitions,
+                    MonitoringGroupType = MonitoringGroupType.Partition,
                     SmartHomeCpxEvent = new CpxEvent { Name = "PARTITION_DISARM", Detail = (i + 1).ToString() }
                 };
                 result.Add(monitoringEvent);

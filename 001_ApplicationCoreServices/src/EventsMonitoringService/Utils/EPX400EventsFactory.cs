@@ -514,7 +514,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_ON,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.ON, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.INPUT,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsSkipInitialStateEvent = true
                 };
 
@@ -538,7 +538,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_OFF,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.OFF, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.INPUT,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsSkipInitialStateEvent = true
                 };
 
@@ -561,7 +561,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_LOCK,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.INPUT_LOCK, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.INPUT,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsStatusEvent = false,
                     IsSkipInitialStateEvent = false,
                     IsSmsNotificationEvent = false
@@ -586,7 +586,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_UNLOCK,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.INPUT_UNLOCK, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.INPUT,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsStatusEvent = false,
                     IsSkipInitialStateEvent = false,
                     IsSmsNotificationEvent = false
@@ -611,7 +611,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_TAMPER,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.INPUT_TAMPER, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.INPUT,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsStatusEvent = false,
                     IsSkipInitialStateEvent = false,
                     IsSmsNotificationEvent = false
@@ -636,7 +636,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_TAMPER_RESTORE,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.INPUT_TAMPER_RESTORE, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.INPUT,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsStatusEvent = false,
                     IsSkipInitialStateEvent = false,
                     IsSmsNotificationEvent = false
@@ -682,7 +682,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_OUTPUT_ON,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.OUTPUT_ON, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.OUTPUT,
+                    MonitoringGroupType = MonitoringGroupType.Output,
                     IsOutputControlEvent = false
                 };
 
@@ -705,7 +705,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_OUTPUT_OFF,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.OUTPUT_OFF, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.OUTPUT,
+                    MonitoringGroupType = MonitoringGroupType.Output,
                     IsOutputControlEvent = false
                 };
 
@@ -747,7 +747,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_PARTITION_ARM,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.PARTITION_ARM, (byte)i),
-                    MonitoringGroupType = MonitoringGroupType.PARTITION,
+                    MonitoringGroupType = MonitoringGroupType.Partition,
                     IsSkipInitialStateEvent = true
                 };
 
@@ -771,7 +771,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_PARTITION_DISARM,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.PARTITION_DISARM, (byte)i),
-                    MonitoringGroupType = MonitoringGroupType.PARTITION,
+                    MonitoringGroupType = MonitoringGroupType.Partition,
                     IsSkipInitialStateEvent = true
                 };
 

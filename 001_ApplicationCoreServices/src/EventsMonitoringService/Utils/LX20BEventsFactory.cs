@@ -422,7 +422,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_ON,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.Arm, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Inputs,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsSkipInitialStateEvent = true
                 };
 
@@ -449,7 +449,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_OFF,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.Disarm, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Inputs,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsSkipInitialStateEvent = true
                 };
 
@@ -476,7 +476,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_LOCK,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZoneLock, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Inputs,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsStatusEvent = false,
                     IsSmsNotificationEvent = false
                 };
@@ -502,7 +502,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_UNLOCK,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZoneUnlock, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Inputs,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsStatusEvent = false,
                     IsSkipInitialStateEvent = false,
                     IsSmsNotificationEvent = false
@@ -529,7 +529,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_TAMPER,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZoneTamperBegin, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Inputs,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsStatusEvent = false
                 };
 
@@ -554,7 +554,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_TAMPER_RESTORE,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZoneTamperEnd, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Inputs,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsStatusEvent = false
                 };
 
@@ -596,7 +596,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_OUTPUT_ON,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.OutputOn, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Outputs,
+                    MonitoringGroupType = MonitoringGroupType.Output,
                     IsOutputControlEvent = false
                 };
 
@@ -623,7 +623,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_OUTPUT_OFF,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.OutputOff, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.Outputs,
+                    MonitoringGroupType = MonitoringGroupType.Output,
                     IsOutputControlEvent = false
                 };
 
@@ -667,7 +667,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_PARTITION_ARM,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.PartArm, (byte)(i)),
-                    MonitoringGroupType = MonitoringGroupType.Partitions,
+                    MonitoringGroupType = MonitoringGroupType.Partition,
                     IsSkipInitialStateEvent = true
                 };
 
@@ -694,7 +694,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_PARTITION_DISARM,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.PartDisarm, (byte)(i)),
-                    MonitoringGroupType = MonitoringGroupType.Partitions,
+                    MonitoringGroupType = MonitoringGroupType.Partition,
                     IsSkipInitialStateEvent = true
                 };
 

@@ -293,7 +293,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                   {
                       Name = Resource.MonitorEventEvent_INPUT_ON,
                       DeviceEvent = new MonitoringEventBase(MonitoringEventType.INPUT_ON, (byte)(i + 1)),
-                      MonitoringGroupType = MonitoringGroupType.Zone,
+                      MonitoringGroupType = MonitoringGroupType.Input,
                       IsSkipInitialStateEvent = true
                   }
                 );
@@ -309,7 +309,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                   {
                       Name = Resource.MonitorEventEvent_INPUT_ON_EXTERNAL,
                       DeviceEvent = new MonitoringEventBase(MonitoringEventType.INPUT_ON, (byte)(device.Counts.Zones + i + 1)),
-                      MonitoringGroupType = MonitoringGroupType.Zone,
+                      MonitoringGroupType = MonitoringGroupType.Input,
                       IsSkipInitialStateEvent = false,
                       IsStatusEvent = false,
                       IsSmsNotificationEvent = false
@@ -339,7 +339,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                   {
                       Name = Resource.MonitorEventEvent_INPUT_OFF,
                       DeviceEvent = new MonitoringEventBase(MonitoringEventType.INPUT_OFF, (byte)(i + 1)),
-                      MonitoringGroupType = MonitoringGroupType.Zone,
+                      MonitoringGroupType = MonitoringGroupType.Input,
                       IsSkipInitialStateEvent = true
                   }
                 );
@@ -366,7 +366,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                   {
                       Name = Resource.MonitorEventEvent_INPUT_LOCK,
                       DeviceEvent = new MonitoringEventBase(MonitoringEventType.INPUT_LOCK, (byte)(i + 1)),
-                      MonitoringGroupType = MonitoringGroupType.Zone,
+                      MonitoringGroupType = MonitoringGroupType.Input,
                       IsStatusEvent = false,
                       IsSkipInitialStateEvent = false,
                       IsSmsNotificationEvent = false
@@ -395,7 +395,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                   {
                       Name = Resource.MonitorEventEvent_INPUT_UNLOCK,
                       DeviceEvent = new MonitoringEventBase(MonitoringEventType.INPUT_UNLOCK, (byte)(i + 1)),
-                      MonitoringGroupType = MonitoringGroupType.Zone,
+                      MonitoringGroupType = MonitoringGroupType.Input,
                       IsStatusEvent = false,
                       IsSkipInitialStateEvent = false,
                       IsSmsNotificationEvent = false
@@ -425,7 +425,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                   {
                       Name = Resource.MonitorEventEvent_INPUT_TAMPER,
                       DeviceEvent = new MonitoringEventBase(MonitoringEventType.INPUT_TAMPER, (byte)(i + 1)),
-                      MonitoringGroupType = MonitoringGroupType.Zone,
+                      MonitoringGroupType = MonitoringGroupType.Input,
                       IsStatusEvent = false,
                       IsSkipInitialStateEvent = false,
                       IsSmsNotificationEvent = false
@@ -453,7 +453,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                   {
                       Name = Resource.MonitorEventEvent_INPUT_TAMPER_RESTORE,
                       DeviceEvent = new MonitoringEventBase(MonitoringEventType.INPUT_TAMPER_END, (byte)(i + 1)),
-                      MonitoringGroupType = MonitoringGroupType.Zone,
+                      MonitoringGroupType = MonitoringGroupType.Input,
                       IsStatusEvent = false,
                       IsSkipInitialStateEvent = false,
                       IsSmsNotificationEvent = false

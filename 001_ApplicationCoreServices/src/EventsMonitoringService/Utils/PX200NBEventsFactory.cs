@@ -416,7 +416,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_ON,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.InputOn, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputsOn,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsSkipInitialStateEvent = true
                 };
                 eventsList.Add(e);
@@ -429,7 +429,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             {
                 Name = Resource.MonitorEventEvent_INPUT_ON,
                 DeviceEvent = new MonitoringEventBase(MonitoringEventType.InputOn, 0x00),
-                MonitoringGroupType = MonitoringGroupType.InputsOn,
+                MonitoringGroupType = MonitoringGroupType.Input,
                 IsSkipInitialStateEvent = true
             };
             // In the default unchecked context the byte cast keeps the low eight bits, so a zone
@@ -450,7 +450,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_ON_EXTERNAL,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.InputOn, (byte)(device.Counts.Zones + i)),
-                    MonitoringGroupType = MonitoringGroupType.InputsOn,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsSkipInitialStateEvent = false,
                     IsStatusEvent = false,
                     IsSmsNotificationEvent = false
@@ -480,7 +480,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_OFF,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.InputOff, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputsOn,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsSkipInitialStateEvent = true
                 };
                 eventsList.Add(e);
@@ -491,7 +491,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             {
                 Name = Resource.MonitorEventEvent_INPUT_OFF,
                 DeviceEvent = new MonitoringEventBase(MonitoringEventType.InputOff, 0x00),
-                MonitoringGroupType = MonitoringGroupType.InputsOn,
+                MonitoringGroupType = MonitoringGroupType.Input,
                 IsSkipInitialStateEvent = true
             };
             eLastZone.SetVirtualNumber((byte)device.Counts.Zones);
@@ -516,7 +516,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_LOCK,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.InputLock, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputsOn,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsStatusEvent = false,
                     IsSkipInitialStateEvent = false,
                     IsSmsNotificationEvent = false
@@ -528,7 +528,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             {
                 Name = Resource.MonitorEventEvent_INPUT_LOCK,
                 DeviceEvent = new MonitoringEventBase(MonitoringEventType.InputLock, 0x00),
-                MonitoringGroupType = MonitoringGroupType.InputsOn,
+                MonitoringGroupType = MonitoringGroupType.Input,
                 IsStatusEvent = false,
                 IsSkipInitialStateEvent = false,
                 IsSmsNotificationEvent = false
@@ -555,7 +555,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_UNLOCK,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.InputUnlock, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputsOn,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsStatusEvent = false,
                     IsSkipInitialStateEvent = false,
                     IsSmsNotificationEvent = false
@@ -567,7 +567,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             {
                 Name = Resource.MonitorEventEvent_INPUT_UNLOCK,
                 DeviceEvent = new MonitoringEventBase(MonitoringEventType.InputUnlock, 0x00),
-                MonitoringGroupType = MonitoringGroupType.InputsOn,
+                MonitoringGroupType = MonitoringGroupType.Input,
                 IsStatusEvent = false,
                 IsSkipInitialStateEvent = false,
                 IsSmsNotificationEvent = false
@@ -594,7 +594,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_TAMPER,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.InputTamper, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputsOn,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsStatusEvent = true,
                     IsSkipInitialStateEvent = false,
                     IsSmsNotificationEvent = true
@@ -606,7 +606,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             {
                 Name = Resource.MonitorEventEvent_INPUT_TAMPER,
                 DeviceEvent = new MonitoringEventBase(MonitoringEventType.InputTamper, 0x00),
-                MonitoringGroupType = MonitoringGroupType.InputsOn,
+                MonitoringGroupType = MonitoringGroupType.Input,
                 IsStatusEvent = true,
                 IsSkipInitialStateEvent = false,
                 IsSmsNotificationEvent = true
@@ -633,7 +633,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_INPUT_TAMPER_RESTORE,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.TamperRestore, (byte)(i + 1)),
-                    MonitoringGroupType = MonitoringGroupType.InputsOn,
+                    MonitoringGroupType = MonitoringGroupType.Input,
                     IsStatusEvent = true,
                     IsSkipInitialStateEvent = false,
                     IsSmsNotificationEvent = true
@@ -645,7 +645,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             {
                 Name = Resource.MonitorEventEvent_INPUT_TAMPER_RESTORE,
                 DeviceEvent = new MonitoringEventBase(MonitoringEventType.TamperRestore, 0x00),
-                MonitoringGroupType = MonitoringGroupType.InputsOn,
+                MonitoringGroupType = MonitoringGroupType.Input,
                 IsStatusEvent = true,
                 IsSkipInitialStateEvent = false,
                 IsSmsNotificationEvent = true
@@ -688,7 +688,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_OUTPUT_ON,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.OutputOn, i),
-                    MonitoringGroupType = MonitoringGroupType.Outputs,
+                    MonitoringGroupType = MonitoringGroupType.Output,
                     IsOutputControlEvent = false
                 };
                 // With WiredOutputs = 3, event numbers 0, 1 and 2 become shown numbers 1, 2 and 3.
@@ -714,7 +714,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_OUTPUT_OFF,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.OutputOff, i),
-                    MonitoringGroupType = MonitoringGroupType.Outputs,
+                    MonitoringGroupType = MonitoringGroupType.Output,
                     IsOutputControlEvent = false
                 };
                 e.SetVirtualNumber((byte)(i + 1));
@@ -757,7 +757,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_PARTITION_ARM,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.PartitionFullArm, (byte)i),
-                    MonitoringGroupType = MonitoringGroupType.Partitions,
+                    MonitoringGroupType = MonitoringGroupType.Partition,
                     IsSkipInitialStateEvent = true
                 };
                 eventsList.Add(e);
@@ -783,7 +783,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 {
                     Name = Resource.MonitorEventEvent_PARTITION_DISARM,
                     DeviceEvent = new MonitoringEventBase(MonitoringEventType.PartitionDisarm, (byte)i),
-                    MonitoringGroupType = MonitoringGroupType.Partitions,
+                    MonitoringGroupType = MonitoringGroupType.Partition,
                     IsSkipInitialStateEvent = true
                 };
                 eventsList.Add(e);

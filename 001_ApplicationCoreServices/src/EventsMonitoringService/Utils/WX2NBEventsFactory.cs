@@ -195,12 +195,12 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             // The byte casts keep only the low eight bits. In the default unchecked context, a
             // computed code of 256 becomes 0 instead of raising an error.
             for (int i = 0; i < device.Counts.Zones; i++)
-                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_ON, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_ON, (byte)(i + 1)), MonitoringGroupType = MonitoringGroupType.INPUTS, IsSkipInitialStateEvent = true });
+                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_ON, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_ON, (byte)(i + 1)), MonitoringGroupType = MonitoringGroupType.Input, IsSkipInitialStateEvent = true });
 
             // Only the external-input entries set IsStatusEvent to false; the zone entries above
             // leave it unset. Both kinds set IsSkipInitialStateEvent.
             for (int i = 0; i < device.Counts.ExternalInputs; i++)
-                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_ON_EXTERNAL, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_ON, (byte)(device.Counts.Zones + i + 1)), MonitoringGroupType = MonitoringGroupType.INPUTS, IsSkipInitialStateEvent = true, IsStatusEvent = false });
+                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_ON_EXTERNAL, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_ON, (byte)(device.Counts.Zones + i + 1)), MonitoringGroupType = MonitoringGroupType.Input, IsSkipInitialStateEvent = true, IsStatusEvent = false });
 
             return result;
         }
@@ -213,7 +213,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             List<MonitoringEventModelBase> result = new List<MonitoringEventModelBase>();
 
             for (int i = 0; i < device.Counts.Zones; i++)
-                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_OFF, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_OFF, (byte)(i + 1)), MonitoringGroupType = MonitoringGroupType.INPUTS, IsSkipInitialStateEvent = true });
+                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_OFF, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_OFF, (byte)(i + 1)), MonitoringGroupType = MonitoringGroupType.Input, IsSkipInitialStateEvent = true });
             
             return result;
         }
@@ -227,7 +227,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             List<MonitoringEventModelBase> result = new List<MonitoringEventModelBase>();
 
             for (int i = 0; i < device.Counts.Zones; i++)
-                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_LOCK, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_PARTITION_BLOCK, (byte)(i + 1)), MonitoringGroupType = MonitoringGroupType.INPUTS, IsStatusEvent = false });
+                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_LOCK, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_PARTITION_BLOCK, (byte)(i + 1)), MonitoringGroupType = MonitoringGroupType.Input, IsStatusEvent = false });
           
             return result;
         }
@@ -241,7 +241,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             List<MonitoringEventModelBase> result = new List<MonitoringEventModelBase>();
 
             for (int i = 0; i < device.Counts.Zones; i++)
-                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_UNLOCK, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_PARTITION_RESTORE, (byte)(i + 1)), MonitoringGroupType = MonitoringGroupType.INPUTS, IsStatusEvent = false });
+                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_UNLOCK, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_PARTITION_RESTORE, (byte)(i + 1)), MonitoringGroupType = MonitoringGroupType.Input, IsStatusEvent = false });
 
             return result;
         }
@@ -255,7 +255,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             List<MonitoringEventModelBase> result = new List<MonitoringEventModelBase>();
 
             for (int i = 0; i < device.Counts.Zones; i++)
-                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_TAMPER, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_TAMPER, (byte)(i + 1)),   MonitoringGroupType = MonitoringGroupType.INPUTS, IsStatusEvent = false});
+                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_TAMPER, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_TAMPER, (byte)(i + 1)),   MonitoringGroupType = MonitoringGroupType.Input, IsStatusEvent = false});
 
             return result;
         }
@@ -269,7 +269,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             List<MonitoringEventModelBase> result = new List<MonitoringEventModelBase>();
 
             for (int i = 0; i < device.Counts.Zones; i++)
-                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_TAMPER_RESTORE, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_TAMPER_RESTORE, (byte)(i + 1)), MonitoringGroupType = MonitoringGroupType.INPUTS, IsStatusEvent = false });
+                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_INPUT_TAMPER_RESTORE, DeviceEvent = new MonitoringEventBase(MonitoringEventType.ZONE_TAMPER_RESTORE, (byte)(i + 1)), MonitoringGroupType = MonitoringGroupType.Input, IsStatusEvent = false });
 
             return result;
         }
@@ -304,7 +304,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             // Every output entry sets IsOutputControlEvent to false and uses the OUTPUT_ON_INFO
             // type.
             for (byte i = 0; i < device.Counts.WiredOutputs; i++)
-                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_OUTPUT_ON, DeviceEvent = new MonitoringEventBase(MonitoringEventType.OUTPUT_ON_INFO, i), MonitoringGroupType = MonitoringGroupType.OUTPUTS, IsOutputControlEvent = false });
+                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_OUTPUT_ON, DeviceEvent = new MonitoringEventBase(MonitoringEventType.OUTPUT_ON_INFO, i), MonitoringGroupType = MonitoringGroupType.Output, IsOutputControlEvent = false });
 
             return result;
         }
@@ -318,7 +318,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             List<MonitoringEventModelBase> result = new List<MonitoringEventModelBase>();
 
             for (byte i = 0; i < device.Counts.WiredOutputs; i++)
-                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_OUTPUT_OFF, DeviceEvent = new MonitoringEventBase(MonitoringEventType.OUTPUT_OFF_INFO, i), MonitoringGroupType = MonitoringGroupType.OUTPUTS, IsOutputControlEvent = false });
+                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_OUTPUT_OFF, DeviceEvent = new MonitoringEventBase(MonitoringEventType.OUTPUT_OFF_INFO, i), MonitoringGroupType = MonitoringGroupType.Output, IsOutputControlEvent = false });
 
             return result;
         }
@@ -354,7 +354,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             // PARTITION_ARM_FROM_PANEL is the only arm type listed, and every entry sets
             // IsSkipInitialStateEvent.
             for (int i = 0; i < device.Counts.Partitions; i++)
-                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_PARTITION_ARM, DeviceEvent = new MonitoringEventBase(MonitoringEventType.PARTITION_ARM_FROM_PANEL, (byte) i), MonitoringGroupType = MonitoringGroupType.PARTITIONS, IsSkipInitialStateEvent = true });
+                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_PARTITION_ARM, DeviceEvent = new MonitoringEventBase(MonitoringEventType.PARTITION_ARM_FROM_PANEL, (byte) i), MonitoringGroupType = MonitoringGroupType.Partition, IsSkipInitialStateEvent = true });
 
             return result;
         }
@@ -366,7 +366,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             // Uses the same 0-based codes as the arm events, so one code refers to one partition
             // in both sub-groups.
             for (int i = 0; i < device.Counts.Partitions; i++)
-                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_PARTITION_DISARM, DeviceEvent = new MonitoringEventBase(MonitoringEventType.PARTITION_DISARM_FROM_PANEL, (byte)i), MonitoringGroupType = MonitoringGroupType.PARTITIONS, IsSkipInitialStateEvent = true });
+                result.Add(new TransmitterMonitoringEventModel() { Name = Resource.MonitorEventEvent_PARTITION_DISARM, DeviceEvent = new MonitoringEventBase(MonitoringEventType.PARTITION_DISARM_FROM_PANEL, (byte)i), MonitoringGroupType = MonitoringGroupType.Partition, IsSkipInitialStateEvent = true });
 
             return result;
         }

@@ -14,6 +14,7 @@ namespace Application.Core.Domain.Device.Transmitters.EpxDevices.Models
             Supported = true;
             Counts = new DeviceCounts
             {
+                Zones = 9,
                 WiredInputs = 9,
                 WiredOutputs = 3,
                 Partitions = 2,

@@ -14,6 +14,7 @@ namespace Application.Core.Domain.Device.Transmitters.EpxDevices.Models
             Supported = true;
             Counts = new DeviceCounts
             {
+                Zones = 8,
                 WiredInputs = 8,
                 WiredOutputs = 8,
                 Partitions = 2,

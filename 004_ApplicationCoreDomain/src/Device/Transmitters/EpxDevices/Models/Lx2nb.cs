@@ -13,6 +13,7 @@ namespace Application.Core.Domain.Device.Transmitters.EpxDevices.Models
             Supported = true;
             Counts = new DeviceCounts
             {
+                Zones = 4,
                 WiredInputs = 4,
                 WiredOutputs = 2,
                 Partitions = 2,

@@ -19,6 +19,7 @@ namespace Application.Core.Domain.Device.Transmitters.PxDevices.Models
 
             Counts = new DeviceCounts
             {
+                Zones = 9,
                 WiredInputs = 9,
                 WiredOutputs = 2,
                 Partitions = 2,

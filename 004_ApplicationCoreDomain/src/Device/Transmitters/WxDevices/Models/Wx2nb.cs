@@ -16,6 +16,7 @@ namespace Application.Core.Domain.Device.Transmitters.WxDevices.Models
             Supported = true;
             Counts = new DeviceCounts
             {
+                Zones = 4,
                 WiredInputs = 4,
                 WiredOutputs = 1,
                 Partitions = 2,
