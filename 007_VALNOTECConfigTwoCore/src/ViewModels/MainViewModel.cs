@@ -855,18 +855,10 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
         private void RefreshProtocolTabs()
         {
-            _valnotecProtocolTabs = new List<MenuItemModel>();
+            // Only the protocol tabs that this model's left menu has are listed.
+            _valnotecProtocolTabs = _leftMenuItemModels.Where(e => e.Type == MenuItemType.ValnotecProtocolSettings || e.Type == MenuItemType.SmsConnectionSettings).ToList();
 
-            var protocolSettingsTab = _leftMenuItemModels.SingleOrDefault(e => e.Type == MenuItemType.ValnotecProtocolSettings);
-            _valnotecProtocolTabs.Add(protocolSettingsTab);
-
-            var smsTab = _leftMenuItemModels.SingleOrDefault(e => e.Type == MenuItemType.SmsConnectionSettings);
-            _valnotecProtocolTabs.Add(smsTab);
-
-            _siaDc09ProtocolTabs = new List<MenuItemModel>();
-
-            var siaDc09Tab = _leftMenuItemModels.SingleOrDefault(e => e.Type == MenuItemType.SiaConnectionSettings);
-            _siaDc09ProtocolTabs.Add(siaDc09Tab);
+            _siaDc09ProtocolTabs = _leftMenuItemModels.Where(e => e.Type == MenuItemType.SiaConnectionSettings).ToList();
         }
 
         private void UpdateConnectionChannelsContext(RefreshSummaryMessage message)

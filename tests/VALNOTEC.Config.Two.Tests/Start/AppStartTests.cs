@@ -4,10 +4,13 @@ using System.Threading.Tasks;
 using Application.Core.DataContext;
 using Application.Core.Domain.Connection;
 using Application.Core.Domain.Device;
+using Application.Core.MvvmApp.Models.ListModels;
 using Application.Core.MvvmApp.Models.MenuModels;
 using Application.Core.MvvmApp.ViewModels;
+using Application.Core.Resources;
 using MvvmCross;
 using VALNOTEC.Config.Two.Core.ViewModels;
+using VALNOTEC.Config.Two.Tests.ViewModels;
 using Xunit;
 
 namespace VALNOTEC.Config.Two.Tests.Start
@@ -69,6 +72,29 @@ namespace VALNOTEC.Config.Two.Tests.Start
             Assert.Same(summary, main.MainTab);
             Assert.Same(summary.Content, desktop.Shown.Last());
             Assert.DoesNotContain(newConfiguration, desktop.Shown);
+        }
+
+        [Fact]
+        public async Task ChangingATransmittersMonitoringProtocolHidesAndShowsItsSmsChannelPage()
+        {
+            var desktop = new DesktopStart(ConnectionType.OsmServer);
+            await desktop.Start();
+            var main = (MainViewModel)desktop.Shown[0];
+            var newConfiguration = Mvx.IoCProvider.IoCConstruct<NewConfigurationViewModel>();
+            newConfiguration.NewConfigurationCommand(newConfiguration.Transmitters.Single(d => d.Type == DeviceType.EPX400));
+            var channels = main.LeftMenuTabs.Select(t => t.Content).OfType<ConnectionChannelsTransmitterViewModel>().Single();
+            channels.ViewAppearing();
+            ((CheckableListItemModel)SettingsPagesTests.Row(channels, Resource.SmsMode)).CheckedObservable = true;
+            channels.SaveCommand();
+            var settings = main.LeftMenuTabs.Select(t => t.Content).OfType<TransmitterSettingsViewModel>().Single();
+            var protocol = (ComboBoxListItemModel)SettingsPagesTests.Row(settings, Resource.Protocol);
+            Assert.Contains(main.LeftMenuTabs, t => t.Type == MenuItemType.SmsConnectionSettings);
+
+            protocol.SelectedItemObservable = MonitoringStationProtocolType.SiaIpDc09;
+            Assert.DoesNotContain(main.LeftMenuTabs, t => t.Type == MenuItemType.SmsConnectionSettings);
+
+            protocol.SelectedItemObservable = MonitoringStationProtocolType.ValnotecOsm;
+            Assert.Single(main.LeftMenuTabs, t => t.Type == MenuItemType.SmsConnectionSettings);
         }
     }
 }

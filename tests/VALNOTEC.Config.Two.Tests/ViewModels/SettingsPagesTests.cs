@@ -273,7 +273,7 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
         /// <summary>
         /// The row of the given text among the groups the page shows.
         /// </summary>
-        private static ListItemModel Row(object page, string text)
+        internal static ListItemModel Row(object page, string text)
         {
             var groups = page.GetType().GetProperties().Where(p => typeof(ListItemModel).IsAssignableFrom(p.PropertyType))
                 .Select(p => (ListItemModel)p.GetValue(page)).Where(g => g != null);
