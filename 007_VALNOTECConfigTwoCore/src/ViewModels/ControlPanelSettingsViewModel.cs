@@ -414,7 +414,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
         /// <summary>
         /// Primary APN settings sit under the SIM1 photo server header. They are loaded in
-        /// ViewAppearing and saved only when the device supports a photo server.
+        /// Initialize and ViewAppearing and saved only when the device supports a photo server.
         /// </summary>
         private readonly HeaderListItemModel _primaryApnGroup = new HeaderListItemModel
         {
@@ -1071,6 +1071,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _lastAccessCodeLength = _context.ObservableDevice.AccessCodeLength;
             _accessCodeLength.Value = _context.ObservableDevice.AccessCodeLength;
 
+            LoadNetworkAndApnParameters();
+        }
+
+        private void LoadNetworkAndApnParameters()
+        {
             var config = _context.CurrentContext.Config;
 
             // IpUtils derives the IP type from the stored address, and that selection then decides
@@ -1376,6 +1381,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             SummaryHelper.IsEmbeddedWWWServerLocked = notLocked;
             SummaryHelper.IsDefaultsRestoralLocked = notLocked;
             SummaryHelper.IsCommunicationParametersLocked = notLocked;
+
+            LoadNetworkAndApnParameters();
 
             // Replaces the constructor's handlers with identical ones.
             AddActions();

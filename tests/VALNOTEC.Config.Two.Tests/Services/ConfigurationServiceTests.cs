@@ -19,6 +19,24 @@ namespace VALNOTEC.Config.Two.Tests.Services
     public class ConfigurationServiceTests
     {
         [Fact]
+        public async Task ACpx300wFileSavedAndOpenedAgainLoadsWithItsNetworkAndApnSettings()
+        {
+            var context = await NewConfiguration(DeviceType.CPX300W);
+            var memoryMapService = Mvx.IoCProvider.Resolve<IMemoryMapService>();
+            var configurationService = Mvx.IoCProvider.Resolve<IConfigurationService>();
+            memoryMapService.SetParam<CpxEthernetNetworkParametersAddress>(context.CurrentContext.Config, "192.168.1.20");
+            memoryMapService.SetParam<CpxPrimaryNameApn>(context.CurrentContext.Config, "internet.example");
+            context.FileContext = Mvx.IoCProvider.Resolve<IDeviceService>().GetDeviceClone(context.CurrentContext);
+            var file = configurationService.GetFileContent(true);
+            context.FileContext = null;
+
+            Assert.True(await configurationService.LoadConfiguration(file, true, null, false));
+
+            Assert.Equal("192.168.1.20", memoryMapService.GetParam<CpxEthernetNetworkParametersAddress>(context.FileContext.Config).Value);
+            Assert.Equal("internet.example", memoryMapService.GetParam<CpxPrimaryNameApn>(context.FileContext.Config).Value);
+        }
+
+        [Fact]
         public async Task AFileWithAnAccessCodeOpensWithTheInstallerOrTheServiceCodeAsTheSavedConfigurationAndAWrongCodeIsRefused()
         {
             var desktop = new DesktopStart(ConnectionType.OsmServer);
@@ -47,6 +65,14 @@ namespace VALNOTEC.Config.Two.Tests.Services
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Close(prompt, new AccessToEmiFileResult { IsCorrectCode = false, AuthorizationType = AuthorizationType.None });
             Assert.False(await opened);
             Assert.Equal(AuthorizationType.Admin, context.CurrentContext.AuthorizationType);
+        }
+
+        private static async Task<IDataContext> NewConfiguration(DeviceType type)
+        {
+            await new DesktopStart(ConnectionType.OsmServer).Start();
+            var newConfiguration = Mvx.IoCProvider.IoCConstruct<NewConfigurationViewModel>();
+            newConfiguration.NewConfigurationCommand(newConfiguration.ControlPanels.Single(d => d.Type == type));
+            return Mvx.IoCProvider.Resolve<IDataContext>();
         }
     }
 }
