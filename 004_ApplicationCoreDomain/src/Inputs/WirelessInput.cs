@@ -22,5 +22,24 @@ namespace Application.Core.Domain.Inputs
             clone.WirelessDevice = WirelessDevice?.Clone() as WirelessDevice;
             return clone;
         }
+
+        /// <summary>
+        /// The same zone with the same radio device and detector options; the zone settings kept
+        /// in the configuration are compared there.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return obj is WirelessInput input
+                && input.Id == Id
+                && Equals(input.WirelessDevice, WirelessDevice)
+                && input.SignalAlarmWithLED == SignalAlarmWithLED
+                && input.VeryFrequentAlarms == VeryFrequentAlarms
+                && input.ExternalWiredDetector == ExternalWiredDetector;
+        }
+
+        public override int GetHashCode()
+        {
+            return Id.GetHashCode();
+        }
     }
 }

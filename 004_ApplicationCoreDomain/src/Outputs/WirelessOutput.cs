@@ -37,5 +37,22 @@ namespace Application.Core.Domain.Outputs
             clone.WirelessDevice = WirelessDevice?.Clone() as WirelessDevice;
             return clone;
         }
+
+        /// <summary>
+        /// The same output on the same radio device; the output settings kept in the
+        /// configuration are compared there.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return obj is WirelessOutput output
+                && output.Id == Id
+                && output.OutputNumberOffset == OutputNumberOffset
+                && Equals(output.WirelessDevice, WirelessDevice);
+        }
+
+        public override int GetHashCode()
+        {
+            return Id.GetHashCode();
+        }
     }
 }

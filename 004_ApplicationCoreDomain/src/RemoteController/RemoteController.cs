@@ -28,5 +28,23 @@ namespace Application.Core.Domain.RemoteController
             clone.SnapLSections = SnapLSections?.ToList();
             return clone;
         }
+
+        /// <summary>
+        /// The same remote controller: id, user, radio device and button functions.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return obj is RemoteController remoteController
+                && remoteController.Id == Id
+                && remoteController.User?.Id == User?.Id
+                && Equals(remoteController.WirelessDevice, WirelessDevice)
+                && (remoteController.ButtonFunctions ?? new UniversalValue[0]).Select(f => f?.Value)
+                    .SequenceEqual((ButtonFunctions ?? new UniversalValue[0]).Select(f => f?.Value));
+        }
+
+        public override int GetHashCode()
+        {
+            return Id.GetHashCode();
+        }
     }
 }

@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using JsonSubTypes;
 using Newtonsoft.Json;
 
@@ -46,6 +47,24 @@ namespace Application.Core.Domain.SmartDevices
             var clone = (SmartDevice)MemberwiseClone();
             clone.AdvancedParameters = AdvancedParameters == null ? null : new List<uint>(AdvancedParameters);
             return clone;
+        }
+
+        /// <summary>
+        /// The same paired device with the same name, rule and advanced parameters; the states it
+        /// reports are not compared.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return obj is SmartDevice device
+                && device.GetType() == GetType()
+                && (device.SerialNumber, device.ProductId, device.TypeId, device.Manufacturer, device.Node, device.Rule, device.Name ?? string.Empty)
+                    == (SerialNumber, ProductId, TypeId, Manufacturer, Node, Rule, Name ?? string.Empty)
+                && (device.AdvancedParameters ?? new List<uint>()).SequenceEqual(AdvancedParameters ?? new List<uint>());
+        }
+
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(GetType(), Node);
         }
     }
 }

@@ -25,5 +25,21 @@ namespace Application.Core.Domain.SmartTag
             clone.SnapLSections = SnapLSections?.ToList();
             return clone;
         }
+
+        /// <summary>
+        /// The same smart tag: id, user and radio device.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return obj is SmartTag smartTag
+                && smartTag.Id == Id
+                && smartTag.User?.Id == User?.Id
+                && Equals(smartTag.WirelessDevice, WirelessDevice);
+        }
+
+        public override int GetHashCode()
+        {
+            return Id.GetHashCode();
+        }
     }
 }

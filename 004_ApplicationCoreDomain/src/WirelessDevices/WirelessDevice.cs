@@ -58,5 +58,23 @@ namespace Application.Core.Domain.WirelessDevices
             clone.KeeloqCounter = KeeloqCounter == null ? null : new KeeloqCounter { Sync = KeeloqCounter.Sync, Resync = KeeloqCounter.Resync };
             return clone;
         }
+
+        /// <summary>
+        /// The same radio device: model, number in the panel, serial number and counters.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return obj is WirelessDevice device
+                && device.GetType() == GetType()
+                && device.Number == Number
+                && device.SerialNumber == SerialNumber
+                && device.KeeloqCounter?.Sync == KeeloqCounter?.Sync
+                && device.KeeloqCounter?.Resync == KeeloqCounter?.Resync;
+        }
+
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(GetType(), SerialNumber);
+        }
     }
 }

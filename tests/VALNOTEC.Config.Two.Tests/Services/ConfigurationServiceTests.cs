@@ -1,10 +1,15 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.DataContext;
 using Application.Core.Domain.Connection;
 using Application.Core.Domain.Device;
+using Application.Core.Domain.Device.CpxDevice;
 using Application.Core.Domain.MemoryMap.Parameters.CPX;
+using Application.Core.Domain.SmartDevices;
+using Application.Core.Domain.Users;
 using Application.Core.Models;
+using Application.Core.Models.Emi;
 using Application.Core.Services;
 using MvvmCross;
 using MvvmCross.Navigation;
@@ -34,6 +39,30 @@ namespace VALNOTEC.Config.Two.Tests.Services
 
             Assert.Equal("192.168.1.20", memoryMapService.GetParam<CpxEthernetNetworkParametersAddress>(context.FileContext.Config).Value);
             Assert.Equal("internet.example", memoryMapService.GetParam<CpxPrimaryNameApn>(context.FileContext.Config).Value);
+        }
+
+        [Fact]
+        public async Task AnOpenedPanelFileWithRadioAndSmartDevicesReportsNothingChanged()
+        {
+            var context = await NewConfiguration(DeviceType.CPX300W);
+            var configurationService = Mvx.IoCProvider.Resolve<IConfigurationService>();
+            var wirelessDeviceService = Mvx.IoCProvider.Resolve<IWirelessDeviceService>();
+            var file = Mvx.IoCProvider.Resolve<IEmiService>().Serialize(new EmiConfigInputModel
+            {
+                Type = "CPX300W",
+                Config = context.CurrentContext.Config,
+                HasJsonConfiguration = true,
+                WirelessDevices = new[] { 0x010000A7u, 0x06000042u, 0x07000013u }.Select(n => wirelessDeviceService.GetDeviceInstance(n, 1, 0)).ToList(),
+                SmartDevices = new List<SmartDevice> { new SmartDeviceWallplug { Node = 5, Manufacturer = 0x010F, Name = "Lamp" } },
+                Users = new List<User>()
+            });
+
+            Assert.True(await configurationService.LoadConfiguration(file, true, null, false));
+
+            var device = (ICpxDevice)context.CurrentContext;
+            Assert.Equal((1, 1, 1, 1), (device.WirelessInputs.Count, device.RemoteControllers.Count, device.SmartTags.Count, device.SmartDevices.Count));
+            var changed = configurationService.GetWhatWasChanged(context.FileContext, context.CurrentContext);
+            Assert.False(changed.SystemConfiguration || changed.UsersGroup || changed.DetectorsGroup || changed.SmartDevices);
         }
 
         [Fact]
