@@ -15,6 +15,7 @@ using Application.Core.Domain.MemoryMap.Params;
 using Application.Core.Domain.Monitoring;
 using Application.Core.MvvmApp.Models.MenuModels;
 using Application.Core.MvvmApp.Models.ListModels;
+using Application.Core.Models.MonitoringEvent;
 using Application.Core.Models.NewZoneOrDevice;
 using Application.Core.Resources;
 using Application.Core.Services;
@@ -193,6 +194,24 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
             Assert.False(Param<TransmitterLineIsConfigured>().Get(1));
         }
 
+        [Fact]
+        public void TheTransmitterSmsPageOffersStatusMessagesOnlyForTheLinesInUseUnderTheirNames()
+        {
+            var page = Open<SmsSettingsTransmitterViewModel>(DeviceType.LX30B);
+            var lines = Page<InputsOutputsDynamicViewModel>();
+            lines.AddInputOutputCommand();
+            var dialog = _start.Shown.OfType<AddLineBidirectionalDialogViewModel>().Single();
+            ((ComboBoxListItemModel)Row(dialog, Resource.OrderNumber)).SelectedItemObservable = 3;
+            dialog.AddCommand();
+
+            page.ViewAppearing();
+
+            var lineChoices = All(new[] { page.StatusMessagesGroup })
+                .Where(c => c.ExtraData is TransmitterMonitoringEventModel e && (e.MonitoringGroupType == MonitoringGroupType.Input || e.MonitoringGroupType == MonitoringGroupType.Output));
+            Assert.Equal(new[] { $"{Resource.MonitorEventEvent_INPUT_ON}: 3", $"{Resource.MonitorEventEvent_INPUT_OFF}: 3" },
+                lineChoices.Where(c => c.IsVisible).Select(c => c.Text));
+        }
+
         private static IDataContext Context => Mvx.IoCProvider.Resolve<IDataContext>();
 
         private static IMvxMessenger Messenger => Mvx.IoCProvider.Resolve<IMvxMessenger>();
@@ -254,7 +273,7 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
         /// <summary>
         /// The row of the given text among the groups the page shows.
         /// </summary>
-        private static ListItemModel Row(object page, string text)
+        internal static ListItemModel Row(object page, string text)
         {
             var groups = page.GetType().GetProperties().Where(p => typeof(ListItemModel).IsAssignableFrom(p.PropertyType))
                 .Select(p => (ListItemModel)p.GetValue(page)).Where(g => g != null);
