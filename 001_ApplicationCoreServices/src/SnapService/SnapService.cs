@@ -144,7 +144,7 @@ namespace Application.Core.Services
             _token.ThrowIfCancellationRequested();
 
             _serialPortAdapter.Clear();
-            _serialPortAdapter.Write(BuildFrame(packet.Command + packet.GetPayload()));
+            _serialPortAdapter.Write(BuildFrame(_crcService, packet.Command + packet.GetPayload()));
 
             var answer = ReadFrame(timeout > 0 ? timeout : _serialPortAdapter.ReadTimeout);
             _feedback?.ReceivedMessageFromDevice?.Invoke();
@@ -163,10 +163,10 @@ namespace Application.Core.Services
             return packet;
         }
 
-        private byte[] BuildFrame(string text)
+        public static byte[] BuildFrame(ICrcService crcService, string text)
         {
             var body = Encoding.UTF8.GetBytes(text);
-            var crc = Encoding.ASCII.GetBytes(_crcService.GetCrc32(body, 0, -1).ToString("X8", CultureInfo.InvariantCulture));
+            var crc = Encoding.ASCII.GetBytes(crcService.GetCrc32(body, 0, -1).ToString("X8", CultureInfo.InvariantCulture));
 
             var frame = new List<byte>(body.Length + CrcLength + 2) { StartOfFrame };
             frame.AddRange(body);
@@ -197,7 +197,7 @@ namespace Application.Core.Services
                     var end = start < 0 ? -1 : received.IndexOf(EndOfFrame, start + 1);
                     if (end > 0)
                     {
-                        return ReadFrameText(received.Skip(start + 1).Take(end - start - 1).ToArray());
+                        return ReadFrameText(_crcService, received.Skip(start + 1).Take(end - start - 1).ToArray());
                     }
                 }
                 else if (DateTime.UtcNow >= deadline)
@@ -211,7 +211,11 @@ namespace Application.Core.Services
             }
         }
 
-        private string ReadFrameText(byte[] content)
+        /// <summary>
+        /// The text of a frame's content (the bytes between STX and ETX); ConnectionException when
+        /// its CRC does not match.
+        /// </summary>
+        public static string ReadFrameText(ICrcService crcService, byte[] content)
         {
             if (content.Length < CrcLength)
             {
@@ -221,7 +225,7 @@ namespace Application.Core.Services
             var bodyLength = content.Length - CrcLength;
             var crcText = Encoding.ASCII.GetString(content, bodyLength, CrcLength);
             if (!uint.TryParse(crcText, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out var crc)
-                || crc != _crcService.GetCrc32(content, 0, bodyLength))
+                || crc != crcService.GetCrc32(content, 0, bodyLength))
             {
                 throw new ConnectionException();
             }

@@ -308,6 +308,18 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 				}
 				catch (OperationCanceledException)
 				{}
+				catch (WrongCodeException)
+				{
+					// The next code request asks the user instead of using the stored code.
+					_codeError = true;
+					return TryReadConfiguration(viewModel, readSmart).Result;
+				}
+				catch (DeviceTemporarilyBlockedException)
+				{
+					_codeError = true;
+					_deviceTemporarilyBlocked = true;
+					return TryReadConfiguration(viewModel, readSmart).Result;
+				}
 				catch (DeviceUnsupportedByMobileApplicationException ex)
 				{
 					AsyncDispatcher.ExecuteOnMainThreadAsync(async () => await DialogAssistant.ShowInfoDialog(_navigationService, null, string.Format(Resource.ReadAppUpdate, ex.DeviceType.ProductName), Resource.Important, false));

@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Application.Core.DataContext;
+using Application.Core.Domain.Device;
+using Application.Core.Domain.MemoryMap.Params;
+using Application.Core.Factories;
+using Application.Core.Interfaces;
+using Application.Core.MvvmApp.Models.MenuModels;
+using Application.Core.MvvmApp.ViewModels;
+using Application.Core.Services;
+using MvvmCross;
+using Panel;
+using VALNOTEC.Config.Two.Core.ViewModels;
+using VALNOTEC.Config.Two.Tests.Start;
+using Xunit;
+
+namespace VALNOTEC.Config.Two.Tests.Panel
+{
+    /// <summary>
+    /// The program started as the shell starts it, with the simulated panel on its ports.
+    /// </summary>
+    internal class PanelDesktop
+    {
+        public PanelDesktop(SimulatedPanel panel)
+        {
+            Start = new DesktopStart();
+            Mvx.IoCProvider.RegisterSingleton<ISerialPortAdapter>(panel);
+            Start.Start().Wait();
+        }
+
+        public DesktopStart Start { get; }
+
+        public static IDataContext Context => Mvx.IoCProvider.Resolve<IDataContext>();
+
+        public T RightMenu<T>()
+        {
+            return ((MainViewModel)Start.Shown[0]).RightMenuModelsDevice.OfType<MenuItemModel>().Select(m => m.Content).OfType<T>().Single();
+        }
+
+        /// <summary>
+        /// Waits for the job, answering each code prompt it shows with the next code; every code
+        /// must have been asked for.
+        /// </summary>
+        public async Task<T> WithCodes<T>(Task<T> job, params string[] codes)
+        {
+            var next = 0;
+            PasswordDialogViewModel answered = null;
+            while (!job.IsCompleted)
+            {
+                var prompt = Shown<PasswordDialogViewModel>();
+                if (prompt != null && prompt != answered)
+                {
+                    answered = prompt;
+                    prompt.Code = codes[next++];
+                    prompt.OkCommand();
+                }
+
+                await Task.Delay(20);
+            }
+
+            Assert.Equal(codes.Length, next);
+            return await job;
+        }
+
+        public T Shown<T>()
+            where T : class
+        {
+            try
+            {
+                return Start.Shown.ToArray().OfType<T>().LastOrDefault();
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Every parameter of the expected configuration is in the actual one with its value (the
+        /// pages add the ones they derive).
+        /// </summary>
+        public static void Holds(Application.Core.Domain.MemoryMap.Config expected, Application.Core.Domain.MemoryMap.Config actual)
+        {
+            var part = new Application.Core.Domain.MemoryMap.Config();
+            foreach (ParamType type in Enum.GetValues(typeof(ParamType)))
+            {
+                foreach (var param in expected.GetParams(type).Params)
+                {
+                    part.Put(Assert.IsAssignableFrom<Param>(actual.Find(type, param.Index)));
+                }
+            }
+
+            var memoryMapService = Mvx.IoCProvider.Resolve<IMemoryMapService>();
+            Assert.Equal(memoryMapService.Serialize(expected), memoryMapService.Serialize(part));
+        }
+
+        public static Application.Core.Domain.MemoryMap.Config Blank(DeviceType type)
+        {
+            var file = DeviceFactory.GetBlankDevice(type, true).Properties.BlankFileName;
+            return Mvx.IoCProvider.Resolve<IDeviceService>().DeserializeDevice(type, Mvx.IoCProvider.Resolve<IAssetsService>().GetResourceTextAssets(file)).Config;
+        }
+    }
+}
