@@ -25,7 +25,11 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         public PanelDesktop(SimulatedPanel panel)
         {
             Start = new DesktopStart();
-            Mvx.IoCProvider.RegisterSingleton<ISerialPortAdapter>(panel);
+            if (panel != null)
+            {
+                Mvx.IoCProvider.RegisterSingleton<ISerialPortAdapter>(panel);
+            }
+
             Start.Start().Wait();
         }
 
@@ -42,7 +46,16 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         /// Waits for the job, answering each code prompt it shows with the next code; every code
         /// must have been asked for.
         /// </summary>
-        public async Task<T> WithCodes<T>(Task<T> job, params string[] codes)
+        public Task<T> WithCodes<T>(Task<T> job, params string[] codes)
+        {
+            return WithAnswers(job, codes.Select(code => (Action<PasswordDialogViewModel>)(prompt => prompt.Code = code)).ToArray());
+        }
+
+        /// <summary>
+        /// Waits for the job, answering each prompt it shows with the next answer; every answer
+        /// must have been used.
+        /// </summary>
+        public async Task<T> WithAnswers<T>(Task<T> job, params Action<PasswordDialogViewModel>[] answers)
         {
             var next = 0;
             PasswordDialogViewModel answered = null;
@@ -52,14 +65,14 @@ namespace VALNOTEC.Config.Two.Tests.Panel
                 if (prompt != null && prompt != answered)
                 {
                     answered = prompt;
-                    prompt.Code = codes[next++];
+                    answers[next++](prompt);
                     prompt.OkCommand();
                 }
 
                 await Task.Delay(20);
             }
 
-            Assert.Equal(codes.Length, next);
+            Assert.Equal(answers.Length, next);
             return await job;
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Domain.Connection;
 using Application.Core.Domain.Localization;
@@ -296,9 +297,27 @@ namespace VALNOTEC.Config.Two.Tests.Start
 
         private class ConnectionSettingsViewModel : ConnectionSettingsBaseViewModel
         {
+            private readonly IAppConfigurationService _appConfigurationService;
+
             public ConnectionSettingsViewModel(IAppConfigurationService appConfigurationService)
                 : base(appConfigurationService)
             {
+                _appConfigurationService = appConfigurationService;
+            }
+
+            protected override AddConnectionBaseViewModel AddConnectionViewModel => Mvx.IoCProvider.GetSingleton<IAddConnectionViewModel>() as AddConnectionBaseViewModel;
+
+            /// <summary>
+            /// As the shell's settings save: the selected connection becomes the one in use.
+            /// </summary>
+            public override void SaveConfigurationCommand()
+            {
+                base.SaveConfigurationCommand();
+                var configuration = (AppConfigurationBase)_appConfigurationService.GetConfiguration();
+                var selected = ConnectionsGroup.Single(c => c.IsSelected);
+                configuration.ConnectionId = selected.Id;
+                configuration.ConnectionType = selected.Type;
+                _appConfigurationService.SetDependent();
             }
         }
 

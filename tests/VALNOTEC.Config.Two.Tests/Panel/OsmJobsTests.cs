@@ -1,0 +1,118 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Application.Core.Domain.Device;
+using Application.Core.MvvmApp.Models.ListModels;
+using Application.Core.MvvmApp.ViewModels;
+using Application.Core.Resources;
+using MvvmCross;
+using OsmServer;
+using Panel;
+using VALNOTEC.Config.Two.Core.ViewModels;
+using VALNOTEC.Config.Two.Core.ViewModels.AddConnectionViewModels;
+using Xunit;
+using static VALNOTEC.Config.Two.Tests.Panel.PanelDesktop;
+
+namespace VALNOTEC.Config.Two.Tests.Panel
+{
+    /// <summary>
+    /// The jobs with an OSM server connection added in the connection settings, pointing at the
+    /// OSM server stand-in that has the simulated panel.
+    /// </summary>
+    [Collection("Mvx")]
+    public sealed class OsmJobsTests : IDisposable
+    {
+        private const uint Serial = 0x00C0FFEE;
+        private const string Password = "osm-secret";
+        private const string Code = "2468";
+
+        private readonly SimulatedPanel _panel = new SimulatedPanel(DeviceType.CPX230NWB, Serial, "0105", Code);
+        private readonly RelayServer _server;
+        private readonly PanelDesktop _desktop = new PanelDesktop(null);
+
+        public OsmJobsTests()
+        {
+            _server = new RelayServer(0, Password, _panel);
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+        }
+
+        [Fact]
+        public async Task AWrongPasswordIsAskedForAgainAndAnUnknownSerialNumberGetsTheOsmDataPrompt()
+        {
+            await AddOsmConnection();
+
+            Assert.True(await _desktop.WithAnswers(_desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(),
+                p => p.Password = "wrong",
+                p =>
+                {
+                    Assert.False(p.IsFirstTry);
+                    p.Password = Password;
+                },
+                p => (p.SerialNumber, p.Code) = ("12345", Code),
+                p =>
+                {
+                    Assert.Equal(Resource.ProblemWithSerialNumber, p.ExtraInfo);
+                    (p.SerialNumber, p.Code) = (Serial.ToString(), Code);
+                }));
+
+            Assert.Equal(Serial, Context.CurrentContext.SerialNumber);
+            Holds(Blank(DeviceType.CPX230NWB), Context.CurrentContext.Config);
+        }
+
+        [Fact]
+        public async Task TheConfigurationIsReadAndWrittenBackThroughTheServer()
+        {
+            await AddOsmConnection();
+            Assert.True(await _desktop.WithAnswers(_desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(),
+                p => p.Password = Password, p => (p.SerialNumber, p.Code) = (Serial.ToString(), Code)));
+
+            var write = _desktop.RightMenu<WriteConfigurationDialogViewModel>();
+            write.ViewAppearing();
+            Assert.True(await write.StartWriteConfigurationCommand());
+
+            Assert.InRange(_panel.Time, DateTime.Now.AddMinutes(-1), DateTime.Now);
+        }
+
+        [Fact]
+        public async Task AServerThatCannotBeReachedIsToldAsAnOsmConnectionError()
+        {
+            await AddOsmConnection();
+            _server.Dispose();
+
+            var history = _desktop.RightMenu<EventsHistoryViewModelBase>();
+            history.StartConnectionCommand();
+            while (_desktop.Shown<InfoDialogViewModel>() == null)
+            {
+                await Task.Delay(10);
+            }
+
+            Assert.Equal(Resource.OsmConnectionError, _desktop.Shown<InfoDialogViewModel>().InfoMessage);
+        }
+
+        /// <summary>
+        /// Adds the OSM server connection in the connection settings and saves it as selected.
+        /// </summary>
+        private async Task AddOsmConnection()
+        {
+            var settings = (ConnectionSettingsBaseViewModel)Mvx.IoCProvider.Resolve<IConnectionSettingsViewModel>();
+            settings.AddConnectionCommand();
+            var add = (AddConnectionBaseViewModel)Mvx.IoCProvider.Resolve<IAddConnectionViewModel>();
+            var fields = add.ConnectionDefinitionGroup.OfType<TextListItemModel>().ToArray();
+            fields[0].Value = "OSM";
+            fields[1].Value = "127.0.0.1";
+            fields[2].Value = _server.Port.ToString();
+            fields[3].Value = "primary";
+            add.AddConnectionCommand();
+            while (settings.ConnectionsGroup.Count == 0)
+            {
+                await Task.Delay(10);
+            }
+
+            settings.SaveConfigurationCommand();
+        }
+    }
+}
