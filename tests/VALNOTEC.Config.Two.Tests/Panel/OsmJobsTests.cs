@@ -41,7 +41,7 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         }
 
         [Fact]
-        public async Task AWrongPasswordIsAskedForAgainAndAnUnknownSerialNumberGetsTheOsmDataPrompt()
+        public async Task AWrongPasswordIsAskedForAgainAndAnUnknownSerialNumberOrAWrongCodeGetsTheOsmDataPrompt()
         {
             await AddOsmConnection();
 
@@ -56,7 +56,12 @@ namespace VALNOTEC.Config.Two.Tests.Panel
                 p =>
                 {
                     Assert.Equal(Resource.ProblemWithSerialNumber, p.ExtraInfo);
-                    (p.SerialNumber, p.Code) = (Serial.ToString(), Code);
+                    (p.SerialNumber, p.Code) = (Serial.ToString(), "1357");
+                },
+                p =>
+                {
+                    Assert.Equal(Resource.InvalidAccessCode, p.ExtraInfo);
+                    p.Code = Code;
                 }));
 
             Assert.Equal(Serial, Context.CurrentContext.SerialNumber);
