@@ -146,8 +146,8 @@ namespace Application.Core.Services
 
         /// <summary>
         /// Runs the job with the OSM device code as the device's code until the server and the
-        /// device take the login and the code, asking for what they refused; a dismissed prompt
-        /// cancels the job.
+        /// device take the login and the code, asking for what they refused where the caller can
+        /// be asked; a dismissed prompt cancels the job.
         /// </summary>
         private object Run(ConnectionInputModel inputModel, Func<object> job)
         {
@@ -166,14 +166,12 @@ namespace Application.Core.Services
                 {
                     throw _port.LoginError;
                 }
-                catch (Exception e) when (_port.LoginError != null || e is WrongCodeException || e is DeviceTemporarilyBlockedException)
+                catch (Exception) when (_port.LoginError is WrongOsmPaswordException && feedback.GetOsmPassword != null)
                 {
-                    if (_port.LoginError is WrongOsmPaswordException)
-                    {
-                        _appConfiguration.SetOsmPassword(feedback.GetOsmPassword().Result ?? throw new OperationCanceledException());
-                        continue;
-                    }
-
+                    _appConfiguration.SetOsmPassword(feedback.GetOsmPassword().Result ?? throw new OperationCanceledException());
+                }
+                catch (Exception e) when ((_port.LoginError is ConnectionException || e is WrongCodeException || e is DeviceTemporarilyBlockedException) && feedback.GetOsmData != null)
+                {
                     var data = feedback.GetOsmData(_port.LoginError ?? e).Result ?? throw new OperationCanceledException();
                     _appConfiguration.SetOsmSerial(data.SerialNumber);
                     _appConfiguration.SetOsmDeviceCode(data.DeviceCode);
