@@ -1,5 +1,5 @@
 // Stands in for the device: a simulated control panel or transmitter of a supported model. It is
-// the device's configuration port (ISerialPortAdapter): each SNAP request frame written to it is
+// the device's configuration port (ISerialPortAdapter; its information port is InformationPort): each SNAP request frame written to it is
 // answered, from the request and the state the panel keeps, by an answer frame that the next Read
 // returns. Frames are built and checked by SnapService's own frame code, payloads by the packets
 // of Domain.Snap.Packets.
@@ -61,6 +61,11 @@ namespace Panel
         }
 
         public DeviceType Model { get; }
+
+        /// <summary>
+        /// The port the panel reports its events on.
+        /// </summary>
+        public InformationPort InformationPort { get; } = new InformationPort();
 
         public uint SerialNumber { get; }
 

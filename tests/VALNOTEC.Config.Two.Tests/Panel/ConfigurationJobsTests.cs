@@ -1,5 +1,12 @@
+using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Domain.Device;
+using Application.Core.Domain.MemoryMap.Parameters.CPX;
+using Application.Core.MvvmApp.Models.ListModels;
+using Application.Core.MvvmApp.ViewModels;
+using Application.Core.Resources;
+using Application.Core.Services;
+using MvvmCross;
 using Panel;
 using VALNOTEC.Config.Two.Core.ViewModels;
 using Xunit;
@@ -25,6 +32,62 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             Assert.Equal(Serial, Context.CurrentContext.SerialNumber);
             Assert.Equal(DeviceType.CPX230NWB, Context.ObservableDevice.Type);
             Holds(Blank(DeviceType.CPX230NWB), Context.CurrentContext.Config);
+        }
+
+        [Fact]
+        public async Task AConfigurationChangedInThePagesAndWrittenIsReadBackEqual()
+        {
+            var desktop = new PanelDesktop(_panel);
+            await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
+            var page = desktop.LeftMenu<ControlPanelSettingsViewModel>();
+            ((TextListItemModel)Row(page, Resource.SimCardPinTemplate.Replace("{0}", "1"))).Value = "4321";
+            page.UpdateContext(Context.CurrentContext);
+            var written = Context.CurrentContext.Config;
+
+            Assert.True(await Write(desktop));
+            Assert.True(await desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand());
+
+            Assert.Equal("4321", Mvx.IoCProvider.Resolve<IMemoryMapService>().GetParam<CpxSim1CardPin>(Context.CurrentContext.Config).Value);
+            Holds(written, Context.CurrentContext.Config);
+        }
+
+        [Fact]
+        public async Task RestoringTheDefaultsLeavesTheBlankConfigurationForTheNextRead()
+        {
+            var desktop = new PanelDesktop(_panel);
+            await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
+            var page = desktop.LeftMenu<ControlPanelSettingsViewModel>();
+            ((TextListItemModel)Row(page, Resource.SimCardPinTemplate.Replace("{0}", "1"))).Value = "4321";
+            page.UpdateContext(Context.CurrentContext);
+            Assert.True(await Write(desktop));
+
+            var restore = desktop.RightMenu<RestoreDefaultsViewModel>();
+            var restored = restore.RestoreDefaultsCommand();
+            await desktop.Until<RestoreDefaultsDialogViewModel>(d => d.RestoreCommand());
+            Assert.True(await restored);
+
+            Assert.True(await desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand());
+            Holds(Blank(DeviceType.CPX230NWB), Context.CurrentContext.Config);
+        }
+
+        [Fact]
+        public async Task APanelOfAnotherModelIsRefusedTheOpenConfiguration()
+        {
+            var desktop = new PanelDesktop(new SimulatedPanel(DeviceType.CPX200NB, Serial, "0105", "2468"));
+            var newConfiguration = desktop.RightMenu<NewConfigurationViewModel>();
+            newConfiguration.NewConfigurationCommand(newConfiguration.ControlPanels.Single(d => d.Type == DeviceType.CPX230NWB));
+
+            Assert.False(await Write(desktop));
+
+            Assert.Equal(Resource.WrongDeviceType, desktop.Shown<ProgressDialogViewModel>().ErrorText);
+        }
+
+        private static Task<bool> Write(PanelDesktop desktop)
+        {
+            var write = desktop.RightMenu<WriteConfigurationDialogViewModel>();
+            write.ViewAppearing();
+            ((PasswordTextListItemModel)write.GeneralOptionsGroup[0]).Value = "2468";
+            return write.StartWriteConfigurationCommand();
         }
     }
 }

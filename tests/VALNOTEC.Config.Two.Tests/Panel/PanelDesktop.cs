@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.DataContext;
@@ -6,6 +7,7 @@ using Application.Core.Domain.Device;
 using Application.Core.Domain.MemoryMap.Params;
 using Application.Core.Factories;
 using Application.Core.Interfaces;
+using Application.Core.MvvmApp.Models.ListModels;
 using Application.Core.MvvmApp.Models.MenuModels;
 using Application.Core.MvvmApp.ViewModels;
 using Application.Core.Services;
@@ -26,6 +28,7 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         {
             Start = new DesktopStart();
             Mvx.IoCProvider.RegisterSingleton<ISerialPortAdapter>(panel);
+            Mvx.IoCProvider.RegisterSingleton<IInformationSerialPortAdapter>(panel.InformationPort);
             Start.Start().Wait();
         }
 
@@ -36,6 +39,41 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         public T RightMenu<T>()
         {
             return ((MainViewModel)Start.Shown[0]).RightMenuModelsDevice.OfType<MenuItemModel>().Select(m => m.Content).OfType<T>().Single();
+        }
+
+        public T LeftMenu<T>()
+        {
+            return ((MainViewModel)Start.Shown[0]).LeftMenuTabs.Select(m => m.Content).OfType<T>().Single();
+        }
+
+        /// <summary>
+        /// Waits until a view model of type T is shown and acts on it, as the user would.
+        /// </summary>
+        public async Task Until<T>(Action<T> act)
+            where T : class
+        {
+            T shown;
+            while ((shown = Shown<T>()) == null)
+            {
+                await Task.Delay(20);
+            }
+
+            act(shown);
+        }
+
+        /// <summary>
+        /// The row of the given text among the groups a page shows.
+        /// </summary>
+        public static ListItemModel Row(object page, string text)
+        {
+            var groups = page.GetType().GetProperties().Where(p => typeof(ListItemModel).IsAssignableFrom(p.PropertyType))
+                .Select(p => (ListItemModel)p.GetValue(page)).Where(g => g != null);
+            return All(groups).First(i => i.Text == text);
+        }
+
+        private static IEnumerable<ListItemModel> All(IEnumerable<ListItemModel> items)
+        {
+            return items.SelectMany(i => new[] { i }.Concat(All((i.Items ?? new List<ListItemModel>()).Concat((i as GroupListItemModel)?.SubGroups ?? new List<ListItemModel>()))));
         }
 
         /// <summary>
