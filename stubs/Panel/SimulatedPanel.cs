@@ -16,7 +16,7 @@ using Application.Core.Services;
 
 namespace Panel
 {
-    public partial class SimulatedPanel : ISerialPortAdapter
+    public partial class SimulatedPanel : PanelPort
     {
         private const byte StartOfFrame = 0x02;
         private const byte EndOfFrame = 0x03;
@@ -27,13 +27,11 @@ namespace Panel
             .Where(t => t.IsSubclassOf(typeof(SnapPacketBase)) && !t.IsAbstract)
             .ToDictionary(t => ((SnapPacketBase)Activator.CreateInstance(t)).Command, t => t);
 
-        private readonly object _lock = new object();
         private readonly ICrcService _crcService = new CrcService();
         private readonly IMemoryMapService _memoryMapService;
         private readonly IDeviceService _deviceService;
         private readonly IDevice _modelDevice;
         private readonly List<byte> _received = new List<byte>();
-        private readonly List<byte> _toSend = new List<byte>();
         private readonly Dictionary<(SnapMemoryArea Area, int Index), byte[]> _memory = new Dictionary<(SnapMemoryArea, int), byte[]>();
         private readonly Dictionary<(SnapMemoryArea Area, int Index), byte[]> _incoming = new Dictionary<(SnapMemoryArea, int), byte[]>();
         private readonly Dictionary<SnapK_WirelessDeviceType, SortedDictionary<uint, SnapPacket_WR>> _wireless = new Dictionary<SnapK_WirelessDeviceType, SortedDictionary<uint, SnapPacket_WR>>();
@@ -90,43 +88,14 @@ namespace Panel
 
         public bool ProgrammingMode { get; private set; }
 
-        public bool IsOpen { get; private set; }
-
-        public bool IsOpening => false;
-
-        public int ReadTimeout { get; set; }
-
-        public int WriteTimeout { get; set; }
-
         private int MaxDataSize => _modelDevice.Properties.Hardware.RecvBufferSize > 0 ? _modelDevice.Properties.Hardware.RecvBufferSize : 256;
 
-        public void OpenPort()
+        public override void Close()
         {
-            IsOpen = true;
-        }
-
-        public void Close()
-        {
-            lock (_lock)
+            lock (Lock)
             {
-                IsOpen = false;
+                base.Close();
                 _received.Clear();
-                _toSend.Clear();
-            }
-        }
-
-        public byte[] Read()
-        {
-            return Read(int.MaxValue);
-        }
-
-        public byte[] Read(int bytesToRead)
-        {
-            lock (_lock)
-            {
-                var bytes = _toSend.Take(bytesToRead).ToArray();
-                _toSend.RemoveRange(0, bytes.Length);
-                return bytes;
             }
         }
 
@@ -134,14 +103,14 @@ namespace Panel
         /// Takes the bytes as the device's receiver does: each whole frame is answered at once;
         /// a frame whose CRC does not match gets no answer.
         /// </summary>
-        public void Write(byte[] buffer)
+        public override void Write(byte[] buffer)
         {
             if (!IsOpen)
             {
                 return;
             }
 
-            lock (_lock)
+            lock (Lock)
             {
                 _received.AddRange(buffer);
                 int end;
@@ -157,20 +126,12 @@ namespace Panel
 
                     try
                     {
-                        _toSend.AddRange(SnapService.BuildFrame(_crcService, Answer(SnapService.ReadFrameText(_crcService, content))));
+                        Send(SnapService.BuildFrame(_crcService, Answer(SnapService.ReadFrameText(_crcService, content))));
                     }
                     catch (ConnectionException)
                     {
                     }
                 }
-            }
-        }
-
-        public void Clear()
-        {
-            lock (_lock)
-            {
-                _toSend.Clear();
             }
         }
 
@@ -181,7 +142,7 @@ namespace Panel
         /// </summary>
         public string Answer(string request)
         {
-            lock (_lock)
+            lock (Lock)
             {
                 try
                 {

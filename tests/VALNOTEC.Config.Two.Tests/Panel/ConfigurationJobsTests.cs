@@ -38,13 +38,8 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         public async Task AConfigurationChangedInThePagesAndWrittenIsReadBackEqual()
         {
             var desktop = new PanelDesktop(_panel);
-            await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
-            var page = desktop.LeftMenu<ControlPanelSettingsViewModel>();
-            ((TextListItemModel)Row(page, Resource.SimCardPinTemplate.Replace("{0}", "1"))).Value = "4321";
-            page.UpdateContext(Context.CurrentContext);
-            var written = Context.CurrentContext.Config;
+            var written = await ChangeAndWrite(desktop);
 
-            Assert.True(await Write(desktop));
             Assert.True(await desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand());
 
             Assert.Equal("4321", Mvx.IoCProvider.Resolve<IMemoryMapService>().GetParam<CpxSim1CardPin>(Context.CurrentContext.Config).Value);
@@ -55,11 +50,7 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         public async Task RestoringTheDefaultsLeavesTheBlankConfigurationForTheNextRead()
         {
             var desktop = new PanelDesktop(_panel);
-            await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
-            var page = desktop.LeftMenu<ControlPanelSettingsViewModel>();
-            ((TextListItemModel)Row(page, Resource.SimCardPinTemplate.Replace("{0}", "1"))).Value = "4321";
-            page.UpdateContext(Context.CurrentContext);
-            Assert.True(await Write(desktop));
+            await ChangeAndWrite(desktop);
 
             var restore = desktop.RightMenu<RestoreDefaultsViewModel>();
             var restored = restore.RestoreDefaultsCommand();
@@ -80,6 +71,20 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             Assert.False(await Write(desktop));
 
             Assert.Equal(Resource.WrongDeviceType, desktop.Shown<ProgressDialogViewModel>().ErrorText);
+        }
+
+        /// <summary>
+        /// Reads the panel, changes the SIM PIN on the panel's settings page and writes; gives the
+        /// configuration written.
+        /// </summary>
+        private static async Task<Application.Core.Domain.MemoryMap.Config> ChangeAndWrite(PanelDesktop desktop)
+        {
+            await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
+            var page = desktop.LeftMenu<ControlPanelSettingsViewModel>();
+            ((TextListItemModel)Row(page, Resource.SimCardPinTemplate.Replace("{0}", "1"))).Value = "4321";
+            page.UpdateContext(Context.CurrentContext);
+            Assert.True(await Write(desktop));
+            return Context.CurrentContext.Config;
         }
 
         private static Task<bool> Write(PanelDesktop desktop)
