@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Application.Core.DataContext;
 using Application.Core.Domain.Device;
+using Application.Core.Domain.History;
 using Application.Core.Domain.Snap.Packets;
 using Application.Core.Exceptions;
 using Application.Core.Factories;
@@ -80,11 +81,6 @@ namespace Panel
         /// Extension modules fitted (DM).
         /// </summary>
         public List<DeviceModule> Modules { get; }
-
-        /// <summary>
-        /// The clock, as the last ST set it.
-        /// </summary>
-        public DateTime Time { get; private set; }
 
         public bool ProgrammingMode { get; private set; }
 
@@ -179,13 +175,21 @@ namespace Panel
                     dm.Modules = Modules.ToList();
                     break;
                 case SnapPacket_PM pm:
-                    ProgrammingMode = pm.Programming;
+                    if (pm.Programming != ProgrammingMode)
+                    {
+                        ProgrammingMode = pm.Programming;
+                        Report(pm.Programming ? PanelEvent.ServiceBegin : PanelEvent.ServiceEnd);
+                    }
+
                     break;
                 case SnapPacket_CC cc:
                     cc.Authorization = CheckCode(cc.Code);
                     break;
                 case SnapPacket_ST st:
-                    Time = st.Time;
+                    SetClock(st.Time);
+                    break;
+                case SnapPacket_HI hi:
+                    ReadHistoryInfo(hi);
                     break;
                 case SnapPacket_MI mi:
                     mi.Indexes = _memory.Keys.Where(k => k.Area == mi.Area).Select(k => k.Index).OrderBy(i => i).ToList();
@@ -237,6 +241,8 @@ namespace Panel
                     return Hex(1);
                 case DeviceInfo.ScmdIdSnapMaxDataSize:
                     return Hex((uint)MaxDataSize);
+                case DeviceInfo.ScmdIdEfifoVersion:
+                    return Hex(HistoryParser.SupportedVersion);
                 default:
                     return Hex(0);
             }
@@ -295,6 +301,11 @@ namespace Panel
 
         private byte[] GetRecord(SnapMemoryArea area, int index)
         {
+            if (area == SnapMemoryArea.History)
+            {
+                return GetHistorySector(index);
+            }
+
             return _memory.TryGetValue((area, index), out var data) ? data : null;
         }
 
@@ -341,6 +352,8 @@ namespace Panel
                 {
                     return false;
                 }
+
+                Report(PanelEvent.ConfigurationChanged);
             }
 
             _memory[(area, index)] = data;
@@ -356,6 +369,7 @@ namespace Panel
             if (mc.Area == SnapMemoryArea.Config && mc.Index == SnapMemoryPacketBase.AllIndexes)
             {
                 RestoreFactoryState();
+                Report(PanelEvent.Startup);
             }
             else
             {

@@ -77,7 +77,7 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         /// Reads the panel, changes the SIM PIN on the panel's settings page and writes; gives the
         /// configuration written.
         /// </summary>
-        private static async Task<Application.Core.Domain.MemoryMap.Config> ChangeAndWrite(PanelDesktop desktop)
+        internal static async Task<Application.Core.Domain.MemoryMap.Config> ChangeAndWrite(PanelDesktop desktop)
         {
             await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
             var page = desktop.LeftMenu<ControlPanelSettingsViewModel>();

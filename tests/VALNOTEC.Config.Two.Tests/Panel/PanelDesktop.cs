@@ -52,13 +52,21 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         public async Task Until<T>(Action<T> act)
             where T : class
         {
-            T shown;
-            while ((shown = Shown<T>()) == null)
+            await Until(() => Shown<T>() != null);
+            act(Shown<T>());
+        }
+
+        /// <summary>
+        /// Waits until the condition holds, as long as a job of the program may take.
+        /// </summary>
+        public static async Task Until(Func<bool> condition)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(30);
+            while (!condition())
             {
+                Assert.True(DateTime.UtcNow < deadline, "The program did not get there in time.");
                 await Task.Delay(20);
             }
-
-            act(shown);
         }
 
         /// <summary>
