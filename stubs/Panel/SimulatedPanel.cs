@@ -122,7 +122,11 @@ namespace Panel
 
                     try
                     {
-                        Send(SnapService.BuildFrame(_crcService, Answer(SnapService.ReadFrameText(_crcService, content))));
+                        var answer = Answer(SnapService.ReadFrameText(_crcService, content));
+                        if (answer != null)
+                        {
+                            Send(SnapService.BuildFrame(_crcService, answer));
+                        }
                     }
                     catch (ConnectionException)
                     {
@@ -134,7 +138,7 @@ namespace Panel
         /// <summary>
         /// The answer text (command and payload) to one request text: the request's packet with
         /// the panel's answer in it, or "!" with an error character and a message when the panel
-        /// refuses it.
+        /// refuses it; null while the panel restarts and does not answer.
         /// </summary>
         public string Answer(string request)
         {
@@ -146,6 +150,11 @@ namespace Panel
                     if (!PacketTypes.TryGetValue(command, out var type))
                     {
                         throw new Refusal('U', "Unknown command " + command);
+                    }
+
+                    if (Restarting && command != "FA")
+                    {
+                        return null;
                     }
 
                     var packet = (SnapPacketBase)Activator.CreateInstance(type);
@@ -190,6 +199,18 @@ namespace Panel
                     break;
                 case SnapPacket_HI hi:
                     ReadHistoryInfo(hi);
+                    break;
+                case SnapPacket_FC fc:
+                    fc.Result = FirmwareCode == null || fc.Code == FirmwareCode;
+                    break;
+                case SnapPacket_FS fs:
+                    SwapFirmware(fs);
+                    break;
+                case SnapPacket_RS _:
+                    Restart();
+                    break;
+                case SnapPacket_FA fa:
+                    fa.Result = Restarting ? (bool?)null : _runsSwappedFirmware;
                     break;
                 case SnapPacket_MI mi:
                     mi.Indexes = _memory.Keys.Where(k => k.Area == mi.Area).Select(k => k.Index).OrderBy(i => i).ToList();
@@ -241,6 +262,8 @@ namespace Panel
                     return Hex(1);
                 case DeviceInfo.ScmdIdSnapMaxDataSize:
                     return Hex((uint)MaxDataSize);
+                case DeviceInfo.FirmwareReferenceKey:
+                    return FirmwareReferenceKey;
                 case DeviceInfo.ScmdIdEfifoVersion:
                     return Hex(HistoryParser.SupportedVersion);
                 default:

@@ -1,8 +1,13 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Domain.Device;
 using Application.Core.Domain.Monitor;
+using Application.Core.Interfaces.SerialPort;
+using Application.Core.Models;
 using Application.Core.Resources;
+using Application.Core.Services;
+using MvvmCross;
 using Panel;
 using VALNOTEC.Config.Two.Core.ViewModels;
 using Xunit;
@@ -34,6 +39,53 @@ namespace VALNOTEC.Config.Two.Tests.Panel
                 Resource.MonitorEventEvent_NOTIFICATION__Notifications__CLIP, Resource.MonitorEventEvent_NOTIFICATION__Notifications__CLIP,
                 Resource.MonitorEventEvent_NOTIFICATION__Notifications__CLIP
             }, history.LogEvents.Select(e => e.Text));
+        }
+
+        [Fact]
+        public async Task ASentFirmwareRestartsThePanelWithTheNewVersion()
+        {
+            var desktop = new PanelDesktop(_panel);
+            var update = Mvx.IoCProvider.IoCConstruct<FirmwareUpdate>();
+
+            await update.Send(SimulatedPanel.BuildFirmware("CPX230NWB", 0x00020300, new byte[3000]));
+
+            Assert.True(update.IsFinished);
+            Assert.True(await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468"));
+            Assert.Equal(0x00020300u, PanelDesktop.Context.CurrentContext.Firmware);
+        }
+
+        [Fact]
+        public async Task ADamagedFirmwareOrAPackWithoutThePanelsFirmwareIsRefused()
+        {
+            new PanelDesktop(_panel);
+            var update = Mvx.IoCProvider.IoCConstruct<FirmwareUpdate>();
+            var firmware = SimulatedPanel.BuildFirmware("CPX230NWB", 0x00020300, new byte[100]);
+            firmware[50] ^= 0xFF;
+
+            await update.Send(firmware);
+            Assert.Equal(Resource.ProblemWithFirmwareUpdate, update.ErrorText);
+
+            var file = new FirmwarePackFile { IdReferenceKey = "CPX200NB", FilePath = "cpx200nb.bin" };
+            await update.Send(null, new FirmwarePack(new FirmwarePackManifest(), new Dictionary<FirmwarePackFile, byte[]> { { file, firmware } }));
+            Assert.Equal(Resource.NoFirmwareForDevice, update.ErrorText);
+            Assert.False(update.IsFinished);
+        }
+
+        /// <summary>
+        /// The firmware update as the desktop view model runs it.
+        /// </summary>
+        private class FirmwareUpdate : FirmwareUpdateBaseViewModel
+        {
+            public FirmwareUpdate(IAppConfigurationService appConfigurationService, IFirmwareService firmwareService, ISerialPortChecker serialPortChecker)
+                : base(appConfigurationService, firmwareService, serialPortChecker)
+            {
+            }
+
+            public Task Send(byte[] firmware, FirmwarePack firmwarePack = null)
+            {
+                UpdateSteps();
+                return Update(firmware, firmwarePack);
+            }
         }
     }
 }
