@@ -6,8 +6,12 @@ using Application.Core.Domain.Monitor;
 using Application.Core.Interfaces.SerialPort;
 using Application.Core.Models;
 using Application.Core.Resources;
+using Application.Core.Utils;
 using Application.Core.Services;
+using Application.Core.Models.NewZoneOrDevice;
 using MvvmCross;
+using MvvmCross.Plugin.Messenger;
+using VALNOTEC.Config.Two.Core.Messages;
 using Panel;
 using VALNOTEC.Config.Two.Core.ViewModels;
 using Xunit;
@@ -17,7 +21,9 @@ namespace VALNOTEC.Config.Two.Tests.Panel
     [Collection("Mvx")]
     public class DeviceJobsTests
     {
-        private readonly SimulatedPanel _panel = new SimulatedPanel(DeviceType.CPX230NWB, 0x00C0FFEE, "0105", "2468");
+        private const uint Serial = 0x00C0FFEE;
+
+        private readonly SimulatedPanel _panel = new SimulatedPanel(DeviceType.CPX230NWB, Serial, "0105", "2468");
         [Fact]
         public async Task TheHistoryShowsWhatHappenedOnThePanelAcrossItsSectors()
         {
@@ -69,6 +75,27 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             await update.Send(null, new FirmwarePack(new FirmwarePackManifest(), new Dictionary<FirmwarePackFile, byte[]> { { file, firmware } }));
             Assert.Equal(Resource.NoFirmwareForDevice, update.ErrorText);
             Assert.False(update.IsFinished);
+        }
+
+        [Fact]
+        public async Task TheMonitorShowsThePanelItsInputsStatesAndTheEventsItReports()
+        {
+            var desktop = new PanelDesktop(_panel);
+            await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
+            desktop.LeftMenu<ZonesAndDevicesViewModel>();
+            Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new NewZoneOrDeviceMessage(this, new NewWiredInput { Name = "Hall", ZoneNumber = 1 }));
+            var monitor = desktop.RightMenu<ControlPanelViewModel>();
+            monitor.StartConnectionCommand();
+
+            _panel.Report(MonitorEventClass.State, (byte)MonitorDeviceState.Violation, 2);
+            _panel.Report(MonitorEventClass.Event, 1, 5);
+            var log = Mvx.IoCProvider.Resolve<IMonitorService>();
+            await PanelDesktop.Until(() => monitor.EventsCount == 2 && log.GetLogEvents(e => true).Any());
+            monitor.StopConnection();
+
+            Assert.Equal((DeviceType.CPX230NWB.EnumDescriptionToString(), Serial.ToString()), (monitor.DeviceType, monitor.SerialNumber));
+            Assert.Equal("2. Hall: " + MonitorDeviceState.Violation.EnumDescriptionToString(), Assert.Single(monitor.Devices).Text);
+            Assert.Equal(Resource.MonitorEventEvent_NOTIFICATION__Notifications__CLIP, Assert.Single(log.GetLogEvents(e => e.ShowOnLog)).Text);
         }
 
         /// <summary>
