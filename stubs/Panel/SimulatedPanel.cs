@@ -36,6 +36,7 @@ namespace Panel
         private readonly Dictionary<(SnapMemoryArea Area, int Index), byte[]> _memory = new Dictionary<(SnapMemoryArea, int), byte[]>();
         private readonly Dictionary<(SnapMemoryArea Area, int Index), byte[]> _incoming = new Dictionary<(SnapMemoryArea, int), byte[]>();
         private readonly Dictionary<SnapK_WirelessDeviceType, SortedDictionary<uint, SnapPacket_WR>> _wireless = new Dictionary<SnapK_WirelessDeviceType, SortedDictionary<uint, SnapPacket_WR>>();
+        private (uint, uint, uint)? _heard;
         private int _wrongCodes;
         private DateTime _blockedUntil;
 
@@ -236,6 +237,14 @@ namespace Panel
                 case SnapPacket_WX wx:
                     Wireless(wx.DeviceType).Clear();
                     break;
+                case SnapPacket_WL wl:
+                    IsListening = wl.Listening;
+                    _heard = null;
+                    break;
+                case SnapPacket_WF wf:
+                    wf.Heard = _heard != null;
+                    (wf.SerialNumber, wf.Sync, wf.ReSync) = _heard ?? default;
+                    break;
                 default:
                     throw new Refusal('U', "Unknown command " + packet.Command);
             }
@@ -413,6 +422,26 @@ namespace Panel
             var blankFile = _modelDevice.Properties.BlankFileName;
             var blankDevice = _deviceService.DeserializeDevice(Model, new ResourceAssets().GetResourceTextAssets(blankFile));
             _memory[(SnapMemoryArea.Config, 0)] = _memoryMapService.Serialize(blankDevice.Config);
+        }
+
+        /// <summary>
+        /// True while the panel listens for the radio frames of new devices (WL).
+        /// </summary>
+        public bool IsListening { get; private set; }
+
+        /// <summary>
+        /// A radio device transmits (its serial number tells its type); a listening panel hears
+        /// the frame and reports it to WF.
+        /// </summary>
+        public void Transmit(uint serialNumber, uint sync = 0, uint resync = 0)
+        {
+            lock (Lock)
+            {
+                if (IsListening)
+                {
+                    _heard = (serialNumber, sync, resync);
+                }
+            }
         }
 
         private SortedDictionary<uint, SnapPacket_WR> Wireless(SnapK_WirelessDeviceType list)

@@ -326,7 +326,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // TryGetDevice.
             length = Functions.SerialNumberLength(wsn);
             _serialNumberControl.UpdateMaxLength(length);
-            _serialNumberControl.Value = serialNumber;
+            // Put in as typed, so the serial's type and line are read as for a typed one.
+            _serialNumberControl.ObservableValue = serialNumber;
         }
 
         public void WirelessDeviceSelectedCommand()

@@ -87,7 +87,7 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             return Context.CurrentContext.Config;
         }
 
-        private static Task<bool> Write(PanelDesktop desktop)
+        internal static Task<bool> Write(PanelDesktop desktop)
         {
             var write = desktop.RightMenu<WriteConfigurationDialogViewModel>();
             write.ViewAppearing();

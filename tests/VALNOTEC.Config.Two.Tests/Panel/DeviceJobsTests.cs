@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Domain.Device;
+using Application.Core.Domain.Device.CpxDevice;
 using Application.Core.Domain.Monitor;
 using Application.Core.Interfaces.SerialPort;
 using Application.Core.Models;
@@ -9,6 +10,7 @@ using Application.Core.Resources;
 using Application.Core.Utils;
 using Application.Core.Services;
 using Application.Core.Models.NewZoneOrDevice;
+using Application.Core.MvvmApp.Models.ListModels;
 using MvvmCross;
 using MvvmCross.Plugin.Messenger;
 using VALNOTEC.Config.Two.Core.Messages;
@@ -96,6 +98,33 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             Assert.Equal((DeviceType.CPX230NWB.EnumDescriptionToString(), Serial.ToString()), (monitor.DeviceType, monitor.SerialNumber));
             Assert.Equal("2. Hall: " + MonitorDeviceState.Violation.EnumDescriptionToString(), Assert.Single(monitor.Devices).Text);
             Assert.Equal(Resource.MonitorEventEvent_NOTIFICATION__Notifications__CLIP, Assert.Single(log.GetLogEvents(e => e.ShowOnLog)).Text);
+        }
+
+        [Fact]
+        public async Task ADeviceThePanelHearsAndOneScannedAreAddedToTheConfiguration()
+        {
+            var desktop = new PanelDesktop(_panel);
+            await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
+            var zones = desktop.LeftMenu<ZonesAndDevicesViewModel>();
+
+            zones.DetectDeviceCommand();
+            await PanelDesktop.Until(() => _panel.IsListening);
+            _panel.Transmit(0x03000123, 7);
+            await PanelDesktop.Until(() => desktop.Shown<DetectWirelessDeviceDialogViewModel>()?.IsDetected == true);
+            desktop.Shown<DetectWirelessDeviceDialogViewModel>().AddCommand();
+            zones.AddZoneOrDeviceCommand();
+            await desktop.Until<AddZoneOrDeviceDialogBaseViewModel>(add =>
+            {
+                add.ScannedSerialNumber(0x01000456u.WirelessDeviceSerialNumberToString());
+                var zone = (ComboBoxListItemModel)PanelDesktop.Row(add, Resource.ZoneNumber);
+                zone.SelectedItemObservable = zone.ComboBoxItems.First();
+                add.AddCommand();
+            });
+            zones.UpdateContext(PanelDesktop.Context.CurrentContext);
+
+            Assert.False(_panel.IsListening);
+            Assert.Equal(new[] { (0x01000456u, 0u), (0x03000123u, 7u) }, ((ICpxDevice)PanelDesktop.Context.CurrentContext).WirelessInputs
+                .Select(i => (i.WirelessDevice.SerialNumber, i.WirelessDevice.KeeloqCounter.Sync)).OrderBy(d => d.SerialNumber));
         }
 
         /// <summary>
