@@ -1,5 +1,5 @@
 // Stands in for the device: a simulated control panel or transmitter of a supported model. It is
-// the device's configuration port (ISerialPortAdapter): each SNAP request frame written to it is
+// the device's configuration port (ISerialPortAdapter; its information port is InformationPort): each SNAP request frame written to it is
 // answered, from the request and the state the panel keeps, by an answer frame that the next Read
 // returns. Frames are built and checked by SnapService's own frame code, payloads by the packets
 // of Domain.Snap.Packets.
@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Application.Core.DataContext;
 using Application.Core.Domain.Device;
+using Application.Core.Domain.History;
 using Application.Core.Domain.Snap.Packets;
 using Application.Core.Exceptions;
 using Application.Core.Factories;
@@ -16,7 +17,7 @@ using Application.Core.Services;
 
 namespace Panel
 {
-    public partial class SimulatedPanel : ISerialPortAdapter
+    public partial class SimulatedPanel : PanelPort
     {
         private const byte StartOfFrame = 0x02;
         private const byte EndOfFrame = 0x03;
@@ -27,16 +28,15 @@ namespace Panel
             .Where(t => t.IsSubclassOf(typeof(SnapPacketBase)) && !t.IsAbstract)
             .ToDictionary(t => ((SnapPacketBase)Activator.CreateInstance(t)).Command, t => t);
 
-        private readonly object _lock = new object();
         private readonly ICrcService _crcService = new CrcService();
         private readonly IMemoryMapService _memoryMapService;
         private readonly IDeviceService _deviceService;
         private readonly IDevice _modelDevice;
         private readonly List<byte> _received = new List<byte>();
-        private readonly List<byte> _toSend = new List<byte>();
         private readonly Dictionary<(SnapMemoryArea Area, int Index), byte[]> _memory = new Dictionary<(SnapMemoryArea, int), byte[]>();
         private readonly Dictionary<(SnapMemoryArea Area, int Index), byte[]> _incoming = new Dictionary<(SnapMemoryArea, int), byte[]>();
         private readonly Dictionary<SnapK_WirelessDeviceType, SortedDictionary<uint, SnapPacket_WR>> _wireless = new Dictionary<SnapK_WirelessDeviceType, SortedDictionary<uint, SnapPacket_WR>>();
+        private (uint, uint, uint)? _heard;
         private int _wrongCodes;
         private DateTime _blockedUntil;
 
@@ -62,6 +62,11 @@ namespace Panel
 
         public DeviceType Model { get; }
 
+        /// <summary>
+        /// The port the panel reports its events on.
+        /// </summary>
+        public InformationPort InformationPort { get; } = new InformationPort();
+
         public uint SerialNumber { get; }
 
         public string FirmwareVersion { get; private set; }
@@ -78,50 +83,16 @@ namespace Panel
         /// </summary>
         public List<DeviceModule> Modules { get; }
 
-        /// <summary>
-        /// The clock, as the last ST set it.
-        /// </summary>
-        public DateTime Time { get; private set; }
-
         public bool ProgrammingMode { get; private set; }
-
-        public bool IsOpen { get; private set; }
-
-        public bool IsOpening => false;
-
-        public int ReadTimeout { get; set; }
-
-        public int WriteTimeout { get; set; }
 
         private int MaxDataSize => _modelDevice.Properties.Hardware.RecvBufferSize > 0 ? _modelDevice.Properties.Hardware.RecvBufferSize : 256;
 
-        public void OpenPort()
+        public override void Close()
         {
-            IsOpen = true;
-        }
-
-        public void Close()
-        {
-            lock (_lock)
+            lock (Lock)
             {
-                IsOpen = false;
+                base.Close();
                 _received.Clear();
-                _toSend.Clear();
-            }
-        }
-
-        public byte[] Read()
-        {
-            return Read(int.MaxValue);
-        }
-
-        public byte[] Read(int bytesToRead)
-        {
-            lock (_lock)
-            {
-                var bytes = _toSend.Take(bytesToRead).ToArray();
-                _toSend.RemoveRange(0, bytes.Length);
-                return bytes;
             }
         }
 
@@ -129,14 +100,14 @@ namespace Panel
         /// Takes the bytes as the device's receiver does: each whole frame is answered at once;
         /// a frame whose CRC does not match gets no answer.
         /// </summary>
-        public void Write(byte[] buffer)
+        public override void Write(byte[] buffer)
         {
             if (!IsOpen)
             {
                 return;
             }
 
-            lock (_lock)
+            lock (Lock)
             {
                 _received.AddRange(buffer);
                 int end;
@@ -152,7 +123,11 @@ namespace Panel
 
                     try
                     {
-                        _toSend.AddRange(SnapService.BuildFrame(_crcService, Answer(SnapService.ReadFrameText(_crcService, content))));
+                        var answer = Answer(SnapService.ReadFrameText(_crcService, content));
+                        if (answer != null)
+                        {
+                            Send(SnapService.BuildFrame(_crcService, answer));
+                        }
                     }
                     catch (ConnectionException)
                     {
@@ -161,22 +136,14 @@ namespace Panel
             }
         }
 
-        public void Clear()
-        {
-            lock (_lock)
-            {
-                _toSend.Clear();
-            }
-        }
-
         /// <summary>
         /// The answer text (command and payload) to one request text: the request's packet with
         /// the panel's answer in it, or "!" with an error character and a message when the panel
-        /// refuses it.
+        /// refuses it; null while the panel restarts and does not answer.
         /// </summary>
         public string Answer(string request)
         {
-            lock (_lock)
+            lock (Lock)
             {
                 try
                 {
@@ -184,6 +151,11 @@ namespace Panel
                     if (!PacketTypes.TryGetValue(command, out var type))
                     {
                         throw new Refusal('U', "Unknown command " + command);
+                    }
+
+                    if (Restarting && command != "FA")
+                    {
+                        return null;
                     }
 
                     var packet = (SnapPacketBase)Activator.CreateInstance(type);
@@ -213,13 +185,33 @@ namespace Panel
                     dm.Modules = Modules.ToList();
                     break;
                 case SnapPacket_PM pm:
-                    ProgrammingMode = pm.Programming;
+                    if (pm.Programming != ProgrammingMode)
+                    {
+                        ProgrammingMode = pm.Programming;
+                        Report(pm.Programming ? PanelEvent.ServiceBegin : PanelEvent.ServiceEnd);
+                    }
+
                     break;
                 case SnapPacket_CC cc:
                     cc.Authorization = CheckCode(cc.Code);
                     break;
                 case SnapPacket_ST st:
-                    Time = st.Time;
+                    SetClock(st.Time);
+                    break;
+                case SnapPacket_HI hi:
+                    ReadHistoryInfo(hi);
+                    break;
+                case SnapPacket_FC fc:
+                    fc.Result = FirmwareCode == null || fc.Code == FirmwareCode;
+                    break;
+                case SnapPacket_FS fs:
+                    SwapFirmware(fs);
+                    break;
+                case SnapPacket_RS _:
+                    Restart();
+                    break;
+                case SnapPacket_FA fa:
+                    fa.Result = Restarting ? (bool?)null : _runsSwappedFirmware;
                     break;
                 case SnapPacket_MI mi:
                     mi.Indexes = _memory.Keys.Where(k => k.Area == mi.Area).Select(k => k.Index).OrderBy(i => i).ToList();
@@ -244,6 +236,14 @@ namespace Panel
                     break;
                 case SnapPacket_WX wx:
                     Wireless(wx.DeviceType).Clear();
+                    break;
+                case SnapPacket_WL wl:
+                    IsListening = wl.Listening;
+                    _heard = null;
+                    break;
+                case SnapPacket_WF wf:
+                    wf.Heard = _heard != null;
+                    (wf.SerialNumber, wf.Sync, wf.ReSync) = _heard ?? default;
                     break;
                 default:
                     throw new Refusal('U', "Unknown command " + packet.Command);
@@ -271,6 +271,10 @@ namespace Panel
                     return Hex(1);
                 case DeviceInfo.ScmdIdSnapMaxDataSize:
                     return Hex((uint)MaxDataSize);
+                case DeviceInfo.FirmwareReferenceKey:
+                    return FirmwareReferenceKey;
+                case DeviceInfo.ScmdIdEfifoVersion:
+                    return Hex(HistoryParser.SupportedVersion);
                 default:
                     return Hex(0);
             }
@@ -329,6 +333,11 @@ namespace Panel
 
         private byte[] GetRecord(SnapMemoryArea area, int index)
         {
+            if (area == SnapMemoryArea.History)
+            {
+                return GetHistorySector(index);
+            }
+
             return _memory.TryGetValue((area, index), out var data) ? data : null;
         }
 
@@ -375,6 +384,8 @@ namespace Panel
                 {
                     return false;
                 }
+
+                Report(PanelEvent.ConfigurationChanged);
             }
 
             _memory[(area, index)] = data;
@@ -390,6 +401,7 @@ namespace Panel
             if (mc.Area == SnapMemoryArea.Config && mc.Index == SnapMemoryPacketBase.AllIndexes)
             {
                 RestoreFactoryState();
+                Report(PanelEvent.Startup);
             }
             else
             {
@@ -410,6 +422,26 @@ namespace Panel
             var blankFile = _modelDevice.Properties.BlankFileName;
             var blankDevice = _deviceService.DeserializeDevice(Model, new ResourceAssets().GetResourceTextAssets(blankFile));
             _memory[(SnapMemoryArea.Config, 0)] = _memoryMapService.Serialize(blankDevice.Config);
+        }
+
+        /// <summary>
+        /// True while the panel listens for the radio frames of new devices (WL).
+        /// </summary>
+        public bool IsListening { get; private set; }
+
+        /// <summary>
+        /// A radio device transmits (its serial number tells its type); a listening panel hears
+        /// the frame and reports it to WF.
+        /// </summary>
+        public void Transmit(uint serialNumber, uint sync = 0, uint resync = 0)
+        {
+            lock (Lock)
+            {
+                if (IsListening)
+                {
+                    _heard = (serialNumber, sync, resync);
+                }
+            }
         }
 
         private SortedDictionary<uint, SnapPacket_WR> Wireless(SnapK_WirelessDeviceType list)

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Domain.Device;
+using Application.Core.Domain.Monitor;
 using Application.Core.MvvmApp.Models.ListModels;
 using Application.Core.MvvmApp.ViewModels;
 using Application.Core.Resources;
@@ -71,15 +72,28 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         [Fact]
         public async Task TheConfigurationIsReadAndWrittenBackThroughTheServer()
         {
-            await AddOsmConnection();
-            Assert.True(await _desktop.WithAnswers(_desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(),
-                p => p.Password = Password, p => (p.SerialNumber, p.Code) = (Serial.ToString(), Code)));
+            await ReadThroughTheServer();
+            var page = _desktop.LeftMenu<ControlPanelSettingsViewModel>();
+            ((TextListItemModel)Row(page, Resource.SimCardPinTemplate.Replace("{0}", "1"))).Value = "4321";
+            page.UpdateContext(Context.CurrentContext);
+            Assert.True(await ConfigurationJobsTests.Write(_desktop));
+            var written = Context.CurrentContext.Config;
 
-            var write = _desktop.RightMenu<WriteConfigurationDialogViewModel>();
-            write.ViewAppearing();
-            Assert.True(await write.StartWriteConfigurationCommand());
+            Assert.True(await _desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand());
+            Holds(written, Context.CurrentContext.Config);
+        }
 
-            Assert.InRange(_panel.Time, DateTime.Now.AddMinutes(-1), DateTime.Now);
+        [Fact]
+        public async Task TheEventsHistoryIsReadThroughTheServer()
+        {
+            await ReadThroughTheServer();
+            _panel.Report(MonitorEventClass.Event, 1, 5);
+
+            var history = _desktop.RightMenu<EventsHistoryViewModelBase>();
+            history.StartConnectionCommand();
+            await PanelDesktop.Until(() => history.SectorCount > 0 && !history.IsReadingHistory);
+
+            Assert.Equal(Resource.MonitorEventEvent_NOTIFICATION__Notifications__CLIP, history.LogEvents.Last().Text);
         }
 
         [Fact]
@@ -96,6 +110,13 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             }
 
             Assert.Equal(Resource.OsmConnectionError, _desktop.Shown<InfoDialogViewModel>().InfoMessage);
+        }
+
+        private async Task ReadThroughTheServer()
+        {
+            await AddOsmConnection();
+            Assert.True(await _desktop.WithAnswers(_desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(),
+                p => p.Password = Password, p => (p.SerialNumber, p.Code) = (Serial.ToString(), Code)));
         }
 
         /// <summary>
