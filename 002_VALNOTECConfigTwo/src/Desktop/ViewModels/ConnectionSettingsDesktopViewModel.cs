@@ -1,5 +1,4 @@
 using System.Linq;
-using Application.Core.Messages;
 using Application.Core.Models;
 using Application.Core.Services;
 using VALNOTEC.Config.Two.Core.ViewModels;
