@@ -52,6 +52,7 @@ namespace VALNOTEC.Config.Two.Desktop
                         case FileExtension.Xml:
                         case FileExtension.Cpx:
                         case FileExtension.Json:
+                        case FileExtension.cfguw:
                             // Configuration files are not loaded here. They are handed to
                             // subscribers of LoadConfigFromArgsMessage.
                             Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new LoadConfigFromArgsMessage(this, args, fileExtension));
@@ -59,6 +60,8 @@ namespace VALNOTEC.Config.Two.Desktop
                         case FileExtension.Srec:
                         case FileExtension.AEufw:
                         case FileExtension.SmartHomeEufw:
+                        case FileExtension.EFIZ:
+                        case FileExtension.Firmware:
                             // If the resolved view model is not the desktop type, the file is
                             // ignored.
                             if (Mvx.IoCProvider.Resolve<IFirmwareUpdateViewModel>() is FirmwareUpdateDesktopViewModel firmwareUpdateDesktopViewModel)
@@ -69,6 +72,8 @@ namespace VALNOTEC.Config.Two.Desktop
                             break;
                         case FileExtension.Bmp:
                         case FileExtension.Png:
+                        case FileExtension.CSV:
+                        case FileExtension.LOG:
                             var eventsWindow = Mvx.IoCProvider.Resolve<IEventsHistoryViewModel>();
                             if (eventsWindow is EventsHistoryDesktopViewModel historyWindow)
                             {

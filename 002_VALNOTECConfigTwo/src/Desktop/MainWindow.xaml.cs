@@ -263,7 +263,7 @@ namespace VALNOTEC.Config.Two.Desktop
         {
             // These run before any question, so they happen even when closing is later cancelled.
             Mvx.IoCProvider.Resolve<IAppConfigurationService>().SaveConfiguration();
-            _context.OpenedViewUpdateContext(canceling: true);
+            _context.OpenedViewUpdateContext(validates: false);
 
             if (!WindowHelper.InStartView)
             {
@@ -277,7 +277,7 @@ namespace VALNOTEC.Config.Two.Desktop
                     // on confirmation Shutdown ends the application instead.
                     e.Cancel = true;
 
-                    if (await _navigationService.Navigate(question) == DialogResult.Cancel)
+                    if (await _navigationService.Navigate(question) == Application.Core.MvvmApp.Utils.DialogResult.Cancel)
                     {
                         e.Cancel = true;
                         return;
@@ -301,7 +301,7 @@ namespace VALNOTEC.Config.Two.Desktop
                     ConfirmationDialogViewModel question = DialogAssistant.AskUser(DialogType.StopControlPanelBeforSaveEvents, null);
                     e.Cancel = true;
 
-                    if (await _navigationService.Navigate(question) == DialogResult.Cancel)
+                    if (await _navigationService.Navigate(question) == Application.Core.MvvmApp.Utils.DialogResult.Cancel)
                     {
                         e.Cancel = true;
                         return;
@@ -333,7 +333,7 @@ namespace VALNOTEC.Config.Two.Desktop
                     if (!await _context.CanLoadNewConfig())
                         return;
 
-                    await ((OpenConfigurationDesktopViewModel)Mvx.IoCProvider.Resolve<IOpenConfigurationViewModel>()).LoadConfiguration(filePath);
+                    await ((OpenConfigurationDesktopViewModel)Mvx.IoCProvider.Resolve<IOpenConfigurationViewModel>()).LoadConfiguration(filePath, null);
                     break;
                 case WindowType.History:
                     // The matching tab is opened first, then the drop is forwarded to the open

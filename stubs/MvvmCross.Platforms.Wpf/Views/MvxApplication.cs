@@ -5,7 +5,7 @@ using MvvmCross.Platforms.Wpf.Core;
 namespace MvvmCross.Platforms.Wpf.Views
 {
     /// <summary>
-    /// When its main window (an MvxWindow) has loaded, builds the application's setup (the one
+    /// When its main window (an MvxWindow) is initialized, builds the application's setup (the one
     /// subclass of MvxWpfSetup in the application's assembly), runs it with the main window as
     /// root, and starts the application.
     /// </summary>

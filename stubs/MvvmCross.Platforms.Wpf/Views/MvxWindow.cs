@@ -7,14 +7,16 @@ using MvvmCross.Views;
 namespace MvvmCross.Platforms.Wpf.Views
 {
     /// <summary>
-    /// Its ViewModel is its DataContext. The main window starts the application when it has
-    /// loaded; the view model hears ViewAppearing/ViewAppeared on load and
-    /// ViewDisappearing/ViewDisappeared when the window closes.
+    /// Its ViewModel is its DataContext. The main window starts the application as soon as its
+    /// XAML is loaded (Initialized), so the container is ready when its constructor goes on. The
+    /// view model hears ViewAppearing/ViewAppeared on load and ViewDisappearing/ViewDisappeared
+    /// when the window closes.
     /// </summary>
     public class MvxWindow : Window, IMvxView
     {
         public MvxWindow()
         {
+            Initialized += OnInitialized;
             Loaded += OnLoaded;
             Closed += OnClosed;
         }
@@ -25,13 +27,16 @@ namespace MvvmCross.Platforms.Wpf.Views
             set => DataContext = value;
         }
 
-        private void OnLoaded(object sender, RoutedEventArgs e)
+        private void OnInitialized(object sender, EventArgs e)
         {
             if (this == System.Windows.Application.Current?.MainWindow)
             {
                 (System.Windows.Application.Current as MvxApplication)?.ApplicationInitialized();
             }
+        }
 
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
             ViewModel?.ViewAppearing();
             ViewModel?.ViewAppeared();
         }

@@ -98,11 +98,8 @@ public class SystemPortsService : ISystemPortsService
         try
         {
             var bluetoothClient = new BluetoothClient();
-            // Discovery runs in the background. The fixed 10-second sleep below is the time it
-            // gets before results are collected, and cancellation does not cut this wait short.
-            var result = bluetoothClient.BeginDiscoverDevices(100, true, true, true, false, null, null);
-            System.Threading.Thread.Sleep(TimeSpan.FromSeconds(10));
-            var deviceInfo = bluetoothClient.EndDiscoverDevices(result);
+            // Discovery blocks until it ends, and cancellation does not cut it short.
+            var deviceInfo = bluetoothClient.DiscoverDevices(100).ToArray();
             for (var i = 0; i < deviceInfo.Length; i++)
             {
                 var device = deviceInfo[i];

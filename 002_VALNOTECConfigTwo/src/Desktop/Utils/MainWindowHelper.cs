@@ -41,35 +41,13 @@ namespace VALNOTEC.Config.Two.Desktop.Utils
 
         public static string[] StartupArgs { get; set; }
         /// <summary>
-        /// True only when the foreground window belongs to this process. It is false when no window
-        /// has focus, which shows as a zero handle.
+        /// True only when the foreground window belongs to this process.
         /// </summary>
-        public static bool IsApplicationActive
-        {
-            get
-            {
-                var activatedHandle = GetForegroundWindow();
-                if (activatedHandle == IntPtr.Zero)
-                {
-                    return false;
-                }
-                var procId = System.Diagnostics.Process.GetCurrentProcess().Id;
-                // The thread id returned by the call is discarded; only the owning process id is
-                // compared.
-                _ = GetWindowThreadProcessId(activatedHandle, out var activeProcId);
-                return activeProcId == procId;
-            }
-        }
+        public static bool IsApplicationActive => Application.Core.Desktop.MainWindowHelper.IsApplicationActive;
 
         #endregion Properties
 
         #region Methods
-
-        [DllImport("user32.dll")]
-        private static extern IntPtr GetForegroundWindow();
-
-        [DllImport("user32.dll")]
-        private static extern int GetWindowThreadProcessId(IntPtr handle, out int processId);
 
         [DllImport("user32.dll")]
         private static extern bool SetForegroundWindow(IntPtr hWnd);

@@ -70,7 +70,7 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
                 result = await _configurationService.LoadConfiguration(emiFile, isEmi, code, displayLoadMessage);
                 if (result)
                 {
-                    _configurationService.UpdateTitle(pathToConfigurationFile, _context.CurrentContext.Type);
+                    _configurationService.UpdateTitle(pathToConfigurationFile, _context.CurrentContext.Type, true);
                 }
             }
             catch (Exception e )
@@ -90,7 +90,7 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
             var result = await _configurationService.LoadConfiguration(emiFile, true, code, displayLoadMessage);
             if (result)
             {
-                _configurationService.UpdateTitle(pathToConfigurationFile, _context.CurrentContext.Type);
+                _configurationService.UpdateTitle(pathToConfigurationFile, _context.CurrentContext.Type, true);
             }
             return result;
         }

@@ -104,7 +104,7 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
             {
                 _messenger.Publish(new SnackBarMessage(this, SnackBarMessageFactory.CorrectMessage(Resource.ConfigurationSavedSuccefully)));
                 _messenger.Publish(new ConfigurationWrittenMessage(this));
-                _configurationService.UpdateTitle(path, _context.CurrentContext.Type);
+                _configurationService.UpdateTitle(path, _context.CurrentContext.Type, true);
             }
             return true;
         }

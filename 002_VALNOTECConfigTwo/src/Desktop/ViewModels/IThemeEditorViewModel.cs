@@ -1,0 +1,9 @@
+namespace VALNOTEC.Config.Two.Desktop.ViewModels
+{
+    /// <summary>
+    /// The theme editor, as Setup registers it.
+    /// </summary>
+    public interface IThemeEditorViewModel
+    {
+    }
+}
