@@ -78,7 +78,7 @@ namespace Application.Core.Desktop.Behaviors
 
 		private bool IsValidLong(string newText)
 		{
-			return Utils.Functions.IsOnlyDigits(newText);
+			return Core.Utils.Functions.IsOnlyDigits(newText);
 		}
 
 		/// <summary>
@@ -87,7 +87,7 @@ namespace Application.Core.Desktop.Behaviors
 		/// </summary>
 		private bool IsValidFloating(string newText, int decimals, out string result)
 		{
-			return Utils.Functions.IsFloatingNumber(newText, out result, decimals);
+			return Core.Utils.Functions.IsFloatingNumber(newText, out result, decimals);
 		}
 	}
 }
