@@ -1,3 +1,5 @@
+using System.Windows;
+using Application.Core.MvvmApp.ViewModels;
 using VALNOTEC.Config.Two.Desktop.Views.DialogViews;
 
 namespace VALNOTEC.Config.Two.Desktop.Views
@@ -7,6 +9,26 @@ namespace VALNOTEC.Config.Two.Desktop.Views
         public PasswordDialogView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// A password box can't be bound: what is typed is handed to the view model here.
+        /// </summary>
+        private void Secret_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (!(DataContext is PasswordDialogViewModel viewModel))
+            {
+                return;
+            }
+
+            if (sender == PasswordField)
+            {
+                viewModel.Password = PasswordField.Password;
+            }
+            else
+            {
+                viewModel.Code = CodeField.Password;
+            }
         }
     }
 }
