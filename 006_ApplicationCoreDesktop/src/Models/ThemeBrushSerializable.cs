@@ -1,12 +1,12 @@
 namespace Application.Core.Desktop.Models
 {
-    /// <summary>
-    /// A theme colour as the theme editor writes it to and reads it from an XML file.
-    /// </summary>
-    public class ThemeBrushSerializable
-    {
-        public string Name { get; set; }
+	/// <summary>
+	/// A theme colour as written to a theme file: its name and its colour as text (#AARRGGBB).
+	/// </summary>
+	public class ThemeBrushSerializable
+	{
+		public string Name { get; set; }
 
-        public string Color { get; set; }
-    }
+		public string Color { get; set; }
+	}
 }

@@ -1,44 +1,48 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using VALNOTEC.Config.Two.Desktop.Models;
 
 namespace Application.Core.Desktop.Utils
 {
-    /// <summary>
-    /// The icons of the application's resources: each DrawingImage whose key starts with "SVG_",
-    /// in the application dictionary or any dictionary merged into it.
-    /// </summary>
-    public static class SvgImageFactory
-    {
-        public static IDictionary<string, SvgImageModel> SvgImages { get; } = new Dictionary<string, SvgImageModel>();
+	/// <summary>
+	/// The icons by name: every DrawingImage in the application's resources whose key starts with
+	/// SVG_. SVG_NoneImage, the blank placeholder, is always there.
+	/// </summary>
+	public static class SvgImageFactory
+	{
+		private const string Prefix = "SVG_";
 
-        /// <summary>
-        /// Reads the icons anew from the current application's resources.
-        /// </summary>
-        public static void GetAllResources()
-        {
-            SvgImages.Clear();
-            if (System.Windows.Application.Current != null)
-            {
-                Collect(System.Windows.Application.Current.Resources);
-            }
-        }
+		public static IDictionary<string, SvgImageModel> SvgImages { get; } = new Dictionary<string, SvgImageModel>
+		{
+			{ "SVG_NoneImage", new SvgImageModel(new DrawingImage(new DrawingGroup())) }
+		};
 
-        private static void Collect(ResourceDictionary dictionary)
-        {
-            foreach (var key in dictionary.Keys)
-            {
-                if (key is string name && name.StartsWith("SVG_") && dictionary[key] is DrawingImage image)
-                {
-                    SvgImages[name] = new SvgImageModel(image);
-                }
-            }
+		public static void GetAllResources()
+		{
+			var resources = System.Windows.Application.Current?.Resources;
+			if (resources == null)
+			{
+				return;
+			}
 
-            foreach (var merged in dictionary.MergedDictionaries)
-            {
-                Collect(merged);
-            }
-        }
-    }
+			foreach (var dictionary in WithMerged(resources))
+			{
+				foreach (DictionaryEntry entry in dictionary)
+				{
+					if (entry.Key is string key && key.StartsWith(Prefix) && entry.Value is DrawingImage image)
+					{
+						SvgImages[key] = new SvgImageModel(image);
+					}
+				}
+			}
+		}
+
+		private static IEnumerable<ResourceDictionary> WithMerged(ResourceDictionary dictionary)
+		{
+			return new[] { dictionary }.Concat(dictionary.MergedDictionaries.SelectMany(WithMerged));
+		}
+	}
 }
