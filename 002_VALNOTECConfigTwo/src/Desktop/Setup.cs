@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
@@ -35,6 +36,7 @@ using MvvmCross.UI;
 using MvvmCross.ViewModels;
 using MvvmCross.Views;
 using NLog;
+using Camera;
 using VALNOTEC.Config.Two.Desktop.Services.UpdateService;
 
 namespace VALNOTEC.Config.Two.Desktop
@@ -222,6 +224,8 @@ namespace VALNOTEC.Config.Two.Desktop
             Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IAssetsService, AssetsDesktopService>();
             Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IThemeService, ThemeService>();
             Mvx.IoCProvider.LazyConstructAndRegisterSingleton<ISmartDeviceService, SmartDeviceService>();
+            // The camera stand-in sees the image files in the Camera folder beside the program.
+            Mvx.IoCProvider.RegisterSingleton<ICamera>(new ImageFileCamera(Path.Combine(AppContext.BaseDirectory, "Camera")));
             
             // Shares the instance created in InitializeAppConfiguration, so the window settings
             // and the rest of the app use one configuration service.

@@ -326,7 +326,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // TryGetDevice.
             length = Functions.SerialNumberLength(wsn);
             _serialNumberControl.UpdateMaxLength(length);
-            _serialNumberControl.Value = serialNumber;
+            // Put in as the view puts a typed serial, so its type is read; that also sets the
+            // field's length back to the typed one.
+            _serialNumberControl.ObservableValue = serialNumber;
         }
 
         public void WirelessDeviceSelectedCommand()
