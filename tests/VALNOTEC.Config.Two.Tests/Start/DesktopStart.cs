@@ -75,8 +75,17 @@ namespace VALNOTEC.Config.Two.Tests.Start
             ioc.LazyConstructAndRegisterSingleton<IInformationSerialPortAdapter, ClosedSerialPort>();
             ioc.RegisterType<ISerialPortChecker, FreeSerialPorts>();
             ioc.RegisterType<IMvxNativeVisibility, PlainVisibility>();
+            RegisterShell(ioc);
 
             new App().Initialize();
+        }
+
+        /// <summary>
+        /// A start that runs the shell's own services and view models registers them here,
+        /// replacing the stand-ins above.
+        /// </summary>
+        protected virtual void RegisterShell(IMvxIoCProvider ioc)
+        {
         }
 
         public Task Start()
