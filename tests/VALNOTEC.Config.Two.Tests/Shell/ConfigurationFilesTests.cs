@@ -9,11 +9,13 @@ using Application.Core.Domain.MemoryMap.Parameters.CPX;
 using Application.Core.MvvmApp.Models.ListModels;
 using Application.Core.Services;
 using MvvmCross;
+using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using VALNOTEC.Config.Two.Core.Services.ConfigurationService;
 using VALNOTEC.Config.Two.Core.ViewModels;
 using VALNOTEC.Config.Two.Core.ViewModels.ConfigurationViewModels;
 using VALNOTEC.Config.Two.Desktop.ViewModels;
+using VALNOTEC.Config.Two.Desktop.ViewModels.ConfigurationViewModels.NewConfigurationViewModels.ImportViews;
 using VALNOTEC.Config.Two.Tests.Start;
 using Xunit;
 
@@ -96,6 +98,23 @@ namespace VALNOTEC.Config.Two.Tests.Shell
             Assert.True(prompt.ErrorVisible);
             await prompt.CloseCommand();
             Assert.False(await wrong);
+        }
+
+        [Fact]
+        public async Task AnEmiChosenInTheMigrationDialogBecomesAConfigurationOfTheChosenModel()
+        {
+            var shell = await StartWithFile(DeviceType.CPX200NB);
+            var migration = (MigrationDesktopViewModel)Mvx.IoCProvider.Resolve<IMigrationViewModel>();
+            var migrated = Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<int, bool>(migration, 0);
+            shell.Answer("first.emi");
+            migration.GetPathToFileCommand();
+            var target = migration.Devices.First(d => d.Type != DeviceType.CPX200NB);
+            migration.SetTargetDeviceCommand(target);
+            migration.MigrateCommand();
+            TypeCode(shell, "135792");
+
+            Assert.True(await migrated);
+            Assert.Equal(target.Type, Context.CurrentContext.Type);
         }
     }
 }

@@ -56,6 +56,20 @@ namespace VALNOTEC.Config.Two.Tests.Start
             return (AppConfigurationDesktop)new Settings(Folder).GetConfiguration();
         }
 
+        /// <summary>
+        /// Waits, a few seconds at most, until the condition holds: the view models go on after a
+        /// dialog closes on the test's synchronization context.
+        /// </summary>
+        public static async System.Threading.Tasks.Task Until(Func<bool> condition)
+        {
+            for (var i = 0; i < 100 && !condition(); i++)
+            {
+                await System.Threading.Tasks.Task.Delay(50);
+            }
+
+            Xunit.Assert.True(condition());
+        }
+
         protected override void RegisterShell(IMvxIoCProvider ioc)
         {
             ioc.RegisterType<IFileService, FileDesktopService>();
