@@ -6,6 +6,7 @@ using Application.Core.DataContext;
 using Application.Core.Domain.Connection;
 using Application.Core.Domain.Device;
 using Application.Core.Domain.MemoryMap.Parameters.CPX;
+using Application.Core.Models;
 using Application.Core.MvvmApp.Models.ListModels;
 using Application.Core.Services;
 using MvvmCross;
@@ -86,6 +87,8 @@ namespace VALNOTEC.Config.Two.Tests.Shell
             var cmi = shell.Answer("saved.cmi");
             Assert.Equal(true, await save.RenavigateAction());
             Assert.NotEqual(File.ReadAllBytes(emi), File.ReadAllBytes(cmi));
+            // A file given on the command line is handed on as a configuration by its kind.
+            Assert.All(new[] { emi, cmi }, path => Assert.Equal(FileExtension.Cpx, Mvx.IoCProvider.Resolve<IFileService>().GetExtensionFromPath(path)));
 
             Assert.True(await open.LoadConfiguration(emi, "246813", false));
             Assert.Equal(AuthorizationType.Admin, Context.CurrentContext.AuthorizationType);
