@@ -31,6 +31,8 @@ namespace Panel
         private readonly ICrcService _crcService = new CrcService();
         private readonly IMemoryMapService _memoryMapService;
         private readonly IDeviceService _deviceService;
+        private readonly IWirelessDeviceService _wirelessDeviceService;
+        private readonly ISmartDeviceService _smartDeviceService;
         private readonly IDevice _modelDevice;
         private readonly List<byte> _received = new List<byte>();
         private readonly Dictionary<(SnapMemoryArea Area, int Index), byte[]> _memory = new Dictionary<(SnapMemoryArea, int), byte[]>();
@@ -49,7 +51,9 @@ namespace Panel
             var binarySerializeService = new BinarySerializeService();
             var context = new DataContext();
             _memoryMapService = new MemoryMapService(binarySerializeService, new CryptographyService(), _crcService);
-            _deviceService = new DeviceService(new WirelessDeviceService(context), _memoryMapService, binarySerializeService, new SmartDeviceService(context));
+            _wirelessDeviceService = new WirelessDeviceService(context);
+            _smartDeviceService = new SmartDeviceService(context);
+            _deviceService = new DeviceService(_wirelessDeviceService, _memoryMapService, binarySerializeService, _smartDeviceService);
             _modelDevice = DeviceFactory.GetBlankDevice(model, true);
 
             Model = model;
@@ -210,6 +214,12 @@ namespace Panel
                 case SnapPacket_RS _:
                     Restart();
                     break;
+                case SnapPacket_SI si:
+                    ReadSectorsInfo(si);
+                    break;
+                case SnapPacket_SS ss:
+                    RunScene(ss);
+                    break;
                 case SnapPacket_FA fa:
                     fa.Result = Restarting ? (bool?)null : _runsSwappedFirmware;
                     break;
@@ -246,7 +256,8 @@ namespace Panel
                     (wf.SerialNumber, wf.Sync, wf.ReSync) = _heard ?? default;
                     break;
                 default:
-                    throw new Refusal('U', "Unknown command " + packet.Command);
+                    HandleSnapL(packet);
+                    break;
             }
         }
 
@@ -387,6 +398,10 @@ namespace Panel
 
                 Report(PanelEvent.ConfigurationChanged);
             }
+            else if (area == SnapMemoryArea.Sector && !IsSector(index, data))
+            {
+                return false;
+            }
 
             _memory[(area, index)] = data;
             return true;
@@ -419,6 +434,8 @@ namespace Panel
             _memory.Clear();
             _incoming.Clear();
             _wireless.Clear();
+            _eventBusDevices.Clear();
+            _smartDevices.Clear();
             var blankFile = _modelDevice.Properties.BlankFileName;
             var blankDevice = _deviceService.DeserializeDevice(Model, new ResourceAssets().GetResourceTextAssets(blankFile));
             _memory[(SnapMemoryArea.Config, 0)] = _memoryMapService.Serialize(blankDevice.Config);

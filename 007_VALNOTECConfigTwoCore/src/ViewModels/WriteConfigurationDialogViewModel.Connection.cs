@@ -26,14 +26,14 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         private readonly WriteConfigurationDialogType _dialogType;
 
         public WriteConfigurationDialogViewModel(
-            WriteConfigurationDialogType dialogType,
             IDataContext context,
             IAppConfigurationService appConfigurationService,
             IConfigurationService configurationService,
             ISerialPortChecker serialPortChecker,
             IDeviceService deviceService,
             IFirmwareService firmwareService,
-            ISnapService snapService)
+            ISnapService snapService,
+            WriteConfigurationDialogType dialogType = WriteConfigurationDialogType.Write)
         {
             _dialogType = dialogType;
             _context = context;

@@ -57,6 +57,18 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         }
 
         /// <summary>
+        /// Waits for the code prompt and answers it.
+        /// </summary>
+        public Task EnterCode(string code)
+        {
+            return Until<PasswordDialogViewModel>(prompt =>
+            {
+                prompt.Code = code;
+                prompt.OkCommand();
+            });
+        }
+
+        /// <summary>
         /// Waits until the condition holds, as long as a job of the program may take.
         /// </summary>
         public static async Task Until(Func<bool> condition)

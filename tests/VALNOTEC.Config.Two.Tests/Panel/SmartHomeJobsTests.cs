@@ -1,0 +1,93 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Application.Core.Domain.Device;
+using Application.Core.Domain.SmartDevices;
+using Application.Core.Domain.Snap.Packets;
+using Application.Core.MvvmApp.Models.ListModels;
+using Application.Core.MvvmApp.ViewModels;
+using Application.Core.Resources;
+using Panel;
+using VALNOTEC.Config.Two.Core.ViewModels;
+using Xunit;
+using static VALNOTEC.Config.Two.Tests.Panel.PanelDesktop;
+
+namespace VALNOTEC.Config.Two.Tests.Panel
+{
+    [Collection("Mvx")]
+    public class SmartHomeJobsTests
+    {
+        private const int DoorSerial = 4711;
+
+        private readonly SimulatedPanel _panel = new SimulatedPanel(DeviceType.CPX300W, 0x00BEEF01, "0200", "2468");
+
+        [Fact]
+        public async Task ASmartDevicePairedOnThePanelIsListedAndUnpairedAgain()
+        {
+            var desktop = new PanelDesktop(_panel);
+            var devices = await Paired(desktop);
+            Assert.Equal((DoorSerial, "Door"), (devices.SmartDeviceViewModels.Single().SmartDevice.SerialNumber, devices.SmartDeviceViewModels.Single().SmartDevice.Name));
+
+            devices.UnpairDeviceCommand();
+            await desktop.EnterCode("2468");
+            await Until(() => _panel.SmartMode == SnapL_ControlPanelMode.ForceUnpair);
+            _panel.SmartDeviceSignals(new SmartDeviceDoorWindow { SerialNumber = DoorSerial });
+
+            await Until(() => devices.SmartDeviceViewModels.Count == 0);
+            Assert.Equal(SnapL_ControlPanelMode.None, _panel.SmartMode);
+        }
+
+        [Fact]
+        public async Task ASmartDevicesParametersAreWrittenAndReadAndAValueOutOfItsRangeIsRefused()
+        {
+            var desktop = new PanelDesktop(_panel);
+            var device = (await Paired(desktop)).SmartDeviceViewModels.Single();
+            var delay = device.AdvancedOptionsGroup.Items.OfType<SliderListItemModel>().First();
+
+            delay.Value = 120;
+            device.WriteDeviceAdvancedCommand();
+            await desktop.EnterCode("2468");
+            await Until(() => desktop.Shown<ProgressDialogViewModel>() == null);
+            delay.Value = 0;
+            device.ReadDeviceAdvancedCommand();
+            await desktop.EnterCode("2468");
+            await Until(() => delay.Value == 120);
+
+            delay.Value = 5000;
+            device.WriteDeviceAdvancedCommand();
+            await desktop.EnterCode("2468");
+            await Until(() => desktop.Shown<ProgressDialogViewModel>()?.ErrorText == Resource.SavingConfigurationFailed);
+        }
+
+        [Fact]
+        public async Task ARemovedSmartDeviceIsGoneFromThePanelAsTheRefreshedListShows()
+        {
+            var desktop = new PanelDesktop(_panel);
+            var devices = await Paired(desktop);
+
+            var removed = devices.RemoveElementsCommand(devices.SmartDeviceViewModels.ToList());
+            await desktop.Until<ConfirmationDialogViewModel>(confirm => confirm.Action1Command());
+            await desktop.EnterCode("2468");
+            Assert.True(await removed);
+            devices.RefreshDeviceCommand();
+            await desktop.EnterCode("2468");
+
+            await Until(() => desktop.Shown<SmartDeviceChangeDialogViewModel>() == null);
+            Assert.Empty(devices.SmartDeviceViewModels);
+        }
+
+        /// <summary>
+        /// Reads the panel and pairs a door sensor through the smart devices page.
+        /// </summary>
+        private async Task<SmartHomeDevicesViewModel> Paired(PanelDesktop desktop)
+        {
+            Assert.True(await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468"));
+            var devices = desktop.LeftMenu<SmartHomeViewModel>().SmartHomeDevicesViewModel;
+            devices.PairDeviceCommand();
+            await desktop.EnterCode("2468");
+            await Until(() => _panel.SmartMode == SnapL_ControlPanelMode.StartPairing);
+            _panel.SmartDeviceSignals(new SmartDeviceDoorWindow { SerialNumber = DoorSerial, Name = "Door", Manufacturer = 0x010F });
+            await Until(() => devices.SmartDeviceViewModels.Count == 1);
+            return devices;
+        }
+    }
+}
