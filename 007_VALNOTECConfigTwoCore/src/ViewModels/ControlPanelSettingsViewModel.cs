@@ -1072,18 +1072,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _accessCodeLength.Value = _context.ObservableDevice.AccessCodeLength;
 
             var config = _context.CurrentContext.Config;
-
-            // IpUtils derives the IP type from the stored address, and that selection then decides
-            // which static fields the handlers show.
-            var complexParameterAddress = _memoryMapService.GetParam<CpxEthernetNetworkParametersAddress>(config).Value;
-            _networkParameterAddress.Value = complexParameterAddress;
-            _networkParameterMask.Value = _memoryMapService.GetParam<CpxEthernetNetworkParametersMask>(config).Value;
-            _networkParameterGate.Value = _memoryMapService.GetParam<CpxEthernetNetworkParametersGate>(config).Value;
-            _networkParameterDns1.Value = _memoryMapService.GetParam<CpxEthernetNetworkParametersDns1>(config).Value;
-            _networkParameterDns2.Value = _memoryMapService.GetParam<CpxEthernetNetworkParametersDns2>(config).Value;
-            _networkParameterIP.SelectedItem = IpUtils.GetIpType(complexParameterAddress);
-
-            _networkParameterIP.SelectedItem = IpUtils.GetIpType(complexParameterAddress);
+            LoadNetworkParameters(config);
 
             _primaryApnName.Value = _memoryMapService.GetParam<CpxPrimaryNameApn>(config).Value;
             _primaryApnUserId.Value = _memoryMapService.GetParam<CpxPrimaryUseIdApn>(config).Value;
@@ -1096,6 +1085,25 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 _backupApnUserId.Value = _memoryMapService.GetParam<CpxBackupUseIdApn>(config).Value;
                 _backupApnUserPassword.Value = _memoryMapService.GetParam<CpxBackupUserPasswordApn>(config).Value;
             }
+        }
+
+        /// <summary>
+        /// The network parameters as the configuration holds them; UpdateContext writes them back,
+        /// so they are loaded with every new configuration and again when the view appears.
+        /// </summary>
+        private void LoadNetworkParameters(global::Application.Core.Domain.MemoryMap.Config config)
+        {
+            // IpUtils derives the IP type from the stored address, and that selection then decides
+            // which static fields the handlers show.
+            var complexParameterAddress = _memoryMapService.GetParam<CpxEthernetNetworkParametersAddress>(config).Value;
+            _networkParameterAddress.Value = complexParameterAddress;
+            _networkParameterMask.Value = _memoryMapService.GetParam<CpxEthernetNetworkParametersMask>(config).Value;
+            _networkParameterGate.Value = _memoryMapService.GetParam<CpxEthernetNetworkParametersGate>(config).Value;
+            _networkParameterDns1.Value = _memoryMapService.GetParam<CpxEthernetNetworkParametersDns1>(config).Value;
+            _networkParameterDns2.Value = _memoryMapService.GetParam<CpxEthernetNetworkParametersDns2>(config).Value;
+            _networkParameterIP.SelectedItem = IpUtils.GetIpType(complexParameterAddress);
+
+            _networkParameterIP.SelectedItem = IpUtils.GetIpType(complexParameterAddress);
         }
 
         /// <summary>
@@ -1119,6 +1127,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             _isDualSim.Checked = globalOptions.IsDualSimEnable;
             _simCard1Pin.Value = _memoryMapService.GetParam<CpxSim1CardPin>(config).Value;
+            LoadNetworkParameters(config);
 
             if (Support.DualSim)
             {

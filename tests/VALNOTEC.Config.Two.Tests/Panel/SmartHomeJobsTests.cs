@@ -1,11 +1,23 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Domain.Device;
+using Application.Core.Domain.Device.CpxDevice;
 using Application.Core.Domain.SmartDevices;
 using Application.Core.Domain.Snap.Packets;
 using Application.Core.MvvmApp.Models.ListModels;
 using Application.Core.MvvmApp.ViewModels;
+using Application.Core.Jallanor.Domain.Actions;
+using Application.Core.Jallanor.Domain.Actions.Types.ZWave;
+using Application.Core.Jallanor.Domain.Events;
+using Application.Core.Jallanor.Domain.Events.Types;
+using Application.Core.Jallanor.Domain.Rules;
+using Application.Core.Jallanor.Domain.Scenes;
 using Application.Core.Resources;
+using MvvmCross;
+using VALNOTEC.Config.Two.Core.ObservableDevice;
+using VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels;
 using Panel;
 using VALNOTEC.Config.Two.Core.ViewModels;
 using Xunit;
@@ -73,6 +85,37 @@ namespace VALNOTEC.Config.Two.Tests.Panel
 
             await Until(() => desktop.Shown<SmartDeviceChangeDialogViewModel>() == null);
             Assert.Empty(devices.SmartDeviceViewModels);
+        }
+
+        [Fact]
+        public async Task TheRulesWrittenAreReadBackEqualAndARunSceneReachesThePanelWithItsActions()
+        {
+            var desktop = new PanelDesktop(_panel);
+            await Paired(desktop);
+            var rule = new JallanorRule
+            {
+                Name = "Night",
+                Events = new List<JallanorEvent> { new TimeEvent { DaysOfWeek = new List<JallanorDayOfWeek> { JallanorDayOfWeek.Monday }, Time = new DateTime(2000, 1, 1, 22, 30, 0) } },
+                Actions = new List<JallanorAction> { new ZWaveActionSwitch { Node = 1, TurnOn = false } }
+            };
+            var smartHome = desktop.LeftMenu<SmartHomeViewModel>();
+            smartHome.SmartHomeRulesViewModel.AddRuleCommand();
+            smartHome.SmartHomeRulesViewModel.SmartHomeRuleViewModels.Single().Initialize(SmartHomeRuleFactory.Get(rule));
+            smartHome.UpdateContext(Context.CurrentContext);
+
+            var write = desktop.RightMenu<WriteConfigurationDialogViewModel>();
+            write.ViewAppearing();
+            ((PasswordTextListItemModel)write.GeneralOptionsGroup[0]).Value = "2468";
+            write.GeneralOptionsGroup[1].Items.OfType<CheckableListItemModel>().Single(i => i.Text == Resource.SmartHomeConfiguration).CheckedObservable = true;
+            Assert.True(await write.StartWriteConfigurationCommand());
+            Assert.True(await desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand());
+            Assert.True(rule.Equals(Assert.Single(((ICpxDevice)Context.CurrentContext).SmartHomeConfiguration.Rules)));
+
+            var scene = Mvx.IoCProvider.IoCConstruct<SmartHomeSceneViewModel>();
+            scene.Initialize(new SmartHomeSceneObservable(new JallanorScene { Name = "Leaving", Actions = new List<JallanorAction> { new ZWaveActionSwitch { Node = 1, TurnOn = true } } }));
+            scene.RunSceneCommand();
+            await Until(() => _panel.ScenesRun.Count == 1);
+            Assert.Contains("ZW SWITCH 1 ON", Assert.Single(_panel.ScenesRun));
         }
 
         /// <summary>
