@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Domain.Device;
 using Application.Core.Domain.MemoryMap.Parameters.CPX;
+using Application.Core.Models;
 using Application.Core.MvvmApp.Models.ListModels;
 using Application.Core.MvvmApp.ViewModels;
 using Application.Core.Resources;
@@ -32,6 +33,21 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             Assert.Equal(Serial, Context.CurrentContext.SerialNumber);
             Assert.Equal(DeviceType.CPX230NWB, Context.ObservableDevice.Type);
             Holds(Blank(DeviceType.CPX230NWB), Context.CurrentContext.Config);
+        }
+
+        [Fact]
+        public async Task AfterThreeWrongCodesEvenTheRightOneIsRefusedAndTheProgramAsksAsForABlockedDevice()
+        {
+            var desktop = new PanelDesktop(_panel);
+            var read = desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand();
+
+            foreach (var code in new[] { "1111", "2222", "2468" })
+            {
+                await desktop.EnterCode(code);
+            }
+
+            Assert.Equal(PasswordDialogType.DeviceTemporarilyBlocked, (await desktop.EnterCode(null)).DialogType);
+            Assert.False(await read);
         }
 
         [Fact]

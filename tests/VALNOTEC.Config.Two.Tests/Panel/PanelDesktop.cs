@@ -32,6 +32,8 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             Start.Start().Wait();
         }
 
+        private PasswordDialogViewModel _answered;
+
         public DesktopStart Start { get; }
 
         public static IDataContext Context => Mvx.IoCProvider.Resolve<IDataContext>();
@@ -57,15 +59,22 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         }
 
         /// <summary>
-        /// Waits for the code prompt and answers it.
+        /// Waits for the next code prompt and answers it with the code (null: the user cancels it);
+        /// gives the prompt.
         /// </summary>
-        public Task EnterCode(string code)
+        public async Task<PasswordDialogViewModel> EnterCode(string code)
         {
-            return Until<PasswordDialogViewModel>(prompt =>
+            await Until(() => Shown<PasswordDialogViewModel>() != null && Shown<PasswordDialogViewModel>() != _answered);
+            _answered = Shown<PasswordDialogViewModel>();
+            if (code == null)
             {
-                prompt.Code = code;
-                prompt.OkCommand();
-            });
+                _answered.CancelCommand();
+                return _answered;
+            }
+
+            _answered.Code = code;
+            _answered.OkCommand();
+            return _answered;
         }
 
         /// <summary>
@@ -102,22 +111,11 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         /// </summary>
         public async Task<T> WithCodes<T>(Task<T> job, params string[] codes)
         {
-            var next = 0;
-            PasswordDialogViewModel answered = null;
-            while (!job.IsCompleted)
+            foreach (var code in codes)
             {
-                var prompt = Shown<PasswordDialogViewModel>();
-                if (prompt != null && prompt != answered)
-                {
-                    answered = prompt;
-                    prompt.Code = codes[next++];
-                    prompt.OkCommand();
-                }
-
-                await Task.Delay(20);
+                await EnterCode(code);
             }
 
-            Assert.Equal(codes.Length, next);
             return await job;
         }
 
