@@ -5,6 +5,7 @@
 // of Domain.Snap.Packets.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Application.Core.DataContext;
 using Application.Core.Domain.Device;
@@ -439,6 +440,24 @@ namespace Panel
             var blankFile = _modelDevice.Properties.BlankFileName;
             var blankDevice = _deviceService.DeserializeDevice(Model, new ResourceAssets().GetResourceTextAssets(blankFile));
             _memory[(SnapMemoryArea.Config, 0)] = _memoryMapService.Serialize(blankDevice.Config);
+
+            // A control panel leaves the factory with its administrator (default code) as its only
+            // user: one record of the user table, or user record 0 for the newer user commands.
+            var support = _modelDevice.Properties.Support;
+            if (support.Users)
+            {
+                var administrator = UserFactory.GetBasicUser(UserFactory.GetAdministrator(_modelDevice.Counts.Partitions, 4));
+                administrator.SupportsName = support.UserNewSnapCommands || support.UserName;
+                using (var stream = new MemoryStream())
+                {
+                    using (var writer = new BinaryWriter(stream))
+                    {
+                        administrator.Serialize(writer);
+                    }
+
+                    _memory[(support.UserNewSnapCommands ? SnapMemoryArea.User : SnapMemoryArea.UserTable, support.UserNewSnapCommands ? administrator.Id : 0)] = stream.ToArray();
+                }
+            }
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Domain.Device;
+using Application.Core.Domain.Device.CpxDevice;
 using Application.Core.Domain.MemoryMap.Parameters.CPX;
 using Application.Core.Models;
 using Application.Core.MvvmApp.Models.ListModels;
@@ -60,6 +61,30 @@ namespace VALNOTEC.Config.Two.Tests.Panel
 
             Assert.Equal("4321", Mvx.IoCProvider.Resolve<IMemoryMapService>().GetParam<CpxSim1CardPin>(Context.CurrentContext.Config).Value);
             Holds(written, Context.CurrentContext.Config);
+        }
+
+        [Theory]
+        [InlineData(DeviceType.CPX230NWB)]
+        [InlineData(DeviceType.CPX300W)]
+        public async Task AUserAddedOnTheUsersPageIsWrittenToThePanelAndReadBack(DeviceType model)
+        {
+            var desktop = new PanelDesktop(new SimulatedPanel(model, Serial, "0105", "2468"));
+            await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
+            var page = desktop.LeftMenu<UsersViewModel>();
+            page.AddUserCommand();
+            var code = new string('5', Context.ObservableDevice.AccessCodeLength);
+            ((TextListItemModel)Row(page.UserViewModels.Last(), Resource.Name)).ObservableValue = "Anna";
+            ((TextListItemModel)Row(page.UserViewModels.Last(), Resource.AccessCode)).ObservableValue = code;
+            page.UpdateContext(Context.CurrentContext);
+
+            var write = desktop.RightMenu<WriteConfigurationDialogViewModel>();
+            write.ViewAppearing();
+            ((PasswordTextListItemModel)write.GeneralOptionsGroup[0]).Value = "2468";
+            write.GeneralOptionsGroup[1].Items.OfType<CheckableListItemModel>().First(i => i.Text.StartsWith(Resource.Users)).CheckedObservable = true;
+            Assert.True(await write.StartWriteConfigurationCommand());
+            Assert.True(await desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand());
+
+            Assert.Contains(((ICpxDevice)Context.CurrentContext).Users, u => u.Name == "Anna" && u.Code == code);
         }
 
         [Fact]
