@@ -1,7 +1,7 @@
 // Stands in for the device: a simulated control panel or transmitter of a supported model. It is
-// the device's configuration port (ISerialPortAdapter; its information port is InformationPort): each SNAP request frame written to it is
-// answered, from the request and the state the panel keeps, by an answer frame that the next Read
-// returns. Frames are built and checked by SnapService's own frame code, payloads by the packets
+// the device's configuration port (ISerialPortAdapter; its information port is InformationPort):
+// each SNAP request frame written to it is answered, from the request and the state the panel
+// keeps, by an answer frame that the next Read returns. Frames are built and checked by SnapService's own frame code, payloads by the packets
 // of Domain.Snap.Packets.
 using System;
 using System.Collections.Generic;
@@ -44,8 +44,8 @@ namespace Panel
         private DateTime _blockedUntil;
 
         /// <summary>
-        /// A panel as it leaves the factory: its model's blank configuration, no users and no
-        /// radio devices. The firmware version is the text DI reports (hexadecimal digits).
+        /// A panel as it leaves the factory: its model's blank configuration, the administrator as
+        /// its only user, no radio or smart devices. The firmware version is the text DI reports (hexadecimal digits).
         /// </summary>
         public SimulatedPanel(DeviceType model, uint serialNumber, string firmwareVersion, string accessCode)
         {
