@@ -139,9 +139,16 @@ namespace Application.Core.Services
             throw new OsmClientException(Resource.SmartActionOsmServerConnectionNotSupported);
         }
 
+        /// <summary>
+        /// The view models end an OSM connection without waiting for it; it waits for a job that has
+        /// started since, so it never closes that job's connection.
+        /// </summary>
         public void EndConnection(bool isSetDiagnosticModeRequest = true)
         {
-            _snap.EndConnection(isSetDiagnosticModeRequest);
+            lock (_port)
+            {
+                _snap.EndConnection(isSetDiagnosticModeRequest);
+            }
         }
 
         /// <summary>
@@ -151,33 +158,36 @@ namespace Application.Core.Services
         /// </summary>
         private object Run(ConnectionInputModel inputModel, Func<object> job)
         {
-            var feedback = inputModel.ConnectionFeedback;
-            feedback.GetSnapCode = serialNumber => Task.FromResult(_appConfiguration.GetOsmDeviceCode());
-            while (true)
+            lock (_port)
             {
-                inputModel.Token.ThrowIfCancellationRequested();
-                _port.Connection = _appConfiguration.GetOsmConnectionParams();
-                _port.LoginError = null;
-                try
+                var feedback = inputModel.ConnectionFeedback;
+                feedback.GetSnapCode = serialNumber => Task.FromResult(_appConfiguration.GetOsmDeviceCode());
+                while (true)
                 {
-                    return job();
-                }
-                catch (Exception) when (_port.LoginError is OsmClientException)
-                {
-                    throw _port.LoginError;
-                }
-                catch (Exception) when (_port.LoginError is WrongOsmPaswordException && feedback.GetOsmPassword != null)
-                {
-                    _appConfiguration.SetOsmPassword(feedback.GetOsmPassword().Result ?? throw new OperationCanceledException());
-                }
-                catch (Exception e) when ((_port.LoginError is ConnectionException || e is WrongCodeException || e is DeviceTemporarilyBlockedException) && feedback.GetOsmData != null)
-                {
-                    var data = feedback.GetOsmData(_port.LoginError ?? e).Result ?? throw new OperationCanceledException();
-                    _appConfiguration.SetOsmSerial(data.SerialNumber);
-                    _appConfiguration.SetOsmDeviceCode(data.DeviceCode);
-                    if (data.Devicetype != OsmDeviceType.None)
+                    inputModel.Token.ThrowIfCancellationRequested();
+                    _port.Connection = _appConfiguration.GetOsmConnectionParams();
+                    _port.LoginError = null;
+                    try
                     {
-                        _appConfiguration.SetOsmDeviceType(data.Devicetype);
+                        return job();
+                    }
+                    catch (Exception) when (_port.LoginError is OsmClientException)
+                    {
+                        throw _port.LoginError;
+                    }
+                    catch (Exception) when (_port.LoginError is WrongOsmPaswordException && feedback.GetOsmPassword != null)
+                    {
+                        _appConfiguration.SetOsmPassword(feedback.GetOsmPassword().Result ?? throw new OperationCanceledException());
+                    }
+                    catch (Exception e) when ((_port.LoginError is ConnectionException || e is WrongCodeException || e is DeviceTemporarilyBlockedException) && feedback.GetOsmData != null)
+                    {
+                        var data = feedback.GetOsmData(_port.LoginError ?? e).Result ?? throw new OperationCanceledException();
+                        _appConfiguration.SetOsmSerial(data.SerialNumber);
+                        _appConfiguration.SetOsmDeviceCode(data.DeviceCode);
+                        if (data.Devicetype != OsmDeviceType.None)
+                        {
+                            _appConfiguration.SetOsmDeviceType(data.Devicetype);
+                        }
                     }
                 }
             }

@@ -97,22 +97,26 @@ namespace OsmServer
                     return;
                 }
 
-                panel.OpenPort();
-                var buffer = new byte[4096];
-                var socket = client.Client;
-                // Until the client closes the connection: its bytes to the panel, the panel's to it.
-                while (!(socket.Poll(10000, SelectMode.SelectRead) && socket.Available == 0))
+                // One session at a time talks to a panel: a new one waits until the last has closed.
+                lock (panel)
                 {
-                    if (socket.Available > 0)
+                    panel.OpenPort();
+                    var buffer = new byte[4096];
+                    var socket = client.Client;
+                    // Until the client closes the connection: its bytes to the panel, the panel's to it.
+                    while (!(socket.Poll(10000, SelectMode.SelectRead) && socket.Available == 0))
                     {
-                        panel.Write(buffer.Take(stream.Read(buffer, 0, buffer.Length)).ToArray());
+                        if (socket.Available > 0)
+                        {
+                            panel.Write(buffer.Take(stream.Read(buffer, 0, buffer.Length)).ToArray());
+                        }
+
+                        var answerBytes = panel.Read();
+                        stream.Write(answerBytes, 0, answerBytes.Length);
                     }
 
-                    var answerBytes = panel.Read();
-                    stream.Write(answerBytes, 0, answerBytes.Length);
+                    panel.Close();
                 }
-
-                panel.Close();
             }
         }
     }

@@ -1,10 +1,11 @@
 // Stands in for the device: a simulated control panel or transmitter of a supported model. It is
-// the device's configuration port (ISerialPortAdapter; its information port is InformationPort): each SNAP request frame written to it is
-// answered, from the request and the state the panel keeps, by an answer frame that the next Read
-// returns. Frames are built and checked by SnapService's own frame code, payloads by the packets
+// the device's configuration port (ISerialPortAdapter; its information port is InformationPort):
+// each SNAP request frame written to it is answered, from the request and the state the panel
+// keeps, by an answer frame that the next Read returns. Frames are built and checked by SnapService's own frame code, payloads by the packets
 // of Domain.Snap.Packets.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Application.Core.DataContext;
 using Application.Core.Domain.Device;
@@ -31,6 +32,8 @@ namespace Panel
         private readonly ICrcService _crcService = new CrcService();
         private readonly IMemoryMapService _memoryMapService;
         private readonly IDeviceService _deviceService;
+        private readonly IWirelessDeviceService _wirelessDeviceService;
+        private readonly ISmartDeviceService _smartDeviceService;
         private readonly IDevice _modelDevice;
         private readonly List<byte> _received = new List<byte>();
         private readonly Dictionary<(SnapMemoryArea Area, int Index), byte[]> _memory = new Dictionary<(SnapMemoryArea, int), byte[]>();
@@ -41,15 +44,17 @@ namespace Panel
         private DateTime _blockedUntil;
 
         /// <summary>
-        /// A panel as it leaves the factory: its model's blank configuration, no users and no
-        /// radio devices. The firmware version is the text DI reports (hexadecimal digits).
+        /// A panel as it leaves the factory: its model's blank configuration, the administrator as
+        /// its only user, no radio or smart devices. The firmware version is the text DI reports (hexadecimal digits).
         /// </summary>
         public SimulatedPanel(DeviceType model, uint serialNumber, string firmwareVersion, string accessCode)
         {
             var binarySerializeService = new BinarySerializeService();
             var context = new DataContext();
             _memoryMapService = new MemoryMapService(binarySerializeService, new CryptographyService(), _crcService);
-            _deviceService = new DeviceService(new WirelessDeviceService(context), _memoryMapService, binarySerializeService, new SmartDeviceService(context));
+            _wirelessDeviceService = new WirelessDeviceService(context);
+            _smartDeviceService = new SmartDeviceService(context);
+            _deviceService = new DeviceService(_wirelessDeviceService, _memoryMapService, binarySerializeService, _smartDeviceService);
             _modelDevice = DeviceFactory.GetBlankDevice(model, true);
 
             Model = model;
@@ -210,6 +215,12 @@ namespace Panel
                 case SnapPacket_RS _:
                     Restart();
                     break;
+                case SnapPacket_SI si:
+                    ReadSectorsInfo(si);
+                    break;
+                case SnapPacket_SS ss:
+                    RunScene(ss);
+                    break;
                 case SnapPacket_FA fa:
                     fa.Result = Restarting ? (bool?)null : _runsSwappedFirmware;
                     break;
@@ -246,7 +257,8 @@ namespace Panel
                     (wf.SerialNumber, wf.Sync, wf.ReSync) = _heard ?? default;
                     break;
                 default:
-                    throw new Refusal('U', "Unknown command " + packet.Command);
+                    HandleSnapL(packet);
+                    break;
             }
         }
 
@@ -387,6 +399,10 @@ namespace Panel
 
                 Report(PanelEvent.ConfigurationChanged);
             }
+            else if (area == SnapMemoryArea.Sector && !IsSector(index, data))
+            {
+                return false;
+            }
 
             _memory[(area, index)] = data;
             return true;
@@ -419,9 +435,29 @@ namespace Panel
             _memory.Clear();
             _incoming.Clear();
             _wireless.Clear();
+            _eventBusDevices.Clear();
+            _smartDevices.Clear();
             var blankFile = _modelDevice.Properties.BlankFileName;
             var blankDevice = _deviceService.DeserializeDevice(Model, new ResourceAssets().GetResourceTextAssets(blankFile));
             _memory[(SnapMemoryArea.Config, 0)] = _memoryMapService.Serialize(blankDevice.Config);
+
+            // A control panel leaves the factory with its administrator (default code) as its only
+            // user: one record of the user table, or user record 0 for the newer user commands.
+            var support = _modelDevice.Properties.Support;
+            if (support.Users)
+            {
+                var administrator = UserFactory.GetBasicUser(UserFactory.GetAdministrator(_modelDevice.Counts.Partitions, 4));
+                administrator.SupportsName = support.UserNewSnapCommands || support.UserName;
+                using (var stream = new MemoryStream())
+                {
+                    using (var writer = new BinaryWriter(stream))
+                    {
+                        administrator.Serialize(writer);
+                    }
+
+                    _memory[(support.UserNewSnapCommands ? SnapMemoryArea.User : SnapMemoryArea.UserTable, support.UserNewSnapCommands ? administrator.Id : 0)] = stream.ToArray();
+                }
+            }
         }
 
         /// <summary>

@@ -36,6 +36,8 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             Start.Start().Wait();
         }
 
+        private PasswordDialogViewModel _answered;
+
         public DesktopStart Start { get; }
 
         public static IDataContext Context => Mvx.IoCProvider.Resolve<IDataContext>();
@@ -58,6 +60,34 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         {
             await Until(() => Shown<T>() != null);
             act(Shown<T>());
+        }
+
+        /// <summary>
+        /// Waits for the next code prompt and answers it with the code (null: the user cancels it);
+        /// gives the prompt.
+        /// </summary>
+        public Task<PasswordDialogViewModel> EnterCode(string code)
+        {
+            return Answer(code == null ? null : prompt => prompt.Code = code);
+        }
+
+        /// <summary>
+        /// Waits for the next prompt and fills it with the answer (null: the user cancels it);
+        /// gives the prompt.
+        /// </summary>
+        public async Task<PasswordDialogViewModel> Answer(Action<PasswordDialogViewModel> answer)
+        {
+            await Until(() => Shown<PasswordDialogViewModel>() != null && Shown<PasswordDialogViewModel>() != _answered);
+            _answered = Shown<PasswordDialogViewModel>();
+            if (answer == null)
+            {
+                _answered.CancelCommand();
+                return _answered;
+            }
+
+            answer(_answered);
+            _answered.OkCommand();
+            return _answered;
         }
 
         /// <summary>
@@ -103,22 +133,11 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         /// </summary>
         public async Task<T> WithAnswers<T>(Task<T> job, params Action<PasswordDialogViewModel>[] answers)
         {
-            var next = 0;
-            PasswordDialogViewModel answered = null;
-            while (!job.IsCompleted)
+            foreach (var answer in answers)
             {
-                var prompt = Shown<PasswordDialogViewModel>();
-                if (prompt != null && prompt != answered)
-                {
-                    answered = prompt;
-                    answers[next++](prompt);
-                    prompt.OkCommand();
-                }
-
-                await Task.Delay(20);
+                await Answer(answer);
             }
 
-            Assert.Equal(answers.Length, next);
             return await job;
         }
 
