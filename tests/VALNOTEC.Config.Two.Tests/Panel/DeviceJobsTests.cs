@@ -1,11 +1,11 @@
-using System.Collections.Generic;
+using System;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Domain.Device;
 using Application.Core.Domain.Device.CpxDevice;
 using Application.Core.Domain.Monitor;
-using Application.Core.Interfaces.SerialPort;
-using Application.Core.Models;
 using Application.Core.Resources;
 using Application.Core.Utils;
 using Application.Core.Services;
@@ -16,6 +16,9 @@ using MvvmCross.Plugin.Messenger;
 using VALNOTEC.Config.Two.Core.Messages;
 using Panel;
 using VALNOTEC.Config.Two.Core.ViewModels;
+using VALNOTEC.Config.Two.Desktop.ViewModels;
+using VALNOTEC.Config.Two.Desktop.ViewModels.CommunicationViewModels.ControlPanelStatusViewModels;
+using VALNOTEC.Config.Two.Desktop.ViewModels.CommunicationViewModels.EventsHistoryViewModels;
 using Xunit;
 
 namespace VALNOTEC.Config.Two.Tests.Panel
@@ -36,11 +39,15 @@ namespace VALNOTEC.Config.Two.Tests.Panel
                 _panel.Report(MonitorEventClass.Event, 1, 5);
             }
 
-            var history = desktop.RightMenu<EventsHistoryViewModelBase>();
+            var history = desktop.RightMenu<EventsHistoryDesktopViewModel>();
             history.StartConnectionCommand();
             await PanelDesktop.Until(() => history.SectorCount > 0 && !history.IsReadingHistory);
 
             Assert.Equal(2, history.SectorCount);
+            var elg = desktop.Start.Answer("history.elg");
+            await history.SaveToFileCommand();
+            await history.ImportFromFile(elg);
+
             Assert.Equal(new[]
             {
                 Resource.MonitorEventEvent_NOTIFICATION__Notifications__TIME_UPDATE, Resource.MonitorEventEvent_NOTIFICATION__Notifications__CONFIGURATION_CHANGED,
@@ -53,9 +60,9 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         public async Task ASentFirmwareRestartsThePanelWithTheNewVersion()
         {
             var desktop = new PanelDesktop(_panel);
-            var update = Mvx.IoCProvider.IoCConstruct<FirmwareUpdate>();
+            var update = desktop.RightMenu<FirmwareUpdateDesktopViewModel>();
 
-            await update.Send(SimulatedPanel.BuildFirmware("CPX230NWB", 0x00020300, new byte[3000]));
+            await Send(desktop, update, "new.efi", path => File.WriteAllBytes(path, SimulatedPanel.BuildFirmware("CPX230NWB", 0x00020300, new byte[3000])));
 
             Assert.True(update.IsFinished);
             Assert.True(await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468"));
@@ -65,16 +72,25 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         [Fact]
         public async Task ADamagedFirmwareOrAPackWithoutThePanelsFirmwareIsRefused()
         {
-            new PanelDesktop(_panel);
-            var update = Mvx.IoCProvider.IoCConstruct<FirmwareUpdate>();
+            var desktop = new PanelDesktop(_panel);
+            var update = desktop.RightMenu<FirmwareUpdateDesktopViewModel>();
             var firmware = SimulatedPanel.BuildFirmware("CPX230NWB", 0x00020300, new byte[100]);
             firmware[50] ^= 0xFF;
 
-            await update.Send(firmware);
+            await Send(desktop, update, "damaged.efi", path => File.WriteAllBytes(path, firmware));
             Assert.Equal(Resource.ProblemWithFirmwareUpdate, update.ErrorText);
 
-            var file = new FirmwarePackFile { IdReferenceKey = "CPX200NB", FilePath = "cpx200nb.bin" };
-            await update.Send(null, new FirmwarePack(new FirmwarePackManifest(), new Dictionary<FirmwarePackFile, byte[]> { { file, firmware } }));
+            await Send(desktop, update, "other.efi2", path =>
+            {
+                using var pack = ZipFile.Open(path, ZipArchiveMode.Create);
+                using (var manifest = new StreamWriter(pack.CreateEntry("manifest.json").Open()))
+                {
+                    manifest.Write("{\"Familes\":[{\"Files\":[{\"IdReferenceKey\":\"CPX200NB\",\"FilePath\":\"cpx200nb.bin\"}]}]}");
+                }
+
+                using var file = pack.CreateEntry("cpx200nb.bin").Open();
+                file.Write(firmware);
+            });
             Assert.Equal(Resource.NoFirmwareForDevice, update.ErrorText);
             Assert.False(update.IsFinished);
         }
@@ -87,6 +103,8 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             desktop.LeftMenu<ZonesAndDevicesViewModel>();
             Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new NewZoneOrDeviceMessage(this, new NewWiredInput { Name = "Hall", ZoneNumber = 1 }));
             var monitor = desktop.RightMenu<ControlPanelViewModel>();
+            var file = desktop.Start.Answer("monitor.csv");
+            ((ControlPanelLogDesktopViewModel)monitor.LogViewModel).IsFileLogging = true;
             monitor.StartConnectionCommand();
 
             _panel.Report(MonitorEventClass.State, (byte)MonitorDeviceState.Violation, 2);
@@ -94,10 +112,12 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             var log = Mvx.IoCProvider.Resolve<IMonitorService>();
             await PanelDesktop.Until(() => monitor.EventsCount == 2 && log.GetLogEvents(e => true).Any());
             monitor.StopConnection();
+            ((ControlPanelLogDesktopViewModel)monitor.LogViewModel).IsFileLogging = false;
 
             Assert.Equal((DeviceType.CPX230NWB.EnumDescriptionToString(), Serial.ToString()), (monitor.DeviceType, monitor.SerialNumber));
             Assert.Equal("2. Hall: " + MonitorDeviceState.Violation.EnumDescriptionToString(), Assert.Single(monitor.Devices).Text);
             Assert.Equal(Resource.MonitorEventEvent_NOTIFICATION__Notifications__CLIP, Assert.Single(log.GetLogEvents(e => e.ShowOnLog)).Text);
+            Assert.Equal(log.GetLogEvents(e => e.SaveToFile).Select(e => e.ToStringCSV()), File.ReadAllLines(file));
         }
 
         [Fact]
@@ -128,20 +148,14 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         }
 
         /// <summary>
-        /// The firmware update as the desktop view model runs it.
+        /// Writes the file, chooses it in the file dialog and runs the update until it ends.
         /// </summary>
-        private class FirmwareUpdate : FirmwareUpdateBaseViewModel
+        private static async Task Send(PanelDesktop desktop, FirmwareUpdateDesktopViewModel update, string fileName, Action<string> write)
         {
-            public FirmwareUpdate(IAppConfigurationService appConfigurationService, IFirmwareService firmwareService, ISerialPortChecker serialPortChecker)
-                : base(appConfigurationService, firmwareService, serialPortChecker)
-            {
-            }
-
-            public Task Send(byte[] firmware, FirmwarePack firmwarePack = null)
-            {
-                UpdateSteps();
-                return Update(firmware, firmwarePack);
-            }
+            write(desktop.Start.Answer(fileName));
+            update.GetPathToFileCommand();
+            update.UpdateCommand();
+            await PanelDesktop.Until(() => !update.InProgress);
         }
     }
 }

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Application.Core.Desktop.Services;
 using Application.Core.Domain.Connection;
 using Application.Core.Domain.Localization;
 using Application.Core.Interfaces;
@@ -12,6 +13,7 @@ using Application.Core.Interfaces.SerialPort;
 using Application.Core.MvvmApp.Services;
 using Application.Core.MvvmApp.ViewModels;
 using Application.Core.Services;
+using Camera;
 using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.IoC;
@@ -29,17 +31,29 @@ using VALNOTEC.Config.Two.Core.ViewModels;
 using VALNOTEC.Config.Two.Core.ViewModels.AddConnectionViewModels;
 using VALNOTEC.Config.Two.Core.ViewModels.ConfigurationViewModels;
 using VALNOTEC.Config.Two.Core.ViewModels.LeftMenuViewModels.CpxViewModels.HardwareViewModels.SmartHomeViewModels;
+using VALNOTEC.Config.Two.Desktop.ViewModels;
+using VALNOTEC.Config.Two.Desktop.ViewModels.CommunicationViewModels.ControlPanelStatusViewModels;
+using VALNOTEC.Config.Two.Desktop.ViewModels.CommunicationViewModels.EventsHistoryViewModels;
+using VALNOTEC.Config.Two.Desktop.ViewModels.ConfigurationViewModels.NewConfigurationViewModels.ImportViews;
+using VALNOTEC.Config.Two.Desktop.ViewModels.LeftMenuViewModels.CpxViewModels.HardwareViewModels.SmartHomeViewModels;
+using VALNOTEC.Config.Two.Desktop.ViewModels.OthersViewModels.InfoViewModels;
 
 namespace VALNOTEC.Config.Two.Tests.Start
 {
     /// <summary>
     /// Starts the core as the desktop shell does: the framework services, the services and view
-    /// models Setup registers (the desktop-only ones by the small stand-ins below), then
+    /// models Setup registers (the shell's own view models and file service; the settings, the
+    /// connection list and what needs a window by the small stand-ins below), then
     /// App.Initialize and the app start, shown by a presenter that tells when the main view is up.
+    /// The file dialogs answer with the paths queued by Answer, in a folder of their own.
     /// </summary>
     public class DesktopStart : IMvxViewPresenter
     {
         public List<IMvxViewModel> Shown { get; } = new List<IMvxViewModel>();
+
+        public string Folder { get; } = Directory.CreateTempSubdirectory("shell").FullName;
+
+        private readonly Queue<string> _answers = new Queue<string>();
 
         public DesktopStart(ConnectionType connectionType = ConnectionType.SpProg)
         {
@@ -50,8 +64,8 @@ namespace VALNOTEC.Config.Two.Tests.Start
             ioc.RegisterSingleton<IMvxViewModelLoader>(new MvxViewModelLoader());
             ioc.RegisterSingleton<IMvxViewPresenter>(this);
 
-            ioc.RegisterType<IFileService, LocalFileService>();
-            ioc.RegisterType<IWindowsDialogService, CancelledDialogService>();
+            ioc.RegisterType<IFileService, FileDesktopService>();
+            ioc.RegisterSingleton<IWindowsDialogService>(new FolderDialogs(_answers));
             ioc.RegisterType<ILanguageService, LanguageService>();
             ioc.RegisterType<IApplicationService, ApplicationService>();
             ioc.RegisterType<IColorService, NoThemeColorService>();
@@ -59,18 +73,19 @@ namespace VALNOTEC.Config.Two.Tests.Start
             ioc.LazyConstructAndRegisterSingleton<ILoggerService, NoFileLoggerService>();
             ioc.LazyConstructAndRegisterSingleton<IAssetsService, AssetsService>();
             ioc.LazyConstructAndRegisterSingleton<ISmartDeviceService, SmartDeviceService>();
+            ioc.RegisterSingleton<ICamera>(new ImageFileCamera(Path.Combine(AppContext.BaseDirectory, "Camera")));
             ioc.RegisterSingleton<IAppConfigurationService>(new AppConfigurationService(connectionType));
-            ioc.RegisterType<IApplicationSettingsViewModel, ApplicationSettingsViewModel>();
+            ioc.RegisterType<IApplicationSettingsViewModel, ApplicationSettingsDesktopViewModel>();
             ioc.RegisterType<IConnectionSettingsViewModel, ConnectionSettingsViewModel>();
-            ioc.RegisterType<ISaveConfigurationViewModel, SaveConfigurationViewModel>();
-            ioc.RegisterType<IOpenConfigurationViewModel, OpenConfigurationViewModel>();
-            ioc.RegisterType<IFirmwareUpdateViewModel, FirmwareUpdateViewModel>();
-            ioc.RegisterType<IEventsHistoryViewModel, EventsHistoryViewModel>();
-            ioc.RegisterType<IControlPanelLogViewModel, ControlPanelLogViewModel>();
-            ioc.RegisterType<IReportIssueViewModel, ReportIssueViewModel>();
-            ioc.RegisterType<IMigrationViewModel, MigrationViewModel>();
-            ioc.RegisterType<ISmartHomeViewModel, SmartHomeViewModel>();
-            ioc.RegisterType<IAddZoneOrDeviceDialogViewModel, AddZoneOrDeviceDialogViewModel>();
+            ioc.RegisterType<ISaveConfigurationViewModel, SaveConfigurationDesktopViewModel>();
+            ioc.RegisterType<IOpenConfigurationViewModel, OpenConfigurationDesktopViewModel>();
+            ioc.RegisterType<IFirmwareUpdateViewModel, FirmwareUpdateDesktopViewModel>();
+            ioc.RegisterType<IEventsHistoryViewModel, EventsHistoryDesktopViewModel>();
+            ioc.RegisterType<IControlPanelLogViewModel, ControlPanelLogDesktopViewModel>();
+            ioc.RegisterType<IReportIssueViewModel, ReportIssueDesktopViewModel>();
+            ioc.RegisterType<IMigrationViewModel, MigrationDesktopViewModel>();
+            ioc.RegisterType<ISmartHomeViewModel, SmartHomeDesktopViewModel>();
+            ioc.RegisterType<IAddZoneOrDeviceDialogViewModel, AddZoneOrDeviceDialogDesktopViewModel>();
             ioc.RegisterSingleton<IAddConnectionViewModel>(ioc.IoCConstruct<AddConnectionViewModel>());
             ioc.LazyConstructAndRegisterSingleton<ISerialPortAdapter, ClosedSerialPort>();
             ioc.LazyConstructAndRegisterSingleton<IInformationSerialPortAdapter, ClosedSerialPort>();
@@ -87,6 +102,17 @@ namespace VALNOTEC.Config.Two.Tests.Start
         /// </summary>
         protected virtual void RegisterShell(IMvxIoCProvider ioc)
         {
+        }
+
+        /// <summary>
+        /// The next file dialog answers with this file of the folder; a dialog with no answer
+        /// queued is cancelled.
+        /// </summary>
+        public string Answer(string fileName)
+        {
+            var path = Path.Combine(Folder, fileName);
+            _answers.Enqueue(path);
+            return path;
         }
 
         public Task Start()
@@ -154,29 +180,6 @@ namespace VALNOTEC.Config.Two.Tests.Start
             public override byte[] GetFileAssets(string assetName) => File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, assetName));
 
             public override string GetFileTextAssets(string assetName) => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, assetName));
-        }
-
-        private class LocalFileService : IFileService
-        {
-            public Application.Core.Models.FileExtension GetExtensionFromPath(string path) =>
-                Enum.Parse<Application.Core.Models.FileExtension>(Path.GetExtension(path).TrimStart('.'), true);
-
-            public DateTime? GetLastWriteTime(string path) => File.Exists(path) ? File.GetLastWriteTime(path) : (DateTime?)null;
-
-            public byte[] LoadBinaryFile(string path) => File.ReadAllBytes(path);
-
-            public string LoadTextFile(string path) => File.ReadAllText(path);
-
-            public void SaveBinaryFile(string path, byte[] data) => File.WriteAllBytes(path, data);
-
-            public void SaveTextFile(string path, string text) => File.WriteAllText(path, text);
-        }
-
-        private class CancelledDialogService : IWindowsDialogService
-        {
-            public string GetPathToFileOpen(IEnumerable<string> filters, string defaultExtension, string fileName = null) => null;
-
-            public string GetPathToFileSave(IEnumerable<string> filters, string defaultExtension, string fileName = null) => null;
         }
 
         private class LanguageService : LanguageServiceBase
@@ -269,36 +272,6 @@ namespace VALNOTEC.Config.Two.Tests.Start
             public bool IsConfigurationPortInUse => false;
         }
 
-        private class ApplicationSettingsViewModel : Application.Core.MvvmApp.ViewModels.BaseDialogViewModel, IApplicationSettingsViewModel
-        {
-        }
-
-        private class SaveConfigurationViewModel : Application.Core.MvvmApp.ViewModels.BaseDialogViewModel, ISaveConfigurationViewModel
-        {
-        }
-
-        private class OpenConfigurationViewModel : Application.Core.MvvmApp.ViewModels.BaseViewModel, IOpenConfigurationViewModel
-        {
-        }
-
-        private class MigrationViewModel : MigrationBaseViewModel
-        {
-            public MigrationViewModel(IFileService fileService, IEmiService emiService, IMemoryMapService memoryMapService, IDeviceService deviceService,
-                IConfigurationService configurationService)
-                : base(fileService, emiService, memoryMapService, deviceService, configurationService)
-            {
-            }
-        }
-
-        private class AddZoneOrDeviceDialogViewModel : AddZoneOrDeviceDialogBaseViewModel
-        {
-            public AddZoneOrDeviceDialogViewModel(IInputService inputService, IWiredOutputService wiredOutputService, ISmartTagService smartTagService,
-                IWirelessDeviceService wirelessDeviceService, Application.Core.DataContext.IDataContext context, IRemoteControllerService remoteControllerService)
-                : base(inputService, wiredOutputService, smartTagService, wirelessDeviceService, context, remoteControllerService)
-            {
-            }
-        }
-
         private class AddConnectionViewModel : AddConnectionBaseViewModel
         {
             public override string Title { get; set; }
@@ -330,29 +303,18 @@ namespace VALNOTEC.Config.Two.Tests.Start
             }
         }
 
-        private class FirmwareUpdateViewModel : FirmwareUpdateBaseViewModel
+        private class FolderDialogs : IWindowsDialogService
         {
-            public FirmwareUpdateViewModel(IAppConfigurationService appConfigurationService, IFirmwareService firmwareService, ISerialPortChecker serialPortChecker)
-                : base(appConfigurationService, firmwareService, serialPortChecker)
-            {
-            }
-        }
+            private readonly Queue<string> _answers;
 
-        private class EventsHistoryViewModel : EventsHistoryViewModelBase
-        {
-            public EventsHistoryViewModel(IAppConfigurationService appConfigurationService, Application.Core.Services.LogService.ILogService logService, ISerialPortChecker serialPortChecker,
-                IHistoryService historyService, IMonitorService monitorService, IDeviceService deviceService)
-                : base(appConfigurationService, logService, serialPortChecker, historyService, monitorService, deviceService)
+            public FolderDialogs(Queue<string> answers)
             {
+                _answers = answers;
             }
-        }
 
-        private class ControlPanelLogViewModel : ControlPanelLogBaseViewModel
-        {
-            public ControlPanelLogViewModel(IMonitorService monitorService)
-                : base(monitorService)
-            {
-            }
+            public string GetPathToFileOpen(IEnumerable<string> filters, string defaultExtension, string fileName = null) => _answers.TryDequeue(out var path) ? path : null;
+
+            public string GetPathToFileSave(IEnumerable<string> filters, string defaultExtension, string fileName = null) => _answers.TryDequeue(out var path) ? path : null;
         }
     }
 }

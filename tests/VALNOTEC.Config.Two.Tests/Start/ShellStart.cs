@@ -1,51 +1,27 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Threading;
 using Application.Core.Desktop.Services;
 using Application.Core.MvvmApp.ViewModels;
 using Application.Core.Services;
 using MvvmCross.IoC;
-using VALNOTEC.Config.Two.Core.ViewModels;
 using VALNOTEC.Config.Two.Core.ViewModels.AddConnectionViewModels;
-using VALNOTEC.Config.Two.Core.ViewModels.ConfigurationViewModels;
-using VALNOTEC.Config.Two.Core.ViewModels.LeftMenuViewModels.CpxViewModels.HardwareViewModels.SmartHomeViewModels;
 using VALNOTEC.Config.Two.Desktop.Models;
 using VALNOTEC.Config.Two.Desktop.Services;
 using VALNOTEC.Config.Two.Desktop.ViewModels;
-using VALNOTEC.Config.Two.Desktop.ViewModels.CommunicationViewModels.ControlPanelStatusViewModels;
-using VALNOTEC.Config.Two.Desktop.ViewModels.CommunicationViewModels.EventsHistoryViewModels;
-using VALNOTEC.Config.Two.Desktop.ViewModels.ConfigurationViewModels.NewConfigurationViewModels.ImportViews;
-using VALNOTEC.Config.Two.Desktop.ViewModels.LeftMenuViewModels.CpxViewModels.HardwareViewModels.SmartHomeViewModels;
-using VALNOTEC.Config.Two.Desktop.ViewModels.OthersViewModels.InfoViewModels;
 
 namespace VALNOTEC.Config.Two.Tests.Start
 {
     /// <summary>
-    /// Starts the core with the shell's file, settings and dialog services and its view models,
-    /// registered as Setup registers them. The file dialogs answer with the paths queued by
-    /// Answer, in a folder of their own; the settings file lies there too. What needs a window
-    /// (the window placement, the ports found through WMI) is left out.
+    /// Starts the core with the shell's settings service and its connection settings and list,
+    /// registered as Setup registers them; the settings file lies in the start's folder. What
+    /// needs a window (the window placement, the ports found through WMI) is left out.
     /// </summary>
     public class ShellStart : DesktopStart
     {
-        public string Folder { get; } = Directory.CreateTempSubdirectory("shell").FullName;
-
-        private readonly Queue<string> _answers = new Queue<string>();
-
         public ShellStart()
             : base(Application.Core.Domain.Connection.ConnectionType.OsmServer)
         {
-        }
-
-        /// <summary>
-        /// The next file dialog answers with this file of the folder.
-        /// </summary>
-        public string Answer(string fileName)
-        {
-            var path = Path.Combine(Folder, fileName);
-            _answers.Enqueue(path);
-            return path;
         }
 
         /// <summary>
@@ -72,22 +48,9 @@ namespace VALNOTEC.Config.Two.Tests.Start
 
         protected override void RegisterShell(IMvxIoCProvider ioc)
         {
-            ioc.RegisterType<IFileService, FileDesktopService>();
-            ioc.RegisterSingleton<IWindowsDialogService>(new FolderDialogs(_answers));
             ioc.RegisterType<ISystemPortsService, OneUsbPort>();
             ioc.RegisterSingleton<IAppConfigurationService>(new Settings(Folder));
-
-            ioc.RegisterType<IApplicationSettingsViewModel, ApplicationSettingsDesktopViewModel>();
             ioc.RegisterType<IConnectionSettingsViewModel, ConnectionSettingsDesktopViewModel>();
-            ioc.RegisterType<ISaveConfigurationViewModel, SaveConfigurationDesktopViewModel>();
-            ioc.RegisterType<IOpenConfigurationViewModel, OpenConfigurationDesktopViewModel>();
-            ioc.RegisterType<IFirmwareUpdateViewModel, FirmwareUpdateDesktopViewModel>();
-            ioc.RegisterType<IEventsHistoryViewModel, EventsHistoryDesktopViewModel>();
-            ioc.RegisterType<IControlPanelLogViewModel, ControlPanelLogDesktopViewModel>();
-            ioc.RegisterType<IReportIssueViewModel, ReportIssueDesktopViewModel>();
-            ioc.RegisterType<IMigrationViewModel, MigrationDesktopViewModel>();
-            ioc.RegisterType<ISmartHomeViewModel, SmartHomeDesktopViewModel>();
-            ioc.RegisterType<IAddZoneOrDeviceDialogViewModel, AddZoneOrDeviceDialogDesktopViewModel>();
             ioc.RegisterSingleton<IAddConnectionViewModel>(ioc.IoCConstruct<AddConnectionDesktopViewModel>());
         }
 
@@ -111,20 +74,6 @@ namespace VALNOTEC.Config.Two.Tests.Start
             public override void PrepareConfiguration()
             {
             }
-        }
-
-        private class FolderDialogs : IWindowsDialogService
-        {
-            private readonly Queue<string> _answers;
-
-            public FolderDialogs(Queue<string> answers)
-            {
-                _answers = answers;
-            }
-
-            public string GetPathToFileOpen(IEnumerable<string> filters, string defaultExtension, string fileName = null) => _answers.Dequeue();
-
-            public string GetPathToFileSave(IEnumerable<string> filters, string defaultExtension, string fileName = null) => _answers.Dequeue();
         }
 
         private class OneUsbPort : ISystemPortsService

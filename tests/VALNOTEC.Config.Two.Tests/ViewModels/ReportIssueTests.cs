@@ -61,7 +61,7 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
             using var token = Mvx.IoCProvider.Resolve<IMvxMessenger>().Subscribe<SnackBarMessage>(m => notice.TrySetResult(m.SnackBarMessageModel.Message));
 
             Mvx.IoCProvider.IoCConstruct<InfoViewModel>().ReportIssueCommand();
-            var report = Assert.IsType<ReportIssueViewModel>(desktop.Shown.Last());
+            var report = Assert.IsAssignableFrom<ReportIssueViewModel>(desktop.Shown.Last());
             report.Message = message;
             report.IsIncludeThisConfiguration = true;
             report.AttachmentPath = file;

@@ -25,7 +25,6 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
         {
             var folder = Directory.CreateTempSubdirectory().FullName;
             var desktop = new DesktopStart(ConnectionType.OsmServer);
-            Mvx.IoCProvider.RegisterType<IAddZoneOrDeviceDialogViewModel, AddZoneOrDeviceDialogDesktopViewModel>();
             Mvx.IoCProvider.RegisterSingleton<ICamera>(new ImageFileCamera(folder));
             await desktop.Start();
             var start = (StartViewModel)desktop.Shown[1];
