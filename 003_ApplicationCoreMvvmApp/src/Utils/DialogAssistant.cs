@@ -30,6 +30,8 @@ namespace Application.Core.MvvmApp.Utils
             switch (dialogType)
             {
                 case DialogType.RemoveItems:
+                case DialogType.RemoveElements:
+                case DialogType.RemoveSmartDevice:
                     viewModel.Actions = new DialogResult[] { DialogResult.Ok, DialogResult.None, DialogResult.Cancel };
                     viewModel.DefaultAction1 = true;
 
@@ -52,6 +54,7 @@ namespace Application.Core.MvvmApp.Utils
                     break;
 
                 case DialogType.YesNo:
+                case DialogType.Confirmation:
                     viewModel.Actions = new DialogResult[] { DialogResult.Yes, DialogResult.None, DialogResult.No };
 
                     viewModel.DefaultCancel = true;
@@ -60,6 +63,36 @@ namespace Application.Core.MvvmApp.Utils
 
                     viewModel.LabelAction1 = Resource.Yes;
                     viewModel.LabelCancel = Resource.No1;
+                    break;
+
+                case DialogType.Remove:
+                    // Its caller keeps the smart-home rules of the removed partitions on Yes.
+                    viewModel.Title = Resource.RemovalConfirmation;
+                    viewModel.ConfirmationMessage = Resource.KeepRulesOfRemovedPartitions;
+                    break;
+
+                case DialogType.SaveConfiguration:
+                    // Yes and Cancel keep the configuration open to be saved; No discards it.
+                    viewModel.Actions = new DialogResult[] { DialogResult.YesOption, DialogResult.NoOption, DialogResult.Cancel };
+                    viewModel.Title = Resource.SaveCurrentConfigurationHeader;
+                    viewModel.ConfirmationMessage = Resource.SaveCurrentConfigurationQuestion;
+                    viewModel.LabelAction2 = Resource.No1;
+                    viewModel.LabelCancel = Resource.Cancel2;
+                    break;
+
+                case DialogType.ConfigurationParametersChanged:
+                    viewModel.Actions = new DialogResult[] { DialogResult.Ok, DialogResult.None, DialogResult.Cancel };
+                    viewModel.DefaultCancel = true;
+                    viewModel.Title = Resource.SaveCurrentConfigurationHeader;
+                    viewModel.ConfirmationMessage = Resource.CloseWithoutSavingQuestion;
+                    viewModel.LabelAction1 = Resource.Close;
+                    viewModel.LabelCancel = Resource.Cancel2;
+                    viewModel.StaysOnTop = true;
+                    break;
+
+                case DialogType.SmartHomeConfigurationtAlertWithChangeList:
+                    // The callers set the title and text; the cancelling answer is Dismiss.
+                    viewModel.Actions = new DialogResult[] { DialogResult.RemoveReferencesFully, DialogResult.None, DialogResult.Dismiss };
                     break;
 
                 case DialogType.DiscardCurrentConfiguration:
@@ -75,6 +108,7 @@ namespace Application.Core.MvvmApp.Utils
                     break;
 
                 case DialogType.StopEventsListening:
+                case DialogType.StopControlPanelBeforSaveEvents:
                     viewModel.Actions = new DialogResult[] { DialogResult.Stop, DialogResult.None, DialogResult.Cancel };
 
                     viewModel.DefaultAction1 = true;
@@ -87,6 +121,7 @@ namespace Application.Core.MvvmApp.Utils
                     break;
 
                 case DialogType.ImportedConfiguration:
+                case DialogType.MigrationWarning:
                     // The parameter must be a string[] with at least two entries. Entry 0 goes
                     // into the title, and a null entry just removes {0}. A non-null entry 1
                     // appends the not-loaded text with the reason after a blank line.
@@ -103,10 +138,12 @@ namespace Application.Core.MvvmApp.Utils
                     break;
 
                 case DialogType.FirmwareIncompatibleConfiguration:
+                case DialogType.NotCompatibleFirmware:
+                case DialogType.IncompatibleFirmwareVersion:
                     // Needs a string[] with at least three entries. A null entry removes its
                     // placeholder, while a wrong type makes the indexing throw.
                     parameters = parameter as string[];
-                    viewModel.Actions = new DialogResult[] { DialogResult.Ok, DialogResult.None, DialogResult.Cancel };
+                    viewModel.Actions = new DialogResult[] { ContinueAction(dialogType), DialogResult.None, DialogResult.Cancel };
 
                     viewModel.DefaultCancel = true;
 
@@ -140,6 +177,7 @@ namespace Application.Core.MvvmApp.Utils
                     break;
 
                 case DialogType.RemoveConnectedSmartRules:
+                case DialogType.SmartRulesRemoveOrDisconnect:
                     // Only two actions are listed here.
                     viewModel.Actions = new DialogResult[] { DialogResult.Yes, DialogResult.No };
                     viewModel.DefaultAction1 = true;
@@ -156,7 +194,8 @@ namespace Application.Core.MvvmApp.Utils
                     break;
 
                 case DialogType.DualSimIncompatible:
-                    viewModel.Actions = new DialogResult[] { DialogResult.Ok, DialogResult.None, DialogResult.Cancel };
+                case DialogType.DualSimForSingleSimQuestion:
+                    viewModel.Actions = new DialogResult[] { ContinueAction(dialogType), DialogResult.None, DialogResult.Cancel };
                     viewModel.DefaultCancel = true;
 
                     viewModel.Title = Resource.OperationNotRecommended;
@@ -168,14 +207,19 @@ namespace Application.Core.MvvmApp.Utils
                     break;
 
                 case DialogType.LineRoleChanging:
-                    viewModel.Actions = new DialogResult[] { DialogResult.Ok, DialogResult.None, DialogResult.Cancel };
+                case DialogType.DisconnectInputAssociatedToPartition:
+                    // The partition's arming input refuses with Bad.
+                    viewModel.Actions = new DialogResult[] { DialogResult.Ok, DialogResult.None,
+                        dialogType == DialogType.LineRoleChanging ? DialogResult.Cancel : DialogResult.Bad };
                     viewModel.DefaultAction1 = true;
 
 
                     viewModel.Title = Resource.LineRoleChangeConfirmation;
                     // The parameter is formatted by interpolation, so null leaves {0} replaced
                     // with nothing.
-                    viewModel.ConfirmationMessage = Resource.LineRoleChangeInformation.Replace("{0}", $"{parameter}");
+                    viewModel.ConfirmationMessage = (dialogType == DialogType.LineRoleChanging
+                        ? Resource.LineRoleChangeInformation
+                        : Resource.InputArmsPartitionTemplate).Replace("{0}", $"{parameter}");
                     viewModel.LabelAction1 = Resource.Continue;
                     viewModel.LabelCancel = Resource.Cancel2;
                     viewModel.StaysOnTop = true;
@@ -183,6 +227,23 @@ namespace Application.Core.MvvmApp.Utils
             }
 
             return viewModel;
+        }
+
+        /// <summary>
+        /// The answer with which each caller of a firmware or dual-SIM question goes on.
+        /// </summary>
+        private static DialogResult ContinueAction(DialogType dialogType)
+        {
+            switch (dialogType)
+            {
+                case DialogType.NotCompatibleFirmware:
+                    return DialogResult.Secondary;
+                case DialogType.IncompatibleFirmwareVersion:
+                case DialogType.DualSimForSingleSimQuestion:
+                    return DialogResult.Yes;
+                default:
+                    return DialogResult.Ok;
+            }
         }
 
         /// <summary>

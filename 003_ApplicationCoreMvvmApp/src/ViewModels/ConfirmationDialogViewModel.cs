@@ -17,6 +17,7 @@ namespace Application.Core.MvvmApp.ViewModels
         private string _errorMessage;
         private DialogResult[] _actions;
         private string _labelAction1;
+        private string _labelAction2;
         private string _labelCancel;
         private bool _defaultAction1;
         private bool _defaultCancel;
@@ -49,6 +50,12 @@ namespace Application.Core.MvvmApp.ViewModels
         {
             get => _labelAction1;
             set => SetProperty(ref _labelAction1, value);
+        }
+
+        public string LabelAction2
+        {
+            get => _labelAction2;
+            set => SetProperty(ref _labelAction2, value);
         }
 
         public string LabelCancel

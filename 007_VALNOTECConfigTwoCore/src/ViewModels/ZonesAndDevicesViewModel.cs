@@ -583,7 +583,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 var result = await _navigationService.Navigate<DialogResult>(viewModel,
                     cancellationToken: default(System.Threading.CancellationToken));
 
-                if (result == DialogResult.No)
+                if (result == DialogResult.Cancel)
                     return;
 
                 // Sorting is suppressed while the items are removed one by one, so only the final

@@ -71,10 +71,15 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         }
 
         [Fact]
-        public async Task ARemovedSmartDeviceIsGoneFromThePanelAsTheRefreshedListShows()
+        public async Task ASmartDeviceKeptByTheCancelledQuestionAndThenRemovedIsGoneFromThePanelAsTheRefreshedListShows()
         {
             var desktop = new PanelDesktop(_panel);
             var devices = await Paired(desktop);
+
+            var kept = devices.RemoveElementsCommand(devices.SmartDeviceViewModels.ToList());
+            await desktop.Until<ConfirmationDialogViewModel>(confirm => confirm.CancelCommand());
+            Assert.False(await kept);
+            Assert.Single(devices.SmartDeviceViewModels);
 
             var removed = devices.RemoveElementsCommand(devices.SmartDeviceViewModels.ToList());
             await desktop.Until<ConfirmationDialogViewModel>(confirm => confirm.Action1Command());
