@@ -91,6 +91,7 @@ namespace VALNOTEC.Config.Two.Desktop
                 {typeof(NewApplicationVersionDialogViewModel), typeof(NewApplicationVersionDialogView)},
                 {typeof(PasswordDialogViewModel), typeof(PasswordDialogView)},
                 {typeof(ProgressDialogViewModel), typeof(ProgressDialogView)},
+                {typeof(SmartDeviceChangeDialogViewModel), typeof(ProgressDialogView)},
                 {typeof(RemoveItemsDialogViewModel), typeof(RemoveItemsDialogView)},
                 {typeof(WaitingDialogViewModel), typeof(WaitingDialogView)},
                 {typeof(SearchViewModel), typeof(SearchView)}
