@@ -17,6 +17,7 @@ using VALNOTEC.Config.Two.Desktop.SerialPort;
 using VALNOTEC.Config.Two.Desktop.ViewModels;
 using VALNOTEC.Config.Two.Desktop.ViewModels.LeftMenuViewModels.CpxViewModels.HardwareViewModels.SmartHomeViewModels;
 using VALNOTEC.Config.Two.Desktop.Views;
+using VALNOTEC.Config.Two.Views;
 using Application.Core;
 using Application.Core.Desktop.Converters;
 using Application.Core.Desktop.Services;
@@ -93,7 +94,10 @@ namespace VALNOTEC.Config.Two.Desktop
                 {typeof(ProgressDialogViewModel), typeof(ProgressDialogView)},
                 {typeof(RemoveItemsDialogViewModel), typeof(RemoveItemsDialogView)},
                 {typeof(WaitingDialogViewModel), typeof(WaitingDialogView)},
-                {typeof(SearchViewModel), typeof(SearchView)}
+                {typeof(SearchViewModel), typeof(SearchView)},
+                {typeof(AccessToEmiFileDialogViewModel), typeof(AccessCodeDialogView)},
+                {typeof(AccessToModifyUsersDialogViewModel), typeof(AccessCodeDialogView)},
+                {typeof(ConnectionChannelsBaseViewModel), typeof(ConnectionChannelsView)}
             };
 
             // These dialog and search pairs are added on top of the lookup the base class builds.

@@ -11,8 +11,9 @@ namespace Application.Core.MvvmApp.ViewModels
 {
     /// <summary>
     /// Takes a pattern with result groups and returns the chosen element when the search closes.
+    /// It is shown as a dialog, so its caller waits for that element.
     /// </summary>
-    public class SearchViewModel : BaseViewModel<SearchInputModel, SearchedElement>
+    public class SearchViewModel : BaseDialogViewModel<SearchInputModel, SearchedElement>
     {
         private string _filterText;
         private ICollection<SearchedElementsGroup> _searchedElementsGroups;
@@ -58,7 +59,7 @@ namespace Application.Core.MvvmApp.ViewModels
             }
             else
             {
-                await _navigationService.Close(this, searchedElement);
+                await CloseCommand(searchedElement);
             }
         }
 
@@ -69,6 +70,9 @@ namespace Application.Core.MvvmApp.ViewModels
             {
                 return;
             }
+
+            // The filter field starts with the pattern, so typing there goes on from it.
+            _filterText = inputModel.Pattern;
 
             // Groups without elements are dropped. Every element gets the pattern so its
             // highlighting matches the query.

@@ -270,7 +270,8 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                 }
             }
 
-            if (!(sender is ListView lv))
+            // The sender is the item; Return on a right-menu item is left to ListItemRight_KeyDown.
+            if (!((sender as ListViewItem)?.VisualParentSearch<ListView>() is ListView lv) || lv.Name == "RightMenuListView")
             {
                 return;
             }
