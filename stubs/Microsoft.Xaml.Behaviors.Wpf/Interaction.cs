@@ -1,5 +1,6 @@
-// Stand-in for the Microsoft.Xaml.Behaviors.Wpf package: triggers attached to an element in XAML
-// (i:Interaction.Triggers), the EventTrigger and the CallMethodAction that calls a method.
+// Stand-in for the Microsoft.Xaml.Behaviors.Wpf package: triggers and behaviours attached to an element
+// in XAML (i:Interaction.Triggers, i:Interaction.Behaviors), the EventTrigger and the CallMethodAction
+// that calls a method.
 using System;
 using System.Collections.Specialized;
 using System.Linq;
@@ -17,41 +18,86 @@ namespace Microsoft.Xaml.Behaviors
         public static readonly DependencyProperty TriggersProperty = DependencyProperty.RegisterAttached(
             "ShadowTriggers", typeof(TriggerCollection), typeof(Interaction), new FrameworkPropertyMetadata(null));
 
+        public static readonly DependencyProperty BehaviorsProperty = DependencyProperty.RegisterAttached(
+            "ShadowBehaviors", typeof(BehaviorCollection), typeof(Interaction), new FrameworkPropertyMetadata(null));
+
         /// <summary>
         /// The element's triggers; each one added is attached to the element.
         /// </summary>
         public static TriggerCollection GetTriggers(DependencyObject obj)
         {
-            if (!(obj.GetValue(TriggersProperty) is TriggerCollection triggers))
+            return GetOrSet(obj, TriggersProperty, () => new TriggerCollection(obj));
+        }
+
+        /// <summary>
+        /// The element's behaviours (i:Interaction.Behaviors); each one added is attached to the element.
+        /// </summary>
+        public static BehaviorCollection GetBehaviors(DependencyObject obj)
+        {
+            return GetOrSet(obj, BehaviorsProperty, () => new BehaviorCollection(obj));
+        }
+
+        private static T GetOrSet<T>(DependencyObject obj, DependencyProperty property, Func<T> create)
+            where T : class
+        {
+            if (!(obj.GetValue(property) is T collection))
             {
-                triggers = new TriggerCollection(obj);
-                obj.SetValue(TriggersProperty, triggers);
+                collection = create();
+                obj.SetValue(property, collection);
             }
 
-            return triggers;
+            return collection;
         }
     }
 
-    public class TriggerCollection : FreezableCollection<EventTrigger>
+    /// <summary>
+    /// An element's triggers or behaviours: each item added is attached to the element.
+    /// </summary>
+    public abstract class AttachableCollection<T> : FreezableCollection<T>
+        where T : DependencyObject
     {
-        public TriggerCollection()
+        protected AttachableCollection()
         {
         }
 
-        internal TriggerCollection(DependencyObject owner)
+        protected AttachableCollection(DependencyObject owner, Action<T, DependencyObject> attach)
         {
             ((INotifyCollectionChanged)this).CollectionChanged += (s, e) =>
             {
-                foreach (var trigger in e.NewItems?.OfType<EventTrigger>() ?? Enumerable.Empty<EventTrigger>())
+                foreach (var item in e.NewItems?.OfType<T>() ?? Enumerable.Empty<T>())
                 {
-                    trigger.Attach(owner);
+                    attach(item, owner);
                 }
             };
         }
 
         protected override Freezable CreateInstanceCore()
         {
-            return new TriggerCollection();
+            return (Freezable)Activator.CreateInstance(GetType());
+        }
+    }
+
+    public class TriggerCollection : AttachableCollection<EventTrigger>
+    {
+        public TriggerCollection()
+        {
+        }
+
+        internal TriggerCollection(DependencyObject owner)
+            : base(owner, (trigger, element) => trigger.Attach(element))
+        {
+        }
+    }
+
+    public class BehaviorCollection : AttachableCollection<Behavior>
+    {
+        public BehaviorCollection()
+        {
+        }
+
+        internal BehaviorCollection(DependencyObject owner)
+            : base(owner, (behavior, element) => behavior.Attach(element))
+        {
         }
     }
 

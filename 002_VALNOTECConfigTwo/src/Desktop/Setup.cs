@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using VALNOTEC.Config.Two.Core;
+using VALNOTEC.Config.Two.Core.Models;
 using VALNOTEC.Config.Two.Core.ViewModels;
 using VALNOTEC.Config.Two.Core.ViewModels.AddConnectionViewModels;
 using VALNOTEC.Config.Two.Core.ViewModels.ConfigurationViewModels;
@@ -230,6 +231,9 @@ namespace VALNOTEC.Config.Two.Desktop
             // Shares the instance created in InitializeAppConfiguration, so the window settings
             // and the rest of the app use one configuration service.
             Mvx.IoCProvider.RegisterSingleton<IAppConfigurationService>(_appConfigurationService);
+
+            // The theme saved in the settings takes the place of the one App.xaml merges.
+            Mvx.IoCProvider.Resolve<IThemeService>().SetTheme(((AppConfigurationBase)_appConfigurationService.GetConfiguration()).Theme);
         }
 
         private void InitializeNLog()

@@ -19,7 +19,7 @@ namespace Application.Core.Desktop.Controls
 			DependencyProperty.Register("CharacterCasing", typeof(CharacterCasing), typeof(TextItem), new PropertyMetadata(CharacterCasing.Normal));
 
 		public static readonly DependencyProperty MaxLengthProperty =
-			DependencyProperty.Register("MaxLength", typeof(string), typeof(TextItem));
+			DependencyProperty.Register("MaxLength", typeof(int), typeof(TextItem));
 
 		public static readonly DependencyProperty IsNumericOnlyProperty =
 			DependencyProperty.Register("IsNumericOnly", typeof(bool), typeof(TextItem));

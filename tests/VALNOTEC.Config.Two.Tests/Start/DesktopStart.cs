@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Desktop.Services;
+using Application.Core.Desktop.Services.ThemeService;
 using Application.Core.Domain.Connection;
 using Application.Core.Domain.Localization;
 using Application.Core.Interfaces;
@@ -69,6 +70,7 @@ namespace VALNOTEC.Config.Two.Tests.Start
             ioc.RegisterType<ILanguageService, LanguageService>();
             ioc.RegisterType<IApplicationService, ApplicationService>();
             ioc.RegisterType<IColorService, NoThemeColorService>();
+            ioc.LazyConstructAndRegisterSingleton<IThemeService, NoThemeService>();
             ioc.LazyConstructAndRegisterSingleton<IUpdateService, NoUpdateService>();
             ioc.LazyConstructAndRegisterSingleton<ILoggerService, NoFileLoggerService>();
             ioc.LazyConstructAndRegisterSingleton<IAssetsService, AssetsService>();
@@ -211,6 +213,13 @@ namespace VALNOTEC.Config.Two.Tests.Start
             public string GetColorString(string resourceName) => null;
 
             public string GetColorString(int attributeId) => null;
+        }
+
+        private class NoThemeService : IThemeService
+        {
+            public void SetTheme(ThemeColor theme)
+            {
+            }
         }
 
         private class NoFileLoggerService : ILoggerService

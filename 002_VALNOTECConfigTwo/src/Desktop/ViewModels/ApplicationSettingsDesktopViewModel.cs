@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
+using Application.Core.Desktop.Services.ThemeService;
 using Application.Core.Domain.Localization;
 using Application.Core.MvvmApp.Models.ListModels;
 using Application.Core.MvvmApp.ViewModels;
 using Application.Core.Resources;
 using Application.Core.Services;
+using MvvmCross;
+using MvvmCross.ViewModels;
 using VALNOTEC.Config.Two.Core.Models;
 using VALNOTEC.Config.Two.Core.ViewModels.ConfigurationViewModels;
 
@@ -18,6 +22,7 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
     public class ApplicationSettingsDesktopViewModel : BaseDialogViewModel, IApplicationSettingsViewModel
     {
         private readonly IAppConfigurationService _appConfigurationService;
+        private readonly IThemeService _themeService;
         private readonly ComboBoxListItemModel _language;
         private readonly ComboBoxListItemModel _theme;
 
@@ -33,9 +38,10 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
         /// </summary>
         public ICollection<ListItemModel> GeneralOptionsGroup { get; }
 
-        public ApplicationSettingsDesktopViewModel(IAppConfigurationService appConfigurationService, ILanguageService languageService)
+        public ApplicationSettingsDesktopViewModel(IAppConfigurationService appConfigurationService, ILanguageService languageService, IThemeService themeService)
         {
             _appConfigurationService = appConfigurationService;
+            _themeService = themeService;
             var configuration = (AppConfigurationBase)appConfigurationService.GetConfiguration();
             StartingLanguage = languageService.GetLanguageByName(configuration.LanguageShortcut);
             _language = new ComboBoxListItemModel
@@ -54,7 +60,8 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
         }
 
         /// <summary>
-        /// Writes the chosen language and theme into the application settings and saves them.
+        /// Writes the chosen language and theme into the application settings and saves them; a
+        /// theme other than the one shown is applied at once.
         /// </summary>
         public void SaveConfigurationCommand()
         {
@@ -66,10 +73,23 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
 
             if (_theme.SelectedItem is ThemeColor theme)
             {
+                if (theme != configuration.Theme)
+                {
+                    _themeService.SetTheme(theme);
+                }
+
                 configuration.Theme = theme;
             }
 
             _appConfigurationService.SaveConfiguration();
+        }
+
+        /// <summary>
+        /// Opens the theme editor, which changes the colours of the theme shown.
+        /// </summary>
+        public Task ThemeEditorCommand()
+        {
+            return _navigationService.Navigate((IMvxViewModel)Mvx.IoCProvider.Resolve<IThemeEditorViewModel>());
         }
     }
 }
