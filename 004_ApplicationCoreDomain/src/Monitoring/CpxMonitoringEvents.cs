@@ -6,26 +6,35 @@ using Application.Core.Domain.MonitoringEvent;
 namespace Application.Core.Domain.Monitoring
 {
     /// <summary>
-    /// The monitoring events selected on a CPX panel. It is stored serialized in the panel's
-    /// configuration: a 16-bit count, then the type and number byte of each event.
+    /// The monitoring events of a CPX panel with their settings. It is stored serialized in the
+    /// panel's configuration: a 16-bit count, then for each event its type and number byte, its
+    /// GPRS, SMS, Ethernet and Wi-Fi flags, its 16-bit SMS recipients and its SMS text index.
     /// </summary>
     public class CpxMonitoringEvents : ISerializable
     {
-        public List<MonitoringEventBase> Events { get; set; }
+        public List<CpxMonitoringEvent> Events { get; set; }
 
         public CpxMonitoringEvents()
         {
-            Events = new List<MonitoringEventBase>();
+            Events = new List<CpxMonitoringEvent>();
         }
 
         public void Deserialize(BinaryReader reader)
         {
-            Events = new List<MonitoringEventBase>();
+            Events = new List<CpxMonitoringEvent>();
             var count = reader.ReadUInt16();
             for (var i = 0; i < count; i++)
             {
                 var eventType = (MonitoringEventType)reader.ReadByte();
-                Events.Add(new MonitoringEventBase(eventType, reader.ReadByte()));
+                Events.Add(new CpxMonitoringEvent(eventType, reader.ReadByte())
+                {
+                    IsGprs = reader.ReadBoolean(),
+                    IsSms = reader.ReadBoolean(),
+                    IsEthernet = reader.ReadBoolean(),
+                    IsWifi = reader.ReadBoolean(),
+                    SmsNumber = reader.ReadUInt16(),
+                    SmsTextIndex = reader.ReadByte()
+                });
             }
         }
 
@@ -36,6 +45,12 @@ namespace Application.Core.Domain.Monitoring
             {
                 writer.Write((byte)monitoringEvent.EventType);
                 writer.Write(monitoringEvent.EventNumber);
+                writer.Write(monitoringEvent.IsGprs);
+                writer.Write(monitoringEvent.IsSms);
+                writer.Write(monitoringEvent.IsEthernet);
+                writer.Write(monitoringEvent.IsWifi);
+                writer.Write(monitoringEvent.SmsNumber);
+                writer.Write(monitoringEvent.SmsTextIndex);
             }
         }
     }

@@ -17,30 +17,55 @@ namespace Application.Core.Factories
     public static class EventsFactory
     {
         /// <summary>
-        /// Marks the events of the groups that the panel reports to the monitoring station.
+        /// Gives every CPX event of the groups the channels, SMS recipients and SMS text the device
+        /// keeps for it; an event the device does not list is sent nowhere.
         /// </summary>
         public static MonitoringEventGroupsModel GetCpxMonitoringEventGroups(MonitoringEventGroupsModel groups, CpxMonitoringEvents monitoringEvents)
         {
-            var events = new HashSet<MonitoringEventBase>(monitoringEvents?.Events ?? new List<MonitoringEventBase>());
-            foreach (var model in GetEventModels(groups))
+            var events = monitoringEvents?.Events ?? new List<CpxMonitoringEvent>();
+            foreach (var model in GetEventModels(groups).OfType<CpxMonitoringEventModel>())
             {
-                model.IsMonitoringEvent = model.DeviceEvent != null && events.Contains(model.DeviceEvent);
+                var deviceEvent = events.FirstOrDefault(e => e.Equals(model.DeviceEvent));
+                model.IsGprs = deviceEvent?.IsGprs ?? false;
+                model.IsSms = deviceEvent?.IsSms ?? false;
+                model.IsEthernet = deviceEvent?.IsEthernet ?? false;
+                model.IsWifi = deviceEvent?.IsWifi ?? false;
+                model.SmsNumber = deviceEvent?.SmsNumber ?? 0;
+                model.SmsTextIndex = deviceEvent?.SmsTextIndex ?? 0;
             }
 
             return groups;
         }
 
         /// <summary>
-        /// The events marked for monitoring, each once, in group order.
+        /// The settings of every CPX event of the groups, each event once, in group order. An event
+        /// listed twice takes its channels from the entry the monitoring pages show and its SMS
+        /// recipients and text from the entry the SMS page shows.
         /// </summary>
         public static CpxMonitoringEvents GetCpxMonitoringEvents(MonitoringEventGroupsModel groups)
         {
             var monitoringEvents = new CpxMonitoringEvents();
-            foreach (var model in GetEventModels(groups))
+            foreach (var model in GetEventModels(groups).OfType<CpxMonitoringEventModel>().Where(m => m.DeviceEvent != null))
             {
-                if (model.IsMonitoringEvent && model.DeviceEvent != null && !monitoringEvents.Events.Contains(model.DeviceEvent))
+                var deviceEvent = monitoringEvents.Events.FirstOrDefault(e => e.Equals(model.DeviceEvent));
+                if (deviceEvent == null)
                 {
-                    monitoringEvents.Events.Add(new MonitoringEventBase(model.DeviceEvent.EventType, model.DeviceEvent.EventNumber));
+                    deviceEvent = new CpxMonitoringEvent(model.DeviceEvent.EventType, model.DeviceEvent.EventNumber);
+                    monitoringEvents.Events.Add(deviceEvent);
+                }
+
+                if (model.IsMonitoringEvent)
+                {
+                    deviceEvent.IsGprs = model.IsGprs;
+                    deviceEvent.IsSms = model.IsSms;
+                    deviceEvent.IsEthernet = model.IsEthernet;
+                    deviceEvent.IsWifi = model.IsWifi;
+                }
+
+                if (model.IsSmsNotificationEvent)
+                {
+                    deviceEvent.SmsNumber = model.SmsNumber;
+                    deviceEvent.SmsTextIndex = model.SmsTextIndex;
                 }
             }
 
@@ -64,7 +89,6 @@ namespace Application.Core.Factories
                 model.IsEthernet = deviceEvent?.IsEthernetMonitoring ?? false;
                 model.IsSms = deviceEvent?.IsSmsMonitoring ?? false;
                 model.IsSkipInitialState = deviceEvent?.IsSkipInitialStateInMonitoring ?? false;
-                model.IsMonitoringEvent = model.IsGprs || model.IsEthernet || model.IsSms;
                 model.StatusMessageIndex = deviceEvent?.StatusMessageIndex ?? 0;
                 model.SiaDc09DescriptionOnEvent = deviceEvent?.SiaDc09DescriptionOnEvent ?? string.Empty;
                 model.SmsNotifications = deviceEvent?.SmsNotifications?
