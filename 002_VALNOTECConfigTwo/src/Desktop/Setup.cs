@@ -17,6 +17,7 @@ using VALNOTEC.Config.Two.Desktop.SerialPort;
 using VALNOTEC.Config.Two.Desktop.ViewModels;
 using VALNOTEC.Config.Two.Desktop.ViewModels.LeftMenuViewModels.CpxViewModels.HardwareViewModels.SmartHomeViewModels;
 using VALNOTEC.Config.Two.Desktop.Views;
+using VALNOTEC.Config.Two.Views;
 using Application.Core;
 using Application.Core.Desktop.Converters;
 using Application.Core.Desktop.Services;
@@ -85,6 +86,14 @@ namespace VALNOTEC.Config.Two.Desktop
 
             var viewModelViewLookupTemp = new Dictionary<Type, Type>
             {
+                // Transmitter pages and a dialog whose view serves other view models of the same
+                // bindings (an abstract base is not paired by name).
+                {typeof(TransmitterMonitoringViewModelBase), typeof(TransmitterMonitoringView)},
+                {typeof(DescriptionOfEventsViewModel), typeof(TransmitterMonitoringView)},
+                {typeof(MonitoringAdvancedViewModel), typeof(TransmitterMonitoringView)},
+                {typeof(WifiTransmitterViewModel), typeof(EthernetTransmitterView)},
+                {typeof(InputsOutputsDynamicViewModel), typeof(InputsOutputsTransmitterView)},
+                {typeof(AddTransmitterSmsNotificationDialogViewModel), typeof(AddSmsNotificationDialogView)},
                 {typeof(ConfirmationDialogViewModel), typeof(ConfirmationDialogView)},
                 {typeof(CustomValueDialogViewModel), typeof(CustomValueDialogView)},
                 {typeof(InfoDialogViewModel), typeof(InfoDialogView)},
