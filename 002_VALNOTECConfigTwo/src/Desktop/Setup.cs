@@ -87,14 +87,16 @@ namespace VALNOTEC.Config.Two.Desktop
 
             var viewModelViewLookupTemp = new Dictionary<Type, Type>
             {
-                // Transmitter pages and a dialog whose view serves other view models of the same
-                // bindings (an abstract base is not paired by name).
+                // Pages and dialogs whose view serves other view models of the same bindings (an
+                // abstract base is not paired by name).
                 {typeof(TransmitterMonitoringViewModelBase), typeof(TransmitterMonitoringView)},
                 {typeof(DescriptionOfEventsViewModel), typeof(TransmitterMonitoringView)},
                 {typeof(MonitoringAdvancedViewModel), typeof(TransmitterMonitoringView)},
                 {typeof(WifiTransmitterViewModel), typeof(EthernetTransmitterView)},
                 {typeof(InputsOutputsDynamicViewModel), typeof(InputsOutputsTransmitterView)},
                 {typeof(AddTransmitterSmsNotificationDialogViewModel), typeof(AddSmsNotificationDialogView)},
+                {typeof(AddDeviceToUserViewModel), typeof(AddDeviceToPartitionView)},
+                {typeof(AddSmsMessageCustomDialogViewModel), typeof(AddSmsMessageCustomDialogTransmitterView)},
                 {typeof(ConfirmationDialogViewModel), typeof(ConfirmationDialogView)},
                 {typeof(CustomValueDialogViewModel), typeof(CustomValueDialogView)},
                 {typeof(InfoDialogViewModel), typeof(InfoDialogView)},

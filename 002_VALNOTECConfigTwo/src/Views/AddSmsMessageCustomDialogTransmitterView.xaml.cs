@@ -7,7 +7,8 @@ namespace VALNOTEC.Config.Two.Views
     #endregion
 
     /// <summary>
-    /// The dialog that adds or edits a transmitter's custom SMS message (AddSmsMessageCustomDialogTransmitterViewModel).
+    /// The dialog that adds or edits a transmitter's custom SMS message (AddSmsMessageCustomDialogTransmitterViewModel),
+    /// and through Setup's map a control panel's (AddSmsMessageCustomDialogViewModel, the same bindings).
     /// </summary>
     public partial class AddSmsMessageCustomDialogTransmitterView : HostableDialogView
     {
