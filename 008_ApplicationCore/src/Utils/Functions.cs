@@ -306,11 +306,11 @@ namespace Application.Core.Utils
         }
 
         /// <summary>
-        /// The number of characters of the readable serial number.
+        /// The number of characters a serial number is typed with: its padded form.
         /// </summary>
         public static int SerialNumberLength(uint serialNumber)
         {
-            return serialNumber.WirelessDeviceSerialNumberToString().Length;
+            return serialNumber.WirelessDeviceSerialNumberToString(true).Length;
         }
 
         /// <summary>

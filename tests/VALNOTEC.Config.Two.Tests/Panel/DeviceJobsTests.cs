@@ -135,7 +135,7 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             zones.AddZoneOrDeviceCommand();
             await desktop.Until<AddZoneOrDeviceDialogBaseViewModel>(add =>
             {
-                add.ScannedSerialNumber(0x01000456u.WirelessDeviceSerialNumberToString());
+                add.ScannedSerialNumber(0x01000456u.WirelessDeviceSerialNumberToString(true));
                 var zone = (ComboBoxListItemModel)PanelDesktop.Row(add, Resource.ZoneNumber);
                 zone.SelectedItemObservable = zone.ComboBoxItems.First();
                 add.AddCommand();

@@ -34,12 +34,12 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
             ((MainViewModel)desktop.Shown[0]).LeftMenuTabs.Select(t => t.Content).OfType<ZonesAndDevicesViewModel>().Single().AddZoneOrDeviceCommand();
             var dialog = Assert.IsType<AddZoneOrDeviceDialogDesktopViewModel>(desktop.Shown.Last());
 
-            var qr = new BarcodeWriterPixelData { Format = BarcodeFormat.QR_CODE, Options = new EncodingOptions { Width = 120, Height = 120 } }.Write("1234567");
+            var qr = new BarcodeWriterPixelData { Format = BarcodeFormat.QR_CODE, Options = new EncodingOptions { Width = 120, Height = 120 } }.Write("01234567");
             WritePng(Path.Combine(folder, "1.png"), new byte[qr.Pixels.Length], qr.Width, qr.Height);
             WritePng(Path.Combine(folder, "2.png"), qr.Pixels, qr.Width, qr.Height);
             await dialog.ScanQrCommand();
 
-            Assert.Equal("1234567", dialog.SerialNumberString);
+            Assert.Equal("01234567", dialog.SerialNumberString);
             Assert.Equal(WirelessDeviceType.Detector, dialog.CurrentWirelessDeviceType);
             Assert.DoesNotContain(desktop.Shown, v => v is ScanQrCodeDesktopViewModel);
             Directory.Delete(folder, true);
