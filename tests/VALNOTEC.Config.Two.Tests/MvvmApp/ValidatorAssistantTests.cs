@@ -46,6 +46,7 @@ namespace VALNOTEC.Config.Two.Tests.MvvmApp
             var page = new EthernetViewModel(memoryMapService, new DataContext()) { IsShown = true };
             var primaryServer = page.ServersGroup.Items[0].Items.Cast<TextListItemModel>().ToList();
             var backupServer = page.ServersGroup.Items[1].Items.Cast<TextListItemModel>().ToList();
+            ((CheckableListItemModel)page.ServersGroup.Items[1]).Checked = true;
             primaryServer[0].Value = "server.example.com";
             primaryServer[1].Value = "5000";
             backupServer[1].Value = "5001";

@@ -22,6 +22,7 @@ namespace Application.Core.MvvmApp.Models.ListModels
         private bool _isValid = true;
         private bool _isReadOnly;
         private bool _isInactive;
+        private ListItemModel _owner;
 
         public int Id { get; set; }
 
@@ -53,10 +54,24 @@ namespace Application.Core.MvvmApp.Models.ListModels
         /// </summary>
         public object ExtraData { get; set; }
 
+        /// <summary>
+        /// The rows nested under this one. The first row that holds a row owns it (a search result
+        /// only shows it).
+        /// </summary>
         public IList<ListItemModel> Items
         {
             get => _items;
-            set => SetProperty(ref _items, value);
+            set
+            {
+                SetProperty(ref _items, value);
+                foreach (var item in value ?? new List<ListItemModel>())
+                {
+                    if (item != null)
+                    {
+                        item._owner ??= this;
+                    }
+                }
+            }
         }
 
         public string Info
@@ -120,11 +135,17 @@ namespace Application.Core.MvvmApp.Models.ListModels
         public virtual bool Validates => true;
 
         /// <summary>
-        /// Checks the value against the row's rule and shows the outcome through IsValid.
+        /// The row lies under an unticked box: its feature is off.
+        /// </summary>
+        private bool IsFeatureOff => _owner != null && ((_owner as CheckableListItemModel)?.Checked == false || _owner.IsFeatureOff);
+
+        /// <summary>
+        /// Checks the value against the row's rule and shows the outcome through IsValid. The rule
+        /// holds only while the row's feature is on.
         /// </summary>
         public virtual bool FieldValidates()
         {
-            IsValid = Validates;
+            IsValid = IsFeatureOff || Validates;
             return IsValid;
         }
 
