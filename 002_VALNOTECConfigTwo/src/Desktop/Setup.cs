@@ -94,6 +94,16 @@ namespace VALNOTEC.Config.Two.Desktop
                 {typeof(MonitoringAdvancedViewModel), typeof(TransmitterMonitoringView)},
                 {typeof(WifiTransmitterViewModel), typeof(EthernetTransmitterView)},
                 {typeof(InputsOutputsDynamicViewModel), typeof(InputsOutputsTransmitterView)},
+                // Control-panel pages that share a transmitter page's view, and the zones and devices
+                // of the zones page (abstract or generic bases are not paired by name).
+                {typeof(MonitoringViewModelBase), typeof(TransmitterMonitoringView)},
+                {typeof(CellularNetworkViewModel), typeof(CellularNetworkTransmitterView)},
+                {typeof(SmsModeViewModel), typeof(SmsModeTransmitterView)},
+                {typeof(EthernetViewModel), typeof(EthernetTransmitterView)},
+                {typeof(WifiViewModel), typeof(EthernetTransmitterView)},
+                {typeof(DeviceWithPartitionsViewModel), typeof(ZoneOrDeviceView)},
+                {typeof(RemoteControllerViewModel), typeof(ZoneOrDeviceView)},
+                {typeof(SmartTagPastilleViewModel), typeof(ZoneOrDeviceView)},
                 {typeof(AddTransmitterSmsNotificationDialogViewModel), typeof(AddSmsNotificationDialogView)},
                 {typeof(ConfirmationDialogViewModel), typeof(ConfirmationDialogView)},
                 {typeof(CustomValueDialogViewModel), typeof(CustomValueDialogView)},

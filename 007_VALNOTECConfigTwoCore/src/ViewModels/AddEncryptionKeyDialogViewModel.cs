@@ -100,8 +100,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _hexMaxSize = parameter.HexMaxSize;
             _utf8MaxSize = parameter.Utf8MaxSize;
             // Assigned to the field without conversion, so the incoming key is taken as hex, the
-            // mode set in the constructor.
-            _encryptionKey = parameter.EncryptionKey;
+            // mode set in the constructor; a caller without a key (the monitoring pages) starts empty.
+            _encryptionKey = parameter.EncryptionKey ?? string.Empty;
             IsHexCheckedVisible = parameter.IsHexCheckedVisible;
             // Also raises Message and IsValid now that the sizes are known.
             CurrentMaxSize = _isHexChecked ? _hexMaxSize : _utf8MaxSize;

@@ -190,6 +190,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 // Reading IsCanAddWirelessDevice runs CanAddWirelessDevice. When the limit is
                 // reached, that sets ZonesInfo and clears IsValid.
                 RaisePropertyChanged(() => IsCanAddWirelessDevice);
+                RaisePropertyChanged(() => IsCanScanQrWirelessDevice);
             }
         }
 
