@@ -140,7 +140,12 @@ namespace VALNOTEC.Config.Two.Tests.Panel
                 zone.SelectedItemObservable = zone.ComboBoxItems.First();
                 add.AddCommand();
             });
-            zones.UpdateContext(PanelDesktop.Context.CurrentContext);
+            // Each dialog's device joins the page once the dialog has closed.
+            await PanelDesktop.Until(() =>
+            {
+                zones.UpdateContext(PanelDesktop.Context.CurrentContext);
+                return ((ICpxDevice)PanelDesktop.Context.CurrentContext).WirelessInputs.Count == 2;
+            });
 
             Assert.False(_panel.IsListening);
             Assert.Equal(new[] { (0x01000456u, 0u), (0x03000123u, 7u) }, ((ICpxDevice)PanelDesktop.Context.CurrentContext).WirelessInputs

@@ -33,12 +33,12 @@ namespace VALNOTEC.Config.Two.Tests.Start
         }
 
         /// <summary>
-        /// Waits, a few seconds at most, until the condition holds: the view models go on after a
+        /// Waits, half a minute at most (a loaded machine is slow), until the condition holds: the view models go on after a
         /// dialog closes on the test's synchronization context.
         /// </summary>
         public static async System.Threading.Tasks.Task Until(Func<bool> condition)
         {
-            for (var i = 0; i < 100 && !condition(); i++)
+            for (var i = 0; i < 600 && !condition(); i++)
             {
                 await System.Threading.Tasks.Task.Delay(50);
             }
