@@ -36,6 +36,10 @@ namespace Application.Core.Models
         /// </summary>
         LOG,
         Bmp,
-        Png
+        Png,
+        /// <summary>
+        /// A file of no kind the program knows.
+        /// </summary>
+        Unknown
     }
 }

@@ -23,9 +23,9 @@ namespace Application.Core.Desktop.Services
         };
 
         /// <summary>
-        /// The kind of file its extension names, whatever its case.
+        /// The kind of file its extension names, whatever its case; Unknown for an extension the
+        /// program doesn't know, which no job takes.
         /// </summary>
-        /// <exception cref="NotSupportedException">The extension is none the program knows.</exception>
         public FileExtension GetExtensionFromPath(string path)
         {
             var extension = Path.GetExtension(path).ToLowerInvariant();
@@ -34,7 +34,7 @@ namespace Application.Core.Desktop.Services
                 return fileExtension;
             }
 
-            throw new NotSupportedException($"Unknown file extension '{extension}' of {path}");
+            return FileExtension.Unknown;
         }
 
         public DateTime? GetLastWriteTime(string path)

@@ -284,6 +284,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _subscriptionTokens.Add(_messenger.SubscribeOnMainThread<ShowDialogInMainViewMessage>(ShowDialogInMainView));
             _subscriptionTokens.Add(_messenger.Subscribe<UpdateCurrenctContextMessage>(UpdateCurrentContext,
                 MvvmCross.Plugin.Messenger.MvxReference.Strong));
+            // An issue report takes the configuration with the edits of the page that is open.
+            _subscriptionTokens.Add(_messenger.Subscribe<PrepareConfigMessage>(message => OpenedViewUpdateContext(false),
+                MvvmCross.Plugin.Messenger.MvxReference.Strong));
             _subscriptionTokens.Add(_messenger.SubscribeOnMainThread<RefreshSummaryMessage>(UpdateConnectionChannelsContext,
                 MvvmCross.Plugin.Messenger.MvxReference.Strong));
             _subscriptionTokens.Add(_messenger.SubscribeOnMainThread<ConfigurationFailedToInitializeMessage>(ConfigurationFailedToLoad,

@@ -89,6 +89,7 @@ namespace VALNOTEC.Config.Two.Tests.Shell
             Assert.NotEqual(File.ReadAllBytes(emi), File.ReadAllBytes(cmi));
             // A file given on the command line is handed on as a configuration by its kind.
             Assert.All(new[] { emi, cmi }, path => Assert.Equal(FileExtension.Cpx, Mvx.IoCProvider.Resolve<IFileService>().GetExtensionFromPath(path)));
+            Assert.Equal(FileExtension.Unknown, Mvx.IoCProvider.Resolve<IFileService>().GetExtensionFromPath("notes.txt"));
 
             Assert.True(await open.LoadConfiguration(emi, "246813", false));
             Assert.Equal(AuthorizationType.Admin, Context.CurrentContext.AuthorizationType);

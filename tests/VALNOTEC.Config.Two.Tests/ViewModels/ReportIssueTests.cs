@@ -3,14 +3,17 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Domain.Device;
+using Application.Core.Domain.MemoryMap.Parameters.CPX;
 using Application.Core.Models;
 using Application.Core.MvvmApp.Messages;
+using Application.Core.MvvmApp.Models.ListModels;
 using Application.Core.Resources;
 using Application.Core.Services;
 using MvvmCross;
 using MvvmCross.Plugin.Messenger;
 using Newtonsoft.Json;
 using VALNOTEC.Config.Two.Core.ViewModels;
+using VALNOTEC.Config.Two.Tests.Panel;
 using VALNOTEC.Config.Two.Tests.Start;
 using Xunit;
 
@@ -35,7 +38,9 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
             Assert.Equal("The siren stays silent", stored.Message);
             var attachments = stored.Attachments.ToDictionary(a => Path.GetFileName(a.FileName), a => a.Data);
             Assert.Equal(new[] { "config.emi", "photo.png" }, attachments.Keys);
-            Assert.Equal("CPX230NWB", Mvx.IoCProvider.Resolve<IEmiService>().Deserialize(attachments["config.emi"]).Type);
+            var config = Mvx.IoCProvider.Resolve<IEmiService>().Deserialize(attachments["config.emi"]);
+            Assert.Equal("CPX230NWB", config.Type);
+            Assert.Equal("4321", Mvx.IoCProvider.Resolve<IMemoryMapService>().GetParam<CpxSim1CardPin>(config.Config).Value);
             Assert.Equal(new byte[] { 7, 0, 255 }, attachments["photo.png"]);
         }
 
@@ -48,8 +53,8 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
         }
 
         /// <summary>
-        /// Starts the app with a new CPX230NWB configuration, opens the report dialog from the
-        /// info page, fills it in, sends it and returns the notice the user is shown.
+        /// Starts the app with a new CPX230NWB configuration, types a SIM PIN on the settings page
+        /// left open, opens the report dialog from the info page, fills it in, sends it and returns the notice the user is shown.
         /// </summary>
         private static async Task<string> Report(string message, string file)
         {
@@ -57,6 +62,14 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
             await desktop.Start();
             var newConfiguration = Mvx.IoCProvider.IoCConstruct<NewConfigurationViewModel>();
             newConfiguration.NewConfigurationCommand(newConfiguration.ControlPanels.Single(d => d.Type == DeviceType.CPX230NWB));
+            var main = (MainViewModel)desktop.Shown[0];
+            var settings = main.LeftMenuTabs.Select(t => t.Content).OfType<ControlPanelSettingsViewModel>().Single();
+            main.SetContentCommand(main.LeftMenuTabs.First(t => t.Content == settings));
+            // The page shown is the one whose edits the main view model brings into the configuration.
+            var shownPages = (System.Collections.IEnumerable)typeof(MainViewModel).GetField("_updateQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(main);
+            await ShellStart.Until(() => shownPages.Cast<object>().Contains(settings));
+            settings.ViewAppearing();
+            ((TextListItemModel)PanelDesktop.Row(settings, Resource.SimCardPinTemplate.Replace("{0}", "1"))).Value = "4321";
             var notice = new TaskCompletionSource<string>();
             using var token = Mvx.IoCProvider.Resolve<IMvxMessenger>().Subscribe<SnackBarMessage>(m => notice.TrySetResult(m.SnackBarMessageModel.Message));
 
