@@ -154,7 +154,8 @@ namespace Application.Core.Services
         /// <summary>
         /// Runs the job with the OSM device code as the device's code until the server and the
         /// device take the login and the code, asking for what they refused where the caller can
-        /// be asked; a dismissed prompt cancels the job.
+        /// be asked; a dismissed prompt cancels the job. A job's first try asks for the device's
+        /// serial number and code first, so each job reaches the device the user names.
         /// </summary>
         private object Run(ConnectionInputModel inputModel, Func<object> job)
         {
@@ -162,6 +163,11 @@ namespace Application.Core.Services
             {
                 var feedback = inputModel.ConnectionFeedback;
                 feedback.GetSnapCode = serialNumber => Task.FromResult(_appConfiguration.GetOsmDeviceCode());
+                if (inputModel.IsFirstTryConnection && feedback.GetOsmData != null)
+                {
+                    AskOsmData(feedback, null);
+                }
+
                 while (true)
                 {
                     inputModel.Token.ThrowIfCancellationRequested();
@@ -181,15 +187,24 @@ namespace Application.Core.Services
                     }
                     catch (Exception e) when ((_port.LoginError is ConnectionException || e is WrongCodeException || e is DeviceTemporarilyBlockedException) && feedback.GetOsmData != null)
                     {
-                        var data = feedback.GetOsmData(_port.LoginError ?? e).Result ?? throw new OperationCanceledException();
-                        _appConfiguration.SetOsmSerial(data.SerialNumber);
-                        _appConfiguration.SetOsmDeviceCode(data.DeviceCode);
-                        if (data.Devicetype != OsmDeviceType.None)
-                        {
-                            _appConfiguration.SetOsmDeviceType(data.Devicetype);
-                        }
+                        AskOsmData(feedback, _port.LoginError ?? e);
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Keeps the device's serial number, code and type the user gives after the refusal (none
+        /// before the first try).
+        /// </summary>
+        private void AskOsmData(ConnectionFeedbackModel feedback, Exception refusal)
+        {
+            var data = feedback.GetOsmData(refusal).Result ?? throw new OperationCanceledException();
+            _appConfiguration.SetOsmSerial(data.SerialNumber);
+            _appConfiguration.SetOsmDeviceCode(data.DeviceCode);
+            if (data.Devicetype != OsmDeviceType.None)
+            {
+                _appConfiguration.SetOsmDeviceType(data.Devicetype);
             }
         }
 

@@ -503,13 +503,13 @@ namespace Panel
         }
 
         /// <summary>
-        /// The device keeps the number it asks for while that is free; otherwise it gets the
-        /// lowest free number from 1.
+        /// The device keeps the number it asks for (its zone line, counted from 0) while that is
+        /// free; otherwise it gets the lowest free number from 1.
         /// </summary>
         private void AddWireless(SnapWirelessPacketBase wa)
         {
             var devices = Wireless(wa.DeviceType);
-            if (wa.Number == 0 || devices.ContainsKey(wa.Number))
+            if (devices.ContainsKey(wa.Number))
             {
                 wa.Number = 1;
                 while (devices.ContainsKey(wa.Number))

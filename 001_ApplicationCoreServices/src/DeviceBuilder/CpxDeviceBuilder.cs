@@ -163,11 +163,14 @@ namespace Application.Core.Services.DeviceBuilder
             }
         }
 
+        /// <summary>
+        /// A wired line in mode Wireless holds a radio device's zone, which AddWirelessInput builds.
+        /// </summary>
         private void AddWiredInputs(Config config)
         {
             for (short id = 0; id < _device.Counts.WiredInputs; id++)
             {
-                if (_memoryMapService.GetParam<CpxInputOptions>(config, id).IsDisabled)
+                if (_memoryMapService.GetParam<CpxInputOptions>(config, id).IsDisabled || _memoryMapService.GetParam<CpxInputMode>(config, id).Mode == InputMode.Wireless)
                 {
                     continue;
                 }

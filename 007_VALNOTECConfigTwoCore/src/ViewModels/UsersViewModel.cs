@@ -334,11 +334,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         
         /// <summary>
         /// Leaving the page needs the administrator code. The administrator is the first device
-        /// user of category BasicOrGuard.
+        /// user of category Administrator.
         /// </summary>
         public override async Task<bool> BeforeNavigate()
         {
-            var admin = _context.ObservableDevice.Users.FirstOrDefault(user => user.Category == UserCategoryType.BasicOrGuard);
+            var admin = _context.ObservableDevice.Users.FirstOrDefault(user => user.Category == UserCategoryType.Administrator);
             return await CheckCode(admin);
         }
     
@@ -500,7 +500,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 if (user.IsActive)
                 {
-                    if (user.Category == UserCategoryType.BasicOrGuard)
+                    if (user.Category == UserCategoryType.Administrator)
                     {
                         AddAdministrator(user);
                     }

@@ -28,7 +28,7 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         private const string Code = "2468";
 
         private readonly SimulatedPanel _panel = new SimulatedPanel(DeviceType.CPX230NWB, Serial, "0105", Code);
-        private readonly RelayServer _server;
+        private RelayServer _server;
         private readonly PanelDesktop _desktop = new PanelDesktop(null);
 
         public OsmJobsTests()
@@ -47,13 +47,13 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             await AddOsmConnection();
 
             Assert.True(await _desktop.WithAnswers(_desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(),
+                p => (p.SerialNumber, p.Code) = ("12345", Code),
                 p => p.Password = "wrong",
                 p =>
                 {
                     Assert.False(p.IsFirstTry);
                     p.Password = Password;
                 },
-                p => (p.SerialNumber, p.Code) = ("12345", Code),
                 p =>
                 {
                     Assert.Equal(Resource.ProblemWithSerialNumber, p.ExtraInfo);
@@ -76,11 +76,27 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             var page = _desktop.LeftMenu<ControlPanelSettingsViewModel>();
             ((TextListItemModel)Row(page, Resource.SimCardPinTemplate.Replace("{0}", "1"))).Value = "4321";
             page.UpdateContext(Context.CurrentContext);
-            Assert.True(await ConfigurationJobsTests.Write(_desktop));
+            Assert.True(await _desktop.WithAnswers(ConfigurationJobsTests.Write(_desktop), p => { }));
             var written = Context.CurrentContext.Config;
 
-            Assert.True(await _desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand());
+            Assert.True(await _desktop.WithAnswers(_desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), p => { }));
             Holds(written, Context.CurrentContext.Config);
+        }
+
+        [Fact]
+        public async Task EachReadAsksForThePanelAndReachesTheOneNamed()
+        {
+            _server.Dispose();
+            _server = new RelayServer(0, Password, _panel, new SimulatedPanel(DeviceType.CPX200NB, Serial + 1, "0105", Code));
+            await ReadThroughTheServer();
+
+            Assert.True(await _desktop.WithAnswers(_desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), p =>
+            {
+                Assert.Equal((Serial.ToString(), Code, true), (p.SerialNumber, p.Code, p.IsFirstTry));
+                p.SerialNumber = (Serial + 1).ToString();
+            }));
+
+            Assert.Equal((DeviceType.CPX200NB, Serial + 1), (Context.CurrentContext.Type, Context.CurrentContext.SerialNumber));
         }
 
         [Fact]
@@ -91,6 +107,7 @@ namespace VALNOTEC.Config.Two.Tests.Panel
 
             var history = _desktop.RightMenu<EventsHistoryViewModelBase>();
             history.StartConnectionCommand();
+            await _desktop.Answer(p => { });
             await PanelDesktop.Until(() => history.SectorCount > 0 && !history.IsReadingHistory);
 
             Assert.Equal(Resource.MonitorEventEvent_NOTIFICATION__Notifications__CLIP, history.LogEvents.Last().Text);
@@ -104,6 +121,7 @@ namespace VALNOTEC.Config.Two.Tests.Panel
 
             var history = _desktop.RightMenu<EventsHistoryViewModelBase>();
             history.StartConnectionCommand();
+            await _desktop.Answer(p => (p.SerialNumber, p.Code) = (Serial.ToString(), Code));
             while (_desktop.Shown<InfoDialogViewModel>() == null)
             {
                 await Task.Delay(10);
@@ -116,7 +134,7 @@ namespace VALNOTEC.Config.Two.Tests.Panel
         {
             await AddOsmConnection();
             Assert.True(await _desktop.WithAnswers(_desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(),
-                p => p.Password = Password, p => (p.SerialNumber, p.Code) = (Serial.ToString(), Code)));
+                p => (p.SerialNumber, p.Code) = (Serial.ToString(), Code), p => p.Password = Password));
         }
 
         /// <summary>

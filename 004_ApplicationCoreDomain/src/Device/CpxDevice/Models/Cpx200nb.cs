@@ -43,6 +43,7 @@ namespace Application.Core.Domain.Device.CpxDevice.Models
                     UserCategory = true,
                     WirelessDevice = true,
                     AnyWirelessDevices = true,
+                    DevicesWithZonesSeparate = true,
                     WirelessKeypad = true,
                     WiredKeypad = true,
                     RemoteController = true,

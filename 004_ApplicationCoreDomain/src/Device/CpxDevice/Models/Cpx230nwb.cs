@@ -45,6 +45,7 @@ namespace Application.Core.Domain.Device.CpxDevice.Models
                     UserCategory = true,
                     WirelessDevice = true,
                     AnyWirelessDevices = true,
+                    DevicesWithZonesSeparate = true,
                     WirelessKeypad = true,
                     WiredKeypad = true,
                     KP32 = true,
