@@ -33,18 +33,10 @@ namespace VALNOTEC.Config.Two.Tests.Start
         }
 
         /// <summary>
-        /// Waits, half a minute at most (a loaded machine is slow), until the condition holds: the view models go on after a
-        /// dialog closes on the test's synchronization context.
+        /// Waits until the condition holds, as the device-job tests do: the view models go on
+        /// after a dialog closes on the test's synchronization context.
         /// </summary>
-        public static async System.Threading.Tasks.Task Until(Func<bool> condition)
-        {
-            for (var i = 0; i < 600 && !condition(); i++)
-            {
-                await System.Threading.Tasks.Task.Delay(50);
-            }
-
-            Xunit.Assert.True(condition());
-        }
+        public static System.Threading.Tasks.Task Until(Func<bool> condition) => VALNOTEC.Config.Two.Tests.Panel.PanelDesktop.Until(condition);
 
         protected override void RegisterShell(IMvxIoCProvider ioc)
         {
