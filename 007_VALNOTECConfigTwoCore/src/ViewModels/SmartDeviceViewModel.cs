@@ -162,7 +162,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         {
             GeneralOptionsGroup.Items = new List<ListItemModel>
             {
-                _name
+                _name,
+                _zoneNumber,
+                _outputNumber
             };
 
             ParametersGroup.Items = new List<ListItemModel>();

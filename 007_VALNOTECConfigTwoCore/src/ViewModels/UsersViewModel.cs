@@ -488,7 +488,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         #region IUserManager Methods ......................................................
         /// <summary>
         /// Rebuilds both lists from the device users on each new configuration. Only active users
-        /// are shown: category BasicOrGuard goes to the admin list and all others to the user list.
+        /// are shown: category Administrator goes to the admin list and all others to the user list.
         /// AddAdministrator clears the admin list, so only the last such user stays. A default
         /// administrator is made when none was active.
         /// </summary>

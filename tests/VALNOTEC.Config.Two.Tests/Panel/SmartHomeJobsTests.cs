@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Domain.Device;
 using Application.Core.Domain.Device.CpxDevice;
+using Application.Core.Domain.Inputs;
 using Application.Core.Domain.SmartDevices;
 using Application.Core.Domain.Snap.Packets;
 using Application.Core.MvvmApp.Models.ListModels;
@@ -46,6 +47,19 @@ namespace VALNOTEC.Config.Two.Tests.Panel
 
             await Until(() => devices.SmartDeviceViewModels.Count == 0);
             Assert.Equal(SnapL_ControlPanelMode.None, _panel.SmartMode);
+        }
+
+        [Fact]
+        public async Task ADoorSensorIsLinkedToTheZoneChosenOnItsPage()
+        {
+            var desktop = new PanelDesktop(_panel);
+            var device = (await Paired(desktop)).SelectedSmartDevice;
+            var zone = (ComboBoxListItemModel)Row(device, Resource.ZoneNumber);
+            Assert.True(zone.IsVisible);
+
+            zone.SelectedItemObservable = zone.ComboBoxItems.Single(number => number.Equals(3));
+
+            Assert.Equal(2, ((ISmartDeviceInput)device.SmartDevice.BaseDevice).LineIn);
         }
 
         [Fact]

@@ -18,11 +18,22 @@ namespace VALNOTEC.Config.Two.Tests.Panel
     {
         private const uint Serial = 0x00C0FFEE;
 
-        [Fact]
-        public async Task TheUsersPageOpensWithTheAdministratorsCode()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public async Task TheUsersPageOpensWithTheAdministratorsCode(bool newConfiguration)
         {
-            var desktop = new PanelDesktop(new SimulatedPanel(DeviceType.CPX230NWB, Serial, "0105", "2468"));
-            await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
+            var desktop = new PanelDesktop(newConfiguration ? null : new SimulatedPanel(DeviceType.CPX230NWB, Serial, "0105", "2468"));
+            if (newConfiguration)
+            {
+                var create = desktop.RightMenu<NewConfigurationViewModel>();
+                create.NewConfigurationCommand(create.ControlPanels.Single(d => d.Type == DeviceType.CPX230NWB));
+            }
+            else
+            {
+                await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
+            }
+
             var main = (MainViewModel)desktop.Start.Shown[0];
 
             main.LeftMenuSelectedItem = main.LeftMenuTabs.OfType<MenuItemModel>().Single(t => t.Content is UsersViewModel);

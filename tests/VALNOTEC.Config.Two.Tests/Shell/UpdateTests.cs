@@ -45,9 +45,11 @@ namespace VALNOTEC.Config.Two.Tests.Shell
 
             await _shell.Start();
             await ShellStart.Until(() => _shell.Shown.OfType<NewApplicationVersionDialogViewModel>().Any());
-            var dialog = _shell.Shown.OfType<NewApplicationVersionDialogViewModel>().Single();
-            Assert.Equal(newer.ToString(), dialog.AvailableVersion);
-            dialog.UpdateCommand();
+            // An earlier test's start, still waiting to check, reaches this container and may
+            // offer the version here too: every dialog shown offers the newer one.
+            var offered = _shell.Shown.ToArray().OfType<NewApplicationVersionDialogViewModel>().ToList();
+            Assert.All(offered, dialog => Assert.Equal(newer.ToString(), dialog.AvailableVersion));
+            offered[0].UpdateCommand();
 
             await ShellStart.Until(() => downloaded != null);
             Assert.Equal(File.ReadAllBytes(served), File.ReadAllBytes(downloaded));
