@@ -3,7 +3,7 @@
 // smart devices are paired while the panel is in a pairing mode, get the next free node, are listed
 // and read by their serial number (LD names them 10000 + node), and keep their advanced parameters
 // as Command sections (number, value), checked against the limits SmartDeviceService gives their
-// kind. LI lists, LR reads, LW writes (refused
+// kind, with the name and line (zone or output) last written. LI lists, LR reads, LW writes (refused
 // with an Error section), LD and LE remove, LM switches the mode, Lr reports the device paired or
 // unpaired since, Ln goes back to the normal mode.
 using System.Collections.Generic;
@@ -183,10 +183,10 @@ namespace Panel
                 }
             }
 
-            var name = lw.Sections.FirstOrDefault(s => s.Type == SectionType.Name);
+            var kept = lw.Sections.Where(s => s.Type == SectionType.Name || s.Type == SectionType.InputOrOutputIndexADR).ToList();
             _smartDevices[lw.Number] = known
-                .Where(s => !(s.Type == SectionType.Name && name != null) && !(s.Type == SectionType.Command && written.Any(w => w.Values[0] == s.Values[0])))
-                .Concat(name == null ? new SectionValue[0] : new[] { name })
+                .Where(s => !kept.Any(k => k.Type == s.Type) && !(s.Type == SectionType.Command && written.Any(w => w.Values[0] == s.Values[0])))
+                .Concat(kept)
                 .Concat(written)
                 .ToList();
             return new List<SectionValue>();

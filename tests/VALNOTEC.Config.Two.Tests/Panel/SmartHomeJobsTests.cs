@@ -60,6 +60,14 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             zone.SelectedItemObservable = zone.ComboBoxItems.Single(number => number.Equals(3));
 
             Assert.Equal(2, ((ISmartDeviceInput)device.SmartDevice.BaseDevice).LineIn);
+            device.WriteDeviceCommand();
+            await desktop.EnterCode("2468");
+            await Until(() => desktop.Shown<ProgressDialogViewModel>() == null);
+            var written = device.SmartDevice;
+            device.ReadDeviceCommand();
+            await desktop.EnterCode("2468");
+            await Until(() => device.SmartDevice != written);
+            Assert.Equal(2, ((ISmartDeviceInput)device.SmartDevice.BaseDevice).LineIn);
         }
 
         [Fact]
