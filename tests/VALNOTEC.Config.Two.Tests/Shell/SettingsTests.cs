@@ -36,6 +36,8 @@ namespace VALNOTEC.Config.Two.Tests.Shell
             await shell.Start();
             var settings = (ConnectionSettingsDesktopViewModel)Mvx.IoCProvider.Resolve<IConnectionSettingsViewModel>();
             var add = (AddConnectionDesktopViewModel)Mvx.IoCProvider.GetSingleton<IAddConnectionViewModel>();
+            // The dialog finds the ports on a worker as it is built; a user waits while its lists are disabled.
+            await ShellStart.Until(() => add.InformationPorts.ComboBoxItems.Count == 1 && !add.IsDetectionOfSystemPorts);
 
             settings.AddConnectionCommand();
             Fill(add, add.GdProgSelectedCommand, "Desk");

@@ -44,7 +44,7 @@ namespace VALNOTEC.Config.Two.Tests.Shell
             var token = Mvx.IoCProvider.Resolve<IMvxMessenger>().Subscribe<UpdateApplicationMessage>(m => downloaded = m.FileName);
 
             await _shell.Start();
-            await ShellStart.Until(() => _shell.Shown.OfType<NewApplicationVersionDialogViewModel>().Any());
+            await ShellStart.Until(() => _shell.Shown.ToArray().OfType<NewApplicationVersionDialogViewModel>().Any());
             // An earlier test's start, still waiting to check, reaches this container and may
             // offer the version here too: every dialog shown offers the newer one.
             var offered = _shell.Shown.ToArray().OfType<NewApplicationVersionDialogViewModel>().ToList();
