@@ -515,7 +515,7 @@ namespace Application.Core.Services
                     // entry at the same position in the monitoring, SMS notification, status
                     // message number and description lists, so these lists must keep the same
                     // order as the event list.
-                    if (monitoringEvents.MonitoringEvents.Count <= paramEventIndex)
+                    while (monitoringEvents.MonitoringEvents.Count <= paramEventIndex)
                     {
                         monitoringEvents.MonitoringEvents.Add(new TransmitterEventMonitoring.TransmitterEventMonitoringEvent());
                     }
