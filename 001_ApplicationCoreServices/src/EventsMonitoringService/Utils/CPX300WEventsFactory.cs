@@ -278,7 +278,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                     SmartHomeCpxEvent = new CpxEvent()
                     {
                         Name = "STATE_BEGIN",
-                        Detail = "JAMMING "
+                        Detail = "JAMMING"
                     }
                 },
                 new CpxMonitoringEventModel 
@@ -288,7 +288,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                     SmartHomeCpxEvent = new CpxEvent()
                     {
                         Name = "STATE_END",
-                        Detail = "JAMMING "
+                        Detail = "JAMMING"
                     }
                 }
             };
