@@ -1516,7 +1516,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 Name = Resource.MonitorEventEvent_STATE_BEGIN__States__JAMMING,
                 DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.SERVICE_BEGIN,
                                     (byte)ServiceDeviceItems.JAMMING),
-                SmartHomeCpxEvent = new CpxEvent { Name = "STATE_BEGIN", Detail = "JAMMING " }
+                SmartHomeCpxEvent = new CpxEvent { Name = "STATE_BEGIN", Detail = "JAMMING" }
             });
 
             result.Add(new CpxMonitoringEventModel
@@ -1524,7 +1524,7 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 Name = Resource.MonitorEventEvent_STATE_END__States__JAMMING,
                 DeviceEvent = new Domain.Monitoring.MonitoringEvent.MonitoringEventBase(MonitoringEventType.SERVICE_END,
                     (byte)ServiceDeviceItems.JAMMING),
-                SmartHomeCpxEvent = new CpxEvent { Name = "STATE_END", Detail = "JAMMING " }
+                SmartHomeCpxEvent = new CpxEvent { Name = "STATE_END", Detail = "JAMMING" }
             });
             return result;
         }
