@@ -37,8 +37,20 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                 return;
             }
 
-            button.Click += (s, e) =>
+            button.Click -= OnButtonClick;
+            if ((bool)dependencyPropertyChangedEventArgs.NewValue)
             {
+                button.Click += OnButtonClick;
+            }
+        }
+
+        private static void OnButtonClick(object s, RoutedEventArgs e)
+        {
+                if (!(s is Button button))
+                {
+                    return;
+                }
+
                 try
                 {
                     // The owner is the nearest ListView's DataContext; the item is the row
@@ -128,7 +140,6 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                 catch (Exception exx)
                 {
                 }
-            };
         }
     }
 }
