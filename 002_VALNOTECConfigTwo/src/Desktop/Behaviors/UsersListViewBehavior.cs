@@ -71,11 +71,6 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                             return;
                         }
 
-                        // Exactly one list ends up selected at index 0 and the other at -1.
-                        viewModel.SelectedIndexAdmin = isUser ? 0 : -1;
-                        viewModel.SelectedIndexUser = isUser ? -1 : 0;
-                        
-                        viewModel.SelectedUser = ita.FirstOrDefault();
                         ItemsControl listToFocus;
                         if (!isUser)
                         {
@@ -86,6 +81,16 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                             listToFocus = container.VisualDownwardSearch<ListView>(true);
                         }
                         var targetItem = listToFocus.ItemContainerGenerator.ContainerFromIndex(0) as ListViewItem;
+                        if (targetItem == null)
+                        {
+                            return;
+                        }
+
+                        // Exactly one list ends up selected at index 0 and the other at -1.
+                        viewModel.SelectedIndexAdmin = isUser ? 0 : -1;
+                        viewModel.SelectedIndexUser = isUser ? -1 : 0;
+                        
+                        viewModel.SelectedUser = ita.FirstOrDefault();
                         skipNextFocus = true;
                         Keyboard.Focus(targetItem);
                         targetItem.Focus();
@@ -96,6 +101,7 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                     }
                     catch
                     {
+                        skipNextFocus = false;
 
                     }
                 }
@@ -116,8 +122,12 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                         var userNameTextBox = userView.VisualDownwardSearch<TextBox>();
                         // Focus goes first to the templated TextItem and then to the TextBox
                         // inside it.
-                        Keyboard.ClearFocus();
                         var pex = userNameTextBox.TemplatedParent as TextItem;
+                        if (pex == null)
+                        {
+                            return;
+                        }
+                        Keyboard.ClearFocus();
                         pex.Focus();
                         Keyboard.Focus(pex);
 
