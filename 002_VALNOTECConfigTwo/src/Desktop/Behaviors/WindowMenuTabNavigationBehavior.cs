@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 
 namespace VALNOTEC.Config.Two.Desktop.Behaviors
@@ -33,6 +34,30 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
 		/// focus into the right menu; null means that focus is not parked there.
 		/// </summary>
 		private static IInputElement lastFocus = null;
+
+		private static void RightMenu_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+		{
+			var rightMenu = (Selector)sender;
+			if (!rightMenu.IsKeyboardFocusWithin)
+			{
+				lastFocus = null;
+				rightMenu.SelectedItem = null;
+			}
+		}
+
+		private static void RightMenuItem_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+		{
+			var rightMenu = ItemsControl.ItemsControlFromItemContainer((DependencyObject)sender) as Selector;
+			if (rightMenu == null)
+			{
+				return;
+			}
+			if (!rightMenu.IsKeyboardFocusWithin)
+			{
+				lastFocus = null;
+			}
+			rightMenu.SelectedItem = null;
+		}
 
 		private static void EnabledPropertyChangedCallback(DependencyObject dependencyObject,
 			DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
@@ -156,14 +181,8 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
 				{
 					var rightMenu = ((window.Content as MainView).RightMenuListView);
 					//If focus hidden reset
-					rightMenu.LostKeyboardFocus += (sss, eee) =>
-					{
-						if(!rightMenu.IsKeyboardFocusWithin)
-						{
-							lastFocus = null;
-							rightMenu.SelectedItem = null;
-						}
-					};
+					rightMenu.LostKeyboardFocus -= RightMenu_LostKeyboardFocus;
+					rightMenu.LostKeyboardFocus += RightMenu_LostKeyboardFocus;
 
 					// The first Alt stores the prior focus and focuses the first eligible
 					// right-menu item. The next Alt restores that focus and clears the selection.
@@ -187,14 +206,8 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
 									li.Focus();
 									li.IsSelected = true;
 									Keyboard.Focus(li);
-									li.LostKeyboardFocus += (ss, ee) =>
-									{
-										if (!rightMenu.IsKeyboardFocusWithin)
-										{
-											lastFocus = null;
-										}
-										rightMenu.SelectedItem = null;
-									};
+									li.LostKeyboardFocus -= RightMenuItem_LostKeyboardFocus;
+									li.LostKeyboardFocus += RightMenuItem_LostKeyboardFocus;
 									break;
 								}
 							}
