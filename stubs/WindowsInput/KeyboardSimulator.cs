@@ -16,6 +16,16 @@ namespace WindowsInput
             return this;
         }
 
+        /// <summary>
+        /// Presses and releases the key (keybd_event with KEYEVENTF_KEYUP for the release); Windows only.
+        /// </summary>
+        public KeyboardSimulator KeyPress(VirtualKeyCode keyCode)
+        {
+            KeyDown(keyCode);
+            keybd_event((byte)keyCode, 0, 2, UIntPtr.Zero);
+            return this;
+        }
+
         [DllImport("user32.dll")]
         private static extern void keybd_event(byte virtualKey, byte scanCode, uint flags, UIntPtr extraInfo);
     }

@@ -234,7 +234,7 @@ namespace VALNOTEC.Config.Two.Desktop
                 // For list item models a simulated Tab moves focus from the item container onward.
                 // Other content gets a synthetic left mouse down with the list box as source.
                 InputSimulator inputSimulator = new();
-                inputSimulator.Keyboard.KeyDown(VirtualKeyCode.TAB);
+                inputSimulator.Keyboard.KeyPress(VirtualKeyCode.TAB);
             }
             else
             {
@@ -286,6 +286,7 @@ namespace VALNOTEC.Config.Two.Desktop
                     {
                         _messenger.Publish(new CloseApplicationMessage(this));
                         System.Windows.Application.Current.Shutdown();
+                        return;
                     }
                 }
 
