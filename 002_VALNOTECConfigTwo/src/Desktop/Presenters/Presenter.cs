@@ -204,6 +204,8 @@ namespace VALNOTEC.Config.Two.Desktop.Presenters
                     {
                         _mainViewModel.Content = frameworkElement;
                     }
+
+                    return Task.FromResult(true);
                 }
                 //Запрос не содержит экземпляра модели представления
                 else
