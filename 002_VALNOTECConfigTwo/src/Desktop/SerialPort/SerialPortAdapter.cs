@@ -54,7 +54,8 @@ namespace VALNOTEC.Config.Two.Desktop.SerialPort
             }
 
             var buffer = new byte[bytesToRead];
-            Read(buffer, 0, bytesToRead);
+            var read = Read(buffer, 0, bytesToRead);
+            Array.Resize(ref buffer, read);
             return buffer;
         }
 
@@ -162,7 +163,7 @@ namespace VALNOTEC.Config.Two.Desktop.SerialPort
             }
 
             var buffer = new byte[BytesToRead];
-            Read(buffer, 0, BytesToRead);
+            Read(buffer, 0, buffer.Length);
         }
     }
 }
