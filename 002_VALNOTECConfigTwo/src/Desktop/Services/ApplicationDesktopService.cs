@@ -66,7 +66,7 @@ public class ApplicationDesktopService : IApplicationService
                 reportIssueWindow.ShowDialog();
                 break;
             }
-            catch
+            catch (InvalidOperationException) when (i < retryCount - 1)
             {
                 reportIssueWindow?.Close();
             }
