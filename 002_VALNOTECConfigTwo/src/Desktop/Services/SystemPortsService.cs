@@ -62,8 +62,9 @@ public class SystemPortsService : ISystemPortsService
 
     private void AddAllSystemPorts(CancellationToken token)
     {
-        ManagementObjectSearcher searcher = new("root\\CIMV2", "SELECT * FROM WIN32_SerialPort");
-        var allAvaliablePorts1 = searcher.Get().Cast<ManagementObject>().Select(s => new SystemPortModel
+        using ManagementObjectSearcher searcher = new("root\\CIMV2", "SELECT * FROM WIN32_SerialPort");
+        using var results1 = searcher.Get();
+        var allAvaliablePorts1 = results1.Cast<ManagementObject>().Select(s => new SystemPortModel
         {
             Name = s["Name"],
             DeviceID = s["DeviceID"],
@@ -77,9 +78,10 @@ public class SystemPortsService : ISystemPortsService
         }
 
         // A second query adds Plug and Play entities of one device class. A port reported by both
-        // queries appears twice in _allSystemPorts.
-        ManagementObjectSearcher searcher2 = new("root\\CIMV2", "SELECT * FROM Win32_PnPEntity WHERE ClassGuid=\"{4d36e978-e325-11ce-bfc1-08002be10318}\"");
-        var allAvaliablePorts2 = searcher2.Get().Cast<ManagementObject>().Select(s => new SystemPortModel
+        // queries is kept only once in _allSystemPorts.
+        using ManagementObjectSearcher searcher2 = new("root\\CIMV2", "SELECT * FROM Win32_PnPEntity WHERE ClassGuid=\"{4d36e978-e325-11ce-bfc1-08002be10318}\"");
+        using var results2 = searcher2.Get();
+        var allAvaliablePorts2 = results2.Cast<ManagementObject>().Select(s => new SystemPortModel
         {
             Name = s["Name"],
             DeviceID = s["DeviceID"],
@@ -89,6 +91,8 @@ public class SystemPortsService : ISystemPortsService
         {
             if (token.IsCancellationRequested)
                 return;
+            if (_allSystemPorts.Any(p => Equals(p.PNPDeviceID, port.PNPDeviceID)))
+                continue;
             _allSystemPorts.Add(port);
         }
     }
@@ -97,7 +101,7 @@ public class SystemPortsService : ISystemPortsService
     {
         try
         {
-            var bluetoothClient = new BluetoothClient();
+            using var bluetoothClient = new BluetoothClient();
             // Discovery blocks until it ends, and cancellation does not cut it short.
             var deviceInfo = bluetoothClient.DiscoverDevices(100).ToArray();
             for (var i = 0; i < deviceInfo.Length; i++)
