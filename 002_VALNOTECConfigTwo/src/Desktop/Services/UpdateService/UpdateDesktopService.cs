@@ -45,7 +45,14 @@ namespace VALNOTEC.Config.Two.Desktop.Services.UpdateService
 
         public async void Update()
         {
-            await Task.Run(Process);
+            try
+            {
+                await Task.Run(Process);
+            }
+            catch (Exception)
+            {
+                IsUpdating = false;
+            }
         }
 
         public bool IsNewerVersionAvailable(bool isSkipVersion)
