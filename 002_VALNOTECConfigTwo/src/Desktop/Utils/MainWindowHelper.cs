@@ -114,7 +114,8 @@ namespace VALNOTEC.Config.Two.Desktop.Utils
                 // GetTempFileName creates an empty file with a unique name. The config name and
                 // ".tmp" are appended to that name, e.g. "tmp1A2B.tmp" becomes
                 // "tmp1A2B.tmp.MyConfig.tmp", and this longer path is the one written below.
-                var tempFilePath = Path.GetTempFileName() + "." + WindowHelper.CurrentConfigName + ".tmp";
+                var tempBaseFilePath = Path.GetTempFileName();
+                var tempFilePath = tempBaseFilePath + "." + WindowHelper.CurrentConfigName + ".tmp";
 
                 byte[] fileEmi = configurationService.GetFileContent(true);
 
@@ -129,6 +130,7 @@ namespace VALNOTEC.Config.Two.Desktop.Utils
 
                 var serializedObject = (string)serializeService.Serialize(tempFileModel);
                 fileService.SaveTextFile(tempFilePath, serializedObject);
+                File.Delete(tempBaseFilePath);
                 var serviceCode = ((StrParamBase)memoryMapService.GetParam<CpxServiceCode>(context.CurrentContext.Config)).Value;
                 // Each argument is enclosed in quotes so that paths with spaces survive being
                 // joined with single spaces below.
