@@ -201,23 +201,29 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
         {
             _applicationService.DoEvents();
 
-            // Each refresh creates a new token source. Close cancels only the one created last.
-            _refreshPortsTokenSource = new CancellationTokenSource();
+            // Each refresh cancels the previous one and creates a new token source. Close cancels
+            // only the one created last.
+            if (_refreshPortsTokenSource != null)
+            {
+                _refreshPortsTokenSource.Cancel();
+            }
+            var tokenSource = new CancellationTokenSource();
+            _refreshPortsTokenSource = tokenSource;
             IsDetectionOfSystemPorts = true;
             _refreshPortsTask = Task.Run(() =>
                 { 
 
-                    _systemPortsService.RefreshAvaliablePorts(_refreshPortsTokenSource.Token);
+                    _systemPortsService.RefreshAvaliablePorts(tokenSource.Token);
                     // After cancellation the lists are not refilled and IsDetectionOfSystemPorts
                     // stays true.
-                    if (_refreshPortsTokenSource.IsCancellationRequested)
+                    if (tokenSource.IsCancellationRequested)
                     {
                         return;
                     }
                     SetPortComboBoxCollection(Ports);
                     SetPortComboBoxCollection(InformationPorts);
                     IsDetectionOfSystemPorts = false;
-                }, _refreshPortsTokenSource.Token);
+                }, tokenSource.Token);
         }
 
         public void Pair(SystemPort systemPort)
