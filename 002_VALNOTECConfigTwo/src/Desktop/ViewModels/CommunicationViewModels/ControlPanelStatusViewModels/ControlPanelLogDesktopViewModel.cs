@@ -45,6 +45,7 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels.CommunicationViewModels.Control
         private readonly IWindowsDialogService _windowsDialogService;
         private readonly IFileService _fileService;
         private string _selectedFileExtension;
+        private string _fileLogExtension;
         private bool? _isFileLogging = false;
         FileStream _fileLogStream;
         StreamWriter _fileLogWriter;
@@ -67,8 +68,8 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels.CommunicationViewModels.Control
             // arrive on the main thread, so file writes happen there too.
             _messenger.SubscribeOnMainThread<ReceivedSingleEventMessage>(ReceivedLogEvent, MvxReference.Strong);
 
-            // CSV is the format until a save dialog picks another extension. Live logging also
-            // uses the extension of the last snapshot save.
+            // CSV is the format until a save dialog picks another extension. Live logging uses
+            // the extension of the file it writes to.
             _selectedFileExtension = FileExtensions.TypeToString[FileExtension.CSV];
         }
 
@@ -129,6 +130,8 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels.CommunicationViewModels.Control
                         return;
                     }
 
+                    _fileLogExtension = new FileInfo(_fileLogPath).Extension;
+
                     // OpenOrCreate followed by seeking to the end appends to an existing file.
                     // FileShare.Read lets other programs read it while logging runs.
                     _fileLogStream = File.Open(_fileLogPath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.Read);
@@ -187,7 +190,7 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels.CommunicationViewModels.Control
                     {
                         // The blocking wait makes the write synchronous. Its exceptions arrive
                         // wrapped in an AggregateException, which is why InnerException is logged.
-                        Task.WaitAll(_fileLogWriter.WriteLineAsync(LogEventToString(e, _selectedFileExtension)));
+                        Task.WaitAll(_fileLogWriter.WriteLineAsync(LogEventToString(e, _fileLogExtension)));
                     }
                 }
                 catch (Exception ex)
