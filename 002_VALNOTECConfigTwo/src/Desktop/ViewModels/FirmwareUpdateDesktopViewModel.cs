@@ -126,6 +126,7 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
             } catch
             {
                 await DialogAssistant.ShowInfoDialog(_navigationService, this, Resource.CanNotLoadFile, Resource.FirmwareUpdate, false);
+                RefreshCanUpdate();
             }
         }
 
