@@ -97,9 +97,9 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
         
         private bool IsEmiFile(string fileName)
         {
-            // Case-sensitive suffix test: "a.emi" gives true and "a.EMI" gives false. Any name
+            // Case-insensitive suffix test: "a.emi" and "a.EMI" both give true. Any name
             // ending in "emi" counts, even without a dot.
-            return fileName.EndsWith("emi");
+            return fileName.EndsWith("emi", StringComparison.OrdinalIgnoreCase);
         }
     }
 }
