@@ -51,9 +51,9 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
         {
             // Only a boxed true selects onlySave. null or any other object means a full save.
             var onlySave = obj is bool && (bool)obj;
-            // Snapshot of the file context, falling back to the current context, taken before
+            // Snapshot of the file context (null if never saved), taken before
             // saving. The catch restores it if the save throws after FileContext was replaced.
-            var device = _deviceService.GetDeviceClone(_context.FileContext?? _context.CurrentContext);
+            var device = _context.FileContext == null ? null : _deviceService.GetDeviceClone(_context.FileContext);
             try
             {
 
