@@ -183,6 +183,7 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
                     }
                     // Replacements were appended at the end, so the list is re-sorted by name.
                     ThemeBrushes = SortCollection(ThemeBrushes);
+                    FilterText = _filterText ?? string.Empty;
                 }
                 // Imported colors are applied to the resources at once.
                 SaveCommand();
