@@ -39,6 +39,7 @@ namespace VALNOTEC.Config.Two.Desktop.Views
             };
 
             LogList.Loaded += LogList_Loaded;
+            LogList.Unloaded += LogList_Unloaded;
         }
 
         private void SearchFieldButtonClear_Click(object sender, RoutedEventArgs e)
@@ -68,15 +69,9 @@ namespace VALNOTEC.Config.Two.Desktop.Views
             {
                 // Any manual wheel or scroll-bar movement turns auto-scroll off, so the user keeps
                 // the position they chose.
-                LogList.ScrollViewer.PreviewMouseWheel += (ss, ee) =>
-                {
-                    AutoScrollChecker.IsChecked = false;
-                };
+                LogList.ScrollViewer.PreviewMouseWheel += LogList_ManualScroll;
 
-                LogList.Scroll.Scroll += (ss, ee) =>
-                {
-                    AutoScrollChecker.IsChecked = false;
-                };
+                LogList.Scroll.Scroll += LogList_ManualScroll;
 
                 LogList.ScrollViewer.ScrollChanged += LogListScrollViewer_ScrollChanged;
                 AutoScrollChecker.Checked += AutoScrollChecker_Checked;
@@ -86,8 +81,33 @@ namespace VALNOTEC.Config.Two.Desktop.Views
                 
             }
 
-            controlPanelLogViewModel.CollectionChanged += () => LogList_CollectionChanged(this, null);
+            controlPanelLogViewModel.CollectionChanged += ViewModel_CollectionChanged;
             LogList.SourceUpdated += LogList_CollectionChanged;            
+        }
+
+        private void LogList_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (LogList.ScrollViewer != null)
+            {
+                LogList.ScrollViewer.PreviewMouseWheel -= LogList_ManualScroll;
+                LogList.Scroll.Scroll -= LogList_ManualScroll;
+                LogList.ScrollViewer.ScrollChanged -= LogListScrollViewer_ScrollChanged;
+            }
+
+            AutoScrollChecker.Checked -= AutoScrollChecker_Checked;
+            if (controlPanelLogViewModel != null)
+                controlPanelLogViewModel.CollectionChanged -= ViewModel_CollectionChanged;
+            LogList.SourceUpdated -= LogList_CollectionChanged;
+        }
+
+        private void LogList_ManualScroll(object sender, System.EventArgs e)
+        {
+            AutoScrollChecker.IsChecked = false;
+        }
+
+        private void ViewModel_CollectionChanged()
+        {
+            LogList_CollectionChanged(this, null);
         }
 
         private void AutoScrollChecker_Checked(object sender, RoutedEventArgs e)
