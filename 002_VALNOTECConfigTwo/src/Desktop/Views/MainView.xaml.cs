@@ -237,31 +237,33 @@ namespace VALNOTEC.Config.Two.Desktop.Views
         {
             CancellationTokenSource? closingDialogToken = new CancellationTokenSource();
             IMvxView? currentHostDialog = null;
+            var isOnTop = false;
             while (!closingDialogToken.IsCancellationRequested)
             {
                 await AsyncDispatcher.ExecuteOnMainThreadAsync(() =>
                 {
                     currentHostDialog = RootDialog.DialogContent as IMvxView;
+                    isOnTop = _dialogsClosed.Count > 0
+                        && _dialogsOpened.Count > 0
+                        && currentHostDialog != null
+                        && _dialogsOpened.Last() == awaitedDialogView
+                        && currentHostDialog == awaitedDialogView;
                 }, true);
-                if (_dialogsClosed.Count > 0 
-                    && _dialogsOpened.Count > 0 
-                    && currentHostDialog != null 
-                    && _dialogsOpened.Last() == awaitedDialogView
-                    && currentHostDialog == awaitedDialogView)
+                if (isOnTop)
                 {
                     _logger.Info($"Closing dialog {currentHostDialog}");
-                    _dialogsOpened.Remove(awaitedDialogView);
-                    _dialogsClosed.Remove(awaitedDialogView);
 
                     await AsyncDispatcher.ExecuteOnMainThreadAsync(() =>
                         {
+                            _dialogsOpened.Remove(awaitedDialogView);
+                            _dialogsClosed.Remove(awaitedDialogView);
                             if (awaitedDialogView is FrameworkElement awaitedFrameworkDialogView)
                             {
                                 ModalWindowHelper.OpenedDialogs = new Stack<IDialogWindow>(
                                     ModalWindowHelper.OpenedDialogs.Except(new[]
                                     {
                                         awaitedFrameworkDialogView.DataContext as IDialogWindow,
-                                    })
+                                    }).Reverse()
                                 );
                             }
 
@@ -321,7 +323,15 @@ namespace VALNOTEC.Config.Two.Desktop.Views
                 {
                     // Each entry is removed after the same 4 s the snackbar shows it.
                     Thread.Sleep(_messageTime);
-                    _messages.Pop();
+                    System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        var remaining = _messages.Where(m => !Equals(m, textWithIcon)).Reverse().ToList();
+                        _messages.Clear();
+                        foreach (var remainingMessage in remaining)
+                        {
+                            _messages.Push(remainingMessage);
+                        }
+                    });
                 });
             });
         }
