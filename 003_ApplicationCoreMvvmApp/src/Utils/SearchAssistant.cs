@@ -58,7 +58,7 @@ namespace Application.Core.MvvmApp.Utils
                     {
                         // Children are searched again under the same group text.
                         var newGroup = new GroupListItemModel { Text = group.Text, Items = item.Items };
-                        AddGroup(sender, newGroup, searchElementsGroups, searchText, prefix);
+                        AddGroup(sender, newGroup, searchElementsGroups, searchText, prefix, subViewModel);
                     }
                 }
             }
