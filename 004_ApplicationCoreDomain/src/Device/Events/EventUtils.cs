@@ -41,10 +41,10 @@ namespace Application.Core.Domain.Device.Events
                     if (entry > 0)
                     {
                         // Numbers 0, 1, 2 of one type log "1: (code) Type,0-2 (3 events)"; the
-                        // range suffix needs a span above one, so a run of two shows only its
-                        // first number. The leading number is the position of the run's first
+                        // range suffix appears whenever a run holds two or more events.
+                        // The leading number is the position of the run's first
                         // event, since entryNumber counts every event.
-                        logger.Debug(logEntry + (eventRange > 1 ? $"-{previousEventNumber} ({eventRange + 1} events)" : ""));
+                        logger.Debug(logEntry + (eventRange > 0 ? $"-{previousEventNumber} ({eventRange + 1} events)" : ""));
                     }
                     previousEventType = eventType;
                     firstEntryEventTypeValue = eventNumber;
