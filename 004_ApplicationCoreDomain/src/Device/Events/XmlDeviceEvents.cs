@@ -335,7 +335,7 @@ namespace Application.Core.Domain.Device.Events
                                                 }
                                                 scheme.ExtraDataList[j].EventDetails = schemeDetails.EventDetails;
                                             }
-                                            extra.EventDetails = schemeDetails.EventDetails;
+                                            extra.EventDetails = schemeDetails?.EventDetails ?? extra.EventDetails;
                                         }
 
                                         newEvent.ExtraDataScheme.Name = scheme.Name;
