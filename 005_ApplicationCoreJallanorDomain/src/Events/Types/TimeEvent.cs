@@ -66,6 +66,7 @@ namespace Application.Core.Jallanor.Domain.Events.Types
             return new TimeEvent
             {
                 DaysOfWeek = new List<JallanorDayOfWeek>(ev.DaysOfWeek),
+                Name = ev.Name,
                 Detail = ev.Detail.StringClone(),
                 Time = ev.Time,
             };
