@@ -88,10 +88,16 @@ namespace Application.Core.Jallanor.Domain.MultiData
             writer.Write(RightsToModify);
             writer.Write(RightsToExec);
 
-            // The label bytes are zero-padded to fill the 32-byte field that Deserialize reads
-            // back.
-            writer.Write(Label.ToBytes());
-            for (var i = 0; i < LabelSize - Label.ToBytes().Length; i++)
+            // The label bytes are cut or zero-padded to fill the 32-byte field that Deserialize
+            // reads back. The cut never splits a UTF-8 character.
+            var labelBytes = Label.ToBytes();
+            var labelLength = Math.Min(labelBytes.Length, LabelSize);
+            while (labelLength < labelBytes.Length && (labelBytes[labelLength] & 0xC0) == 0x80)
+            {
+                labelLength--;
+            }
+            writer.Write(labelBytes, 0, labelLength);
+            for (var i = 0; i < LabelSize - labelLength; i++)
             {
                 writer.Write((byte)0x00);
             }
