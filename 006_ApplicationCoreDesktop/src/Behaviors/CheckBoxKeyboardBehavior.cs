@@ -18,6 +18,12 @@ namespace Application.Core.Desktop.Behaviors
                 typeof(CheckBoxKeyboardBehavior),
                 new UIPropertyMetadata(false, EnabledPropertyChangedCallback));
 
+        private static readonly DependencyProperty KeyHandlersProperty =
+            DependencyProperty.RegisterAttached("KeyHandlers",
+                typeof(KeyEventHandler[]),
+                typeof(CheckBoxKeyboardBehavior),
+                new PropertyMetadata(null));
+
         public static bool GetEnabled(DependencyObject obj)
         {
             return (bool)obj.GetValue(EnabledProperty);
@@ -34,9 +40,19 @@ namespace Application.Core.Desktop.Behaviors
             {
                 return;
             }
+            if (baseButton.GetValue(KeyHandlersProperty) is KeyEventHandler[] oldHandlers)
+            {
+                baseButton.PreviewKeyDown -= oldHandlers[0];
+                baseButton.PreviewKeyUp -= oldHandlers[1];
+                baseButton.ClearValue(KeyHandlersProperty);
+            }
+            if (!(bool)dependencyPropertyChangedEventArgs.NewValue)
+            {
+                return;
+            }
             var readOnlyItem = baseButton.DataContext as ICheckableListItem;
             var isReadOnlyItem = readOnlyItem != null && readOnlyItem.IsReadOnly;
-            baseButton.PreviewKeyDown += (s, e) =>
+            KeyEventHandler keyDown = (s, e) =>
             {
                 // Enter is re-raised as Space on both key down and key up, because a button acts
                 // on the Space down/up pair.
@@ -77,7 +93,7 @@ namespace Application.Core.Desktop.Behaviors
                 }
             };
 
-            baseButton.PreviewKeyUp += (s, e) =>
+            KeyEventHandler keyUp = (s, e) =>
             {
                 if ((e.Key == Key.Return) && isReadOnlyItem == false)
                 {
@@ -91,6 +107,10 @@ namespace Application.Core.Desktop.Behaviors
                     baseButton.RaiseEvent(keyevent);
                 }
             };
+
+            baseButton.PreviewKeyDown += keyDown;
+            baseButton.PreviewKeyUp += keyUp;
+            baseButton.SetValue(KeyHandlersProperty, new[] { keyDown, keyUp });
         }
     }
 }
