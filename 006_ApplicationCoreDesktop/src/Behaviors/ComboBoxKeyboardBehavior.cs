@@ -21,6 +21,11 @@ namespace Application.Core.Desktop.Behaviors
                 typeof(ComboBoxKeyboardBehavior),
                 new UIPropertyMetadata(false, EnabledPropertyChangedCallback));
 
+        private static readonly DependencyProperty DetachHandlersProperty =
+            DependencyProperty.RegisterAttached("DetachHandlers",
+                typeof(Action),
+                typeof(ComboBoxKeyboardBehavior));
+
         private static readonly int MaxDropDownItems = 8;
 
         /// <summary>
@@ -46,7 +51,15 @@ namespace Application.Core.Desktop.Behaviors
                 return;
             }
 
-            comboBox.DropDownOpened += async (s, e) =>
+            (comboBox.GetValue(DetachHandlersProperty) as Action)?.Invoke();
+            comboBox.ClearValue(DetachHandlersProperty);
+
+            if (!(bool)dependencyPropertyChangedEventArgs.NewValue)
+            {
+                return;
+            }
+
+            EventHandler dropDownOpened = async (s, e) =>
             {
                 // Deferred through the dispatcher so the item containers exist and have been
                 // measured after opening.
@@ -94,7 +107,7 @@ namespace Application.Core.Desktop.Behaviors
                 }));
             };
 
-            comboBox.PreviewKeyDown += (s, e) =>
+            KeyEventHandler previewKeyDown = (s, e) =>
             {
                 // Arrows do not change the selection while the list is closed.
                 if (e.Key == Key.Down || e.Key == Key.Up || e.Key == Key.Left || e.Key == Key.Right)
@@ -147,7 +160,7 @@ namespace Application.Core.Desktop.Behaviors
                     }
                 }
             };
-            comboBox.PreviewMouseWheel += (s, e) =>
+            MouseWheelEventHandler previewMouseWheel = (s, e) =>
             {
                 // The wheel does not change a closed selection. Instead it is re-raised on the
                 // parent ListViewItem so the list scrolls.
@@ -170,6 +183,17 @@ namespace Application.Core.Desktop.Behaviors
                     }
                 }
             };
+
+            comboBox.DropDownOpened += dropDownOpened;
+            comboBox.PreviewKeyDown += previewKeyDown;
+            comboBox.PreviewMouseWheel += previewMouseWheel;
+
+            comboBox.SetValue(DetachHandlersProperty, new Action(() =>
+            {
+                comboBox.DropDownOpened -= dropDownOpened;
+                comboBox.PreviewKeyDown -= previewKeyDown;
+                comboBox.PreviewMouseWheel -= previewMouseWheel;
+            }));
         }
     }
 }
