@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace Application.Core.Desktop.Behaviors
 {
@@ -29,8 +30,15 @@ namespace Application.Core.Desktop.Behaviors
             if (dependencyObject is not FrameworkElement container)
                 return;
 
-            container.MouseLeftButtonUp += (s, e) =>
-            {
+            container.MouseLeftButtonUp -= OnContainerMouseLeftButtonUp;
+            if ((bool)dependencyPropertyChangedEventArgs.NewValue)
+                container.MouseLeftButtonUp += OnContainerMouseLeftButtonUp;
+        }
+
+        private static void OnContainerMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            if (sender is not FrameworkElement container)
+                return;
                 var textBox = BehaviorHelper.VisualDownwardSearch<TextBox>(container);
                 if (textBox is { IsVisible: true })
                 {
@@ -68,7 +76,6 @@ namespace Application.Core.Desktop.Behaviors
                     comboBox.Focus();
                     comboBox.IsDropDownOpen = true;
                 }
-            };
         }
     }
 }
