@@ -35,18 +35,23 @@ namespace Application.Core.Desktop.Behaviors
             {
                 // The button is activated only on a release that follows a left press seen by this
                 // behavior.
-                if (handledMouse) 
-                    BehaviorHelper.ActivateButton(btn);
+                if (handledMouse && btn.IsMouseCaptured)
+                {
+                    btn.ReleaseMouseCapture();
+                    if (new Rect(btn.RenderSize).Contains(e.GetPosition(btn)))
+                        BehaviorHelper.ActivateButton(btn);
+                }
                 handledMouse = false;
 
             };
 
             btn.PreviewMouseDown += (s, e) =>
             {
-                if (e.ChangedButton is not MouseButton.Left || e.LeftButton != MouseButtonState.Pressed) 
+                if (!GetEnabled(btn) || e.ChangedButton is not MouseButton.Left || e.LeftButton != MouseButtonState.Pressed) 
                     return;
 
                 handledMouse = true;
+                btn.CaptureMouse();
                 // Marking the press handled stops the button's own press handling. Activation then
                 // comes from the release above.
                 e.Handled = true;
