@@ -24,6 +24,21 @@ namespace Application.Core.Desktop.Behaviors
             obj.SetValue(EnabledProperty, value);
         }
 
+        private static readonly DependencyProperty IsMovableCheckBoxProperty = DependencyProperty.RegisterAttached("IsMovableCheckBox", typeof(bool), typeof(ListViewCheckBoxReadOnlyBehavior),
+            new UIPropertyMetadata(false));
+
+        private static void BlockKey(object sender, KeyEventArgs e)
+        {
+            // On movable items, only keys from elements bound to the movable model are
+            // swallowed. Elsewhere every key except Tab is swallowed.
+            if (e.Key is not Key.Tab) e.Handled = (bool)((DependencyObject)sender).GetValue(IsMovableCheckBoxProperty) ? BlockEventBySource(e) : true;
+        }
+
+        private static void BlockMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            e.Handled = BlockEventBySource(e);
+        }
+
         private static bool BlockEventBySource(RoutedEventArgs e)
         {
             // True when the event started on an element bound to a MovableCheckableListItemModel.
@@ -39,28 +54,25 @@ namespace Application.Core.Desktop.Behaviors
             // DataContext is read once, when the value changes. A later DataContext change does
             // not switch the mode.
             var isMovableCheckBox = container.DataContext is MovableCheckableListItemModel;
+            var enabled = (bool)dependencyPropertyChangedEventArgs.NewValue;
+            container.SetValue(IsMovableCheckBoxProperty, isMovableCheckBox);
 
-            container.PreviewKeyDown += (s, e) =>
+            container.PreviewKeyDown -= BlockKey;
+            container.PreviewKeyUp -= BlockKey;
+            container.PreviewMouseDown -= BlockMouseDown;
+            if (enabled)
             {
-                // On movable items, only keys from elements bound to the movable model are
-                // swallowed. Elsewhere every key except Tab is swallowed.
-                if (e.Key is not Key.Tab) e.Handled = isMovableCheckBox ? BlockEventBySource(e) : true;
-            };
-
-            container.PreviewKeyUp += (s, e) =>
-            {
-                if (e.Key is not Key.Tab) e.Handled = isMovableCheckBox ? BlockEventBySource(e) : true;
-            };
+                container.PreviewKeyDown += BlockKey;
+                container.PreviewKeyUp += BlockKey;
+            }
 
             // Movable items keep hit testing, and only their model-bound parts swallow presses.
             // Other controls lose hit testing while Enabled is true.
             if (isMovableCheckBox)
             {
                 container.Cursor = Cursors.Arrow;
-                container.PreviewMouseDown += (s, e) =>
-                {
-                    e.Handled = BlockEventBySource(e);
-                };
+                if (enabled)
+                    container.PreviewMouseDown += BlockMouseDown;
             }
             else
                 container.IsHitTestVisible = !(bool)dependencyObject.GetValue(EnabledProperty);
