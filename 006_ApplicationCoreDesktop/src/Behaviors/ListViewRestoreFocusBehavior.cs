@@ -18,7 +18,7 @@ namespace Application.Core.Desktop.Behaviors
 
         /// <summary>
         /// Both fields are static, so they track only the list most recently attached. OnLoaded
-        /// replays against that list.
+        /// replays against the list that raised Loaded.
         /// </summary>
         private static ListView listView;
         private static bool isLoaded = true;
@@ -49,12 +49,12 @@ namespace Application.Core.Desktop.Behaviors
         {
             // isLoaded is false only when a selection change was deferred because containers were
             // not yet generated.
-            if (isLoaded)
+            if (isLoaded || sender is not ListView loadedList)
                 return;
 
             // Synthetic change with no added items and one removed slot. When nothing is selected,
             // it takes the cleared-selection branch.
-            OnSelectionChanged(listView, new SelectionChangedEventArgs(System.Windows.Controls.Primitives.Selector.SelectionChangedEvent, new object[0], new object[1]) { Source = listView });
+            OnSelectionChanged(loadedList, new SelectionChangedEventArgs(System.Windows.Controls.Primitives.Selector.SelectionChangedEvent, new object[0], new object[1]) { Source = loadedList });
         }
 
         private static void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
