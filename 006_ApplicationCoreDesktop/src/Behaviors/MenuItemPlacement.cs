@@ -17,8 +17,8 @@ namespace Application.Core.Desktop.Behaviors
             new FrameworkPropertyMetadata(PlacementMode.Bottom, OnMenuPlacementChanged));
 
         /// <summary>
-        /// Static: holds the last menu item the property was set on. The delayed key always goes to
-        /// that item.
+        /// Static: holds the last menu item the property was set on. The delayed key goes to the
+        /// item that loaded.
         /// </summary>
         private static MenuItem _menuItem;
 
@@ -48,22 +48,23 @@ namespace Application.Core.Desktop.Behaviors
 
         private static void MenuItem_Loaded(object sender, RoutedEventArgs e)
         {
-            var window = Window.GetWindow(_menuItem);
+            var menuItem = (MenuItem)sender;
+            var window = Window.GetWindow(menuItem);
             Task.Run(() =>
             {
                 System.Threading.Thread.Sleep(500);
                 // Nothing is sent if the application is not active when the 500 ms wait ends.
                 if (MainWindowHelper.IsApplicationActive)
                 {
-                    _menuItem.Dispatcher.Invoke(() =>
+                    menuItem.Dispatcher.Invoke(() =>
                     {
                         // Uses the item's own presentation source when no keyboard source is
                         // active.
-                        var presentationSource = Keyboard.PrimaryDevice.ActiveSource ?? PresentationSource.FromDependencyObject(_menuItem);
+                        var presentationSource = Keyboard.PrimaryDevice.ActiveSource ?? PresentationSource.FromDependencyObject(menuItem);
                         var clickKey = new KeyEventArgs(Keyboard.PrimaryDevice, presentationSource, 0, Key.Return)
-                            { RoutedEvent = UIElement.KeyDownEvent, Source = _menuItem };
+                            { RoutedEvent = UIElement.KeyDownEvent, Source = menuItem };
 
-                        _menuItem.RaiseEvent(clickKey);
+                        menuItem.RaiseEvent(clickKey);
                     });
                 }
             });
