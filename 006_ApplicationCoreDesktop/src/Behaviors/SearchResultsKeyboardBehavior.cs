@@ -42,8 +42,17 @@ namespace Application.Core.Desktop.Behaviors
 			// used for the Escape message.
 			_messenger = Mvx.IoCProvider.Resolve<IMvxMessenger>();
 
-			listView.PreviewLostKeyboardFocus += (s, e) =>
+			listView.PreviewLostKeyboardFocus -= ListView_PreviewLostKeyboardFocus;
+			listView.GotKeyboardFocus -= ListView_GotKeyboardFocus;
+			if ((bool) dependencyPropertyChangedEventArgs.NewValue)
 			{
+				listView.PreviewLostKeyboardFocus += ListView_PreviewLostKeyboardFocus;
+				listView.GotKeyboardFocus += ListView_GotKeyboardFocus;
+			}
+		}
+
+		private static void ListView_PreviewLostKeyboardFocus(object s, KeyboardFocusChangedEventArgs e)
+		{
 				try
 				{
 					if (e.OldFocus is ListViewItem oldListItem)
@@ -76,10 +85,10 @@ namespace Application.Core.Desktop.Behaviors
 				{
 					// ignore
 				}
-			};
+		}
 
-			listView.GotKeyboardFocus += (s, e) =>
-			{
+		private static void ListView_GotKeyboardFocus(object s, KeyboardFocusChangedEventArgs e)
+		{
 				try
 				{
 					// Each item that gets focus is selected and wired for KeyUp. Exceptions in
@@ -87,6 +96,7 @@ namespace Application.Core.Desktop.Behaviors
 					if (e.NewFocus is ListViewItem contLv)
 					{
 						contLv.IsSelected = true;
+						contLv.KeyUp -= SelectedItem_KeyUp;
 						contLv.KeyUp += SelectedItem_KeyUp;
 					}
 				}
@@ -94,7 +104,6 @@ namespace Application.Core.Desktop.Behaviors
 				{
 					// ignore
 				}
-			};
 		}
 
 		private static void SelectedItem_KeyUp(object sender, KeyEventArgs e)
