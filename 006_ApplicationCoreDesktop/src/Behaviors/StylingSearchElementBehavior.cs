@@ -53,6 +53,8 @@ namespace Application.Core.Desktop.Behaviors
 				return;
 			}
 
+			t.Inlines.Clear();
+
 			string mlower = se.Message.ToLower();
 			string plower = se.SearchPattern.ToLower();
 			int len = se.SearchPattern.Length;
