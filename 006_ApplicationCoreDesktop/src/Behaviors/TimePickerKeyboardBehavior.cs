@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace Application.Core.Desktop.Behaviors
 {
@@ -12,7 +13,7 @@ namespace Application.Core.Desktop.Behaviors
 		public static readonly DependencyProperty EnabledProperty = DependencyProperty.RegisterAttached("Enabled", typeof(bool), typeof(TimePickerKeyboardBehavior),
 			new UIPropertyMetadata(false, EnabledPropertyChangedCallback));
 		/// <summary>
-		/// This field is shared by all pickers and holds the most recently enabled one. Both format
+		/// This field is shared by all pickers and holds the picker whose input is being handled. Both format
 		/// properties and the input limits read it.
 		/// </summary>
 		private static TimePicker? timePicker;
@@ -64,10 +65,18 @@ namespace Application.Core.Desktop.Behaviors
 
 			timePicker = dependencyObject as TimePicker;
 
+			DataObject.RemovePastingHandler(dependencyObject, OnPaste);
+			timePicker!.PreviewTextInput -= OnPreviewTextInput;
+			if (!(bool)dependencyPropertyChangedEventArgs.NewValue) return;
+
 			DataObject.AddPastingHandler(dependencyObject, OnPaste);
 
-			timePicker!.PreviewTextInput += (s, e) =>
-			{
+			timePicker!.PreviewTextInput += OnPreviewTextInput;
+		}
+
+		private static void OnPreviewTextInput(object s, TextCompositionEventArgs e)
+		{
+				timePicker = (TimePicker)s;
 				var child = e.OriginalSource as TextBox;
 				if (child == null)
 					return;
@@ -78,7 +87,7 @@ namespace Application.Core.Desktop.Behaviors
 				{
 					if (char.IsDigit(e.Text[0]) || e.Text[0] == ':')
 					{
-						string newString = child.Text.Insert(child.CaretIndex, e.Text);
+						string newString = child.Text.Remove(child.SelectionStart, child.SelectionLength).Insert(child.SelectionStart, e.Text);
 
 						// These are the highest allowed counts. Without seconds, "12:34" already
 						// has 4 digits, so a fifth digit is refused. With seconds the limit is 6
@@ -108,7 +117,6 @@ namespace Application.Core.Desktop.Behaviors
 					e.Handled = true;
 					return;
 				}
-			};
 		}
 		
 		private static void OnPaste(object sender, DataObjectPastingEventArgs e)
@@ -116,6 +124,7 @@ namespace Application.Core.Desktop.Behaviors
 			var child = e.OriginalSource as TextBox;
 			if (child != null)
 			{
+				timePicker = sender as TimePicker ?? timePicker;
 				try
 				{
 					if (e.SourceDataObject.GetDataPresent(DataFormats.UnicodeText, true))
