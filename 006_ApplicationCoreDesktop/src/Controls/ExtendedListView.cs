@@ -142,6 +142,7 @@ namespace Application.Core.Desktop.Controls
 		                object header = content.GetType().GetProperty("Name").GetValue(content, null);
 
 		                StickyHeader.Content = header;
+		                StickyHeader.Margin = new Thickness(_listviewSideMargin, _listviewHeaderHeight, _listviewSideMargin, StickyHeader.Margin.Bottom);
 	                }
 	                else
 	                {
