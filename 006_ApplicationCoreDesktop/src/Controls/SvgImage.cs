@@ -120,9 +120,14 @@ namespace Application.Core.Desktop.Controls
 
 					if (svgImage.Foreground != null)
 					{
-						// When an image loads, Foreground colours both fill and stroke.
+						// When an image loads, Foreground colours the fill, and the stroke unless Stroke is set.
 						svgImage.ImageModel.Foreground = svgImage.Foreground;
 						svgImage.ImageModel.Stroke = svgImage.Foreground;
+					}
+
+					if (svgImage.Stroke != null)
+					{
+						svgImage.ImageModel.Stroke = svgImage.Stroke;
 					}
 
 					// Image is set only here, from the model's ActualImage at load time.
