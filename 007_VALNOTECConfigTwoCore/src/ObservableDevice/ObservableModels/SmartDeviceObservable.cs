@@ -52,6 +52,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
 
                 RaisePropertyChanged(() => DisplayName);
                 RaisePropertyChanged(() => TypeIdText);
+                RaisePropertyChanged(() => DisplayNameFull);
             }
         }
 
@@ -69,6 +70,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
 
                 RaisePropertyChanged(() => DisplayName);
                 RaisePropertyChanged(() => ManufacturerText);
+                RaisePropertyChanged(() => DisplayNameFull);
             }
         }
 
