@@ -184,6 +184,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
         {
             Partitions = new Dictionary<short, bool>();
             ActivatePhoneNumbers = new List<string>();
+            ActiveOutputByInputStates = new List<ActiveOutputByInputStates>();
         }
 
         public WiredOutputTransmitterObservable(IDevice device, ITransmitterWiredOutput output)
