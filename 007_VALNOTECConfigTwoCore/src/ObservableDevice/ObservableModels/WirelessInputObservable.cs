@@ -46,7 +46,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
                 string displayName =
                     !string.IsNullOrEmpty(Name?.Trim())
                     ? Name
-                    : _wirelessDevice.ToString();
+                    : _wirelessDevice?.ToString();
 
                 if (!SupportNamedLines)
                 {
