@@ -311,7 +311,6 @@ namespace VALNOTEC.Config.Two.Core.Services.ConfigurationService
         return false;
       }
 
-      _messenger.Publish(new ConfigurationFullyInitializedMessage(this));
       // Set only on success; every failure path returns before reaching it.
       ConfigurationReRead = true;
 
