@@ -65,7 +65,10 @@ namespace VALNOTEC.Config.Two.Core.Utils
                             parent.ExtraInfoRight = subGroupExpanders.Any(ge => !string.IsNullOrEmpty(ge.ExtraInfoRight)) ? Resource.Selected : string.Empty;
                         }
 
-                        UpdateParentExtraInfo(parent.Parent, extraInfoMatching);
+                        if (parent.Parent is GroupExpanderListItemModel)
+                        {
+                            UpdateParentExtraInfo(parent, extraInfoMatching);
+                        }
                     }
                     else if (sender is GroupExpanderListItemModel self)
                     {
