@@ -69,6 +69,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 IsValid = !string.IsNullOrEmpty(_messageText.Value);
             };
+            IsValid = !string.IsNullOrEmpty(_messageText.Value);
         }
 
         public override void Prepare(SmsCustomMessageModel parameter)
