@@ -83,6 +83,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         public override void Prepare(SmsCustomMessageModel parameter)
         {
             _messageText.Value = parameter.Message;
+            IsValid = !string.IsNullOrEmpty(_messageText.Value);
             AddButtonText = Application.Core.Resources.Resource.Save;
         }
 
