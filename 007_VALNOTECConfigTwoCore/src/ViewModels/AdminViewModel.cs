@@ -50,6 +50,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             //Subscriptions
             _subscriptionTokens.Add(_messenger.Subscribe<PartitionsChangedMessage>(PartitionsChanged, MvxReference.Strong));
+            _subscriptionTokens.Add(_messenger.Subscribe<ValidateMessage>(Validate, MvxReference.Strong));
         }
         #endregion
 
