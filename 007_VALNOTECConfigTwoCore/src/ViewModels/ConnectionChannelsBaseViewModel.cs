@@ -137,7 +137,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 // Cloned so edits made in the dialog do not touch the committed channels until
                 // SaveCommand; closing without saving discards them.
-                _selectedChannels.Add((IChannel)channel.Clone());
+                if (channel.Priority > 0)
+                    _selectedChannels.Add((IChannel)channel.Clone());
             }
 
             // Sync every checkbox with the working copy: present types are ticked without being
