@@ -201,9 +201,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             var connIndex = ConnectionsGroup.IndexOf(connection);
             ConnectionsGroup[connIndex] = selectedViewModel;
             await RaisePropertyChanged(() => ConnectionsGroup);
-            // ValidateGroup may reorder the list; connIndex is the position found before sorting.
+            // ValidateGroup may reorder the list, so the edited item is looked up again after sorting.
             ValidateGroup();
-            SetSelectedIndex(connIndex);
+            SetSelectedIndex(ConnectionsGroup.IndexOf(selectedViewModel));
         }
 
         public async void AddConnectionCommand()
@@ -284,9 +284,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
         protected void ValidateGroup()
         {
-            // Assigns the field directly, so SetProperty's change notification is not raised for
+            // Assigns through the property, so SetProperty's change notification is raised for
             // the new sorted collection.
-            _connectionsGroup = new ObservableCollection<ConnectionBase>(_connectionsGroup.OrderBy(e => e.Type));
+            ConnectionsGroup = new ObservableCollection<ConnectionBase>(_connectionsGroup.OrderBy(e => e.Type));
             UpdateUsedGroups();
         }
 
