@@ -703,6 +703,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             SearchAssistant.AddGroup(this, _locksGroup, searchedGroup, message.SearchText);
             SearchAssistant.AddGroup(this, _keypadGroup, searchedGroup, message.SearchText);
             SearchAssistant.AddGroup(this, _lossOfWirelessDevicesGroup, searchedGroup, message.SearchText);
+            SearchAssistant.AddGroup(this, _communicationStabilityGroup, searchedGroup, message.SearchText);
             SearchAssistant.AddGroup(this, _outputChirpOptions, searchedGroup, message.SearchText);
             SearchAssistant.AddGroup(this, _photoServerGroup, searchedGroup, message.SearchText);
 
@@ -1046,7 +1047,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         {
             var masterCode = _appConfigurationService.GetAdminCode();
 
-            if (masterCode != null && masterCode == adminUser.Code)
+            if (masterCode != null && masterCode == adminUser?.Code)
             {
                 return true;
             }
@@ -1417,7 +1418,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 }
 
                 // Slider hours are converted back with HoursToTenMiliseconds and cast to uint.
-                _memoryMapService.SetParam<CpxTestInactiveSimCard>(config, (uint)Converters.HoursToTenMiliseconds(_testInactiveSimCardEveryPeriod.Value));
+                _memoryMapService.SetParam<CpxTestInactiveSimCard>(config, _isTestInactiveSimCard.Checked ? (uint)Converters.HoursToTenMiliseconds(_testInactiveSimCardEveryPeriod.Value) : 0u);
             }
 
             if (Support.WirelessDevice)
@@ -1427,7 +1428,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 var timeToDetect = _lossOfWirelessDevicesTimeToDetect.SelectedValueInCustomValueType.Value;
                 _memoryMapService.SetParam<CpxTimeToDetectLossOfWirelessDevice>(config, (uint)Converters.HoursToTenMiliseconds(timeToDetect));
 
-                _memoryMapService.SetParam<CpxLossOfWirelessDeviceRepeatEvery>(config, (uint)Converters.HoursToTenMiliseconds(_lossOfWirelessDevicesRepeatEvery.Value));
+                _memoryMapService.SetParam<CpxLossOfWirelessDeviceRepeatEvery>(config, _isCyclicallySendingNotifications.Checked ? (uint)Converters.HoursToTenMiliseconds(_lossOfWirelessDevicesRepeatEvery.Value) : 0u);
             }
 
             var restrictions = _memoryMapService.GetParam<CpxRestrictions>(config);
