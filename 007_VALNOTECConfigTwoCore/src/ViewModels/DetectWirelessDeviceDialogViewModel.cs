@@ -208,6 +208,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 await DialogAssistant.ShowInfoDialog(
                     _navigationService, null, Resource.DeviceIsOccupied, Resource.DetectionOfDevice, false, true);
+                IsDetecting = false;
+                ShowRetry = true;
             }
             else
             {
@@ -225,8 +227,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             ErrorText = message;
             DisplayConnectionButton = displayConnection;
             IsDetecting = false;
-            ShowRetry = true;
             IsDetected = false;
+            ShowRetry = true;
 
             // First throws InvalidOperationException when no step is current; Reset guarantees one
             // at the start.
