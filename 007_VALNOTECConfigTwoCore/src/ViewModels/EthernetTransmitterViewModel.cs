@@ -445,7 +445,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 			if (_context.CurrentContext.Properties.Support.ExtendedEthernetValues)
 			{
 				(_testEventsPeriod.CustomValueSelector as NumericListItemModel).Min = 10L;
-				_testEventsPeriod.ComboBoxItems.Insert(0, TimeElement.TimeDefaultOverrideHostname);
+				_testEventsPeriod.ComboBoxItems = new object[] { TimeElement.TimeDefaultOverrideHostname }.Concat(TimeElementFactory.TestEventsPeriodEthernetElements.Cast<object>()).ToList();
 				List<TimeElement> source = new List<TimeElement>
 				{
 					TimeElement.TimeDefaultOverrideHostname,
@@ -456,11 +456,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 					TimeElement.Time8minOverrideHostname
 				};
 				(_primaryIntervalBetweenSubsequentConnectionAttempts.CustomValueSelector as NumericListItemModel).Min = 10L;
-				// Places the six override entries ahead of the existing retry interval entries, so
+				// Places the six override entries ahead of the standard retry interval entries, so
 				// the default entry becomes the first item of both interval lists.
-				_primaryIntervalBetweenSubsequentConnectionAttempts.ComboBoxItems = source.Cast<object>().Concat(_primaryIntervalBetweenSubsequentConnectionAttempts.ComboBoxItems).ToList();
+				_primaryIntervalBetweenSubsequentConnectionAttempts.ComboBoxItems = source.Cast<object>().Concat(TimeElementFactory.SubsequentConnectionsIntervalEthernetElements.Cast<object>()).ToList();
 				(_backupIntervalBetweenSubsequentConnectionAttempts.CustomValueSelector as NumericListItemModel).Min = 10L;
-				_backupIntervalBetweenSubsequentConnectionAttempts.ComboBoxItems = source.Cast<object>().Concat(_backupIntervalBetweenSubsequentConnectionAttempts.ComboBoxItems).ToList();
+				_backupIntervalBetweenSubsequentConnectionAttempts.ComboBoxItems = source.Cast<object>().Concat(TimeElementFactory.SubsequentConnectionsIntervalEthernetElements.Cast<object>()).ToList();
 			}
 			// The memory map keeps periods in the unit read by TenMilisecondsToSeconds, and the
 			// controls work in seconds. UpdateContext converts back with the paired
