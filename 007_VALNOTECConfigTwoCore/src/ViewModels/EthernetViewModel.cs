@@ -723,7 +723,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
                 if (!validates || ValidatorAssistant.FieldValidates(_backupServerAddress))
                 {
-                    _memoryMapService.SetParam<CpxEthernetBackupServerAddress>(config, _backupServerAddress.Value);
+                    _memoryMapService.SetParam<CpxEthernetBackupServerAddress>(config, _backupServerGroup.Checked ? _backupServerAddress.Value : "");
                     _channel.BackupServer.Address = _backupServerAddress.Value;
                 }
 
