@@ -144,6 +144,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         /// </summary>
         private long _groupId = 0;
 
+        /// <summary>
+        /// Keeps the weak theme subscription alive for as long as this view model lives.
+        /// </summary>
+        private MvxSubscriptionToken _themeChangedToken;
+
         public List<LogEvent> LogEvents
         {
             get => _logEvents;
@@ -427,9 +432,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _historyService = historyService;
             _deviceService = deviceService;
 
-            // A strong reference keeps this subscription alive as long as the messenger holds it,
-            // without depending on a separate reference to the handler.
-            _messenger.Subscribe<ThemeChangedMessage>(RefreshTheme, MvxReference.Strong);
+            // A weak reference lets a closed view model be collected; the stored token keeps the
+            // subscription alive until then.
+            _themeChangedToken = _messenger.Subscribe<ThemeChangedMessage>(RefreshTheme, MvxReference.Weak);
 
             // The type list and the event lists must exist before the filter properties below are
             // set, because setting IsFilterTypes runs UpdateFilteredCollection, which reads all of
@@ -692,6 +697,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             }
             catch (NotSupportedDeviceException ex)
             {
+                IsReadingHistory = false;
                 if (cancellationToken.Token.IsCancellationRequested)
                 {
                     return;
@@ -740,9 +746,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 // back in its original order at the top.
                 var events = LogEvents.Take(eventsInserted).Where(FilterFunction).Reverse().ToArray();
 
-                // Grouping continues from the current top row. Items with its date keep the
-                // current _groupId and join that group.
-                var currentGroupDate = FilteredLogEvents.FirstOrDefault()?.GroupDate ?? DateTime.MinValue;
+                // Grouping continues from the current top row. Items with its date take its
+                // group id and join that group.
+                var topRow = FilteredLogEvents.FirstOrDefault();
+                var currentGroupDate = topRow?.GroupDate ?? DateTime.MinValue;
+                var currentGroupId = topRow?.Group.GroupId ?? _groupId;
                 for (int i = 0; i < events.Length; i++)
                 {
                     var item = events[i];
@@ -760,10 +768,20 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
                         currentGroupDate = item.GroupDate;
                         _groupId++;
+                        currentGroupId = _groupId;
+                    }
+                    else if (i == 0 && topRow != null)
+                    {
+                        topRow.IsGroupStarter = false;
                     }
 
-                    item.Group.GroupId = _groupId;
+                    item.Group.GroupId = currentGroupId;
                     FilteredLogEvents.Insert(0, item);
+                }
+
+                if (events.Length > 0)
+                {
+                    events[events.Length - 1].IsGroupStarter = true;
                 }
 
                 RaisePropertyChanged(() => FilteredLogEvents);
