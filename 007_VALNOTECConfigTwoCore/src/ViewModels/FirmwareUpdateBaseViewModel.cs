@@ -191,7 +191,6 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
         public override async Task CloseCommand()
         {
-            _messenger.Unsubscribe<ConnectionSettingsSavedMessage>(_connectionSettingsToken);
             await Mvx.IoCProvider.Resolve<IMvxMainThreadAsyncDispatcher>().ExecuteOnMainThreadAsync(async () =>
             {
                 CloseConnection();
@@ -201,6 +200,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 // in progress.
                 if (!InProgress)
                 {
+                    _messenger.Unsubscribe<ConnectionSettingsSavedMessage>(_connectionSettingsToken);
                     await _navigationService.Close(this);
                     Closing?.Invoke();
                 }
@@ -589,7 +589,10 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     {
                         using (var ms = new MemoryStream())
                         {
-                            entry.Open().CopyTo(ms);
+                            using (var entryStream = entry.Open())
+                            {
+                                entryStream.CopyTo(ms);
+                            }
                             var data = ms.ToArray();
 
                             var packFile = manifest.FirmwareFileEntryFromPath(entry.FullName);
@@ -616,7 +619,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         {
             var jsonSerializeService = new JsonSerializeService();
             // The manifest is read as UTF-8.
-            var json = new StreamReader(manifestEntry.Open(), Encoding.UTF8).ReadToEnd();
+            string json;
+            using (var reader = new StreamReader(manifestEntry.Open(), Encoding.UTF8))
+            {
+                json = reader.ReadToEnd();
+            }
             return jsonSerializeService.Deserialize<FirmwarePackManifest>(json);
         }
     }
