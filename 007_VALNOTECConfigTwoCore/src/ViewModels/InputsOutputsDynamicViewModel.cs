@@ -172,6 +172,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // A new collection instance is assigned so the property change notifies the bound list
             // to rebind.
             InputsOutputsViewModels = new ObservableCollection<BaseViewModel>(_inputsOutputsViewModels);
+            _inputsOutputsViewModels.CollectionChanged += OnInputsOutputsChanged;
         }
         private void OnReorder()
         {
@@ -203,6 +204,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             var sortedList =
                 _inputsOutputsViewModels.OfType<IOrderedViewModel<uint>>().OrderBy(k => k.OrderKey).Cast<BaseViewModel>();
             _inputsOutputsViewModels = new ObservableCollection<BaseViewModel>(sortedList);
+            _inputsOutputsViewModels.CollectionChanged += OnInputsOutputsChanged;
         }
 
         private void Initialize(NewConfigurationMessage message)
