@@ -456,7 +456,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             foreach (var inputOutput in _inputsOutputsViewModels.OfType<IContextUpdater>())
             {
-                inputOutput.UpdateContext(device, true);
+                inputOutput.UpdateContext(device, validates);
 
                 if (inputOutput is WiredInputTransmitterViewModel wiredInput && device != null)
                 {
