@@ -429,7 +429,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // configuration memory. Input numbers are Id + 1.
             foreach (var input in _context.ObservableDevice.WiredInputs)
             {
-                var assigned = input.Partitions[Partition.Id];
+                var assigned = input.Partitions.ContainsKey(Partition.Id) && input.Partitions[Partition.Id];
                 partitionInputs.SetInputAssignedToPartitiont(Partition.Id, input.Id + 1, assigned);
             }
             _memoryMapService.SetDtaParam(device.Config, partitionInputs);
