@@ -235,7 +235,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 							_messenger.Publish(new SnackBarMessage(this, SnackBarMessageFactory.CorrectMessage(Resource.ConfigurationWasReadSuccessfully)));
 						}
 					}
-				}, token);
+				}, token).Unwrap();
 			}
 			catch (TaskCanceledException)
 			{
