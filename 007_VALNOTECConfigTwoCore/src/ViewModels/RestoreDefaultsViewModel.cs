@@ -185,7 +185,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                             _configurationService.ConfigurationReRead = true;
                         }
                     }
-               , token);
+               , token).Unwrap();
             }
             catch (TaskCanceledException)
             {
