@@ -601,9 +601,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             rs232Options.IsHalfDuplexMode = _isHalfDuplexMode.Checked;
             rs232Options.IsRetransmitTestMessageToServer = _isRetransmitTestMessageToTheServer.Checked;
 
-            // The combo value is read only when the check is on. Otherwise the fixed 1000 is
-            // written.
-            var testPresenceEvery = (uint)(_isCheckTestsSendByDeviceConnectedToThePort.Checked ? Converters.SecondsToTenMiliseconds(_testPresenceEvery.SelectedValueInCustomValueType.Value) : 1000);
+            // The combo value is read only when the check is on. Otherwise 0 is written, which
+            // means the check is off.
+            var testPresenceEvery = (uint)(_isCheckTestsSendByDeviceConnectedToThePort.Checked ? Converters.SecondsToTenMiliseconds(_testPresenceEvery.SelectedValueInCustomValueType.Value) : 0);
 
             _memoryMapService.SetParam<TransmitterRs232TestPresenceEvery>(config, testPresenceEvery);
 
