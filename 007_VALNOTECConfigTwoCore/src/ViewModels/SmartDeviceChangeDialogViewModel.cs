@@ -159,7 +159,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         {
             // Reset restores the first-try flags, so a retry asks for codes as if it were a fresh
             // run.
+            var devicesToRemove = DevicesToRemove;
             Reset();
+            DevicesToRemove = devicesToRemove;
             RetryAction?.Invoke();
         }
 
@@ -257,7 +259,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                        // same run again.
                        RetryAction = ChangeSmartRetryCommand;
                    }
-               }, token);
+               }, token).Unwrap();
             }
             catch (TaskCanceledException)
             {
