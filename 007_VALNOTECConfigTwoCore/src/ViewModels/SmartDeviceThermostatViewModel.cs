@@ -79,8 +79,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             }
             _temperatureSet.Value = ((SmartDeviceThermostatObservable)smartDevice).TemperatureSet;
 
-            // Readings below 270 are shown as unknown state rather than as a number.
-            if (((SmartDeviceThermostatObservable)smartDevice).TemperatureCurrent < 270)
+            // Readings below 270, other than zero, are shown as unknown state rather than as a number.
+            if (((SmartDeviceThermostatObservable)smartDevice).TemperatureCurrent < 270 && ((SmartDeviceThermostatObservable)smartDevice).TemperatureCurrent != 0)
             {
                 _temperatureCurrent.Text = Resource.UnknownState.ToString(System.Globalization.CultureInfo.CurrentCulture);
             }
