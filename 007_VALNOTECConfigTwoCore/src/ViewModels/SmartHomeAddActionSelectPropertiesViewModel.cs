@@ -173,9 +173,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 if (listItem.ListItem is SliderFloatingListItemModel sliderListItem)
                 {
-                    // Converts back to tenths: 21.5 becomes 215. The int cast drops anything
-                    // finer, so 21.57 gives 215.
-                    thermostat.Temperature = listItem.IsSelected ? (int?)(sliderListItem.Value*10) : null;
+                    // Converts back to tenths: 21.5 becomes 215. Anything finer is rounded
+                    // to the nearest tenth, so 21.57 gives 216.
+                    thermostat.Temperature = listItem.IsSelected ? (int?)System.Math.Round(sliderListItem.Value*10) : null;
                 }
             }
             else if (actionObservable.Action is ZWaveActionSwitch zwaveSwitch)
