@@ -116,6 +116,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         public override void ViewDestroy(bool viewFinishing = true)
         {
             _parentModel = null;
+            if (viewFinishing)
+                Clear();
             base.ViewDestroy(viewFinishing);
         }
 
