@@ -361,6 +361,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     return false;
                 }
 
+                if (!IsPortAvilibility())
+                {
+                    return false;
+                }
+
                 var index = SelectedIndexSmartDevice;
 
                 foreach (var model in modelsCollection)
@@ -398,8 +403,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 }
             }
 
-            // When the port is busy, the devices removed above stay removed from the list and the
-            // context, and the result is false.
+            // When the port is busy, the result is false.
             if (!IsPortAvilibility())
             {
                 return false;
@@ -504,6 +508,10 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             if(newDevices == null)
             {
                 newDevices = viewModelDialog.NewSmartDevices;
+            }
+            if (newDevices == null)
+            {
+                return;
             }
 
             UpdateSmartDevices(newDevices);
