@@ -251,6 +251,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 				if (deviceObservable != null)
 				{
 					SmartHomeTriggerObservable triggerObservable = deviceObservable.Triggers.FirstOrDefault(t => t.ZwEvent.Equals(zwEvent));
+					if (triggerObservable == null)
+						continue;
 					triggerObservable.ZwEvent.MatchTo(zwEvent);
 					triggerObservable.SyncModelToEvent(zwEvent);
 					Triggers.Add(triggerObservable);
@@ -469,12 +471,12 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 		}
 
 		/// <summary>
-		/// Builds the rule sent to the device. Both Select calls are deferred, so Actions and
-		/// Triggers are read only when the result is enumerated, not when this method returns.
+		/// Builds the rule sent to the device. Actions and Triggers are copied into lists when
+		/// this method runs, so later changes to them do not alter the result.
 		/// </summary>
 		private JallanorRule ToJallanorRule()
 		{
-			IEnumerable<JallanorAction> jallanorActions = Actions.Select(a => a.Action);
+			IEnumerable<JallanorAction> jallanorActions = Actions.Select(a => a.Action).ToList();
 			IEnumerable<JallanorEvent> jallanorEvents = Triggers.Select(t =>
 			{
 				if (t is JallanorEvent jallanorEvent)
@@ -484,7 +486,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 					return smartDeviceTrigger.ZwEvent;
 
 				// Time triggers hold no TimeEvent of their own, so a new one named MINUTE_TICK is
-				// built on each enumeration from the trigger's days and time.
+				// built from the trigger's days and time.
 				if (t is SmartHomeTimeTriggerObservable timeTrigger)
 				{
 					var newEvent = new TimeEvent
@@ -498,7 +500,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 				}
 				// A trigger of any other type becomes a null entry in Events.
 				return null;
-			});
+			}).ToList();
 
 			return new JallanorRule { Name = Rule.Name, Actions = jallanorActions, Events = jallanorEvents };
 		}
