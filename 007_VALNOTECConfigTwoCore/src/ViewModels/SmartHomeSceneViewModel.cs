@@ -313,7 +313,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             var newScene = new JallanorScene
             {
                 Name = Scene.Name,
-                Actions = Actions.Select(a => a.Action)
+                Actions = Actions.Select(a => a.Action).ToList()
             };
             
             // The same JallanorScene is added both to the observable configuration and to the target
