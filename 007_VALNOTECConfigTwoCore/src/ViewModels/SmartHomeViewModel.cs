@@ -89,21 +89,6 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         /// </summary>
         private async void CheckRuleSceneUnpaired(CheckMissingSmartHomeDevicesMessage message)
         {
-            if (SmartHomeHelper.EmptyRules.Count > 0)
-            {
-                // The resource holds a literal backslash-n, which is turned into a real line
-                // break. For example, with three empty rules, {0} becomes "3".
-                string text = Application.Core.Resources.Resource.EmptySmartHomeRulesRemovedTemplate
-                        .Replace("{0}", $"{SmartHomeHelper.EmptyRules.Count}")
-                        .Replace("\\n", "\n");
-
-                await DialogAssistant.ShowInfoDialog(
-                    _navigationService,
-                    null,
-                    text,
-                    Application.Core.Resources.Resource.SmartHomeConfiguration);
-            }
-
             // Scenes alone can trigger this dialog, but only rules are listed and modified below.
             if (SmartHomeHelper.RulesWithMissingDevices.Count + SmartHomeHelper.ScenesWithMissingDevices.Count > 0)
             {
