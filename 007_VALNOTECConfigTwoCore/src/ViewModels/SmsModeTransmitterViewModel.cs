@@ -308,7 +308,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // Taken again from the observed device so the writes below reach its current Sms
             // channel object, while the memory map writes go to the config of the device passed
             // in.
-            _channel = (SmsModeChannel)_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.Sms);
+            _channel = (SmsModeChannel)_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.Sms) ?? new SmsModeChannel();
             var config = device.Config;
 
             _primaryServerPhoneNumber.ValueRegexAction = Functions.IsPhoneNumber;
