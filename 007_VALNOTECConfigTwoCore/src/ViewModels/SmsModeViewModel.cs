@@ -228,7 +228,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         {
             // Must run before the user edits a number, because the change actions in AddActions
             // write into this channel object.
-            _channel = (SmsModeChannel)_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.Sms);
+            _channel = (SmsModeChannel)_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.Sms) ?? new SmsModeChannel();
             // Fast event mode is offered only when the device has at least one channel besides
             // SMS.
             bool containsAnyAdditionalChannel = _context.ObservableDevice.MonitoringChannels.Any(ch => ch.Type != ChannelType.Sms);
@@ -326,7 +326,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         {
             if (!IsShown) return;
 
-            _channel = (SmsModeChannel)_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.Sms);
+            _channel = (SmsModeChannel)_context.ObservableDevice.MonitoringChannels.SingleOrDefault(e => e.Type == ChannelType.Sms) ?? new SmsModeChannel();
             var config = device.Config;
 
             // Uses the same temporary swap to IsPhoneNumber as Validate, so the FieldValidates
