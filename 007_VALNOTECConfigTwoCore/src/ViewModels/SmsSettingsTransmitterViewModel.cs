@@ -896,9 +896,10 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 		{
 			ITransmitterObservableDevice transmitterObservableDevice = _context.TransmitterObservableDevice;
 
+			int phoneNumberIndex = -1;
 			foreach (string phoneNumber in transmitterObservableDevice.PhoneNumbers)
 			{
-				int phoneNumberIndex = transmitterObservableDevice.PhoneNumbers.IndexOf(phoneNumber);
+				phoneNumberIndex++;
 				List<TransmitterSmsNotificationModel.SelectedEventModel> selectedEvents = new List<TransmitterSmsNotificationModel.SelectedEventModel>();
 
 				foreach (TransmitterMonitoringEvent monitoringDeviceEvent in (_context.CurrentContext as ITransmitterDevice).MonitoringEvents.Events)
@@ -1200,7 +1201,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 			var counterReset = _counterReset.SelectedValueInCustomValueType.Value;
 			// The value goes through TenMilisecondsToMinutes on load and MinutesToTenMiliseconds
 			// on save, so the two conversions must stay inverse.
-			_memoryMapService.SetParam<TransmitterSmsLimitsCounterReset>(config, (uint)counterReset.MinutesToTenMiliseconds());
+			_memoryMapService.SetParam<TransmitterSmsLimitsCounterReset>(config, (uint)(_isLimits.Checked ? counterReset.MinutesToTenMiliseconds() : 0));
 			var globalOptions = _memoryMapService.GetParam<TransmitterGlobalOptions>(config);
 
 			globalOptions.IsCyclicTestsSendToServer = _isCyclicTestsSendToServer.Checked;
@@ -1253,7 +1254,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 			{
 				((DtaParamInPoolStrData)accessingAuthorizedNumbers).Messages.Add(TransmitterSmsAuthorizedNumbers.DoNotAcceptValue);
 			}
-			else
+			else if ((RestrictionKind)_restrictionKind.SelectedItem == RestrictionKind.OnlyAcceptFromAuthorized)
 			{
 				foreach (AuthorizedPhoneNumberModel phoneNumberModel in AuthorizedPhoneNumbers)
 				{
@@ -1455,7 +1456,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 					// Counts how many removed positions sit at or before the current selection.
 					// For example, with items [None, A, B, C] and C selected (3), removing A (1)
 					// gives 1, so the selection becomes 2, which is C again.
-					var removeSelection = removedIndexes == null ? 0 : removedIndexes.Count(i => i <= selectedIndex);
+					var removeSelection = removedIndexes == null ? 0 : removedIndexes.Contains(selectedIndex) ? selectedIndex : removedIndexes.Count(i => i <= selectedIndex);
 
 					// Item 0 (None) is kept and the rest is rebuilt from the current custom
 					// messages. This keeps the 1-based mapping.
