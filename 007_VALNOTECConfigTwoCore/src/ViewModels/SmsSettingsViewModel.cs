@@ -1171,14 +1171,14 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // Fills every combo with "none" plus the loaded messages before the stored selections
             // are applied.
             UpdateComboBoxItems();
-            // Maps each SMS event's device event to its model. Add throws if two models share a
-            // device event.
+            // Maps each SMS event's device event to its model. If two models share a device
+            // event, the later one is kept.
             var eventsDictionary = new Dictionary<MonitoringEventBase, CpxMonitoringEventModel>();
             foreach (var item in AllEventGroups)
             {
                 foreach (var monitoringEvent in GetMonitoringEvents(item))
                 {
-                    eventsDictionary.Add(monitoringEvent.DeviceEvent, monitoringEvent);
+                    eventsDictionary[monitoringEvent.DeviceEvent] = monitoringEvent;
                 }
             }
             foreach (var comboBox in ((ListItemModel)SmsEventsGroup).Items
@@ -1446,11 +1446,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _memoryMapService.SetParam<CpxSmsPeriodCommandAnswers>(config,
                 ((int) _answersForSMSCommandsPeriod.SelectedItem).ToString());
             _memoryMapService.SetParam<CpxSmsLimitsMaxQuantity>(config, (uint) _maxQuantity.Value);
-            // The picker's minutes are converted back to the stored unit and written whether or
-            // not the limits checkbox is checked.
+            // The picker's minutes are converted back to the stored unit and written while the
+            // limits checkbox is checked; otherwise 0 is written.
             var valueCounterReset = _counterReset.SelectedValueInCustomValueType.Value;
             _memoryMapService.SetParam<CpxSmsLimitsCounterReset>(config,
-                (uint) Converters.MinutesToTenMiliseconds(valueCounterReset));
+                _isLimits.Checked ? (uint) Converters.MinutesToTenMiliseconds(valueCounterReset) : 0u);
             // The lists are written last, each one compacting its items and clearing or padding
             // the slots after them.
             PrepareSmsForward(device);
@@ -1529,7 +1529,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     .ToList();
                 // Messages [a, b, c] with c selected at index 3: removing b records 2, one removed
                 // index is at or before 3, and the new index 2 is c in [none, a, c].
-                var selectionIndex = oldItem - removed >= 0 && oldItem - removed < comboBox.ComboBoxItems.Count
+                var selectionIndex = removedIndexes != null && removedIndexes.Contains(oldItem)
+                    ? 0
+                    : oldItem - removed >= 0 && oldItem - removed < comboBox.ComboBoxItems.Count
                     ? oldItem - removed
                     : 0;
                 comboBox.SelectedIndex = selectionIndex;
