@@ -283,12 +283,13 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     if ((string.IsNullOrEmpty(wifi.PrimaryServer.Address)) || (string.IsNullOrEmpty(wifi.PrimaryServer.Port)))
                     {
                         WiFiPrimaryActive = false;
-                        return;
                     }
-
-                    // The display form is address, colon, space, port; e.g. address host and port
-                    // 5000 give host: 5000.
-                    WiFiPrimaryServer = wifi.PrimaryServer.Address + ": " + wifi.PrimaryServer.Port;
+                    else
+                    {
+                        // The display form is address, colon, space, port; e.g. address host and port
+                        // 5000 give host: 5000.
+                        WiFiPrimaryServer = wifi.PrimaryServer.Address + ": " + wifi.PrimaryServer.Port;
+                    }
                 }
 
                 WiFiBackupActive = wifi.BackupServer.IsActive;
@@ -323,10 +324,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     if ((string.IsNullOrEmpty(ethernet.PrimaryServer.Address)) || (string.IsNullOrEmpty(ethernet.PrimaryServer.Port)))
                     {
                         EthernetPrimaryActive = false;
-                        return;
                     }
-
-                    EthernetPrimaryServer = ethernet.PrimaryServer.Address + ": " + ethernet.PrimaryServer.Port;
+                    else
+                    {
+                        EthernetPrimaryServer = ethernet.PrimaryServer.Address + ": " + ethernet.PrimaryServer.Port;
+                    }
                 }
 
                 EthernetBackupActive = ethernet.BackupServer.IsActive;
@@ -361,10 +363,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     if ((string.IsNullOrEmpty(cellular.PrimaryServer.Address)) || (string.IsNullOrEmpty(cellular.PrimaryServer.Port)))
                     {
                         CellularPrimaryActive = false;
-                        return;
                     }
-
-                    CellularPrimaryServer = cellular.PrimaryServer.Address + ": " + cellular.PrimaryServer.Port;
+                    else
+                    {
+                        CellularPrimaryServer = cellular.PrimaryServer.Address + ": " + cellular.PrimaryServer.Port;
+                    }
                 }
 
                 CellularBackupActive = cellular.BackupServer.IsActive;
