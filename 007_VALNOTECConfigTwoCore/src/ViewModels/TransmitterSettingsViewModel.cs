@@ -129,6 +129,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 // Both display flags depend on installer mode, so the bindings are notified here.
                 RaisePropertyChanged(() => ShouldDisplayLocks);
                 RaisePropertyChanged(() => ShouldDisplayAccess);
+                RaisePropertyChanged(() => ShouldDisplayCommunicationWithMonitoringStation);
             }
         }
         public bool IsExpanded
@@ -166,6 +167,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 SetProperty(ref _support, value);
                 RaisePropertyChanged(() => ShouldDisplayLocks);
                 RaisePropertyChanged(() => ShouldDisplaySmartConnect);
+                RaisePropertyChanged(() => ShouldDisplayCommunicationWithMonitoringStation);
             }
         }
         public GroupListItemModel SmartConnectGroup
@@ -866,7 +868,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     _memoryMapService.SetParam<TransmitterSim2CardPin>(config, _simCard2Pin.Value);
                 }
                 // The period is stored in 10 ms units. For example, 3 h becomes 1,080,000.
-                _memoryMapService.SetParam<TransmitterTimeOfTestInactiveSimCard>(config, (uint)_testInactiveSimCardEveryPeriod.Value.HoursToTenMiliseconds());
+                _memoryMapService.SetParam<TransmitterTimeOfTestInactiveSimCard>(config, _isTestInactiveSimCard.Checked ? (uint)_testInactiveSimCardEveryPeriod.Value.HoursToTenMiliseconds() : 0u);
             }
             if (Support.MonitorCode)
             {
