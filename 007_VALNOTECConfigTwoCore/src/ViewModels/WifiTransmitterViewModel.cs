@@ -504,7 +504,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _memoryMapService.SetParam<TransmitterServerBackupIntervalBetweenConnectionAttempts>(config, (uint)backupIntervalBetweenSubsequentConnectionAttemptsValue.SecondsToTenMiliseconds());
             _memoryMapService.SetParam<TransmitterConectionAttemptsBeforeSwichingToServerPrimary>(config, (uint)_backupNumberOfConnectionAttempts.Value);
             var disconnectBackupServerAfterTimeValue = _backupDisconnectAfter.SelectedValueInCustomValueType.Value;
-            _memoryMapService.SetParam<CpxWiFiBackupServerDisconnectAfterTime>(config, (uint)disconnectBackupServerAfterTimeValue.SecondsToTenMiliseconds());
+            _memoryMapService.SetParam<TransmitterDisconnectBackupServerAfterTime>(config, (uint)disconnectBackupServerAfterTimeValue.SecondsToTenMiliseconds());
 
             // Read, modified and written back as a whole, so any watchdog fields not set here keep
             // their stored values.
