@@ -259,6 +259,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     Text = inputName,
                     IsVisible = false,
                     ComboBoxItems = Enum.GetValues(typeof(ActiveOutputByInputStates)).Cast<object>().ToList(),
+                    SelectedItem = ActiveOutputByInputStates.NoAction,
                     ExtraData = input,
                     Id = input?.Id ?? i
                 });
@@ -704,6 +705,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _monitoringHelper = new MonitoringHelper(_context.ObservableDevice);
             Output = output;
             Support = _context.CurrentContext.Properties.Support;
+            InitializeGroups();
             _reactionTime.LoadValueFrom(Converters.TenMilisecondsToMiliseconds(output.ReactionTime));
             _isWhenMobileDataWatchdog.Checked = output.ActivateWhenMobileDataWatchdog;
             _isWhenMobileNetworkWatchdog.Checked = output.ActivateWhenMobileNetworkWatchdog;
@@ -742,7 +744,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     var inputState = _inputsStates.FirstOrDefault(input => input.Id == i) as ComboBoxListItemModel;
                     if (inputState != null)
                         inputState.SelectedItem = inputState.ComboBoxItems.SingleOrDefault(e =>
-                            (ActiveOutputByInputStates)e == output.ActiveOutputByInputStates[i]);
+                            (ActiveOutputByInputStates)e == output.ActiveOutputByInputStates[i]) ?? ActiveOutputByInputStates.NoAction;
                 }
 
             var outputAdvancedControlEvents = _memoryMapService.GetDtaParam<TransmitterOutputsAdvancedControl>(config);
@@ -759,6 +761,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 UpdateParentExtraInfo(comboBox);
             }
 
+            AddActions();
             _isInitializing = false;
         }
 
