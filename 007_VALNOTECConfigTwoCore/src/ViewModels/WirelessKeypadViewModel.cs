@@ -544,7 +544,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             var responseTypeParam = _memoryMapService.GetParam<CpxInputResponseType>(device.Config, id);
             responseTypeParam.Value = (Byte)Input.ResponseType;
             _memoryMapService.SetParam(device.Config, responseTypeParam);
-            Input.AddOrUpdateSection(new SectionValue(SectionType.InputResponseType, 0));
+            Input.AddOrUpdateSection(new SectionValue(SectionType.InputResponseType, responseTypeParam.Value));
 
             var name = _memoryMapService.GetParam<CpxInputName>(device.Config, id);
             name.Value = _name.Value;
