@@ -169,9 +169,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         protected override void PartitionsChanged(PartitionsChangedMessage obj)
         {
             base.PartitionsChanged(obj);
-            // The partition options are written at the output's Id minus the wired output count.
-            // For example, Id 10 with 8 wired outputs writes index 2.
-            var tt = Output.Id - _context.CurrentContext.Counts.WiredOutputs;
+            // The partition options are written at the output's Id, the same index that
+            // UpdateContext uses.
+            var tt = Output.Id;
             UpdatePartitionContext(_context.CurrentContext, tt);
         }
 
