@@ -224,6 +224,12 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 UpdateCanWrite();
             };
 
+            _isSmartHomeWritten.ChangeStateAction += () =>
+            {
+                _isSmartHomeWritten.IsValid = true;
+                UpdateCanWrite();
+            };
+
             // Showing the date and time pickers follows the checkbox. Both are reset to now on
             // each toggle.
             _isTimeWritten.ChangeStateAction += () =>
