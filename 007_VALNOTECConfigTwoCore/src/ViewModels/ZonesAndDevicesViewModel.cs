@@ -356,11 +356,13 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             // All children are refreshed in parallel on the thread pool, and tamper links are
             // recomputed only after every refresh has finished.
+            var viewModels = _zonesAndDevicesViewModels.ToList();
             await Task.Run(() =>
             {
-                Parallel.ForEach(_zonesAndDevicesViewModels,
+                Parallel.ForEach(viewModels,
                 (viewModel) => { viewModel.ViewAppearing(); });
-            }).ContinueWith((t) => UpdateConnectedTEOLs());
+            }).ContinueWith((t) => { });
+            UpdateConnectedTEOLs();
         }
 
         /// <summary>
@@ -963,7 +965,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     var device = _wirelessDeviceService.GetDeviceInstance(frame.SerialNumber, frame.Sync,
                         frame.ReSync);
                     if (device == null)
-                        return;
+                        continue;
 
                     // The device service decides the kind; a device of none of these kinds is
                     // ignored.
