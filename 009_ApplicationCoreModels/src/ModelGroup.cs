@@ -51,7 +51,7 @@ namespace Application.Core.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
 
     }
