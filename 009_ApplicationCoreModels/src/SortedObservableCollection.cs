@@ -26,7 +26,7 @@ namespace Application.Core.Models
             get { return SortedItems[key]; }
             set
             {
-                var index = Items.IndexOf(SortedItems[key]);
+                var index = SortedItems.Keys.ToList().IndexOf(key);
                 SortedItems[key] = value;
                 SetItem(index, value);
             }
@@ -40,7 +40,7 @@ namespace Application.Core.Models
         public void Add(TKey key, TValue value)
         {
             this.SortedItems.Add(key, value);
-            var index = SortedItems.Values.ToList().IndexOf(value);
+            var index = SortedItems.Keys.ToList().IndexOf(key);
             InsertItem(index, value);
             DeviceAdded?.Invoke(index);
         }
@@ -95,8 +95,7 @@ namespace Application.Core.Models
         public void Remove(TKey key)
         {
             if (!ContainsKey(key)) return;
-            var value = SortedItems[key];
-            var index = SortedItems.Values.ToList().IndexOf(value);
+            var index = SortedItems.Keys.ToList().IndexOf(key);
             SortedItems.Remove(key);
             base.RemoveItem(index);
             DeviceRemoved?.Invoke(index);
