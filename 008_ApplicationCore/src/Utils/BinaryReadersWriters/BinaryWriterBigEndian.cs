@@ -67,11 +67,8 @@ namespace Application.Core.Utils.BinaryReadersWriters
             if (value != null)
             {
                 var byteArray = value.ToCharArray();
-                foreach (var b in byteArray)
-                {
-                    // Each char goes through the base encoding, with no length prefix.
-                    base.Write(b);
-                }
+                // The chars go through the base encoding, with no length prefix.
+                base.Write(byteArray);
             }
             if (_stringWithZero)
             {

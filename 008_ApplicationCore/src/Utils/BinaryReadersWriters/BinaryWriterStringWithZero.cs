@@ -17,10 +17,7 @@ namespace Application.Core.Utils.BinaryReadersWriters
             if (value != null)
             {
                 var byteArray = value.ToCharArray();
-                foreach (var b in byteArray)
-                {
-                    base.Write(b);
-                }
+                base.Write(byteArray);
             }
             base.Write((byte)0);
         }
