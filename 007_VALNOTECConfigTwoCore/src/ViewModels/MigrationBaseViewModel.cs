@@ -225,9 +225,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
         protected bool IsEmiFile(string fileName)
         {
-            // This is a case-sensitive suffix test with no dot required. "a.emi" takes the EMI
-            // path, while "a.EMI" is read as a memory map.
-            return fileName.EndsWith("emi");
+            // This is a case-insensitive suffix test with no dot required. "a.emi" and "a.EMI"
+            // both take the EMI path.
+            return fileName.EndsWith("emi", StringComparison.OrdinalIgnoreCase);
         }
 
         public override void Prepare(int parameter) { }

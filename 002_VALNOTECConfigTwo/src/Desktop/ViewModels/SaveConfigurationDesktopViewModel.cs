@@ -111,7 +111,7 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
 
         private bool IsEmiFile(string fileName)
         {
-            return fileName.EndsWith("emi");
+            return fileName.EndsWith("emi", StringComparison.OrdinalIgnoreCase);
         }
     }
 }
