@@ -70,7 +70,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         private bool IsCorrectCode()
         {
             // Plain string equality, so the comparison is exact and case-sensitive.
-            return _adminUser.Code == _adminCode.Value;
+            return _adminUser?.Code == _adminCode.Value;
         }
     }
 }

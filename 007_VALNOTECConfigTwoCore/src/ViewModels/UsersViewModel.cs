@@ -585,7 +585,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         private async Task<bool> CheckCode(IUser adminUser)
         {
             string adminCode = _appConfigurationService.GetAdminCode();
-            if(adminCode != null && adminCode == adminUser.Code)
+            if(adminCode != null && adminCode == adminUser?.Code)
             {
                 return true;
             }
