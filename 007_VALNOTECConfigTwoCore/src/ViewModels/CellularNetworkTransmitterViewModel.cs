@@ -741,7 +741,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // so a valid address is still saved when the port is invalid.
             if (!validates || _backupAddress.FieldValidates())
             {
-                _memoryMapService.SetParam<TransmitterGprsServerBackupAddress>(config, _backupAddress.Value);
+                _memoryMapService.SetParam<TransmitterGprsServerBackupAddress>(config, _backupServerGroup.Checked ? _backupAddress.Value : "");
                 _channel.BackupServer.Address = _backupAddress.Value;
             }
             if (!validates || _backupPortNumber.FieldValidates())

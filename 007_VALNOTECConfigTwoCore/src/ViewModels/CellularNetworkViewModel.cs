@@ -788,7 +788,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 // Unlike the primary pair, the backup address and port are validated and written
                 // independently, so a valid address is saved even if the port is rejected.
-                _memoryMapService.SetParam<CpxGprsServerBackupAddress>(config, _backupAddress.Value);
+                _memoryMapService.SetParam<CpxGprsServerBackupAddress>(config, _backupServerGroup.Checked ? _backupAddress.Value : "");
                 _channel.BackupServer.Address = _backupAddress.Value;
             }
             // GPRS port

@@ -539,7 +539,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 			_channel.BackupServer.IsActive = _backupServerGroup.Checked;
 			if (!validates || ValidatorAssistant.FieldValidates(_backupServerAddress))
 			{
-				_memoryMapService.SetParam<TransmitterEthernetBackupServerAddress>(config, _backupServerAddress.Value);
+				_memoryMapService.SetParam<TransmitterEthernetBackupServerAddress>(config, _backupServerGroup.Checked ? _backupServerAddress.Value : "");
 				_channel.BackupServer.Address = _backupServerAddress.Value;
 			}
 			if (!validates || ValidatorAssistant.FieldValidates(_backupServerPortNumber))

@@ -461,7 +461,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             if (!validates || _backupServerAddress.FieldValidates())
             {
-                _memoryMapService.SetParam<TransmitterWiFiNetworkBackupServerAddress>(config, _backupServerAddress.Value);
+                _memoryMapService.SetParam<TransmitterWiFiNetworkBackupServerAddress>(config, _backupServerGroup.Checked ? _backupServerAddress.Value : "");
                 _channel.BackupServer.Address = _backupServerAddress.Value;
             }
 

@@ -672,7 +672,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _channel.BackupServer.IsActive = _backupServerGroup.Checked;
             if (!validates || _backupServerAddress.FieldValidates())
             {
-                _memoryMapService.SetParam<CpxWiFiBackupServerAddress>(config, _backupServerAddress.Value);
+                _memoryMapService.SetParam<CpxWiFiBackupServerAddress>(config, _backupServerGroup.Checked ? _backupServerAddress.Value : "");
                 _channel.BackupServer.Address = _backupServerAddress.Value;
             }
 
