@@ -150,7 +150,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 						_progressDialog.ShowRetry = true;
 						_progressDialog.RetryAction = ReadSmartCommand;
 					}
-				}, token);
+				}, token).Unwrap();
 			}
 			catch (TaskCanceledException)
 			{

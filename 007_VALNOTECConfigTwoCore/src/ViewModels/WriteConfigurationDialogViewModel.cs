@@ -332,7 +332,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                         // so the open dialog is reused.
                         _progressDialog.RetryAction = WriteSmartSceneCommand;
                     }
-                }, token);
+                }, token).Unwrap();
             }
             catch (TaskCanceledException)
             {
@@ -401,7 +401,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                         _progressDialog.ShowRetry = true;
                         _progressDialog.RetryAction = WriteSmartDeviceCommand;
                     }
-                }, token);
+                }, token).Unwrap();
             }
             catch (TaskCanceledException)
             {
@@ -511,7 +511,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                         _messenger.Publish(new ConfigurationWrittenMessage(this));
                         await CloseCommand();
                     }
-                }, token);
+                }, token).Unwrap();
             }
             catch (TaskCanceledException)
             {
