@@ -29,7 +29,8 @@ namespace VALNOTEC.Config.Two.Tests.Jallanor
             var heating = HeatingRule();
             var night = new JallanorRule
             {
-                Name = "Night",
+                // 21 characters fit the 31-character rule name but take 39 bytes of UTF-8.
+                Name = "Свет в прихожей ночью",
                 Events = new List<JallanorEvent> { new ZoneEvent { Name = "ALARM_BEGIN", Detail = "12" }, new SwitchEvent(9) { Value = 255 } },
                 Actions = new List<JallanorAction> { new ZWaveActionSwitch { Node = 5, TurnOn = false }, new ZWaveActionMultiswitch { Node = 4, TurnOn = false } }
             };
@@ -42,7 +43,8 @@ namespace VALNOTEC.Config.Two.Tests.Jallanor
 
             Assert.Equal(2, sectors.Count);
             Assert.Equal(new byte[] { 1, 2 }, sectors.Select(s => s.Header.SectorIndex));
-            Assert.Equal(new[] { "Evening heating", "Night" }, sectors.Select(s => s.Options.Label));
+            // The 32-byte label is cut before the letter that would be split; the JSON copy keeps the whole name.
+            Assert.Equal(new[] { "Evening heating", "Свет в прихожей н" }, sectors.Select(s => s.Options.Label));
 
             var rules = sectors.Select(ReadBack).ToList();
             Assert.True(heating.Equals(rules[0]));

@@ -12,14 +12,17 @@ using Application.Core.Domain.MemoryMap.Parameters.CPX;
 using Application.Core.Domain.MemoryMap.Parameters.Transmitter;
 using Application.Core.Domain.MemoryMap;
 using Application.Core.Domain.MemoryMap.Params;
+using Application.Core.Domain.MemoryMap.Params.ParamTypes.CustomParams;
 using Application.Core.Domain.Monitoring;
 using Application.Core.MvvmApp.Models.MenuModels;
 using Application.Core.MvvmApp.Models.ListModels;
+using Application.Core.MvvmApp.Utils;
 using Application.Core.Models.MonitoringEvent;
 using Application.Core.Models.NewZoneOrDevice;
 using Application.Core.Resources;
 using Application.Core.Services;
 using MvvmCross;
+using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using VALNOTEC.Config.Two.Core.Messages;
 using VALNOTEC.Config.Two.Core.Services.ConfigurationService;
@@ -43,6 +46,18 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
             page.UpdateContext(Context.CurrentContext);
 
             Assert.Equal("4321", Param<CpxSim1CardPin>().Value);
+        }
+
+        [Fact]
+        public void AnUntickedTestOfTheInactiveSimCardIsWrittenAsZeroAndNotAsTheSliderHours()
+        {
+            var page = Open<ControlPanelSettingsViewModel>(DeviceType.CPX230NWB);
+
+            ((CheckableListItemModel)Row(page, Resource.TestInactiveSimCard)).CheckedObservable = false;
+            page.UpdateContext(Context.CurrentContext);
+
+            // The page ticks the box again on load for any stored hours.
+            Assert.Equal(0u, Param<CpxTestInactiveSimCard>().Value);
         }
 
         [Fact]
@@ -110,6 +125,22 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
         }
 
         [Fact]
+        public void AUserCodeThatBreaksTheRuleStopsTheSaveAndIsPointedTo()
+        {
+            var page = Open<UsersViewModel>(DeviceType.CPX230NWB);
+            page.AddUserCommand();
+            var user = page.UserViewModels.Single();
+            var code = (TextListItemModel)Row(user, Resource.AccessCode);
+
+            code.ObservableValue = "5a";
+
+            // The check that writing and saving run first; it asks every page through the messenger.
+            Assert.False(ValidatorAssistant.ValidateFields(page, Messenger, Mvx.IoCProvider.Resolve<IMvxNavigationService>()));
+            Assert.Same(code, ValidatorAssistant.FirstWrongField);
+            Assert.Same(user, ValidatorAssistant.FirstWrongModel);
+        }
+
+        [Fact]
         public void ASelectedCellularChannelWritesItsApnAndItsServerOnlyWithAValidPort()
         {
             var page = Open<CellularNetworkViewModel>(DeviceType.CPX230NWB);
@@ -135,6 +166,29 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
             page.UpdateContext(Context.CurrentContext);
             Assert.Equal("10.0.0.7", Param<CpxCellularNetworkPrimaryServerAddress>().Value);
             Assert.Equal("8080", Param<CpxCellularNetworkPrimaryServerPortNumber>().Value);
+        }
+
+        [Fact]
+        public void AnUntickedEthernetBackupServerIsWrittenWithAnEmptyAddress()
+        {
+            var page = Open<EthernetViewModel>(DeviceType.CPX300W);
+            var channels = Page<ConnectionChannelsViewModel>();
+            channels.ViewAppearing();
+            ((CheckableListItemModel)Row(channels, Resource.Ethernet)).CheckedObservable = true;
+            channels.SaveCommand();
+            page.IsShown = true;
+            page.ViewAppearing();
+            var backup = (CheckableListItemModel)Row(page, Resource.BackupServer);
+
+            backup.CheckedObservable = true;
+            ((TextListItemModel)backup.Items[0]).ObservableValue = "10.0.0.9";
+            page.UpdateContext(Context.CurrentContext);
+            Assert.Equal("10.0.0.9", Param<CpxEthernetBackupServerAddress>().Value);
+
+            // The page ticks the backup server again on load for any stored address.
+            backup.CheckedObservable = false;
+            page.UpdateContext(Context.CurrentContext);
+            Assert.Equal("", Param<CpxEthernetBackupServerAddress>().Value);
         }
 
         [Fact]
@@ -192,6 +246,18 @@ namespace VALNOTEC.Config.Two.Tests.ViewModels
             Assert.False(Param<TransmitterLineIsOutput>().Get(2));
             Assert.True(Param<TransmitterNOInput>().Get(3));
             Assert.False(Param<TransmitterLineIsConfigured>().Get(1));
+        }
+
+        [Fact]
+        public void AnActivationConditionTickedOnATransmitterOutputIsWrittenIntoTheConfiguration()
+        {
+            var page = Open<InputsOutputsTransmitterViewModel>(DeviceType.EPX400);
+            var output = page.InputsOutputsViewModels.OfType<WiredOutputTransmitterViewModel>().First();
+
+            ((CheckableListItemModel)Row(output, Resource.QsActivationEhternetLoss)).CheckedObservable = true;
+            page.UpdateContext(Context.CurrentContext);
+
+            Assert.True(Param<TransmitterWatchdogOptionsParam>((int)WatchdogType.Ethernet).GetActivateOutput((ushort)output.Output.Id));
         }
 
         [Fact]
