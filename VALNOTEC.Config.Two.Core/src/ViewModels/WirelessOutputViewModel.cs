@@ -171,8 +171,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             base.PartitionsChanged(obj);
             // The partition options are written at the output's Id, the same index that
             // UpdateContext uses.
-            var tt = Output.Id;
-            UpdatePartitionContext(_context.CurrentContext, tt);
+            UpdatePartitionContext(_context.CurrentContext, Output.Id);
         }
 
         #endregion
