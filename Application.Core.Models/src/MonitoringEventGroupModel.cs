@@ -73,8 +73,8 @@ namespace Application.Core.Models
         public override string ToString()
         {
             StringBuilder builderMonitoringEvents = new StringBuilder();
-            string b = String.IsNullOrEmpty(Description) ? "" : " (" + Description + ")";
-            builderMonitoringEvents.Append("* " + Name + b + Environment.NewLine);
+            string descriptionSuffix = String.IsNullOrEmpty(Description) ? "" : " (" + Description + ")";
+            builderMonitoringEvents.Append("* " + Name + descriptionSuffix + Environment.NewLine);
             foreach (var e in MonitoringEvents)
             {
                 builderMonitoringEvents.Append(e);

@@ -50,22 +50,22 @@ namespace Application.Core.Domain.Connection
         }
 
         /// <summary>
-        /// Copies field by field, so g must not be null. All fields are strings or enums, so the
+        /// Copies field by field, so source must not be null. All fields are strings or enums, so the
         /// copy and the source share nothing mutable.
         /// </summary>
-        public OsmDeviceConnection(OsmDeviceConnection g)
+        public OsmDeviceConnection(OsmDeviceConnection source)
         {
-            this.ConnectionName = g.ConnectionName;
-            this.IP = g.IP;
-            this.Port = g.Port;
-            this.AnalyzerName = g.AnalyzerName;
+            this.ConnectionName = source.ConnectionName;
+            this.IP = source.IP;
+            this.Port = source.Port;
+            this.AnalyzerName = source.AnalyzerName;
 
-            DeviceType = g.DeviceType;
-            SerialNumber = g.SerialNumber;
-            KeyGPRS = g.KeyGPRS;
-            KeySMS = g.KeySMS;
-            AccessCode = g.AccessCode;
-            OsmPassword = g.OsmPassword;
+            DeviceType = source.DeviceType;
+            SerialNumber = source.SerialNumber;
+            KeyGPRS = source.KeyGPRS;
+            KeySMS = source.KeySMS;
+            AccessCode = source.AccessCode;
+            OsmPassword = source.OsmPassword;
         }
     } // end OsmDeviceConnection
 

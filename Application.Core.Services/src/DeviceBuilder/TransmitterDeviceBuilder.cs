@@ -504,23 +504,23 @@ namespace Application.Core.Services.DeviceBuilder
                     output.ActiveOutputByInputStates.Clear();
                     // Bit k of each mask matches raw input slot k in AddWiredInput. With tamper,
                     // input 0 uses bit value 1; without tamper it uses 2, then 4, and so on.
-                    var j2 = (_device.Properties.Support.TamperInput) ? 1 : 2;
+                    var inputBit = (_device.Properties.Support.TamperInput) ? 1 : 2;
                     for (var i = 0; i < _device.Counts.WiredInputs; i++)
                     {
                         // Both bits set give Activate. Only the first mask gives ActivateWhenNetworkAvailable, only
                         // the second gives Toggle, and neither gives NoAction.
-                        var activeOutputByInputState = (active.Values[id] & j2) != 0
-                            ? ((inactive.Values[id] & j2) != 0
+                        var activeOutputByInputState = (active.Values[id] & inputBit) != 0
+                            ? ((inactive.Values[id] & inputBit) != 0
                                 ? ActiveOutputByInputStates.Activate
                                 : ActiveOutputByInputStates.ActivateWhenNetworkAvailable)
-                            : ((inactive.Values[id] & j2) != 0
+                            : ((inactive.Values[id] & inputBit) != 0
                                 ? ActiveOutputByInputStates.Toggle
                                 : ActiveOutputByInputStates.NoAction);
                         // Entries follow Counts.WiredInputs even when AddWiredInput skipped
                         // bidirectional lines, so positions here do not always line up with the
                         // WiredInputs list.
                         output.ActiveOutputByInputStates.Add(activeOutputByInputState);
-                        j2 <<= 1;
+                        inputBit <<= 1;
                     }
 
                     _device.WiredOutputs.Add(output);

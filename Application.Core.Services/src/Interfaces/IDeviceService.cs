@@ -23,7 +23,7 @@ namespace Application.Core.Services
         IDevice CreateNewDevice(CreateNewDeviceInputData inputModel, ICollection<DeviceSnapL> devices);
         DeviceType GetDeviceType(Config config);
         DeviceType GetDeviceTypeFromString(string device);
-        IDevice GetDeviceUsingBasicInfo(uint strProdId, uint strProdVer, uint strSoftModules, uint strFlash, bool alsoUnsupported = false);
+        IDevice GetDeviceUsingBasicInfo(uint prodId, uint prodVer, uint softModules, uint flash, bool alsoUnsupported = false);
         void Synchronize(IDevice originalDevice, IObservableDevice observableDevice);
         IDevice GetDeviceClone(IDevice baseDevice);
         IList<IDevice> GetAllSupportedDevices();

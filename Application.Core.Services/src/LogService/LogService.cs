@@ -272,9 +272,9 @@ namespace Application.Core.Services.LogService
                     return null;
                 }
 
-                bool saveLast = false;
-                bool saveCurrent = false;
-                bool dontSaveCurrent = false;
+                bool emitLast = false;
+                bool emitCurrent = false;
+                bool holdCurrent = false;
 
                 bool nullCharFound = false;
 
@@ -295,22 +295,22 @@ namespace Application.Core.Services.LogService
                             GetNullTerminatedString(_lastEventParams.Data.VByteArray, out nullCharFound);
                             if (nullCharFound)
                             {
-                                saveLast = true;
+                                emitLast = true;
                             }
                         }
                         else
                         {
                             // An unrelated multi-part event ends the held one. The new one is
                             // emitted at once if it is already terminated, otherwise held.
-                            saveLast = true;
+                            emitLast = true;
                             GetNullTerminatedString(eventParams.Data.VByteArray, out nullCharFound);
                             if (nullCharFound)
                             {
-                                saveCurrent = true;
+                                emitCurrent = true;
                             }
                             else
                             {
-                                dontSaveCurrent = true;
+                                holdCurrent = true;
                             }
                         }
                     }
@@ -319,11 +319,11 @@ namespace Application.Core.Services.LogService
                         GetNullTerminatedString(eventParams.Data.VByteArray, out nullCharFound);
                         if (nullCharFound)
                         {
-                            saveCurrent = true;
+                            emitCurrent = true;
                         }
                         else
                         {
-                            dontSaveCurrent = true;
+                            holdCurrent = true;
                         }
                     }
                 }
@@ -333,14 +333,14 @@ namespace Application.Core.Services.LogService
                     // arrival order.
                     if (_lastMonitorEvent != null)
                     {
-                        saveLast = true;
+                        emitLast = true;
                     }
-                    saveCurrent = true;
+                    emitCurrent = true;
                 }
 
                 // The held event is emitted and cleared before the current one is stored. Swapping
                 // these blocks would wipe a newly held fragment.
-                if (saveLast)
+                if (emitLast)
                 {
                     LogEvent lastEventName = GetSingleEventName(_lastEventParams, _lastEventDef, _lastMonitorEvent);
                     // Ids rise by one per emitted entry in the forward pass.
@@ -351,13 +351,13 @@ namespace Application.Core.Services.LogService
                     _lastEventParams = null;
                     _lastEventDef = null;
                 }
-                if (saveCurrent)
+                if (emitCurrent)
                 {
                     LogEvent eventName = GetSingleEventName(eventParams, eventDef, monitorEvent);
                     eventName.Id = _eventNumber++;
                     result.Add(eventName);
                 }
-                if (dontSaveCurrent)
+                if (holdCurrent)
                 {
                     _lastEventHash = eventHash;
                     _lastMonitorEvent = monitorEvent;
@@ -371,8 +371,7 @@ namespace Application.Core.Services.LogService
 
         /// <summary>
         /// Backward order: fragments arrive newest first, so the last fragment is held and earlier
-        /// ones are joined in front of it. Here saveCurrent means hold the event and
-        /// dontSaveCurrent means emit it, the reverse of the forward pass.
+        /// ones are joined in front of it.
         /// </summary>
         private ICollection<LogEvent> GetEventNameBackwards(MonitorEventBase monitorEvent)
         {
@@ -397,9 +396,9 @@ namespace Application.Core.Services.LogService
                     return null;
                 }
 
-                bool saveLast = false;
-                bool saveCurrent = false;
-                bool dontSaveCurrent = false;
+                bool emitLast = false;
+                bool holdCurrent = false;
+                bool emitCurrent = false;
 
                 bool nullCharFound = false;
 
@@ -419,7 +418,7 @@ namespace Application.Core.Services.LogService
                             GetNullTerminatedString(eventParams.Data.VByteArray, out nullCharFound);
                             if (nullCharFound)
                             {
-                                saveLast = true; saveCurrent = true;
+                                emitLast = true; holdCurrent = true;
                             }
                             else
                             {
@@ -428,24 +427,24 @@ namespace Application.Core.Services.LogService
                         }
                         else
                         {
-                            saveLast = true; saveCurrent = true;
+                            emitLast = true; holdCurrent = true;
                         }
                     }
                     else
                     {
                         // A first fragment is held even if already terminated. It is emitted when
                         // an unrelated event arrives or on the null flush.
-                        saveCurrent = true;
+                        holdCurrent = true;
                     }
                 }
                 else
                 {
                     // A single-part event flushes the held fragment and is emitted right after it.
-                    saveLast = true;
-                    dontSaveCurrent = true;
+                    emitLast = true;
+                    emitCurrent = true;
                 }
 
-                if (saveLast)
+                if (emitLast)
                 {
                     if (_lastMonitorEvent != null)
                     {
@@ -454,20 +453,20 @@ namespace Application.Core.Services.LogService
                         lastEventName.Id = _eventNumber--;
                         result.Add(lastEventName);
                     }
-                    // Cleared even when nothing was held, and before saveCurrent stores the new
+                    // Cleared even when nothing was held, and before holdCurrent stores the new
                     // fragment below.
                     _lastEventHash = "";
                     _lastMonitorEvent = null;
                     _lastEventParams = null;
                     _lastEventDef = null;
                 }
-                if (dontSaveCurrent)
+                if (emitCurrent)
                 {
                     LogEvent eventName = GetSingleEventName(eventParams, eventDef, monitorEvent);
                     eventName.Id = _eventNumber--;
                     result.Add(eventName);
                 }
-                if (saveCurrent)
+                if (holdCurrent)
                 {
                     _lastEventHash = eventHash;
                     _lastMonitorEvent = monitorEvent;
@@ -487,7 +486,7 @@ namespace Application.Core.Services.LogService
         {
             var dateTime = eventParams.DateTime;
             var eventClass = eventParams.Class;
-            var eventType2 = eventParams.Type;
+            var eventType = eventParams.Type;
             var eventNumber = eventParams.Number;
             var data = eventParams.Data;
 
@@ -671,14 +670,14 @@ namespace Application.Core.Services.LogService
                     // codeFound turns false at the first such item.
                     if (currEventType.ExtraData != null && data != null)
                     {
-                        var result2 = currEventType.ExtraDataScheme.Pattern;
+                        var extraText = currEventType.ExtraDataScheme.Pattern;
 
                         Dictionary<int, string> results = new Dictionary<int, string>();
 
                         var codeFound = true;
                         for (int i = 0; i < currEventType.ExtraDataScheme.ExtraDataList.Count; i++)
                         {
-                            string prefix = "#" + i;
+                            string itemText = "#" + i;
 
                             var extraData = currEventType.ExtraDataScheme.ExtraDataList[i];
                             int valueNum = 0;
@@ -712,7 +711,7 @@ namespace Application.Core.Services.LogService
                                     break;
                             }
 
-                            prefix = value;
+                            itemText = value;
 
                             if (useNumberAsResultString == false)
                             {
@@ -738,7 +737,7 @@ namespace Application.Core.Services.LogService
                                                     details[j].Code));
                                         }
                                     }
-                                    prefix = string.Join(extraData.Join, flaggedValues.ToArray());
+                                    itemText = string.Join(extraData.Join, flaggedValues.ToArray());
                                     if (transformValue == true)
                                     {
                                         valueNum = 0;
@@ -753,7 +752,7 @@ namespace Application.Core.Services.LogService
                                         x => x.Number == valueNum);
                                     if (eventDetail != null)
                                     {
-                                        prefix = GetResource(eventPrefix+"_" + extraData.UseEventDetails + "__",
+                                        itemText = GetResource(eventPrefix+"_" + extraData.UseEventDetails + "__",
                                             eventDetail.Code);
                                     }
                                 }
@@ -803,28 +802,28 @@ namespace Application.Core.Services.LogService
 
                                 if (!string.IsNullOrEmpty(nameSrc))
                                     {
-                                        prefix = nameSrc;
+                                        itemText = nameSrc;
                                     }
                                 }
                                 // Empty item text is left out, so its placeholder is stripped
                                 // below.
-                                if (!string.IsNullOrEmpty(prefix))
+                                if (!string.IsNullOrEmpty(itemText))
                                 {
-                                    results[i] = prefix;
+                                    results[i] = itemText;
                                 }
                             }
                         }
 
                         if (!codeFound)
                         {
-                            string result3;
+                            string trimmedExtraText;
                             if (currEventType.ExtraDataScheme.Join == null)
                             {
                                 // Without Join, each {i} in Pattern takes item i's text.
                                 for (int i = 0; i < currEventType.ExtraDataScheme.ExtraDataList.Count; i++)
                                 {
                                     if (results.ContainsKey(i))
-                                        result2 = result2.Replace("{"+i+"}", results[i]);
+                                        extraText = extraText.Replace("{"+i+"}", results[i]);
 
                                 }
                             }
@@ -833,25 +832,25 @@ namespace Application.Core.Services.LogService
                                 // With Join, all item texts go into {0} joined by Join. Pattern
                                 // may then hold no other unescaped format item, or string.Format
                                 // throws.
-                                result2 = string.Format(result2,
+                                extraText = string.Format(extraText,
                                     string.Join(currEventType.ExtraDataScheme.Join, results.Values.ToList()));
                                 for (int i = 0; i < 10; i++)
                                 {
-                                    result2 = result2.Replace("{"+i+"}", "");
+                                    extraText = extraText.Replace("{"+i+"}", "");
                                 }
                             }
 
-                            result3 = result2;
+                            trimmedExtraText = extraText;
                             // Any placeholder still unfilled is removed before the text is
                             // appended.
                             for (int i = 0; i < 9; i++) {
-                                result3 = result3.Replace("{" + i + "}", "");
+                                trimmedExtraText = trimmedExtraText.Replace("{" + i + "}", "");
                             }
 
                             // The name is {0} and the extra text {1}. The default puts them side
                             // by side with no separator.
                             eventCodeExtra = string.Format(currEventType.ExtraDataPattern??"{0}{1}", eventCodeExtra,
-                                result3);
+                                trimmedExtraText);
                         }
                     }
                 }
@@ -862,11 +861,11 @@ namespace Application.Core.Services.LogService
                 if (currEventList != null)
                 {
                     // Type 3 and number 12 give "<class> [3,12]".
-                    eventCodeExtra = classString + " [" + eventType2 + "," + eventNumber + "]";
+                    eventCodeExtra = classString + " [" + eventType + "," + eventNumber + "]";
                 }
                 else
                 {
-                    _logger.Warn("unknown event [class=" + (int)eventClass + ", id=" + eventType2 + ", num=" + eventNumber + "]");
+                    _logger.Warn("unknown event [class=" + (int)eventClass + ", id=" + eventType + ", num=" + eventNumber + "]");
                     return null;
                 }
             }

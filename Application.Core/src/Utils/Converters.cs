@@ -356,9 +356,9 @@ namespace Application.Core.Utils
         {
             const int hexConstant = 0xA1;
             int reminder = value % 8;
-            int bitMask = value / 8;
+            int groupIndex = value / 8;
 
-            return ((short)(hexConstant + (bitMask << 4) + reminder)).ToString("X2");
+            return ((short)(hexConstant + (groupIndex << 4) + reminder)).ToString("X2");
         }
 
         public static string ToA1A8Standard(this byte value)

@@ -66,9 +66,9 @@ namespace Application.Core.Utils.BinaryReadersWriters
             // Null writes no characters but still gets the zero byte when _stringWithZero is set.
             if (value != null)
             {
-                var byteArray = value.ToCharArray();
+                var chars = value.ToCharArray();
                 // The chars go through the base encoding, with no length prefix.
-                base.Write(byteArray);
+                base.Write(chars);
             }
             if (_stringWithZero)
             {

@@ -20,8 +20,8 @@ namespace Application.Core.Utils.BinaryReadersWriters
         {
             if (value != null)
             {
-                var byteArray = value.ToCharArray();
-                base.Write(byteArray);
+                var chars = value.ToCharArray();
+                base.Write(chars);
             }
             if (_stringWithZero)
             {
