@@ -107,9 +107,7 @@ namespace Application.Core.Services
                 // and the user code length stored in the config.
                 var cpxUserCodeLengthParam = _memoryMapService.GetParam<CpxUserCodeLength>(config);
 
-                // This cast assumes CpxUserCodeLength is held as a ByteParam. Any other param type
-                // throws InvalidCastException.
-                var userCodeLength = ((ByteParam)cpxUserCodeLengthParam).Value;
+                var userCodeLength = cpxUserCodeLengthParam.Value;
                 cpx.Users.Add(UserFactory.GetAdministrator(device.Counts.Partitions, userCodeLength));
             }
             
@@ -167,9 +165,9 @@ namespace Application.Core.Services
 
             return DeviceType.None;
         }
-        public  DeviceType GetDeviceTypeUsingBasicInfo(uint strProdId, uint strProdVer,      uint strSoftModules, uint strFlash) 
+        public  DeviceType GetDeviceTypeUsingBasicInfo(uint prodId, uint prodVer,      uint softModules, uint flash) 
         {
-            return GetDeviceUsingBasicInfo(strProdId, strProdVer, strSoftModules, strFlash, false)?.Type ?? DeviceType.None;
+            return GetDeviceUsingBasicInfo(prodId, prodVer, softModules, flash, false)?.Type ?? DeviceType.None;
         }
         
         /// <summary>
@@ -236,11 +234,11 @@ namespace Application.Core.Services
         /// Returns null when no device matches. Unsupported definitions are considered only when
         /// alsoUnsupported is true.
         /// </summary>
-        public IDevice GetDeviceUsingBasicInfo(uint strProdId, uint strProdVer,      uint strSoftModules, uint strFlash, bool alsoUnsupported = false) 
+        public IDevice GetDeviceUsingBasicInfo(uint prodId, uint prodVer,      uint softModules, uint flash, bool alsoUnsupported = false) 
         {
             IDevice device = null;
 
-            var hardware = new DeviceHardware(strProdId, strProdVer, strSoftModules, strFlash);
+            var hardware = new DeviceHardware(prodId, prodVer, softModules, flash);
 
             // The first device in AllDevices order whose hardware matches wins. If two definitions
             // match the same identifiers, their order decides the result.

@@ -433,8 +433,7 @@ namespace Application.Core.Services
                 if (support.SmartHomeConfiguration)
                 {
                     this.updateConnectionStep(ConnectionStep.ReadingSmartHomeConfiguration);
-                    var scene = this.ReadSmartHomeConfiguration(newDevice.Counts.SmartHomeSectors);
-                    newDeviceData.SmartHomeConfiguration = scene;
+                    newDeviceData.SmartHomeConfiguration = this.ReadSmartHomeConfiguration(newDevice.Counts.SmartHomeSectors);
                 }
 
                 device = support.SnapL ? this.deviceService.CreateNewDevice(newDeviceData, deviceSections) : this.deviceService.CreateNewDevice(newDeviceData);
@@ -771,7 +770,7 @@ namespace Application.Core.Services
                 // must be given this exact shortened name.
                 var name = Functions.ShortenStringToByteSize($"TEST_{sceneName}", 31);
 
-                var inputModel1 = new SmartHomeConfigurationInputModel()
+                var sceneInputModel = new SmartHomeConfigurationInputModel()
                 {
                     Configuration = new SmartHomeConfiguration()
                     {
@@ -787,7 +786,7 @@ namespace Application.Core.Services
                     HashFunction = this.crcService.GetCrc32
                 };
 
-                var multiData = this._jallanorService.ConvertTestConfiguration(inputModel1);
+                var multiData = this._jallanorService.ConvertTestConfiguration(sceneInputModel);
 
                 if (multiData == null)
                 {
@@ -1113,7 +1112,7 @@ namespace Application.Core.Services
             var byteUsers = users.Select(u => UserFactory.GetBasicUser(u)).ToArray();
             // Placeholder for empty slots, with Id 0xFF and an empty code. The same instance is
             // serialized for every empty slot.
-            var userDescription = new BasicUser(isWirelessOnly: false) { Id = 0xFF, Code = string.Empty };
+            var emptySlotUser = new BasicUser(isWirelessOnly: false) { Id = UserFactory.UnassignedUserId, Code = string.Empty };
             byte[] usersData;
 
             using (var writerStream = new MemoryStream())
@@ -1123,7 +1122,7 @@ namespace Application.Core.Services
                     // for each position get user returnd user, or default description if not present
                     for (var userId = 0; userId < device.Counts.Users; userId++)
                     {
-                        var user = byteUsers.FirstOrDefault(x => x.Id == userId) ?? userDescription;
+                        var user = byteUsers.FirstOrDefault(x => x.Id == userId) ?? emptySlotUser;
 
                         user.SupportsName = device.Properties.Support.UserName;
                         user.Serialize(stringWriter);
@@ -1565,14 +1564,14 @@ namespace Application.Core.Services
         {
             var result = new List<WirelessDevice>();
 
-            foreach (var stid in this.snapService.GetSmartTagIds())
+            foreach (var smartTagId in this.snapService.GetSmartTagIds())
             {
-                var det = this.snapService.GetSmartTag(stid);
-                var device = this.wirelessDeviceService.GetDeviceInstance(det.SerialNumber, det.KeeloqCounter.Sync, det.KeeloqCounter.Resync);
+                var smartTag = this.snapService.GetSmartTag(smartTagId);
+                var device = this.wirelessDeviceService.GetDeviceInstance(smartTag.SerialNumber, smartTag.KeeloqCounter.Sync, smartTag.KeeloqCounter.Resync);
 
                 if (device != null)
                 {
-                    device.Number = stid;
+                    device.Number = smartTagId;
 
                     result.Add(device);
                 }
@@ -1597,7 +1596,7 @@ namespace Application.Core.Services
 
                 if (device != null)
                 {
-                    device.Number = (uint)sirenId;
+                    device.Number = sirenId;
                     device.KeeloqCounter.Resync = siren.KeeloqCounter.Resync;
                     result.Add(device);
                 }
@@ -1615,13 +1614,13 @@ namespace Application.Core.Services
 
             foreach (var remoteId in this.snapService.GetRemoteDeviceIds())
             {
-                var siren = this.snapService.GetRemoteDevice(remoteId);
-                var device = this.wirelessDeviceService.GetDeviceInstance(siren.SerialNumber, siren.KeeloqCounter.Sync, siren.KeeloqCounter.Resync);
+                var remote = this.snapService.GetRemoteDevice(remoteId);
+                var device = this.wirelessDeviceService.GetDeviceInstance(remote.SerialNumber, remote.KeeloqCounter.Sync, remote.KeeloqCounter.Resync);
 
                 if (device != null)
                 {
-                    device.Number = (uint)remoteId;
-                    device.KeeloqCounter.Resync = siren.KeeloqCounter.Resync;
+                    device.Number = remoteId;
+                    device.KeeloqCounter.Resync = remote.KeeloqCounter.Resync;
                     result.Add(device);
                 }
 
@@ -1685,8 +1684,7 @@ namespace Application.Core.Services
         /// </summary>
         private void WriteConfigurationSnapL(WriteMemoryInputModel inputModel, DeviceSupportedProperties support, string code, DateTime? dateTime = null)
         {
-            var modules = this.snapService.GetDeviceModules();
-            inputModel.Device.Modules = modules;
+            inputModel.Device.Modules = this.snapService.GetDeviceModules();
 
             var config = inputModel.Device.Config;
 
@@ -1853,9 +1851,9 @@ namespace Application.Core.Services
 
             if (support.SmartDevices && modules.Contains(DeviceModule.SMART_HOME))
             {
-                var idssmart = this.snapService.GetDevicesIds(SnapL_DeviceType.SmartDevices, this.snapService.SendAndRecievePacket);
-                ids = ids.Concat(idssmart).ToList();
-                this.snapProgressMax = this.snapProgressMax + idssmart.Count;
+                var smartDeviceIds = this.snapService.GetDevicesIds(SnapL_DeviceType.SmartDevices, this.snapService.SendAndRecievePacket);
+                ids = ids.Concat(smartDeviceIds).ToList();
+                this.snapProgressMax = this.snapProgressMax + smartDeviceIds.Count;
             }
 
             this.updateConnectionStep(ConnectionStep.ReadingDevices);

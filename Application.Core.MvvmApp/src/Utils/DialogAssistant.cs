@@ -262,8 +262,7 @@ namespace Application.Core.MvvmApp.Utils
             dialogViewModel.DisplayConnectionButton = displayConnection;
             dialogViewModel.HostingModel = hostingModel;
             
-            var result = await navigationService.Navigate(dialogViewModel);
-            return result;
+            return await navigationService.Navigate(dialogViewModel);
         }
     }
 }

@@ -228,10 +228,9 @@ namespace Application.Core.Domain.Device.Events
 
                     for (int i = 0; i < eventTypes.Count; i++)
                     {
+                        // eventType is the same object as eventTypes[i], so every change below
+                        // is made to the event type read from the XML.
                         EventType eventType = eventTypes[i];
-                        // newEvent is the same object as eventType and eventTypes[i], so every
-                        // change below is made to the event type read from the XML.
-                        EventType newEvent = eventType;
 
                         bool acceptDevice = true;
                         // A Device list limits the type to the named models; entries are compared
@@ -286,19 +285,19 @@ namespace Application.Core.Domain.Device.Events
                                         details.EventDetails = MergeDetails(details.EventDetails, eventTypes[i].EventDetails);
                                         EventsLists[k].EventTypes[i].EventCount = details.EventDetails.Count;
                                     }
-                                    newEvent.EventDetails = details.EventDetails;
+                                    eventType.EventDetails = details.EventDetails;
                                 }
                             }
 
                             // A defined CapsCount takes precedence over any count set above;
                             // InputCount on a model with 9 wired inputs gives 9 events.
                             if (Enum.IsDefined(typeof(CapsSelect), eventType.CapsCount))
-                                newEvent.EventCount = GetCaps(eventType.CapsCount, device.Counts);
+                                eventType.EventCount = GetCaps(eventType.CapsCount, device.Counts);
 
                             // Guarantees at least one event per accepted type, including when a
                             // capability count is zero.
-                            if (newEvent.EventCount == 0)
-                                newEvent.EventCount = 1;
+                            if (eventType.EventCount == 0)
+                                eventType.EventCount = 1;
 
                             string extraDataSchemeName = "";
                             if (!string.IsNullOrEmpty(EventsLists[k].ExtraData))
@@ -338,19 +337,19 @@ namespace Application.Core.Domain.Device.Events
                                             extra.EventDetails = schemeDetails?.EventDetails ?? extra.EventDetails;
                                         }
 
-                                        newEvent.ExtraDataScheme.Name = scheme.Name;
-                                        newEvent.ExtraDataScheme.Pattern = scheme.Pattern;
-                                        newEvent.ExtraDataScheme.Join = scheme.Join;
-                                        newEvent.ExtraDataScheme.ExtraDataList.Add(extra);
+                                        eventType.ExtraDataScheme.Name = scheme.Name;
+                                        eventType.ExtraDataScheme.Pattern = scheme.Pattern;
+                                        eventType.ExtraDataScheme.Join = scheme.Join;
+                                        eventType.ExtraDataScheme.ExtraDataList.Add(extra);
                                     }
                                 }
                                 else
-                                    newEvent.ExtraData = null;
+                                    eventType.ExtraData = null;
                             }
                             else
-                                newEvent.ExtraData = null;
+                                eventType.ExtraData = null;
 
-                            filteredEventTypes.Add(newEvent);
+                            filteredEventTypes.Add(eventType);
                         }
                     }
 

@@ -58,7 +58,7 @@ namespace Application.Core.Domain.MemoryMap.Params.ParamTypes
 
         protected void SetBit(int bit, bool isSet)
         {
-            Value = (uint)(isSet ? Value | (1u << bit) : Value & ~(1u << bit));
+            Value = isSet ? Value | (1u << bit) : Value & ~(1u << bit);
         }
     }
 } // namespace Application.Core.Domain.MemoryMap.Params.ParamTypes

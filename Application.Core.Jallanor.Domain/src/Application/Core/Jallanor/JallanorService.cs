@@ -70,9 +70,7 @@ namespace Application.Core.Jallanor
 
             var events = GetEvents(rule.Events);
 
-            var jallanor = builder.ReactOnEvents(events, actionsString).Build("No events");
-
-            return jallanor;
+            return builder.ReactOnEvents(events, actionsString).Build("No events");
         }
 
         private string GetJallanor(byte sectorId, IJallanorScene scene)
@@ -81,9 +79,7 @@ namespace Application.Core.Jallanor
 
             var actionsString = GetActions(sectorId, scene.Actions);
 
-            var jallanor = builder.AddScene(scene.Name, actionsString).Build("No events");
-
-            return jallanor;
+            return builder.AddScene(scene.Name, actionsString).Build("No events");
         }
 
 

@@ -50,8 +50,8 @@ namespace Application.Core.Domain.MemoryMap.Parameters.Transmitter.DtaParams
                 writer.Write((byte)list.Count);
                 foreach (var notification in list)
                 {
-                    writer.Write((short)notification.MessageIndex);
-                    writer.Write((short)notification.PhoneNumberIndex);
+                    writer.Write(notification.MessageIndex);
+                    writer.Write(notification.PhoneNumberIndex);
                 }
             }
         }
