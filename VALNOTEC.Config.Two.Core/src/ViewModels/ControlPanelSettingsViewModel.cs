@@ -1376,12 +1376,12 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             // After loading, the SummaryHelper lock flags are reset to false. This overwrites
             // anything the lock checkboxes set while they were being loaded.
-            var notLocked = false;
+            var isLocked = false;
 
-            SummaryHelper.IsPremisesLocked = notLocked;
-            SummaryHelper.IsEmbeddedWWWServerLocked = notLocked;
-            SummaryHelper.IsDefaultsRestoralLocked = notLocked;
-            SummaryHelper.IsCommunicationParametersLocked = notLocked;
+            SummaryHelper.IsPremisesLocked = isLocked;
+            SummaryHelper.IsEmbeddedWWWServerLocked = isLocked;
+            SummaryHelper.IsDefaultsRestoralLocked = isLocked;
+            SummaryHelper.IsCommunicationParametersLocked = isLocked;
 
             LoadNetworkAndApnParameters();
 

@@ -363,14 +363,14 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 			// DHCP is selected, and shows them again for Fixed.
 			_networkParameterIP.ChangeStateAction = delegate
 			{
-				bool flag = IpUtils.IsDhcp((IpType)_networkParameterIP.SelectedItem);
-				_networkParameterAddress.IsVisible = !flag;
-				_networkParameterMask.IsVisible = !flag;
-				_networkParameterGate.IsVisible = !flag;
+				bool isDhcp = IpUtils.IsDhcp((IpType)_networkParameterIP.SelectedItem);
+				_networkParameterAddress.IsVisible = !isDhcp;
+				_networkParameterMask.IsVisible = !isDhcp;
+				_networkParameterGate.IsVisible = !isDhcp;
 				if (_context.CurrentContext.Properties.Support.DNS)
 				{
-					_networkParameterDns1.IsVisible = !flag;
-					_networkParameterDns2.IsVisible = !flag;
+					_networkParameterDns1.IsVisible = !isDhcp;
+					_networkParameterDns2.IsVisible = !isDhcp;
 				}
 			};
 			_backupServerGroup.ChangeStateAction = delegate { SetBackupServerParamsVisibility(_backupServerGroup.Checked); };
@@ -417,19 +417,19 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 		private void Initialize(NewConfigurationMessage message)
 		{
 			MemoryMap.Config config = _context.CurrentContext.Config;
-			TransmitterGlobalOptions param = _memoryMapService.GetParam<TransmitterGlobalOptions>(config);
+			TransmitterGlobalOptions globalOptions = _memoryMapService.GetParam<TransmitterGlobalOptions>(config);
 			_primaryServerAddress.Value = _memoryMapService.GetParam<TransmitterEthernetPrimaryServerAddress>(config).Value;
 			// Round-trips the stored port through long.TryParse, so a stored "0443" shows as
 			// "443". Text that does not parse, including an empty value, shows as an empty field.
-			_primaryServerPortNumber.Value = long.TryParse(_memoryMapService.GetParam<TransmitterEthernetPrimaryServerPortNumber>(config).Value, out var result) ? result.ToString() : string.Empty;
+			_primaryServerPortNumber.Value = long.TryParse(_memoryMapService.GetParam<TransmitterEthernetPrimaryServerPortNumber>(config).Value, out var primaryPort) ? primaryPort.ToString() : string.Empty;
 			// The trimmed address both fills the field and decides the backup check state, so an
 			// address made only of spaces counts as no backup server.
-			string text = _memoryMapService.GetParam<TransmitterEthernetBackupServerAddress>(config).Value.Trim();
-			_backupServerAddress.Value = text;
-			_backupServerPortNumber.Value = long.TryParse(_memoryMapService.GetParam<TransmitterEthernetBackupServerPortNumber>(config).Value, out var result2) ? result2.ToString() : string.Empty;
-			_backupServerGroup.Checked = !string.IsNullOrEmpty(text);
-			string value = _memoryMapService.GetParam<TransmitterEthernetNetworkParametersAddress>(config).Value;
-			_networkParameterAddress.Value = value;
+			string backupAddress = _memoryMapService.GetParam<TransmitterEthernetBackupServerAddress>(config).Value.Trim();
+			_backupServerAddress.Value = backupAddress;
+			_backupServerPortNumber.Value = long.TryParse(_memoryMapService.GetParam<TransmitterEthernetBackupServerPortNumber>(config).Value, out var backupPort) ? backupPort.ToString() : string.Empty;
+			_backupServerGroup.Checked = !string.IsNullOrEmpty(backupAddress);
+			string networkAddress = _memoryMapService.GetParam<TransmitterEthernetNetworkParametersAddress>(config).Value;
+			_networkParameterAddress.Value = networkAddress;
 			_networkParameterMask.Value = _memoryMapService.GetParam<TransmitterEthernetNetworkParametersMask>(config).Value;
 			_networkParameterGate.Value = _memoryMapService.GetParam<TransmitterEthernetNetworkParametersGate>(config).Value;
 			if (_context.CurrentContext.Properties.Support.DNS)
@@ -439,14 +439,14 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 			}
 			// The IP type is chosen from the stored address alone. Setting SelectedItem last means
 			// the fields it shows or hides have already been filled.
-			_networkParameterIP.SelectedItem = IpUtils.GetIpType(value);
+			_networkParameterIP.SelectedItem = IpUtils.GetIpType(networkAddress);
 			// Extended devices accept shorter periods. The custom minimums drop to 10, and the
 			// test period list gains a default entry at position 0.
 			if (_context.CurrentContext.Properties.Support.ExtendedEthernetValues)
 			{
 				(_testEventsPeriod.CustomValueSelector as NumericListItemModel).Min = 10L;
 				_testEventsPeriod.ComboBoxItems = new object[] { TimeElement.TimeDefaultOverrideHostname }.Concat(TimeElementFactory.TestEventsPeriodEthernetElements.Cast<object>()).ToList();
-				List<TimeElement> source = new List<TimeElement>
+				List<TimeElement> overrideIntervalElements = new List<TimeElement>
 				{
 					TimeElement.TimeDefaultOverrideHostname,
 					TimeElement.Time40minOverrideHostname,
@@ -458,49 +458,49 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 				(_primaryIntervalBetweenSubsequentConnectionAttempts.CustomValueSelector as NumericListItemModel).Min = 10L;
 				// Places the six override entries ahead of the standard retry interval entries, so
 				// the default entry becomes the first item of both interval lists.
-				_primaryIntervalBetweenSubsequentConnectionAttempts.ComboBoxItems = source.Cast<object>().Concat(TimeElementFactory.SubsequentConnectionsIntervalEthernetElements.Cast<object>()).ToList();
+				_primaryIntervalBetweenSubsequentConnectionAttempts.ComboBoxItems = overrideIntervalElements.Cast<object>().Concat(TimeElementFactory.SubsequentConnectionsIntervalEthernetElements.Cast<object>()).ToList();
 				(_backupIntervalBetweenSubsequentConnectionAttempts.CustomValueSelector as NumericListItemModel).Min = 10L;
-				_backupIntervalBetweenSubsequentConnectionAttempts.ComboBoxItems = source.Cast<object>().Concat(TimeElementFactory.SubsequentConnectionsIntervalEthernetElements.Cast<object>()).ToList();
+				_backupIntervalBetweenSubsequentConnectionAttempts.ComboBoxItems = overrideIntervalElements.Cast<object>().Concat(TimeElementFactory.SubsequentConnectionsIntervalEthernetElements.Cast<object>()).ToList();
 			}
 			// The memory map keeps periods in the unit read by TenMilisecondsToSeconds, and the
 			// controls work in seconds. UpdateContext converts back with the paired
 			// SecondsToTenMiliseconds.
-			double num = Converters.TenMilisecondsToSeconds(_memoryMapService.GetParam<TransmitterEthernetTestPeriod>(config).Value);
-			_testEventsPeriod.LoadValueFrom(num);
-			double num2 = Converters.TenMilisecondsToSeconds(_memoryMapService.GetParam<TransmitterEthernetPrimaryServerInterval>(config).Value);
-			_primaryIntervalBetweenSubsequentConnectionAttempts.LoadValueFrom(num2, forceCustomAllElements: true);
+			double testPeriodSeconds = Converters.TenMilisecondsToSeconds(_memoryMapService.GetParam<TransmitterEthernetTestPeriod>(config).Value);
+			_testEventsPeriod.LoadValueFrom(testPeriodSeconds);
+			double primaryIntervalSeconds = Converters.TenMilisecondsToSeconds(_memoryMapService.GetParam<TransmitterEthernetPrimaryServerInterval>(config).Value);
+			_primaryIntervalBetweenSubsequentConnectionAttempts.LoadValueFrom(primaryIntervalSeconds, forceCustomAllElements: true);
 			_primaryNumberOfConnectionAttempts.Value = _memoryMapService.GetParam<TransmitterEthernetPrimaryServerNumberOfConnectionAttempts>(config).Value;
-			_primaryAlwaysTryToConnectToPrimaryServer.Checked = param.IsConnectPrimaryServerFirstEth;
-			double num3 = Converters.TenMilisecondsToSeconds(_memoryMapService.GetParam<TransmitterEthernetBackupServerInterval>(config).Value);
+			_primaryAlwaysTryToConnectToPrimaryServer.Checked = globalOptions.IsConnectPrimaryServerFirstEth;
+			double backupIntervalSeconds = Converters.TenMilisecondsToSeconds(_memoryMapService.GetParam<TransmitterEthernetBackupServerInterval>(config).Value);
 			// A stored backup interval of 0 selects the first list entry, which is the default
 			// entry on extended devices. Time80 is used only when that entry is null.
-			if (num3 == 0.0)
+			if (backupIntervalSeconds == 0.0)
 			{
 				_backupIntervalBetweenSubsequentConnectionAttempts.SelectedItem = _backupIntervalBetweenSubsequentConnectionAttempts.ComboBoxItems.First() ?? TimeElement.Time80;
 			}
 			else
 			{
-				_backupIntervalBetweenSubsequentConnectionAttempts.LoadValueFrom(num3, forceCustomAllElements: true);
+				_backupIntervalBetweenSubsequentConnectionAttempts.LoadValueFrom(backupIntervalSeconds, forceCustomAllElements: true);
 			}
-			uint value2 = _memoryMapService.GetParam<TransmitterEthernetBackupServerNumberOfConnectionAttempts>(config).Value;
+			uint backupAttempts = _memoryMapService.GetParam<TransmitterEthernetBackupServerNumberOfConnectionAttempts>(config).Value;
 			// A stored attempt count of 0 is shown as the parameter's Default, so a fresh map
 			// never leaves the slider at 0, below its minimum of 1.
-			_backupNumberOfConnectionAttempts.Value = value2 == 0 ? (long)TransmitterEthernetBackupServerNumberOfConnectionAttempts.Default : value2;
-			double num4 = Converters.TenMilisecondsToSeconds(_memoryMapService.GetParam<TransmitterEthernetBackupServerDisconnectAfterTime>(config).Value);
+			_backupNumberOfConnectionAttempts.Value = backupAttempts == 0 ? (long)TransmitterEthernetBackupServerNumberOfConnectionAttempts.Default : backupAttempts;
+			double backupDisconnectSeconds = Converters.TenMilisecondsToSeconds(_memoryMapService.GetParam<TransmitterEthernetBackupServerDisconnectAfterTime>(config).Value);
 			// A stored disconnect time of 0 selects the 254-hour override entry rather than going
 			// through LoadValueFrom.
-			if (num4 == 0.0)
+			if (backupDisconnectSeconds == 0.0)
 			{
 				_backupDisconnectAfter.SelectedItem = TimeElement.Time_254hOverrideHostname;
 			}
 			else
 			{
-				_backupDisconnectAfter.LoadValueFrom(num4);
+				_backupDisconnectAfter.LoadValueFrom(backupDisconnectSeconds);
 			}
 			// Reads the Ethernet watchdog settings and lets WatchdogAssistant set the checkbox,
 			// the timeout and the reset option together.
-			TransmitterWatchdogSettingsParam param2 = _memoryMapService.GetParam<TransmitterWatchdogSettingsParam>(config, WatchdogType.Ethernet);
-			WatchdogAssistant.SetWatchdogControls(_isWatchdog, _ethernetReactAfterInactivityTime, _resetDevice, param2);
+			TransmitterWatchdogSettingsParam watchdogSettings = _memoryMapService.GetParam<TransmitterWatchdogSettingsParam>(config, WatchdogType.Ethernet);
+			WatchdogAssistant.SetWatchdogControls(_isWatchdog, _ethernetReactAfterInactivityTime, _resetDevice, watchdogSettings);
 		}
 
 		/// <summary>
@@ -521,7 +521,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 			MemoryMap.Config config = device.Config;
 			// The global options are read first, changed at the primary-first step and written
 			// back at the very end.
-			TransmitterGlobalOptions param = _memoryMapService.GetParam<TransmitterGlobalOptions>(config);
+			TransmitterGlobalOptions globalOptions = _memoryMapService.GetParam<TransmitterGlobalOptions>(config);
 			if (!validates || ValidatorAssistant.FieldValidates(_primaryServerAddress))
 			{
 				_memoryMapService.SetParam<TransmitterEthernetPrimaryServerAddress>(config, _primaryServerAddress.Value);
@@ -550,40 +550,40 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 			// In DHCP mode the address, mask, gateway and DNS entries are all stored empty
 			// whatever the hidden fields hold. Initialize derives the IP type from the stored
 			// address on the next load.
-			bool flag = IpUtils.IsDhcp((IpType)_networkParameterIP.SelectedItem);
+			bool isDhcp = IpUtils.IsDhcp((IpType)_networkParameterIP.SelectedItem);
 			if (!validates || ValidatorAssistant.FieldValidates(_networkParameterAddress))
 			{
-				_memoryMapService.SetParam<TransmitterEthernetNetworkParametersAddress>(config, flag ? string.Empty : _networkParameterAddress.Value);
+				_memoryMapService.SetParam<TransmitterEthernetNetworkParametersAddress>(config, isDhcp ? string.Empty : _networkParameterAddress.Value);
 			}
 			// Mask and gateway are written without any validation check, unlike the address above.
-			_memoryMapService.SetParam<TransmitterEthernetNetworkParametersMask>(config, flag ? string.Empty : _networkParameterMask.Value);
-			_memoryMapService.SetParam<TransmitterEthernetNetworkParametersGate>(config, flag ? string.Empty : _networkParameterGate.Value);
+			_memoryMapService.SetParam<TransmitterEthernetNetworkParametersMask>(config, isDhcp ? string.Empty : _networkParameterMask.Value);
+			_memoryMapService.SetParam<TransmitterEthernetNetworkParametersGate>(config, isDhcp ? string.Empty : _networkParameterGate.Value);
 			if (_context.CurrentContext.Properties.Support.DNS)
 			{
-				_memoryMapService.SetParam<TransmitterEthernetNetworkParametersDns1>(config, flag ? string.Empty : _networkParameterDns1.Value);
-				_memoryMapService.SetParam<TransmitterEthernetNetworkParametersDns2>(config, flag ? string.Empty : _networkParameterDns2.Value);
+				_memoryMapService.SetParam<TransmitterEthernetNetworkParametersDns1>(config, isDhcp ? string.Empty : _networkParameterDns1.Value);
+				_memoryMapService.SetParam<TransmitterEthernetNetworkParametersDns2>(config, isDhcp ? string.Empty : _networkParameterDns2.Value);
 			}
 			// Every period is written back through SecondsToTenMiliseconds and cast to uint,
 			// matching the conversion used when loading.
-			double value = _testEventsPeriod.SelectedValueInCustomValueType.Value;
-			_memoryMapService.SetParam<TransmitterEthernetTestPeriod>(config, (uint)Converters.SecondsToTenMiliseconds(value));
-			double value2 = _primaryIntervalBetweenSubsequentConnectionAttempts.SelectedValueInCustomValueType.Value;
-			_memoryMapService.SetParam<TransmitterEthernetPrimaryServerInterval>(config, (uint)Converters.SecondsToTenMiliseconds(value2));
+			double testPeriodSeconds = _testEventsPeriod.SelectedValueInCustomValueType.Value;
+			_memoryMapService.SetParam<TransmitterEthernetTestPeriod>(config, (uint)Converters.SecondsToTenMiliseconds(testPeriodSeconds));
+			double primaryIntervalSeconds = _primaryIntervalBetweenSubsequentConnectionAttempts.SelectedValueInCustomValueType.Value;
+			_memoryMapService.SetParam<TransmitterEthernetPrimaryServerInterval>(config, (uint)Converters.SecondsToTenMiliseconds(primaryIntervalSeconds));
 			_memoryMapService.SetParam<TransmitterEthernetPrimaryServerNumberOfConnectionAttempts>(config, (uint)_primaryNumberOfConnectionAttempts.Value);
-			param.IsConnectPrimaryServerFirstEth = _primaryAlwaysTryToConnectToPrimaryServer.Checked;
-			double value3 = _backupIntervalBetweenSubsequentConnectionAttempts.SelectedValueInCustomValueType.Value;
-			_memoryMapService.SetParam<TransmitterEthernetBackupServerInterval>(config, (uint)Converters.SecondsToTenMiliseconds(value3));
+			globalOptions.IsConnectPrimaryServerFirstEth = _primaryAlwaysTryToConnectToPrimaryServer.Checked;
+			double backupIntervalSeconds = _backupIntervalBetweenSubsequentConnectionAttempts.SelectedValueInCustomValueType.Value;
+			_memoryMapService.SetParam<TransmitterEthernetBackupServerInterval>(config, (uint)Converters.SecondsToTenMiliseconds(backupIntervalSeconds));
 			_memoryMapService.SetParam<TransmitterEthernetBackupServerNumberOfConnectionAttempts>(config, (uint)_backupNumberOfConnectionAttempts.Value);
-			double value4 = _backupDisconnectAfter.SelectedValueInCustomValueType.Value;
-			_memoryMapService.SetParam<TransmitterEthernetBackupServerDisconnectAfterTime>(config, (uint)Converters.SecondsToTenMiliseconds(value4));
+			double backupDisconnectSeconds = _backupDisconnectAfter.SelectedValueInCustomValueType.Value;
+			_memoryMapService.SetParam<TransmitterEthernetBackupServerDisconnectAfterTime>(config, (uint)Converters.SecondsToTenMiliseconds(backupDisconnectSeconds));
 			// Reads the current watchdog options, then WatchdogAssistant combines them with the
 			// three watchdog controls into the settings parameter stored on the next line.
-			TransmitterWatchdogOptionsParam param2 = _memoryMapService.GetParam<TransmitterWatchdogOptionsParam>(config, 2);
-			WatchdogSettingsParam<TransmitterWatchdogTimeoutParam, TransmitterWatchdogOptionsParam> param3 = WatchdogAssistant.SetWatchdogParams<TransmitterWatchdogSettingsParam, TransmitterWatchdogTimeoutParam, TransmitterWatchdogOptionsParam>(WatchdogType.Ethernet, param2, _isWatchdog, _ethernetReactAfterInactivityTime, _resetDevice);
-			_memoryMapService.SetParam(config, param3);
+			TransmitterWatchdogOptionsParam watchdogOptions = _memoryMapService.GetParam<TransmitterWatchdogOptionsParam>(config, 2);
+			WatchdogSettingsParam<TransmitterWatchdogTimeoutParam, TransmitterWatchdogOptionsParam> watchdogSettings = WatchdogAssistant.SetWatchdogParams<TransmitterWatchdogSettingsParam, TransmitterWatchdogTimeoutParam, TransmitterWatchdogOptionsParam>(WatchdogType.Ethernet, watchdogOptions, _isWatchdog, _ethernetReactAfterInactivityTime, _resetDevice);
+			_memoryMapService.SetParam(config, watchdogSettings);
 			// Stores the global options carrying the primary-first flag set above; this write runs
 			// last.
-			_memoryMapService.SetParam(config, param);
+			_memoryMapService.SetParam(config, globalOptions);
 			_logger.Info($"{this} updated context");
 		}
 

@@ -717,8 +717,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             }
             // The power-failure delay is stored in 10 ms units and shown in seconds. For example,
             // 6,000 units is 60 s. UpdateContext converts the selected value back the other way.
-            var ac = _memoryMapService.GetParam<TransmitterDetectionPowerFailureAfterTime>(config).Value.TenMilisecondsToSeconds();
-            _reportPowerFailureLongerThan.LoadValueFrom(ac);
+            var powerFailureDelay = _memoryMapService.GetParam<TransmitterDetectionPowerFailureAfterTime>(config).Value.TenMilisecondsToSeconds();
+            _reportPowerFailureLongerThan.LoadValueFrom(powerFailureDelay);
             if (!Support.NoGsm)
             {
                 var gsmWatchdogSettings = _memoryMapService.GetParam<TransmitterWatchdogSettingsParam>(config, WatchdogType.Gsm);

@@ -584,8 +584,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                                     IsFirstTry = _isFirstTry,
                                     DialogType = _deviceTemporarilyBlocked ? PasswordDialogType.ServiceOrInstallerOrTemporarilyBlocked : PasswordDialogType.ServiceOrInstaller
                                 };
-                                var viewMl = Mvx.IoCProvider.IoCConstruct<PasswordDialogViewModel>();
-                                var model = await _navigationService.Navigate<PasswordDialogParams, PasswordDialogParams>(viewMl, param, null, tokenSource.Token);
+                                var passwordDialog = Mvx.IoCProvider.IoCConstruct<PasswordDialogViewModel>();
+                                var model = await _navigationService.Navigate<PasswordDialogParams, PasswordDialogParams>(passwordDialog, param, null, tokenSource.Token);
                                 // Closing the prompt or leaving the code empty cancels the whole
                                 // operation. The returned code is then null.
                                 if (model?.DeviceCode == null)
@@ -635,9 +635,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                                 DeviceCode = _appConfigurationService.GetOsmDeviceCode(),
                                 DeviceType = _appConfigurationService.GetOsmDeviceType()
                             };
-                            var viewMl = Mvx.IoCProvider.IoCConstruct<PasswordDialogViewModel>();
-                            viewMl.ExtraInfo = extraInfo;
-                            var model = await _navigationService.Navigate<PasswordDialogParams, PasswordDialogParams>(viewMl, param, null, tokenSource.Token);
+                            var passwordDialog = Mvx.IoCProvider.IoCConstruct<PasswordDialogViewModel>();
+                            passwordDialog.ExtraInfo = extraInfo;
+                            var model = await _navigationService.Navigate<PasswordDialogParams, PasswordDialogParams>(passwordDialog, param, null, tokenSource.Token);
                             // A dismissed dialog cancels the operation and returns null to the
                             // caller.
                             if (model == null)
@@ -669,8 +669,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                                 Password = _appConfigurationService.GetOsmPassword(),
                             };
 
-                            var viewMl = Mvx.IoCProvider.IoCConstruct<PasswordDialogViewModel>();
-                            var model = await _navigationService.Navigate<PasswordDialogParams, PasswordDialogParams>(viewMl, param, null, tokenSource.Token);
+                            var passwordDialog = Mvx.IoCProvider.IoCConstruct<PasswordDialogViewModel>();
+                            var model = await _navigationService.Navigate<PasswordDialogParams, PasswordDialogParams>(passwordDialog, param, null, tokenSource.Token);
                             if (model == null)
                             {
                                 viewModel.TokenSource.Cancel();

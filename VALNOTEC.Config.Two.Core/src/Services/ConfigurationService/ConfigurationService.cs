@@ -568,10 +568,10 @@ namespace VALNOTEC.Config.Two.Core.Services.ConfigurationService
         return true;
       }
 
-      var difss = firstDevice.WirelessOutputs.DifferenceWith(secondDevice.WirelessOutputs);
-      if (difss.Any())
+      var outputDiffs = firstDevice.WirelessOutputs.DifferenceWith(secondDevice.WirelessOutputs);
+      if (outputDiffs.Any())
       {
-        _logger.Warn($"Differences: {difss.Count()}");
+        _logger.Warn($"Differences: {outputDiffs.Count()}");
         return true;
       }
 

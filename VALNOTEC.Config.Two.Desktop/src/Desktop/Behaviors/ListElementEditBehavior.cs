@@ -115,12 +115,12 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                     }
 
                     
-                    if (dataContext is ConnectionSettingsBaseViewModel rconnectionViewModel)
+                    if (dataContext is ConnectionSettingsBaseViewModel connectionViewModel)
                     {
                         // For connections and partitions, the item comes from the nearest Grid's
                         // DataContext instead of the row control.
                         dataContextItem = button.VisualParentSearch<Grid>()?.DataContext;
-                        rconnectionViewModel.EditConnectionCommand(dataContextItem as Application.Core.Models.ConnectionBase);
+                        connectionViewModel.EditConnectionCommand(dataContextItem as Application.Core.Models.ConnectionBase);
                         return;
                     }
                     
@@ -137,7 +137,7 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                         return;
                     }
                 }
-                catch (Exception exx)
+                catch (Exception)
                 {
                 }
         }

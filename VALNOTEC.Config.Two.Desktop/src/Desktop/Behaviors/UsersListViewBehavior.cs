@@ -64,9 +64,9 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                     {
                         var container = listView.VisualParentSearch<FrameworkElement>("MainElements");
                         var viewModel = container.VisualChildrenSearch<ScrollViewer>(false).First().DataContext as UsersViewModel;
-                        var ita = isUser ? viewModel.AdminViewModels.OfType<UserBaseViewModel>() : viewModel.UserViewModels.OfType<UserBaseViewModel>();
+                        var targetUsers = isUser ? viewModel.AdminViewModels.OfType<UserBaseViewModel>() : viewModel.UserViewModels.OfType<UserBaseViewModel>();
                         // If the opposite list is empty, selection and focus stay as they are.
-                        if (!ita.Any())
+                        if (!targetUsers.Any())
                         {
                             return;
                         }
@@ -90,7 +90,7 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                         viewModel.SelectedIndexAdmin = isUser ? 0 : -1;
                         viewModel.SelectedIndexUser = isUser ? -1 : 0;
                         
-                        viewModel.SelectedUser = ita.FirstOrDefault();
+                        viewModel.SelectedUser = targetUsers.FirstOrDefault();
                         skipNextFocus = true;
                         Keyboard.Focus(targetItem);
                         targetItem.Focus();
@@ -122,14 +122,14 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                         var userNameTextBox = userView.VisualDownwardSearch<TextBox>();
                         // Focus goes first to the templated TextItem and then to the TextBox
                         // inside it.
-                        var pex = userNameTextBox.TemplatedParent as TextItem;
-                        if (pex == null)
+                        var textItem = userNameTextBox.TemplatedParent as TextItem;
+                        if (textItem == null)
                         {
                             return;
                         }
                         Keyboard.ClearFocus();
-                        pex.Focus();
-                        Keyboard.Focus(pex);
+                        textItem.Focus();
+                        Keyboard.Focus(textItem);
 
                         userNameTextBox.Focus();
                         Keyboard.Focus(userNameTextBox);

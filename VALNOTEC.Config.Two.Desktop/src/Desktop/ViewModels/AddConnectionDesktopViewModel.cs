@@ -40,7 +40,7 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
                 {
                     ResetAllButtons();
                     SetProperty(ref _isGdProg, true);
-                    OsGpProgSelected();
+                    OnGdProgSelected();
                 }
                 else
                 {
@@ -363,7 +363,7 @@ namespace VALNOTEC.Config.Two.Desktop.ViewModels
             SetupControls(ConnectionType.SpProg);
         }
 
-        private void OsGpProgSelected()
+        private void OnGdProgSelected()
         {
             SetupControls(ConnectionType.GdProg);
         }
