@@ -48,7 +48,7 @@ namespace VALNOTEC.Config.Two.Core.Utils
                 }
                 case MonitoringGroupType.Output:
                 {
-                    var output = (IOutput)_observableDevice.WiredOutputs?.FirstOrDefault(o => o.Id + 1 == eventNumber)
+                    var output = _observableDevice.WiredOutputs?.FirstOrDefault(o => o.Id + 1 == eventNumber)
                                  ?? _observableDevice.WirelessOutputs?.FirstOrDefault(o => o.Id + 1 == eventNumber);
                     isVisible = output != null;
                     var outputName = (output as ICpxOutput)?.Name;

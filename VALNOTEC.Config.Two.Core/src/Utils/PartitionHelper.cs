@@ -51,7 +51,7 @@ namespace VALNOTEC.Config.Two.Core.Utils
         public static IList<ListItemPartitionModel> CreatePartitionInfo(IEnumerable<bool> partitions)
         {
             // Uses the lower-partitions colour key as the default style.
-            return CreatePartitionInfo(partitions, "ListItemLineLowerPartitions");
+            return CreatePartitionInfo(partitions, ListItemPartitionModel.DefaultColorResourceKey);
         }
 
         public static IList<ListItemPartitionModel> CreatePartitionInfo(IEnumerable<bool> partitions, string colorToUse)

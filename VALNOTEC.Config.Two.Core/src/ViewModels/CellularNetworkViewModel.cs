@@ -246,8 +246,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 ComboBoxItems = TimeElementFactory.TestEventsPeriodCellularElements.Cast<object>().ToList(),
                 CustomValueSelector = new NumericListItemModel() {
                     Text = Application.Core.Resources.Resource.TestEventsPeriod,
-                    Min = 20,
-                    Max = 259200,
+                    Min = Settings.MIN_TIME_TEST_EVENTS_PERIOD_CELLULAR_NETWORK,
+                    Max = Settings.MAX_TIME_TEST_EVENTS_PERIOD_CELLULAR_NETWORK,
                     Sufix = Application.Core.Resources.Resource.UnitSecondSufix
                 },
                 CustomValueType = TimeType.Seconds
@@ -280,8 +280,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 ComboBoxItems = TimeElementFactory.SubsequentConnectionsIntervalCellularElements.Cast<object>().ToList(),
                 CustomValueSelector = new NumericListItemModel() {
                     Text = Application.Core.Resources.Resource.IntervalBetweenSubsequentConnectionAttempts,
-                    Min = 70,
-                    Max = 1275,
+                    Min = Settings.MIN_TIME_BETWEEN_CONNECTION_ATTEMPTS_CELLULAR_NETWORK,
+                    Max = Settings.MAX_TIME_BETWEEN_CONNECTION_ATTEMPTS_CELLULAR_NETWORK,
                     Sufix = Application.Core.Resources.Resource.UnitSecondSufix
                 },
                 CustomValueType = TimeType.Seconds
@@ -291,8 +291,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // straight to uint.
             _primaryNumberOfConnectionAttempts = new SliderListItemModel() {
                 Text = Application.Core.Resources.Resource.SIMNumberOfConnectionAttemptsBeforeSwitchingToBackupServer,
-                Min = 1,
-                Max = 100
+                Min = Settings.MIN_CONNECTION_ATTEMPTS_PRIMARY_SERVER_GPRS,
+                Max = Settings.MAX_CONNECTION_ATTEMPTS_PRIMARY_SERVER_GPRS
             };
 
             _primaryAlwaysTryToConnectToPrimaryServer = new CheckableListItemModel()
@@ -315,8 +315,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 ComboBoxItems = TimeElementFactory.SubsequentConnectionsIntervalCellularElements.Cast<object>().ToList(),
                 CustomValueSelector = new NumericListItemModel() {
                     Text = Application.Core.Resources.Resource.IntervalBetweenSubsequentConnectionAttempts,
-                    Min = 70,
-                    Max = 1275,
+                    Min = Settings.MIN_TIME_BETWEEN_CONNECTION_ATTEMPTS_CELLULAR_NETWORK,
+                    Max = Settings.MAX_TIME_BETWEEN_CONNECTION_ATTEMPTS_CELLULAR_NETWORK,
                     Sufix = Application.Core.Resources.Resource.UnitSecondSufix
                 },
                 CustomValueType = TimeType.Seconds
@@ -326,8 +326,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // Default, so the slider never starts below its minimum from that path.
             _backupNumberOfConnectionAttempts = new SliderListItemModel() {
                 Text = Application.Core.Resources.Resource.SIMNumberOfConnectionAttemptsBeforeSwitchingToPrimaryServer,
-                Min = 1,
-                Max = 100
+                Min = Settings.MIN_CONNECTION_ATTEMPTS_PRIMARY_SERVER_BACKUP_GPRS,
+                Max = Settings.MAX_CONNECTION_ATTEMPTS_PRIMARY_SERVER_BACKUP_GPRS
             };
 
             // Hidden at start like the backup connection header; custom values run from 15 to
@@ -337,8 +337,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 ComboBoxItems = TimeElementFactory.BackupServerDisconnectTimeElements.Cast<object>().ToList(),
                 CustomValueSelector = new NumericListItemModel() {
                     Text = Application.Core.Resources.Resource.DisconnectAfter,
-                    Min = 15,
-                    Max = 86400,
+                    Min = Settings.MIN_DISCONNECT_TIMEFROM_BACKUP_SERVER,
+                    Max = Settings.MAX_DISCONNECT_TIMEFROM_BACKUP_SERVER,
                     Sufix = Application.Core.Resources.Resource.UnitSecondSufix
                 },
                 IsVisible = false,

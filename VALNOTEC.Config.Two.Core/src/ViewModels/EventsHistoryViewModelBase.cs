@@ -1261,7 +1261,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                         // The parser receives the bytes in the order they were written, that is,
                         // the order in which the sectors were accepted during the read.
                         var parser = new HistoryParser(fifoVersion, substractOffset: false);
-                        parser.Feed(fifoData, (int)fifoVersion);
+                        parser.Feed(fifoData, fifoVersion);
 
                         // Returns a lazy sequence, so the event list for the device is loaded only
                         // when the caller starts enumerating.

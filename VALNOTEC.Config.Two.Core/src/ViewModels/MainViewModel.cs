@@ -780,9 +780,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             object result = null;
             if (!viewModel.Renavigate)
             {
-                var navigated = await _navigationService.Navigate(viewModel);
-
-                result = navigated;
+                result = await _navigationService.Navigate(viewModel);
                 // Dialogs, and navigation made before a device context exists, neither flush nor
                 // join the update queue.
                 if (_context.CurrentContext != null && _context.ObservableDevice != null && !(viewModel is BaseDialogViewModel))

@@ -410,15 +410,15 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 // -1 is written when the selection is the leading "None" string rather than an
                 // input.
-                inputId = -1;
+                inputId = PartitionFactory.NoArmingInput;
             }
             else
             {
-                var idd = wiredInput.Id+1;
+                var inputNumber = wiredInput.Id+1;
                 // The device numbers inputs from 1, so Id 3 is stored as 4. When the tamper input
                 // is supported, the last wired input is stored as 0 instead. With 8 wired inputs,
                 // Id 7 gives 8, which becomes 0.
-                inputId = Support.TamperInput && idd == device.Counts.WiredInputs ? 0 : idd;
+                inputId = Support.TamperInput && inputNumber == device.Counts.WiredInputs ? 0 : inputNumber;
             }
             systemParam.Partitions[id].ArmingInputNumber = inputId;
             _memoryMapService.SetDtaParam(device.Config, systemParam);

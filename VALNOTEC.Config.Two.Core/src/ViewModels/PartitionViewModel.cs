@@ -667,9 +667,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             _default.Checked = partition.IsDefault;
             _soundSignallingOfTimeForEntry.Checked = partition.IsSoundSignallingOfTimeForEntry;
             _soundSignallingOfTimeForExit.Checked = partition.IsSoundSignallingOfTimeForExit;
-            var timeForExit = (short)partition.TimeForExit;
+            var timeForExit = partition.TimeForExit;
             _timeForExit.LoadValueFrom(timeForExit, false);
-            var alarmTime = (short)partition.AlarmTime;
+            var alarmTime = partition.AlarmTime;
             _alarmTime.LoadValueFrom(alarmTime, true);
             AddActions();
 

@@ -372,8 +372,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 _reportWhenIntervalsBetweenDialledDigits.LoadValueFrom(transmitterReportWhenIntervalsBetweenDialledDigits);
             }
 
-            // The value is cast to ushort. The frequency field's Max of 2000 fits in that range.
-            var transmitterGenerateDialtone = (ushort)_memoryMapService.GetParam<TransmitterGenerateDialtone>(config).Value;
+            // The stored value is a ushort; the frequency field's Max of 2000 fits in that range.
+            var transmitterGenerateDialtone = _memoryMapService.GetParam<TransmitterGenerateDialtone>(config).Value;
             _isGenerateDialtone.Checked = transmitterGenerateDialtone != 0;
             // A stored 0 means no dial tone. The frequency field then shows the default, so
             // ticking the box later starts from a usable value rather than 0.

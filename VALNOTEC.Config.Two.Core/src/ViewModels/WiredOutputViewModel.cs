@@ -536,7 +536,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
 			Output.AddOrUpdateSection(new SectionValue(SectionType.TWOWAY_VERSION, 2000 + id));
 			
-			Output.AddOrUpdateSection(new SectionValue(SectionType.WIRELESS_LINK_LIST, (int) 1, (int) id + 1));
+			Output.AddOrUpdateSection(new SectionValue(SectionType.WIRELESS_LINK_LIST, 1, (int) id + 1));
 			
 			var en = _memoryMapService.GetParam<CpxOutputOptions>(device.Config, id);
 			en.IsDisabled = false;

@@ -384,8 +384,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             if (_noActions == 0)
             {
                 _noActions++;
-                var half = Enum.GetName(typeof(TimeElement), _duration.SelectedItem).StartsWith("ALWAYS");
-                Output.IsBistable = half;
+                Output.IsBistable = Enum.GetName(typeof(TimeElement), _duration.SelectedItem).StartsWith("ALWAYS");
                 var outputType = (OutputType)_type.SelectedItemObservable;
                 _duration.IsVisible = outputType != OutputType.None && outputType != OutputType.RemoteFire;
                 Output.Duration = (uint)_duration.SelectedValueObservableInCustomValueType.Value;

@@ -188,14 +188,14 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
             // Leaving tamper mode deletes the wired partner line that was created for it, if any.
             if (message.FromMode == InputMode.TEOL &&
-                inputId < 8)
+                inputId < Constants.AddToTEOLInput)
                 RemoveConnectedTEOL(inputModel);
 
             // Entering tamper mode either creates a wired partner on the line id+8 or, when that
             // line is taken, links to whatever element already occupies it.
-            if (message.ToMode == InputMode.TEOL && inputId < 8)
+            if (message.ToMode == InputMode.TEOL && inputId < Constants.AddToTEOLInput)
             {
-                if (IsTEOLBLineAvailable(inputId + 8))
+                if (IsTEOLBLineAvailable(inputId + Constants.AddToTEOLInput))
                 {
                     // The partner is built from the current settings of the base wired input, then
                     // given its own id and the name carried by the message; First throws if the
@@ -205,7 +205,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                             _context.ObservableDevice.WiredInputs.First(wi => wi.Id == inputId) as ICpxInput);
                     // Line ids are shorts, so the sum is cast back; for input 5 the new partner
                     // gets id 13.
-                    wiredInput.Id = (short)(wiredInput.Id + 8);
+                    wiredInput.Id = (short)(wiredInput.Id + Constants.AddToTEOLInput);
                     wiredInput.Name = message.Name;
 
                     var inputObservable = new CpxWiredInputObservable(wiredInput);
@@ -220,7 +220,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 {
                     var format = Resource.ToAddTEOLBRemoveZone;
                     var toReplace = "{0}";
-                    string text = format.Replace(toReplace, $"{inputId + 8 + 1}");
+                    string text = format.Replace(toReplace, $"{inputId + Constants.AddToTEOLInput + 1}");
                     var infoViewModel = Mvx.IoCProvider.IoCConstruct<InfoDialogViewModel>();
                     infoViewModel.Title = Resource.ZoneTEOLB;
                     infoViewModel.InfoMessage = text;
@@ -236,13 +236,13 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     // the partner line; wireless outputs are matched by their device number, not
                     // their output id.
                     var currentSelectedModel = _zonesAndDevicesViewModels.FirstOrDefault(vm =>
-                        (vm is WirelessKeypadViewModel k && k.Input.Id == inputId + 8) ||
-                        (vm is WirelessInputViewModel i && i.Input.Id == inputId + 8) ||
+                        (vm is WirelessKeypadViewModel k && k.Input.Id == inputId + Constants.AddToTEOLInput) ||
+                        (vm is WirelessInputViewModel i && i.Input.Id == inputId + Constants.AddToTEOLInput) ||
                         (vm is WirelessOutputViewModel o && o.Output.WirelessDevice.Number == (uint)inputId + 8));
 
                     var smartDevice =
                         _context.ObservableDevice.SmartDevices.OfType<ISmartDeviceInput>().FirstOrDefault(sd =>
-                            sd.LineIn == inputId + 8);
+                            sd.LineIn == inputId + Constants.AddToTEOLInput);
 
                     // If no list item occupies the line, the input is linked to a smart device
                     // using it, which may itself be null.
@@ -415,9 +415,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             {
                 if (wiredInputModel.Input.Mode == InputMode.TEOL)
                 {
-                    var wiredZoneDiff = wiredInputModel.Input.Id < 8
-                        ? 8
-                        : -8;
+                    var wiredZoneDiff = wiredInputModel.Input.Id < Constants.AddToTEOLInput
+                        ? Constants.AddToTEOLInput
+                        : -Constants.AddToTEOLInput;
 
                     // A free partner line means there is nothing to link, so any stale link is
                     // cleared.
@@ -685,7 +685,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 // a partner (id 8 to 15) only clears the base input's link.
                 if (wiredInputModel.Input.Mode == InputMode.TEOL)
                 {
-                    if (wiredInputModel.Input.Id < 8)
+                    if (wiredInputModel.Input.Id < Constants.AddToTEOLInput)
                     {
                         RemoveConnectedTEOL(wiredInputModel);
                     }
@@ -734,9 +734,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         private void RemoveConnectedTEOL(WiredInputViewModel wiredInputViewModel)
         {
             // For id 2 the partner is 10; for id 10 it is 2.
-            var wiredZoneDiff = wiredInputViewModel.Input.Id < 8
-                ? 8
-                : -8;
+            var wiredZoneDiff = wiredInputViewModel.Input.Id < Constants.AddToTEOLInput
+                ? Constants.AddToTEOLInput
+                : -Constants.AddToTEOLInput;
             var idConnectedTEOL = wiredInputViewModel.Input.Id + wiredZoneDiff;
             var connectedWiredInputModel = _zonesAndDevicesViewModels.OfType<WiredInputViewModel>()
                 .FirstOrDefault(wi => wi.Input.Id == idConnectedTEOL);
@@ -783,10 +783,10 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                 // Asking for a wired zone of 8 or more whose base zone (number minus 8) exists is
                 // turned into switching that base zone into tamper mode; zone 11 with input 3
                 // present switches input 3.
-                if (newWiredInput.ZoneNumber >= 8)
+                if (newWiredInput.ZoneNumber >= Constants.AddToTEOLInput)
                 {
                     var wiredInputModel = _zonesAndDevicesViewModels.OfType<WiredInputViewModel>()
-                        .FirstOrDefault(el => el.Input.Id == newWiredInput.ZoneNumber - 8);
+                        .FirstOrDefault(el => el.Input.Id == newWiredInput.ZoneNumber - Constants.AddToTEOLInput);
 
                     if (wiredInputModel != null)
                     {
@@ -1566,7 +1566,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             // Slot count comes from the context's device while parameters are written to the
             // device passed in.
             var remoteControllersCount = observableDevice.Counts.RemoteControllers;
-            var wasAssigned = new Dictionary<uint, bool>((int) remoteControllersCount);
+            var wasAssigned = new Dictionary<uint, bool>(remoteControllersCount);
             for (uint id = 0; id < remoteControllersCount; id++)
             {
                 wasAssigned[id] = false;

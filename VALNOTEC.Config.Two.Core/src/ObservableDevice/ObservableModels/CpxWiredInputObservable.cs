@@ -275,7 +275,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
         /// </summary>
         public ModelGroup Group { get; set; } = new ModelGroup()
         {
-            GroupId = 0,
+            GroupId = (long)GroupType.DevicesWithZones,
             GroupTitle = GroupType.DevicesWithZones.EnumDescriptionToString()
         };
 

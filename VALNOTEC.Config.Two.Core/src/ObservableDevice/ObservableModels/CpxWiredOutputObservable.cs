@@ -149,7 +149,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
         /// </summary>
         public ModelGroup Group { get; set; } = new ModelGroup()
         {
-            GroupId = 2,
+            GroupId = (long)GroupType.WiredOutput,
             GroupTitle = GroupType.WiredOutput.EnumDescriptionToString()
         };
 
@@ -191,7 +191,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
             }
             if (device.Properties.Support.WirelessSirenWithoutZones)
             {
-                Group.GroupId = 3;
+                Group.GroupId = (long)GroupType.Output;
                 Group.GroupTitle = GroupType.Output.EnumDescriptionToString();
             }
         }

@@ -85,7 +85,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
             DisplayZoneNumberInName = device.Properties.Support.WirelessSirenWithZones;
             // This is the default group. CheckIfDoesntContainZoneNumber runs after it so it can
             // move the output to group 3.
-            Group.GroupId = 0;
+            Group.GroupId = (long)GroupType.DevicesWithZones;
             Group.GroupTitle = Functions.EnumDescriptionToString(GroupType.DevicesWithZones);
             CheckIfDoesntContainZoneNumber(device);
         }
@@ -95,7 +95,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
             if (device == null) return;
             if (device.Properties.Support.WirelessSirenWithoutZones)
             {
-                Group.GroupId = 3;
+                Group.GroupId = (long)GroupType.Output;
                 Group.GroupTitle = Functions.EnumDescriptionToString(GroupType.Output);
             }
         }

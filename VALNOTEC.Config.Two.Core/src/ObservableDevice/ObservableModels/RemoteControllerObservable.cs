@@ -28,7 +28,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
         /// <summary>
         /// Remote controllers always start in group 5 under the Remote title.
         /// </summary>
-        public override ModelGroup Group { get; set; } = new ModelGroup { GroupId = 5, GroupTitle = Functions.EnumDescriptionToString(GroupType.Remote) };
+        public override ModelGroup Group { get; set; } = new ModelGroup { GroupId = (long)GroupType.Remote, GroupTitle = Functions.EnumDescriptionToString(GroupType.Remote) };
 
         public RemoteControllerObservable(
             IRemoteController remoteController,

@@ -20,8 +20,8 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
         /// </summary>
         public override ModelGroup Group { get; set; } = new ModelGroup()
         {
-            GroupId = 4,
-            GroupTitle = ((GroupType)GroupType.SmartTag).EnumDescriptionToString()
+            GroupId = (long)GroupType.SmartTag,
+            GroupTitle = GroupType.SmartTag.EnumDescriptionToString()
         };
 
         public SmartTagObservable(ICollection<IUser> users, ISmartTag smartTag) : base(smartTag, users)

@@ -203,8 +203,7 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                             RoutedEvent = UIElement.PreviewLostKeyboardFocusEvent,
                             Source = focusedElement
                         };
-                        var pbLost = (focusedElement as UIElement);
-                        pbLost?.RaiseEvent(lostKeyArg);
+                        (focusedElement as UIElement)?.RaiseEvent(lostKeyArg);
                     }
                 }
             }
@@ -245,13 +244,12 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
         {
 
             // Restores the header colour of a channels node's button once the node loses focus;
-            // 430 sets the focused colour.
+            // ListItem_PreviewGotKeyboardFocus sets the focused colour.
             if (e.OldFocus is ListViewItem lvi && IsChannelsNode(lvi.Content))
             {
 
                 var button = lvi.VisualDownwardSearch<Button>();
-                var un = (System.Windows.Application.Current.FindResource("LeftMenuHeaderButtonForeground") as SolidColorBrush);
-                button.Foreground = un;
+                button.Foreground = System.Windows.Application.Current.FindResource("LeftMenuHeaderButtonForeground") as SolidColorBrush;
             }
         }
 
@@ -345,9 +343,7 @@ namespace VALNOTEC.Config.Two.Desktop.Behaviors
                 {
 
                     var button = li.VisualDownwardSearch<Button>();
-                    var un = (System.Windows.Application.Current.FindResource("ButtonFlatFocused") as
-                        SolidColorBrush);
-                    button.Foreground = un;
+                    button.Foreground = System.Windows.Application.Current.FindResource("ButtonFlatFocused") as SolidColorBrush;
                     return;
                 }
 

@@ -367,9 +367,8 @@ namespace VALNOTEC.Config.Two.Desktop.Views
             _dialogsOpened.Add(message.DialogModel);
             if (message.DialogModel is FrameworkElement)
             {
-                // Only framework-element views are registered, and their context must implement
-                // IDialogWindow or the cast throws.
-                ModalWindowHelper.OpenedDialogs.Push((IDialogWindow)message.DialogContext);
+                // Only framework-element views are registered.
+                ModalWindowHelper.OpenedDialogs.Push(message.DialogContext);
             }
 
             // The earlier dialog stays in _dialogsOpened and is shown again when this one closes.
