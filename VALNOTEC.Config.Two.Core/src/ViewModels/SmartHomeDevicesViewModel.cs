@@ -402,9 +402,9 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     SelectedSmartDevice = null;
                 }
             }
-
-            // When the port is busy, the result is false.
-            if (!IsPortAvilibility())
+            // With nothing to remove the port is checked here; otherwise it was checked before
+            // the removal above. When the port is busy, the result is false.
+            else if (!IsPortAvilibility())
             {
                 return false;
             }
