@@ -229,17 +229,7 @@ namespace VALNOTEC.Config.Two.Core.ObservableDevice.ObservableModels
         public override bool Equals(object obj) =>
             obj is IUser user && user.Id == Id && user.Category == Category && user.Code == Code && user.Name == Name;
 
-        public override int GetHashCode()
-        {
-            unchecked
-            {
-                int hash = Id.GetHashCode();
-                hash = hash * 31 + Category.GetHashCode();
-                hash = hash * 31 + (Code?.GetHashCode() ?? 0);
-                hash = hash * 31 + (Name?.GetHashCode() ?? 0);
-                return hash;
-            }
-        }
+        public override int GetHashCode() => HashCode.Combine(Id, Category, Code, Name);
 
         public static UserObservable GetUnassignedUser() => _unassignedUser;
 
