@@ -66,9 +66,8 @@ namespace Application.Core.Utils.BinaryReadersWriters
             // Null writes no characters but still gets the zero byte when _stringWithZero is set.
             if (value != null)
             {
-                var chars = value.ToCharArray();
                 // The chars go through the base encoding, with no length prefix.
-                base.Write(chars);
+                base.Write(value.ToCharArray());
             }
             if (_stringWithZero)
             {

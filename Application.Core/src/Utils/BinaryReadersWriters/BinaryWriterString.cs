@@ -20,8 +20,7 @@ namespace Application.Core.Utils.BinaryReadersWriters
         {
             if (value != null)
             {
-                var chars = value.ToCharArray();
-                base.Write(chars);
+                base.Write(value.ToCharArray());
             }
             if (_stringWithZero)
             {

@@ -16,8 +16,7 @@ namespace Application.Core.Utils.BinaryReadersWriters
         {
             if (value != null)
             {
-                var chars = value.ToCharArray();
-                base.Write(chars);
+                base.Write(value.ToCharArray());
             }
             base.Write((byte)0);
         }
