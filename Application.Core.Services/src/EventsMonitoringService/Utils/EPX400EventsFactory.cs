@@ -262,12 +262,12 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
             list.Add(new TransmitterMonitoringEventModel
             {
                 Name = Resource.MonitorEventEvent_TIMER_TIMEOUT__TimerItems__RS232_TEST,
-                DeviceEvent = new MonitoringEventBase(MonitoringEventType.TIMER_UPDATE, 0)
+                DeviceEvent = new MonitoringEventBase(MonitoringEventType.TIMER_TIMEOUT, 0)
             });
             list.Add(new TransmitterMonitoringEventModel
             {
                 Name = Resource.MonitorEventEvent_TIMER_UPDATE__TimerItems__RS232_TEST,
-                DeviceEvent = new MonitoringEventBase(MonitoringEventType.TIMER_TIMEOUT, 0)
+                DeviceEvent = new MonitoringEventBase(MonitoringEventType.TIMER_UPDATE, 0)
             });
             list.Add(new TransmitterMonitoringEventModel
             {

@@ -255,12 +255,12 @@ namespace Application.Core.Services.EventsMonitoringService.Utils
                 new TransmitterMonitoringEventModel
                 {
                     Name = Resource.MonitorEventEvent_TIMER_TIMEOUT__TimerItems__RS232_TEST,
-                    DeviceEvent = new MonitoringEventBase(MonitoringEventType.TimerUpdate, (byte)TimerItem.RS232_TEST)
+                    DeviceEvent = new MonitoringEventBase(MonitoringEventType.TimerTimeout, (byte)TimerItem.RS232_TEST)
                 },
                 new TransmitterMonitoringEventModel
                 {
                     Name = Resource.MonitorEventEvent_TIMER_UPDATE__TimerItems__RS232_TEST,
-                    DeviceEvent = new MonitoringEventBase(MonitoringEventType.TimerTimeout, (byte)TimerItem.RS232_TEST)
+                    DeviceEvent = new MonitoringEventBase(MonitoringEventType.TimerUpdate, (byte)TimerItem.RS232_TEST)
                 },
                 new TransmitterMonitoringEventModel
                 {
