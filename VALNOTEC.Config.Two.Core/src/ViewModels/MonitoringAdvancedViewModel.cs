@@ -200,12 +200,12 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     Text = subGroup.Name,
                     Parent = mainGroup
                 };
-                // Same parent propagation as for events, applied to the new subgroup item.
-                if ((subGroupItem.CheckedObservable) && (subGroupItem.Parent is MonitoringGroupListItemModel parentMonitoringGroup))
-                    parentMonitoringGroup.SetCheckedWithNoActions(subGroupItem.CheckedObservable);
-
                 // add sub groups and event type controls
                 AddSubGroupsAndEvents(subGroupItem, subGroup);
+                // Same parent propagation as for events, applied to the subgroup item once its
+                // events are in.
+                if ((subGroupItem.CheckedObservable) && (subGroupItem.Parent is MonitoringGroupListItemModel parentMonitoringGroup))
+                    parentMonitoringGroup.SetCheckedWithNoActions(subGroupItem.CheckedObservable);
 
                 // add group to general groups list - only if there are any groups and events for this hardware type
                 if (subGroupItem.Items.Count > 0)

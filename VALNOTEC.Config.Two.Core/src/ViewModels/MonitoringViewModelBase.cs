@@ -302,12 +302,12 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     Parent = mainGroup
                 };
 
+                AddSubGroupsAndEvents(eventGroup, subGroup);
                 // A checked child marks its parent checked without running the parent's change
-                // actions.
+                // actions; the subgroup is checked once its own events are in.
                 if (eventGroup.CheckedObservable && eventGroup.Parent is MonitoringGroupListItemModel monitoringGroup)
                     monitoringGroup.SetCheckedWithNoActions(eventGroup.CheckedObservable);
 
-                AddSubGroupsAndEvents(eventGroup, subGroup);
                 if (eventGroup.Items.Count > 0)
                 {
                     mainGroup.Items.Add(eventGroup);

@@ -399,12 +399,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 					Text = subGroup.Name,
 					Parent = mainGroup
 				};
+				AddSubGroupsAndEvents(subGroupListItemModel, subGroup);
 				if (subGroupListItemModel.CheckedObservable)
 				{
 					(subGroupListItemModel.Parent as MonitoringGroupListItemModel)?.SetCheckedWithNoActions(subGroupListItemModel.CheckedObservable);
 				}
-
-				AddSubGroupsAndEvents(subGroupListItemModel, subGroup);
 
 				if (subGroupListItemModel.Items.Count > 0)
 				{

@@ -312,14 +312,13 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
                     IsReadOnly = IsReadOnly,
                     IsInactive = IsReadOnly,
                 };
+                // Recursion follows the device's group nesting. A sub-group is kept only if it
+                // ends up with at least one item.
+                AddSubGroupsAndEvents(subGroupViewModel, subGroup);
                 if (subGroupViewModel.CheckedObservable)
                     if (subGroupViewModel.Parent is MonitoringGroupListItemModel parentViewModel)
                         parentViewModel.SetCheckedWithNoActions(subGroupViewModel.CheckedObservable);
 
-
-                // Recursion follows the device's group nesting. A sub-group is kept only if it
-                // ends up with at least one item.
-                AddSubGroupsAndEvents(subGroupViewModel, subGroup);
                 if (subGroupViewModel.Items.Count > 0)
                     mainGroup.Items.Add(subGroupViewModel);
             }

@@ -3,11 +3,14 @@ using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Domain.Device;
 using Application.Core.Domain.Monitoring.MonitoringEvent;
+using Application.Core.Domain.MonitoringEvent;
+using Application.Core.Factories;
 using Application.Core.Models;
 using Application.Core.Models.MonitoringEvent;
 using Application.Core.MvvmApp.Models.ListModels;
 using Application.Core.Resources;
 using Application.Core.Services;
+using Application.Core.Services.EventsMonitoringService;
 using MvvmCross;
 using Panel;
 using VALNOTEC.Config.Two.Core.ViewModels;
@@ -54,12 +57,26 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             Assert.Equal(offered.Count(e => e.IsMonitoringEvent), CheckBoxes(desktop.LeftMenu<TcpIpMonitoringViewModel>().EventsGroup).Count());
         }
 
+        [Theory]
+        [InlineData(DeviceType.EPX400)]
+        [InlineData(DeviceType.LX20B)]
+        [InlineData(DeviceType.PX200NB)]
+        public void TheSerialPortTestTimersTimeoutAndUpdateAreOfferedUnderTheirOwnNames(DeviceType type)
+        {
+            var events = Events<MonitoringEventModelBase>(new EventMonitoringService().GetEvents(DeviceFactory.GetBlankDevice(type))).ToList();
+            MonitoringEventType TypeOf(string name) => events.Single(e => e.Name == name).DeviceEvent.EventType;
+
+            Assert.Equal(TypeOf(Resource.MonitorEventEvent_TIMER_TIMEOUT__TimerItems__OFFHOOK), TypeOf(Resource.MonitorEventEvent_TIMER_TIMEOUT__TimerItems__RS232_TEST));
+            Assert.Equal(TypeOf(Resource.MonitorEventEvent_TIMER_UPDATE__TimerItems__OFFHOOK), TypeOf(Resource.MonitorEventEvent_TIMER_UPDATE__TimerItems__RS232_TEST));
+        }
+
         [Fact]
         public async Task ChannelTicksAndAnSmsEventsRecipientsAndTextAreSavedOpenedWrittenAndReadBack()
         {
             var desktop = new PanelDesktop(new SimulatedPanel(DeviceType.CPX230NWB, Serial, "0105", "2468"));
             await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
-            var tcpIp = CheckBoxes(desktop.LeftMenu<TcpIpMonitoringViewModel>().EventsGroup).First();
+            // An event inside a subgroup, whose tick also marks the groups above it.
+            var tcpIp = CheckBoxes(desktop.LeftMenu<TcpIpMonitoringViewModel>().EventsGroup).First(c => c.Parent.Parent != null);
             var sms = CheckBoxes(desktop.LeftMenu<SmsMonitoringViewModel>().EventsGroup).Last();
             tcpIp.CheckedObservable = sms.CheckedObservable = true;
             var page = desktop.LeftMenu<SmsSettingsViewModel>();
@@ -80,7 +97,9 @@ namespace VALNOTEC.Config.Two.Tests.Panel
 
             void ReadBack()
             {
+                var tcpIpGroups = desktop.LeftMenu<TcpIpMonitoringViewModel>().EventsGroup.Items.OfType<MonitoringGroupListItemModel>();
                 Assert.Equal(new[] { tcpIp.Id }, CheckBoxes(desktop.LeftMenu<TcpIpMonitoringViewModel>().EventsGroup).Where(c => c.CheckedObservable).Select(c => c.Id));
+                Assert.All(tcpIpGroups, g => Assert.Equal(g.GetAllCheckBoxes().Any(c => c.CheckedObservable), g.CheckedObservable));
                 Assert.Equal(new[] { sms.Id }, CheckBoxes(desktop.LeftMenu<SmsMonitoringViewModel>().EventsGroup).Where(c => c.CheckedObservable).Select(c => c.Id));
                 var settings = desktop.LeftMenu<SmsSettingsViewModel>();
                 Assert.Equal("Door", TextChoice(settings).SelectedItem);
@@ -111,15 +130,19 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
             var offered = CheckBoxes(desktop.LeftMenu<TransmitterTcpIpMonitoringViewModel>().EventsGroup).ToList();
             Assert.Equal(Events<TransmitterMonitoringEventModel>(Context.ObservableDevice.MonitoringEventGroups).Count(), offered.Count);
-            offered[1].CheckedObservable = true;
+            // An event inside a subgroup, whose tick also marks the groups above it.
+            var ticked = offered.First(c => c.Parent.Parent != null);
+            ticked.CheckedObservable = true;
             ((MainViewModel)desktop.Start.Shown[0]).SynchronizeEvents();
 
             Assert.True(await ConfigurationJobsTests.Write(desktop));
             Assert.True(await desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand());
 
-            var readBack = CheckBoxes(desktop.LeftMenu<TransmitterTcpIpMonitoringViewModel>().EventsGroup).ToList();
+            var page = desktop.LeftMenu<TransmitterTcpIpMonitoringViewModel>();
+            var readBack = CheckBoxes(page.EventsGroup).ToList();
             Assert.Equal(offered.Select(c => c.Id), readBack.Select(c => c.Id));
-            Assert.Equal(new[] { offered[1].Id }, readBack.Where(c => c.CheckedObservable).Select(c => c.Id));
+            Assert.Equal(new[] { ticked.Id }, readBack.Where(c => c.CheckedObservable).Select(c => c.Id));
+            Assert.All(page.EventsGroup.Items.OfType<MonitoringGroupListItemModel>(), g => Assert.Equal(g.GetAllCheckBoxes().Any(c => c.CheckedObservable), g.CheckedObservable));
         }
     }
 }
