@@ -334,11 +334,11 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
         
         /// <summary>
         /// Leaving the page needs the administrator code. The administrator is the first device
-        /// user of category Administrator.
+        /// user of category Administrator, else the default administrator the page shows.
         /// </summary>
         public override async Task<bool> BeforeNavigate()
         {
-            var admin = _context.ObservableDevice.Users.FirstOrDefault(user => user.Category == UserCategoryType.Administrator);
+            var admin = _context.ObservableDevice.Users.FirstOrDefault(user => user.Category == UserCategoryType.Administrator) ?? AdminViewModels.FirstOrDefault()?.User;
             return await CheckCode(admin);
         }
     
@@ -513,7 +513,7 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
             if(AdminViewModels.Count == 0)
             {
                 var length = ((ByteParam)_memoryMapService.GetParam<CpxUserCodeLength>(_context.CurrentContext.Config)).Value;
-                var admin = UserFactory.GetAdministrator(_context.CurrentContext.Counts.Partitions, 4);
+                var admin = UserFactory.GetAdministrator(_context.CurrentContext.Counts.Partitions, length);
                 AddAdministrator(admin);
             }
         }

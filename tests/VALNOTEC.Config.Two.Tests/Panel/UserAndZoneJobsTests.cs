@@ -1,12 +1,19 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Application.Core.Domain.Device;
 using Application.Core.Domain.Device.CpxDevice;
+using Application.Core.Domain.MemoryMap.Parameters.CPX;
+using Application.Core.Domain.Users;
+using Application.Core.Models.Emi;
 using Application.Core.MvvmApp.Models.ListModels;
 using Application.Core.MvvmApp.Models.MenuModels;
 using Application.Core.Resources;
+using Application.Core.Services;
 using Application.Core.Utils;
+using MvvmCross;
 using Panel;
+using VALNOTEC.Config.Two.Core.Services.ConfigurationService;
 using VALNOTEC.Config.Two.Core.ViewModels;
 using Xunit;
 using static VALNOTEC.Config.Two.Tests.Panel.PanelDesktop;
@@ -34,12 +41,33 @@ namespace VALNOTEC.Config.Two.Tests.Panel
                 await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468");
             }
 
-            var main = (MainViewModel)desktop.Start.Shown[0];
+            await OpenTheUsersPage(desktop, "1234");
+        }
 
+        [Fact]
+        public async Task AFileWithoutUsersOpensTheUsersPageWithTheDefaultAdministratorCodeOfTheStoredLength()
+        {
+            var desktop = new PanelDesktop(null);
+            var create = desktop.RightMenu<NewConfigurationViewModel>();
+            create.NewConfigurationCommand(create.ControlPanels.Single(d => d.Type == DeviceType.CPX230NWB));
+            var config = Context.CurrentContext.Config;
+            Mvx.IoCProvider.Resolve<IMemoryMapService>().SetParam<CpxUserCodeLength>(config, (byte)6);
+            var file = Mvx.IoCProvider.Resolve<IEmiService>().Serialize(new EmiConfigInputModel { Type = "CPX230NWB", Config = config, HasJsonConfiguration = true, Users = new List<User>() });
+            Assert.True(await Mvx.IoCProvider.Resolve<IConfigurationService>().LoadConfiguration(file, true, null, false));
+
+            await OpenTheUsersPage(desktop, "123456");
+        }
+
+        /// <summary>
+        /// Opens the users page from the left menu and answers its prompt with the code.
+        /// </summary>
+        private static async Task OpenTheUsersPage(PanelDesktop desktop, string adminCode)
+        {
+            var main = (MainViewModel)desktop.Start.Shown[0];
             main.LeftMenuSelectedItem = main.LeftMenuTabs.OfType<MenuItemModel>().Single(t => t.Content is UsersViewModel);
             await desktop.Until<AccessToModifyUsersDialogViewModel>(prompt =>
             {
-                prompt.Value = "1234";
+                prompt.Value = adminCode;
                 prompt.OpenCommand();
             });
 
