@@ -127,7 +127,8 @@ namespace VALNOTEC.Config.Two.Core.ViewModels
 
         public void Initialize(SmartHomeActionObservable actionObservable, bool addingNew = true)
         {
-            _smartHomeAction = actionObservable;
+            // A new action starts from none, so Prepare offers every visible parameter.
+            _smartHomeAction = addingNew ? null : actionObservable;
 
             if (!addingNew)
                 AddButtonText = Resource.Save;

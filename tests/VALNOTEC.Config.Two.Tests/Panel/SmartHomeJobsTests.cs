@@ -145,17 +145,35 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             Assert.Contains("ZW SWITCH 1 ON", Assert.Single(_panel.ScenesRun));
         }
 
+        [Fact]
+        public async Task AnActionAddedToARuleOffersEveryParameterOfTheChosenDeviceUnticked()
+        {
+            var desktop = new PanelDesktop(_panel);
+            var devices = await Paired(desktop, new SmartDeviceDimmer { SerialNumber = 4712, Name = "Lamp", Manufacturer = 0x010F });
+            var rules = desktop.LeftMenu<SmartHomeViewModel>().SmartHomeRulesViewModel;
+            rules.AddRuleCommand();
+            rules.SmartHomeRuleViewModels.Single().AddActionCommand();
+            await desktop.Until<SmartHomeAddActionViewModel>(add => add.SetContentCommand(0));
+            await Until(() => desktop.Shown<SmartHomeAddActionSelectPropertiesViewModel>() != null);
+
+            var properties = desktop.Shown<SmartHomeAddActionSelectPropertiesViewModel>();
+            Assert.Equal(devices.SmartDeviceViewModels.Single().ParametersGroup.Items.Count(i => i.IsVisible), properties.ParametersGroup.Count);
+            Assert.DoesNotContain(properties.ParametersGroup, p => p.IsSelected);
+            Assert.False(properties.CanSaveAction);
+        }
+
         /// <summary>
-        /// Reads the panel and pairs a door sensor through the smart devices page.
+        /// Reads the panel and pairs a smart device (a door sensor unless another is given) through
+        /// the smart devices page.
         /// </summary>
-        private async Task<SmartHomeDevicesViewModel> Paired(PanelDesktop desktop)
+        private async Task<SmartHomeDevicesViewModel> Paired(PanelDesktop desktop, SmartDevice signal = null)
         {
             Assert.True(await desktop.WithCodes(desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand(), "2468"));
             var devices = desktop.LeftMenu<SmartHomeViewModel>().SmartHomeDevicesViewModel;
             devices.PairDeviceCommand();
             await desktop.EnterCode("2468");
             await Until(() => _panel.SmartMode == SnapL_ControlPanelMode.StartPairing);
-            _panel.SmartDeviceSignals(new SmartDeviceDoorWindow { SerialNumber = DoorSerial, Name = "Door", Manufacturer = 0x010F });
+            _panel.SmartDeviceSignals(signal ?? new SmartDeviceDoorWindow { SerialNumber = DoorSerial, Name = "Door", Manufacturer = 0x010F });
             await Until(() => devices.SmartDeviceViewModels.Count == 1);
             return devices;
         }
