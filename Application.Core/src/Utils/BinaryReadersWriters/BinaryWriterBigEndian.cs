@@ -20,15 +20,12 @@ namespace Application.Core.Utils.BinaryReadersWriters
         public override void Write(int value)
         {
             var data = System.BitConverter.GetBytes(value).Reverse().ToArray();
-            // base.Write skips the reversing Write(byte[]) override, so the bytes are not flipped
-            // back.
             base.Write(data);
         }
 
         public override void Write(byte[] buffer)
         {
-            var data = buffer.Reverse().ToArray();
-            base.Write(data);
+            base.Write(buffer);
         }
 
         public override void Write(long value)
