@@ -175,6 +175,12 @@ namespace Application.Core.Desktop.Behaviors
                 Context = model1.ShallowCopy();
             }
 
+            // A control loaded again (a tab switch, a recycled container) is hooked already.
+            if (AssociatedControls.Count > 0)
+            {
+                return;
+            }
+
             // In list-view mode the inner editors are hooked. A password item contributes both its
             // PasswordBox and a TextBox, which gives the count of 2 used by IsTextByteLengthValid.
             if (IsListViewItem)
@@ -498,7 +504,8 @@ namespace Application.Core.Desktop.Behaviors
 
                     string currentText = txt.Text;
 
-                    int maxLength = txt.MaxLength;
+                    // MaxLength 0 means no limit.
+                    int maxLength = txt.MaxLength == 0 ? int.MaxValue : txt.MaxLength;
 
                     int length = System.Text.Encoding.UTF8.GetBytes(currentText).Length;
 
@@ -543,7 +550,7 @@ namespace Application.Core.Desktop.Behaviors
 
                     string currentText = pb.Password;
 
-                    int maxLength = pb.MaxLength;
+                    int maxLength = pb.MaxLength == 0 ? int.MaxValue : pb.MaxLength;
 
                     int length = System.Text.Encoding.UTF8.GetBytes(currentText).Length;
 
