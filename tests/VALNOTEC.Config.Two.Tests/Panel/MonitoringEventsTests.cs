@@ -36,6 +36,14 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             return groups.SelectMany(g => g.MonitoringEvents.OfType<T>().Concat(Events<T>(g.SubGroups)));
         }
 
+        /// <summary>
+        /// Each top group of the page is checked exactly while an event below it is ticked.
+        /// </summary>
+        private static void GroupsShowTheirTicks(GroupListItemModel events)
+        {
+            Assert.All(events.Items.OfType<MonitoringGroupListItemModel>(), g => Assert.Equal(g.GetAllCheckBoxes().Any(c => c.CheckedObservable), g.CheckedObservable));
+        }
+
         private static ComboBoxListItemModel TextChoice(SmsSettingsViewModel page)
         {
             return Rows(page.SmsEventsGroup).OfType<ComboBoxListItemModel>().First();
@@ -97,9 +105,9 @@ namespace VALNOTEC.Config.Two.Tests.Panel
 
             void ReadBack()
             {
-                var tcpIpGroups = desktop.LeftMenu<TcpIpMonitoringViewModel>().EventsGroup.Items.OfType<MonitoringGroupListItemModel>();
-                Assert.Equal(new[] { tcpIp.Id }, CheckBoxes(desktop.LeftMenu<TcpIpMonitoringViewModel>().EventsGroup).Where(c => c.CheckedObservable).Select(c => c.Id));
-                Assert.All(tcpIpGroups, g => Assert.Equal(g.GetAllCheckBoxes().Any(c => c.CheckedObservable), g.CheckedObservable));
+                var tcpIpEvents = desktop.LeftMenu<TcpIpMonitoringViewModel>().EventsGroup;
+                Assert.Equal(new[] { tcpIp.Id }, CheckBoxes(tcpIpEvents).Where(c => c.CheckedObservable).Select(c => c.Id));
+                GroupsShowTheirTicks(tcpIpEvents);
                 Assert.Equal(new[] { sms.Id }, CheckBoxes(desktop.LeftMenu<SmsMonitoringViewModel>().EventsGroup).Where(c => c.CheckedObservable).Select(c => c.Id));
                 var settings = desktop.LeftMenu<SmsSettingsViewModel>();
                 Assert.Equal("Door", TextChoice(settings).SelectedItem);
@@ -138,11 +146,11 @@ namespace VALNOTEC.Config.Two.Tests.Panel
             Assert.True(await ConfigurationJobsTests.Write(desktop));
             Assert.True(await desktop.RightMenu<ReadConfigurationViewModel>().StartReadConfigurationCommand());
 
-            var page = desktop.LeftMenu<TransmitterTcpIpMonitoringViewModel>();
-            var readBack = CheckBoxes(page.EventsGroup).ToList();
+            var events = desktop.LeftMenu<TransmitterTcpIpMonitoringViewModel>().EventsGroup;
+            var readBack = CheckBoxes(events).ToList();
             Assert.Equal(offered.Select(c => c.Id), readBack.Select(c => c.Id));
             Assert.Equal(new[] { ticked.Id }, readBack.Where(c => c.CheckedObservable).Select(c => c.Id));
-            Assert.All(page.EventsGroup.Items.OfType<MonitoringGroupListItemModel>(), g => Assert.Equal(g.GetAllCheckBoxes().Any(c => c.CheckedObservable), g.CheckedObservable));
+            GroupsShowTheirTicks(events);
         }
     }
 }
